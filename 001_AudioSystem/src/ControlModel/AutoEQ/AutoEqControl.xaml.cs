@@ -1,0 +1,583 @@
+using Microsoft.Win32;
+using MyCommonFiles.MyEventCommand;
+using MyCommonFiles.MyMethods;
+using MyCommonFiles.MyModelClass;
+using MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.SingalWithler.Inter;
+using MyCommonFiles.MyModelClass.SystemAndUserState;
+using MyCommonFiles.MyModelClass.User_BrandGroup;
+using MyCommonFiles.MyUserControl.UserAEQDrawBoard;
+using MyCommonFiles.MyUserControl.UserCrossDraw;
+using MyCommonFiles.MyUserControl.UserCrossViewModel;
+using MyCommonFiles.MyUserControl.UserSignalProcessFlow;
+using MyCommonFiles.MyUserControl.UserSignalProcessFlow.SignalProcessFlow;
+using MyCommonFiles.ProjectHelpFiles.ProjectStructDataFile;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using AudioSystem.Data.StructData;
+using MyCommonFiles.MyControl.MyScollBar;
+using System.Security.Cryptography;
+using System.IO;
+using System.Windows.Media.Media3D;
+using WPFUserControls.WPFUserControl.UserButton;
+using System.Linq;
+using MyCommonFiles.MyClass.MyConvert;
+using System.Windows.Media.Animation;
+using AudioSystem.ControlModel.MainControl;
+using MyCommonFiles.MyModelClass.log;
+using AudioSystem.Data;
+using AudioSystem.Model;
+using AudioSystem.Data.DataCalculation;
+using Newtonsoft.Json;
+using MyCommonFiles.MyModelClass.SingalWithler;
+using MyCommonFiles.MyModelClass.FrquencyResponseData;
+using MyCommonFiles.ProjectHelpFiles.ProjectDataFile;
+using AudioSystem.Windows;
+using System.Globalization;
+using WPFUserControls.WPFUserControl;
+using MyCommonFiles.MyTestAutomationClass;
+using static MyCommonFiles.MyMethods.MyMethod;
+using MyCommonFiles.MyControl.MyCheckBoxGroup;
+
+namespace AudioSystem.ControlModel.AutoEQ
+{
+    /// <summary>
+    /// AutoEqControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class AutoEqControl : UserControl
+    {
+        /// <summary>
+        /// 导入AeQ 
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnImportCurve_Click(object sender, RoutedEventArgs e)
+        {
+            ScreenButton btnSender = sender as ScreenButton;
+            // Each handler acts on whichever channel is currently selected in the system state:
+            // its type chooses input or output parameters, and channel_ID is the index used.
+            User_State user = new User_State(DataCollection.GetInstance().systemSate);
+            // The handler dispatches on the sender's Name. These case labels must match the button
+            // names in the XAML, or the click does nothing.
+            switch (btnSender.Name)
+            {
+                case "btnSourceOpenFile":
+                    //在模态对话框上进行确认(如果指定了 true 则返回，否则返回 false)
+                    OpenFileDialog open = new OpenFileDialog();
+                    open.Multiselect = false;
+                    open.InitialDirectory = @"C:\Users\drabefen\Desktop";
+                    open.Title = "请选择要打开的传递函数文件";
+                    open.Filter = "AutoEQ参数|*.txt";
+                    open.ShowDialog();
+                    string sourcePath = open.FileName;
+                    // A cancelled open dialog leaves FileName empty. The handler then returns
+                    // without changing any channel data.
+                    if (sourcePath == "")
+                    {
+                        return;
+                    }
+                    string[] sourceLines = System.IO.File.ReadAllLines(sourcePath);
+                    int iTitleNum_source = 0;
+                    int jTitleNum_source = 0;
+                    // Only the first 30 lines are searched for header words. The limit is clamped
+                    // so that a file shorter than 30 lines is not indexed past its end.
+                    int checklength_source = 30;
+                    if (checklength_source > sourceLines.Length) checklength_source = sourceLines.Length;
+                    for (int i = 0; i < checklength_source; i++)
+                    {
+                        string strLine = sourceLines[i];
+                        if (strLine.Contains("Frequency")) iTitleNum_source++;
+                        if (strLine.Contains("Magnitude")) iTitleNum_source++;
+                        if (strLine.Contains("Phase")) iTitleNum_source++;
+                        if (strLine.Contains("Coherence")) iTitleNum_source++;
+                        if (strLine.Contains("REW")) jTitleNum_source++;
+                        if (strLine.Contains("SPL")) jTitleNum_source++;
+                    }
+                    // A file must match exactly one header family within the scanned lines: a
+                    // measurement-style header (Frequency, Magnitude, Phase or Coherence) or a
+                    // REW/SPL header. If it matches neither or both, the method returns here,
+                    // before the read buffers are reset, so the channel keeps its previous data.
+                    if ((iTitleNum_source == 0) && (jTitleNum_source == 0)) return;
+                    if ((iTitleNum_source > 0) && (jTitleNum_source > 0)) return;
+
+                    double spectrum_by = 0;
+                    if (jTitleNum_source > 0)
+                    {
+                        spectrum_by = -94;
+                    }
+
+                    int line_source = 0;
+                    int line_target = 0;
+                    // Buffer slot 0 is the source buffer, sized to the file's line count. At most
+                    // one row is stored per line, so len can never exceed sourceLines.Length. That
+                    // is the upper bound tested at line 160.
+                    StructUserData.stAutoEqData.init_read_spectxt_space(0, sourceLines.Length);
+                    for (int i = 0; i < sourceLines.Length; i++)
+                    {
+                        string strOneLine = sourceLines[i];
+                        // The line is split on tabs and on spaces, and the split with more fields
+                        // wins. For "100\t-3.2\t0", the tab split gives 3 fields and the space
+                        // split gives 1, so the tab split is used. A line that mixes tabs and
+                        // spaces within one row is not split on both.
+                        string[] sArry2 = strOneLine.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] sArry = strOneLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] sArry3;
+                        if (sArry.Length > sArry2.Length) sArry3 = sArry; else sArry3 = sArry2;
+                        // A row is stored only if every field parses as an int or a double in the
+                        // current culture. Header and comment lines fail this test and are skipped
+                        // instead of aborting the import.
+                        byte checkok = 1;
+                        for (int j = 0; j < sArry3.Length; j++)
+                        {
+                            string sNum = sArry3[j];
+                            bool bool_i = int.TryParse(sNum, out int iNum);
+                            bool bool_d = double.TryParse(sNum, out double dNum);
+                            if (bool_i || bool_d) continue;
+                            else checkok = 0;
+                        }
+                        // At least three numeric fields are required: frequency, magnitude and
+                        // phase. Two-column lines are ignored. Fields after the third are parsed
+                        // but never stored.
+                        if (checkok == 1 && sArry3.Length > 2)
+                        {
+                            for (int j = 0; j < sArry3.Length; j++)
+                            {
+                                string sNum = sArry3[j];
+                                if ((sArry3[j].Contains("E")) || (sArry3[j].Contains("e")))
+                                {
+                                    decimal checked_dec = decimal.Parse(sArry3[j], System.Globalization.NumberStyles.Float);
+                                    sNum = checked_dec.ToString();
+                                }
+                                if (user.channel_Type == Channel_Type.InPut_Type)
+                                {
+                                    // len is read again for each field, so all three columns of
+                                    // one row land at the same index. It only advances after the
+                                    // whole row has been written.
+                                    line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len;
+
+                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum);
+                                    // The magnitude is shifted by spectrum_by, which is -94 only
+                                    // for REW/SPL files and 0 otherwise. Frequency and phase are
+                                    // stored unshifted.
+                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum) + spectrum_by;
+                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum);
+                                }
+                                else
+                                {
+                                    line_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.len;
+
+                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum);
+                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum) + spectrum_by;
+                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum);
+                                }
+                            }
+                            if (user.channel_Type == Channel_Type.InPut_Type)
+                            {
+                                // This is a postfix increment: line_source receives the old count,
+                                // and that value is overwritten at line 158. Only the side effect
+                                // on len matters here.
+                                line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len++;
+                            }
+                            else
+                            {
+                                line_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.len++;
+                            }
+                        }
+                    }
+                    if (user.channel_Type == Channel_Type.InPut_Type) line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len;
+                    else line_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.len;
+                    // Interpolation needs more than two points. With 0 to 2 valid rows, nothing
+                    // downstream changes: the curve, offset, path and design stay as they were,
+                    // even though the read buffer was reset.
+                    if ((line_source > 2) && (line_source <= sourceLines.Length))
+                    {
+                        if (user.channel_Type == Channel_Type.InPut_Type)
+                        {
+                            // The raw points are resampled onto the display grid (wholeFreq,
+                            // lineWidth points) and written to base_source_data. The curve is
+                            // drawn from that array, not from the raw file points.
+                            MyMethod.spec_interpolation(StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.freq,
+                                                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.Spec,
+                                                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len,
+                                                        eqDrawBoardControl.picDate.wholeFreq,
+                                                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].base_source_data,
+                                                        eqDrawBoardControl.picDate.lineWidth);
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].OffsetGain = 0;
+
+                            // The offset-gain command is disabled while the zeroed offset is
+                            // pushed into the view model. This keeps the programmatic reset from
+                            // being handled as a user edit. It must be re-enabled afterwards, or
+                            // later user changes are ignored.
+                            AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => false;
+                            AutoEqViewModel.AutoEqDataModel.OffsetGain = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].OffsetGain;
+                            AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => true;
+
+                            // The curve is redrawn only after the interpolation and the offset
+                            // reset, so it shows the new data with no gain offset applied.
+                            update_basesource_curve();
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].source_path = sourcePath;
+                            // The path shown in the panel and the path stored per channel are set
+                            // together, so switching channels can restore the displayed name.
+                            SourcefileText.Text = sourcePath;
+                            // A new source curve invalidates any earlier design. The per-point
+                            // design data is zeroed across the display width, and the design
+                            // parameters for this channel are cleared as well.
+                            for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                            {
+                                StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                            }
+                            StructUserData.stAutoEqData.clear_designeq_param((int)user.channel_Type, user.channel_ID);
+                        }
+                        else
+                        {
+                            // This mirrors the input branch for an output channel. The channel
+                            // type chooses the stOutAutoEQParam array; channel_ID is used as the
+                            // index in both.
+                            MyMethod.spec_interpolation(StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.freq,
+                                                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.Spec,
+                                                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.len,
+                                                        eqDrawBoardControl.picDate.wholeFreq,
+                                                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].base_source_data,
+                                                        eqDrawBoardControl.picDate.lineWidth);
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].OffsetGain = 0;
+
+                            AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => false;
+
+                            AutoEqViewModel.AutoEqDataModel.OffsetGain = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].OffsetGain;
+
+                            AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => true;
+                            update_basesource_curve();
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].source_path = sourcePath;
+                            SourcefileText.Text = sourcePath;
+                            for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                            {
+                                StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                            }
+                            StructUserData.stAutoEqData.clear_designeq_param((int)user.channel_Type, user.channel_ID);
+                        }
+                    }
+                    break;
+                case "btnTargetOpenFile":
+                    //在模态对话框上进行确认(如果指定了 true 则返回，否则返回 false)
+                    OpenFileDialog open2 = new OpenFileDialog();
+                    open2.Multiselect = false;
+                    open2.InitialDirectory = @"C:\Users\drabefen\Desktop";
+                    open2.Title = "请选择要打开的传递函数文件";
+                    open2.Filter = "AutoEQ参数|*.txt";
+                    open2.ShowDialog();
+                    string targetPath = open2.FileName;
+
+                    if (targetPath == "")
+                    {
+                        return;
+                    }
+                    string[] targetLines = System.IO.File.ReadAllLines(targetPath);
+                    int line_target_source = 0;
+                    int line_target_target = 0;
+                    // Buffer slot 1 is the target buffer, sized to the target file's line count.
+                    // Unlike the source import, no header check is made: any file with three or
+                    // more numeric columns per row is accepted.
+                    StructUserData.stAutoEqData.init_read_spectxt_space(1, targetLines.Length);
+                    for (int i = 0; i < targetLines.Length; i++)
+                    {
+                        string strOneLine_target = targetLines[i];
+                        string[] sArry2 = strOneLine_target.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] sArry = strOneLine_target.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] sArry4;
+                        if (sArry.Length > sArry2.Length) sArry4 = sArry; else sArry4 = sArry2;
+                        byte checkok = 1;
+                        for (int j = 0; j < sArry4.Length; j++)
+                        {
+                            string sNum = sArry4[j];
+                            bool checked_int = int.TryParse(sNum, out int iNum);
+                            bool checked_double = double.TryParse(sNum, out double dNum);
+                            if (checked_int || checked_double) continue;
+                            checkok = 0;
+                        }
+                        if (checkok == 1 && sArry4.Length > 2)
+                        {
+                            for (int j = 0; j < sArry4.Length; j++)
+                            {
+                                string sNum = sArry4[j];
+                                if ((sArry4[j].Contains("E")) || (sArry4[j].Contains("e")))
+                                {
+                                    decimal checked_dec = decimal.Parse(sArry4[j], System.Globalization.NumberStyles.Float);
+                                    sNum = checked_dec.ToString();
+                                }
+                                if (user.channel_Type == Channel_Type.InPut_Type)
+                                {
+                                    line_target_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
+
+                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum);
+                                    // No level offset is applied to the target magnitude, whatever
+                                    // tool produced the file.
+                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum);
+                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum);
+                                }
+                                else
+                                {
+                                    line_target_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
+
+                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum);
+                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum);
+                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum);
+                                }
+                            }
+                            if (user.channel_Type == Channel_Type.InPut_Type)
+                            {
+                                line_target_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len++;
+                            }
+                            else
+                            {
+                                line_target_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len++;
+                            }
+                        }
+                    }
+                    if (user.channel_Type == Channel_Type.InPut_Type) line_target_target = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
+                    else line_target_target = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
+                    // Fewer than three valid target rows leaves the existing target curve, path
+                    // and design untouched.
+                    if ((line_target_target > 2) && (line_target_target <= targetLines.Length))
+                    {
+                        if (user.channel_Type == Channel_Type.InPut_Type)
+                        {
+                            // The interpolated target goes into inport_target_data. The source
+                            // offset gain is not touched by a target import.
+                            MyMethod.spec_interpolation(StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.freq,
+                                                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.Spec,
+                                                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len,
+                                                        eqDrawBoardControl.picDate.wholeFreq,
+                                                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].inport_target_data,
+                                                        eqDrawBoardControl.picDate.lineWidth);
+
+                            update_target_curve();
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_path = targetPath;
+                            targetFileText.Text = targetPath;
+                            // A changed target also invalidates the current design, so the design
+                            // data and parameters are cleared just as after a source import.
+                            for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                            {
+                                StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                            }
+                            StructUserData.stAutoEqData.clear_designeq_param((int)user.channel_Type, user.channel_ID);
+                        }
+                        else
+                        {
+                            MyMethod.spec_interpolation(StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.freq,
+                                                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.Spec,
+                                                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len,
+                                                        eqDrawBoardControl.picDate.wholeFreq,
+                                                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].inport_target_data,
+                                                        eqDrawBoardControl.picDate.lineWidth);
+
+                            update_target_curve();
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_path = targetPath;
+                            targetFileText.Text = targetPath;
+                            for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                            {
+                                StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                            }
+                            StructUserData.stAutoEqData.clear_designeq_param((int)user.channel_Type, user.channel_ID);
+                        }
+                    }
+                    break;
+                case "btnExportTarget":
+
+                    // The export assumes the control is hosted in MainWindow. Its borderScreen
+                    // overlay is shown for as long as the modal save dialog is open.
+                    AudioSystem.Windows.MainWindow window = Window.GetWindow(this) as AudioSystem.Windows.MainWindow;
+                    SaveFileDialog save = new SaveFileDialog();
+                    string txttip = ((string)TryFindResource("txtExportAeqTarget")) as string;
+                    save.Title = txttip;
+                    save.InitialDirectory = @"C:\Users\drabefen\Desktop";
+                    string fileFilter7 = ((string)TryFindResource("txtfileTypeAeqTarget")) as string;
+                    save.Filter = fileFilter7 + "|*.txt";
+                    window.borderScreen.Visibility = Visibility.Visible;
+
+                    //在模态对话框上进行确认(如果指定了 true 则返回，否则返回 false)
+                    save.ShowDialog();
+                    // The overlay is hidden again whether the user saved or cancelled, because
+                    // ShowDialog has returned in both cases.
+                    window.borderScreen.Visibility = Visibility.Hidden;
+                    string Path = save.FileName;
+
+                    // A cancelled dialog leaves FileName empty, so nothing is written.
+                    if (Path == "")
+                    {
+                        return;
+                    }
+                    if (user.channel_Type == Channel_Type.InPut_Type)
+                    {
+                        // The row count comes from target_curve_data. wholeFreq is indexed with
+                        // the same i, so it must be at least as long.
+                        int wholeFreqLength = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_curve_data.Length;
+                        string[] TargetGraph = new string[wholeFreqLength];
+                        for (int i = 0; i < wholeFreqLength; i++)
+                        {
+                            double T_CurText = eqDrawBoardControl.picDate.wholeFreq[i];
+
+                            double T_MagText = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_curve_data[i];
+
+                            // The constant phase column keeps each row at three fields. That lets
+                            // an exported target be imported again, since the import only accepts
+                            // rows with more than two fields.
+                            double T_PhaseText = 0;
+                            // The values are cast to decimal so that "G" prints them without
+                            // exponent notation. Casting NaN or infinity to decimal throws.
+                            // Columns are tab-separated, and phase is always written as 0.
+                            TargetGraph[i] = ((decimal)T_CurText).ToString("G") + "\t" +
+                                             ((decimal)T_MagText).ToString("G") + "\t" +
+                                             ((decimal)T_PhaseText).ToString("G");
+                        }
+                        //提供把一个字符串数组写入到一个文本文件的方法？
+                        File.WriteAllLines(Path, TargetGraph);
+                    }
+                    else
+                    {
+                        int wholeFreqLength = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_curve_data.Length;
+                        string[] TargetGraph = new string[wholeFreqLength];
+                        for (int i = 0; i < wholeFreqLength; i++)
+                        {
+                            double T_CurText = eqDrawBoardControl.picDate.wholeFreq[i];
+                            double T_MagText = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_curve_data[i];
+                            double T_PhaseText = 0;
+                            TargetGraph[i] = ((decimal)T_CurText).ToString("G") + "\t" +
+                                             ((decimal)T_MagText).ToString("G") + "\t" +
+                                             ((decimal)T_PhaseText).ToString("G");
+                        }
+                        //提供把一个字符串数组写入到一个文本文件的方法？
+                        File.WriteAllLines(Path, TargetGraph);
+                    }
+                    break;
+                default:
+                    break;
+            }
+
+        }
+        /// <summary>
+        /// This handler has an empty body, so scrolling has no effect here.
+        /// </summary>
+        private void scrollViewer_ScrollChanged(object sender, RoutedEventArgs e)
+        {
+
+        }
+
+        private void UserNumericUpDownControl_Loaded(object sender, RoutedEventArgs e)
+        {
+
+        }
+        #region 方法
+        /// <summary>
+        /// This method has an empty body. Calling it leaves all AutoEQ data as it was.
+        /// </summary>
+        public void clear_autoeq_data()
+        {
+
+        }
+        #endregion
+
+        /// <summary>
+        /// 清除AEQ
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnClearCurve_Click(object sender, RoutedEventArgs e)
+        {
+            ScreenButton btnSender = sender as ScreenButton;
+
+            User_State user = new User_State(DataCollection.GetInstance().systemSate);
+            switch (btnSender.Name)
+            {
+                // Clearing the source zeroes the raw, interpolated and design arrays over the
+                // display width. It also resets the offset gain and the stored path, so the
+                // channel looks as if nothing had been imported.
+                case "btnSourceClear":
+                    if (user.channel_Type == Channel_Type.InPut_Type)
+                    {
+                        for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                        {
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].inport_source_data[i] = 0;
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].base_source_data[i] = 0;
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                        }
+                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].OffsetGain = 0;
+
+                        // The offset-gain command is suppressed around the reset here as well, so
+                        // clearing does not raise a user-change action.
+                        AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => false;
+                        AutoEqViewModel.AutoEqDataModel.OffsetGain = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].OffsetGain;
+                        AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => true;
+
+                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].source_path = "";
+                        StructUserData.stAutoEqData.clear_designeq_param(((int)user.channel_Type), user.channel_ID);
+                    }
+                    else
+                    {
+                        for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                        {
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].inport_source_data[i] = 0;
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].base_source_data[i] = 0;
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                        }
+                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].OffsetGain = 0;
+
+                        AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => false;
+                        AutoEqViewModel.AutoEqDataModel.OffsetGain = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].OffsetGain;
+                        AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => true;
+
+                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].source_path = "";
+                        StructUserData.stAutoEqData.clear_designeq_param(((int)user.channel_Type), user.channel_ID);
+
+                    }
+                    // The source curve is redrawn once after either branch, from the zeroed data.
+                    update_source_curve();
+                    SourcefileText.Text = "";
+                    break;
+                // Clearing the target zeroes the imported target and the design data, then redraws
+                // the curve. The path and design parameters are cleared after the redraw; the
+                // redraw does not depend on them.
+                case "btnInTargetClear":
+                    if (user.channel_Type == Channel_Type.InPut_Type)
+                    {
+                        for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                        {
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].inport_target_data[i] = 0;
+                        }
+                        for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                        {
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                        }
+                    }
+                    else
+                    {
+                        for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].inport_target_data[i] = 0;
+                        for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                        {
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                        }
+                    }
+                    update_target_curve();
+                    targetFileText.Text = "";
+                    if (user.channel_Type == Channel_Type.InPut_Type)
+                        StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_path = "";
+                    else
+                        StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_path = "";
+                    StructUserData.stAutoEqData.clear_designeq_param(((int)user.channel_Type), user.channel_ID);
+                    break;
+                // A reset restores the target curve through clear_target_eq_curve instead of
+                // zeroing it. The design parameters are cleared afterwards, because they were
+                // computed against the previous target.
+                case "btnTargetReset":
+                    clear_target_eq_curve();
+                    StructUserData.stAutoEqData.clear_designeq_param(((int)user.channel_Type), user.channel_ID);
+                    break;
+
+                default:
+                    break;
+            }
+        }
+
+    }
+}

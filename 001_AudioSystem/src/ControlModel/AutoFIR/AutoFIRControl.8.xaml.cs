@@ -1,0 +1,359 @@
+using System.Windows;
+using System.Windows.Controls;
+using WPFUserControls.WPFUserControl.UserButton;
+using WPFUserControls.WPFUserControl.UserNumericUpDown;
+
+namespace AudioSystem.ControlModel.AutoFIR
+{
+    public partial class AutoFIRControl : UserControl
+    {
+        /// <summary>
+        /// Root stack order is amplitude board, phase board, curve buttons, curve check boxes, then
+        /// the five parameter panels.
+        /// </summary>
+        internal Border AutoFirAmpSpecDrawBoard;
+        internal Border AutoFirPhaseDrawBoard;
+        /// <summary>
+        /// All four curve buttons share CurveButtonClick, which has to tell them apart by sender.
+        /// </summary>
+        internal ScreenButton btnSource;
+        internal ScreenButton btnTarget;
+        internal ScreenButton btnDesign;
+        internal ScreenButton btnFinal;
+        /// <summary>
+        /// These are CheckBoxes, so any number of curves can be ticked at once; all seven share
+        /// CurveCheckBox_Click.
+        /// </summary>
+        internal CheckBox radioSource;
+        internal CheckBox radioImportTarget;
+        internal CheckBox radioDesignTarget;
+        internal CheckBox radioTarget;
+        internal CheckBox radioAutoEQTarget;
+        internal CheckBox radioAutoEQCurve;
+        internal CheckBox radioFinalCurve;
+        internal Grid SourceCurvePanel;
+        internal TextBox SourcefileText;
+        internal ScreenButton btnSourceOpenFile;
+        internal Label sourcelabel;
+        internal ScreenButton btnSourceClear;
+        internal Grid TargetCurvePanel;
+        internal Grid TargetInportPanel;
+        internal TextBox targetFileText;
+        internal ScreenButton btnTargetOpenFile;
+        internal ScreenButton btnInTargetClear;
+        /// <summary>
+        /// Shares btnImportCurve_Click with both open-file buttons, so that handler must tell them
+        /// apart by sender.
+        /// </summary>
+        internal ScreenButton btnExportTarget;
+        internal Label targetlabel;
+        internal Grid TargetDesignPanel;
+        internal Label Tonelabel;
+        /// <summary>
+        /// Wired to btnClearCurve_Click, the same handler as the two clear buttons.
+        /// </summary>
+        internal ScreenButton btnTargetReset;
+        /// <summary>
+        /// scrollViewer and scrollViewer_out share one ScrollChanged handler.
+        /// </summary>
+        internal ScrollViewer scrollViewer;
+        internal StackPanel autoEQTargetStackPanel;
+        internal Label serialLbl;
+        internal Label freqLbl;
+        internal Label gainLbl;
+        internal Label qvalLbl;
+        internal Label enableLbl;
+        internal Grid DesignCurvePanel;
+        internal Grid DesignParamPanel;
+        internal Label MinFreqLable;
+        /// <summary>
+        /// The view model's value-change switch has no case for the aeq names, so it leaves these
+        /// controls alone.
+        /// </summary>
+        internal UserNumericUpDownControl aeqMinFreq;
+        internal Label MaxFreqLable;
+        internal UserNumericUpDownControl aeqMaxFreq;
+        internal Label MinGainLable;
+        internal UserNumericUpDownControl aeqMinGain;
+        internal Label MaxGainLable;
+        internal UserNumericUpDownControl aeqMaxGain;
+        internal Label StartEQLable;
+        internal UserNumericUpDownControl aeqStartPoint;
+        internal Label EqNumLable;
+        internal UserNumericUpDownControl aeqNumBand;
+        internal ScreenButton btnFindFreq;
+        internal ScreenButton btnDefaultFreq;
+        internal ScreenButton btnAutoCalc;
+        internal UserNumericUpDownControl aeqOffsetGain;
+        internal Label AccurateGainLable;
+        internal Grid DesignEQPanel;
+        internal Label GenerateEQlabel;
+        internal ScrollViewer scrollViewer_out;
+        internal StackPanel autoEQDesignStackPanel;
+        internal Label EQnumlable;
+        internal Label freqlable;
+        internal Label gainlable;
+        internal Label qvallable;
+        internal Label enablelable;
+        internal Grid FinalCurvePanel;
+        internal ScreenButton btnFinalApply;
+        internal Label Finallabel;
+        internal Grid AFIRCurvePanel;
+        internal Grid AFIRParamPanel;
+        internal Label AFirMinFreqLable;
+        /// <summary>
+        /// The Name given to each AFir control is the key NumericUpDownValueChangeEvent switches
+        /// on; renaming one cuts it off from the stored parameters.
+        /// </summary>
+        internal UserNumericUpDownControl AFirMinFreq;
+        internal Label AFirMaxFreqLable;
+        internal UserNumericUpDownControl AFirMaxFreq;
+        internal Label AFirMinGainLable;
+        internal UserNumericUpDownControl AFirMinGain;
+        internal Label AFirMaxGainLable;
+        internal UserNumericUpDownControl AFirMaxGain;
+        internal Label AFirOrderLbl;
+        internal UserNumericUpDownControl AFirOrder;
+        internal ScreenButton btnAutoFirCalc;
+        internal UserNumericUpDownControl AFirOffsetGain;
+        internal Label AFirAccurateGainLable;
+        /// <summary>
+        /// No GroupName is set, so WPF makes these three mutually exclusive through their shared
+        /// parent AFIRParamPanel; all share RadioButton_Click.
+        /// </summary>
+        internal RadioButton radioMinPhase;
+        internal RadioButton radioLinearPhase;
+        internal RadioButton radioAutoPhase;
+
+        /// <summary>   Builds the named elements of the control and wires their events. </summary>
+        public void InitializeComponent()
+        {
+            AutoFirAmpSpecDrawBoard = new Border { Name = "AutoFirAmpSpecDrawBoard" };
+            AutoFirPhaseDrawBoard = new Border { Name = "AutoFirPhaseDrawBoard" };
+
+            btnSource = new ScreenButton { Name = "btnSource" };
+            btnSource.Click += CurveButtonClick;
+            btnTarget = new ScreenButton { Name = "btnTarget" };
+            btnTarget.Click += CurveButtonClick;
+            btnDesign = new ScreenButton { Name = "btnDesign" };
+            btnDesign.Click += CurveButtonClick;
+            btnFinal = new ScreenButton { Name = "btnFinal" };
+            btnFinal.Click += CurveButtonClick;
+
+            radioSource = new CheckBox { Name = "radioSource" };
+            radioSource.Click += CurveCheckBox_Click;
+            radioImportTarget = new CheckBox { Name = "radioImportTarget" };
+            radioImportTarget.Click += CurveCheckBox_Click;
+            radioDesignTarget = new CheckBox { Name = "radioDesignTarget" };
+            radioDesignTarget.Click += CurveCheckBox_Click;
+            radioTarget = new CheckBox { Name = "radioTarget" };
+            radioTarget.Click += CurveCheckBox_Click;
+            radioAutoEQTarget = new CheckBox { Name = "radioAutoEQTarget" };
+            radioAutoEQTarget.Click += CurveCheckBox_Click;
+            radioAutoEQCurve = new CheckBox { Name = "radioAutoEQCurve" };
+            radioAutoEQCurve.Click += CurveCheckBox_Click;
+            radioFinalCurve = new CheckBox { Name = "radioFinalCurve" };
+            radioFinalCurve.Click += CurveCheckBox_Click;
+
+            SourceCurvePanel = new Grid { Name = "SourceCurvePanel" };
+            SourcefileText = new TextBox { Name = "SourcefileText" };
+            btnSourceOpenFile = new ScreenButton { Name = "btnSourceOpenFile" };
+            btnSourceOpenFile.Click += btnImportCurve_Click;
+            sourcelabel = new Label { Name = "sourcelabel" };
+            btnSourceClear = new ScreenButton { Name = "btnSourceClear" };
+            btnSourceClear.Click += btnClearCurve_Click;
+            SourceCurvePanel.Children.Add(SourcefileText);
+            SourceCurvePanel.Children.Add(btnSourceOpenFile);
+            SourceCurvePanel.Children.Add(sourcelabel);
+            SourceCurvePanel.Children.Add(btnSourceClear);
+
+            TargetCurvePanel = new Grid { Name = "TargetCurvePanel" };
+            TargetInportPanel = new Grid { Name = "TargetInportPanel" };
+            targetFileText = new TextBox { Name = "targetFileText" };
+            btnTargetOpenFile = new ScreenButton { Name = "btnTargetOpenFile" };
+            btnTargetOpenFile.Click += btnImportCurve_Click;
+            btnInTargetClear = new ScreenButton { Name = "btnInTargetClear" };
+            btnInTargetClear.Click += btnClearCurve_Click;
+            btnExportTarget = new ScreenButton { Name = "btnExportTarget" };
+            btnExportTarget.Click += btnImportCurve_Click;
+            targetlabel = new Label { Name = "targetlabel" };
+            TargetInportPanel.Children.Add(targetFileText);
+            TargetInportPanel.Children.Add(btnTargetOpenFile);
+            TargetInportPanel.Children.Add(btnInTargetClear);
+            TargetInportPanel.Children.Add(btnExportTarget);
+            TargetInportPanel.Children.Add(targetlabel);
+
+            TargetDesignPanel = new Grid { Name = "TargetDesignPanel" };
+            Tonelabel = new Label { Name = "Tonelabel" };
+            btnTargetReset = new ScreenButton { Name = "btnTargetReset" };
+            btnTargetReset.Click += btnClearCurve_Click;
+            scrollViewer = new ScrollViewer { Name = "scrollViewer" };
+            scrollViewer.ScrollChanged += scrollViewer_ScrollChanged;
+            autoEQTargetStackPanel = new StackPanel { Name = "autoEQTargetStackPanel" };
+            scrollViewer.Content = autoEQTargetStackPanel;
+            serialLbl = new Label { Name = "serialLbl" };
+            freqLbl = new Label { Name = "freqLbl" };
+            gainLbl = new Label { Name = "gainLbl" };
+            qvalLbl = new Label { Name = "qvalLbl" };
+            enableLbl = new Label { Name = "enableLbl" };
+            TargetDesignPanel.Children.Add(Tonelabel);
+            TargetDesignPanel.Children.Add(btnTargetReset);
+            TargetDesignPanel.Children.Add(scrollViewer);
+            TargetDesignPanel.Children.Add(serialLbl);
+            TargetDesignPanel.Children.Add(freqLbl);
+            TargetDesignPanel.Children.Add(gainLbl);
+            TargetDesignPanel.Children.Add(qvalLbl);
+            TargetDesignPanel.Children.Add(enableLbl);
+            TargetCurvePanel.Children.Add(TargetInportPanel);
+            TargetCurvePanel.Children.Add(TargetDesignPanel);
+
+            DesignCurvePanel = new Grid { Name = "DesignCurvePanel" };
+            DesignParamPanel = new Grid { Name = "DesignParamPanel" };
+            MinFreqLable = new Label { Name = "MinFreqLable" };
+            aeqMinFreq = new UserNumericUpDownControl { Name = "aeqMinFreq" };
+            aeqMinFreq.Loaded += UserNumericUpDownControl_Loaded;
+            MaxFreqLable = new Label { Name = "MaxFreqLable" };
+            aeqMaxFreq = new UserNumericUpDownControl { Name = "aeqMaxFreq" };
+            aeqMaxFreq.Loaded += UserNumericUpDownControl_Loaded;
+            MinGainLable = new Label { Name = "MinGainLable" };
+            aeqMinGain = new UserNumericUpDownControl { Name = "aeqMinGain" };
+            aeqMinGain.Loaded += UserNumericUpDownControl_Loaded;
+            MaxGainLable = new Label { Name = "MaxGainLable" };
+            aeqMaxGain = new UserNumericUpDownControl { Name = "aeqMaxGain" };
+            aeqMaxGain.Loaded += UserNumericUpDownControl_Loaded;
+            StartEQLable = new Label { Name = "StartEQLable" };
+            aeqStartPoint = new UserNumericUpDownControl { Name = "aeqStartPoint" };
+            aeqStartPoint.Loaded += UserNumericUpDownControl_Loaded;
+            EqNumLable = new Label { Name = "EqNumLable" };
+            aeqNumBand = new UserNumericUpDownControl { Name = "aeqNumBand" };
+            aeqNumBand.Loaded += UserNumericUpDownControl_Loaded;
+            btnFindFreq = new ScreenButton { Name = "btnFindFreq" };
+            btnFindFreq.Click += btnOperation_Click;
+            btnDefaultFreq = new ScreenButton { Name = "btnDefaultFreq" };
+            btnDefaultFreq.Click += btnOperation_Click;
+            btnAutoCalc = new ScreenButton { Name = "btnAutoCalc" };
+            btnAutoCalc.Click += btnOperation_Click;
+            aeqOffsetGain = new UserNumericUpDownControl { Name = "aeqOffsetGain" };
+            aeqOffsetGain.Loaded += UserNumericUpDownControl_Loaded;
+            AccurateGainLable = new Label { Name = "AccurateGainLable" };
+            DesignParamPanel.Children.Add(MinFreqLable);
+            DesignParamPanel.Children.Add(aeqMinFreq);
+            DesignParamPanel.Children.Add(MaxFreqLable);
+            DesignParamPanel.Children.Add(aeqMaxFreq);
+            DesignParamPanel.Children.Add(MinGainLable);
+            DesignParamPanel.Children.Add(aeqMinGain);
+            DesignParamPanel.Children.Add(MaxGainLable);
+            DesignParamPanel.Children.Add(aeqMaxGain);
+            DesignParamPanel.Children.Add(StartEQLable);
+            DesignParamPanel.Children.Add(aeqStartPoint);
+            DesignParamPanel.Children.Add(EqNumLable);
+            DesignParamPanel.Children.Add(aeqNumBand);
+            DesignParamPanel.Children.Add(btnFindFreq);
+            DesignParamPanel.Children.Add(btnDefaultFreq);
+            DesignParamPanel.Children.Add(btnAutoCalc);
+            DesignParamPanel.Children.Add(aeqOffsetGain);
+            DesignParamPanel.Children.Add(AccurateGainLable);
+
+            DesignEQPanel = new Grid { Name = "DesignEQPanel" };
+            GenerateEQlabel = new Label { Name = "GenerateEQlabel" };
+            scrollViewer_out = new ScrollViewer { Name = "scrollViewer_out" };
+            scrollViewer_out.ScrollChanged += scrollViewer_ScrollChanged;
+            autoEQDesignStackPanel = new StackPanel { Name = "autoEQDesignStackPanel" };
+            scrollViewer_out.Content = autoEQDesignStackPanel;
+            EQnumlable = new Label { Name = "EQnumlable" };
+            freqlable = new Label { Name = "freqlable" };
+            gainlable = new Label { Name = "gainlable" };
+            qvallable = new Label { Name = "qvallable" };
+            enablelable = new Label { Name = "enablelable" };
+            DesignEQPanel.Children.Add(GenerateEQlabel);
+            DesignEQPanel.Children.Add(scrollViewer_out);
+            DesignEQPanel.Children.Add(EQnumlable);
+            DesignEQPanel.Children.Add(freqlable);
+            DesignEQPanel.Children.Add(gainlable);
+            DesignEQPanel.Children.Add(qvallable);
+            DesignEQPanel.Children.Add(enablelable);
+            DesignCurvePanel.Children.Add(DesignParamPanel);
+            DesignCurvePanel.Children.Add(DesignEQPanel);
+
+            FinalCurvePanel = new Grid { Name = "FinalCurvePanel" };
+            btnFinalApply = new ScreenButton { Name = "btnFinalApply" };
+            btnFinalApply.Click += btnOperation_Click;
+            Finallabel = new Label { Name = "Finallabel" };
+            FinalCurvePanel.Children.Add(btnFinalApply);
+            FinalCurvePanel.Children.Add(Finallabel);
+
+            AFIRCurvePanel = new Grid { Name = "AFIRCurvePanel" };
+            AFIRParamPanel = new Grid { Name = "AFIRParamPanel" };
+            AFirMinFreqLable = new Label { Name = "AFirMinFreqLable" };
+            AFirMinFreq = new UserNumericUpDownControl { Name = "AFirMinFreq" };
+            AFirMinFreq.Loaded += UserNumericUpDownControl_Loaded;
+            AFirMaxFreqLable = new Label { Name = "AFirMaxFreqLable" };
+            AFirMaxFreq = new UserNumericUpDownControl { Name = "AFirMaxFreq" };
+            AFirMaxFreq.Loaded += UserNumericUpDownControl_Loaded;
+            AFirMinGainLable = new Label { Name = "AFirMinGainLable" };
+            AFirMinGain = new UserNumericUpDownControl { Name = "AFirMinGain" };
+            AFirMinGain.Loaded += UserNumericUpDownControl_Loaded;
+            AFirMaxGainLable = new Label { Name = "AFirMaxGainLable" };
+            AFirMaxGain = new UserNumericUpDownControl { Name = "AFirMaxGain" };
+            AFirMaxGain.Loaded += UserNumericUpDownControl_Loaded;
+            AFirOrderLbl = new Label { Name = "AFirOrderLbl" };
+            AFirOrder = new UserNumericUpDownControl { Name = "AFirOrder" };
+            AFirOrder.Loaded += UserNumericUpDownControl_Loaded;
+            btnAutoFirCalc = new ScreenButton { Name = "btnAutoFirCalc" };
+            btnAutoFirCalc.Click += btnOperation_Click;
+            AFirOffsetGain = new UserNumericUpDownControl { Name = "AFirOffsetGain" };
+            AFirOffsetGain.Loaded += UserNumericUpDownControl_Loaded;
+            AFirAccurateGainLable = new Label { Name = "AFirAccurateGainLable" };
+            radioMinPhase = new RadioButton { Name = "radioMinPhase" };
+            radioMinPhase.Click += RadioButton_Click;
+            radioLinearPhase = new RadioButton { Name = "radioLinearPhase" };
+            radioLinearPhase.Click += RadioButton_Click;
+            radioAutoPhase = new RadioButton { Name = "radioAutoPhase" };
+            radioAutoPhase.Click += RadioButton_Click;
+            AFIRParamPanel.Children.Add(AFirMinFreqLable);
+            AFIRParamPanel.Children.Add(AFirMinFreq);
+            AFIRParamPanel.Children.Add(AFirMaxFreqLable);
+            AFIRParamPanel.Children.Add(AFirMaxFreq);
+            AFIRParamPanel.Children.Add(AFirMinGainLable);
+            AFIRParamPanel.Children.Add(AFirMinGain);
+            AFIRParamPanel.Children.Add(AFirMaxGainLable);
+            AFIRParamPanel.Children.Add(AFirMaxGain);
+            AFIRParamPanel.Children.Add(AFirOrderLbl);
+            AFIRParamPanel.Children.Add(AFirOrder);
+            AFIRParamPanel.Children.Add(btnAutoFirCalc);
+            AFIRParamPanel.Children.Add(AFirOffsetGain);
+            AFIRParamPanel.Children.Add(AFirAccurateGainLable);
+            AFIRParamPanel.Children.Add(radioMinPhase);
+            AFIRParamPanel.Children.Add(radioLinearPhase);
+            AFIRParamPanel.Children.Add(radioAutoPhase);
+            AFIRCurvePanel.Children.Add(AFIRParamPanel);
+
+            StackPanel curveButtons = new StackPanel { Orientation = Orientation.Horizontal };
+            curveButtons.Children.Add(btnSource);
+            curveButtons.Children.Add(btnTarget);
+            curveButtons.Children.Add(btnDesign);
+            curveButtons.Children.Add(btnFinal);
+
+            StackPanel curveChecks = new StackPanel { Orientation = Orientation.Horizontal };
+            curveChecks.Children.Add(radioSource);
+            curveChecks.Children.Add(radioImportTarget);
+            curveChecks.Children.Add(radioDesignTarget);
+            curveChecks.Children.Add(radioTarget);
+            curveChecks.Children.Add(radioAutoEQTarget);
+            curveChecks.Children.Add(radioAutoEQCurve);
+            curveChecks.Children.Add(radioFinalCurve);
+
+            StackPanel root = new StackPanel();
+            root.Children.Add(AutoFirAmpSpecDrawBoard);
+            root.Children.Add(AutoFirPhaseDrawBoard);
+            root.Children.Add(curveButtons);
+            root.Children.Add(curveChecks);
+            root.Children.Add(SourceCurvePanel);
+            root.Children.Add(TargetCurvePanel);
+            root.Children.Add(DesignCurvePanel);
+            root.Children.Add(FinalCurvePanel);
+            root.Children.Add(AFIRCurvePanel);
+            Content = root;
+        }
+    }
+}

@@ -1,0 +1,152 @@
+namespace MyCommonFiles.MyModelClass.MyEnumClass
+{
+    /// <summary>
+    /// FIR滤波器类型
+    /// </summary>
+    public enum FirType
+    {
+        /// <summary>
+        /// The members have implicit values from 0, so this is 0 and WIN_ALL_PASS_TYPE is 4.
+        /// </summary>
+        WIN_LOW_PASS_TYPE,
+        WIN_HIGH_PASS_TYPE,
+        WIN_BAND_PASS_TYPE,
+        WIN_BAND_STOP_TYPE,
+        //利用FIR系数来实现该IIR滤波器
+        WIN_ALL_PASS_TYPE,
+    };
+    /// <summary>
+    ///  模块的类型
+    /// </summary>
+    public enum Module_Type
+    {
+        /// <summary>
+        /// Every member after this one takes the previous value plus one, so adding, removing or
+        /// reordering a member renumbers all later members.
+        /// </summary>
+        MUTE_BASIC_COEFS = 0,                                         //MUTE
+        GAIN_BASIC_COEFS,                                             //加减                                                 
+        POLAR_BASIC_COEFS,                                            //极性转换
+        DELAY_BASIC_COEFS,                                            //延时
+
+        /// <summary>
+        /// The equalizer bands run in one unbroken block: EQ1 is 4 and EQ31 is 34, so EQ n equals
+        /// EQ1 plus n minus 1.
+        /// </summary>
+        EQ1_PARAM_COEFS,                            // 均衡器1
+        EQ2_PARAM_COEFS,                            //均衡器2
+        EQ3_PARAM_COEFS,                            //均衡器3
+        EQ4_PARAM_COEFS,                            //均衡器4
+        EQ5_PARAM_COEFS,                            //均衡器5
+        EQ6_PARAM_COEFS,                            //均衡器6
+        EQ7_PARAM_COEFS,                            //均衡器7
+        EQ8_PARAM_COEFS,                            //均衡器8
+        EQ9_PARAM_COEFS,                            //均衡器9
+        EQ10_PARAM_COEFS,                           //均衡器10
+        EQ11_PARAM_COEFS,                           //均衡器11 
+        EQ12_PARAM_COEFS,                           //均衡器12
+        EQ13_PARAM_COEFS,                           //均衡器13
+        EQ14_PARAM_COEFS,                           //均衡器14
+        EQ15_PARAM_COEFS,                           //均衡器15
+        EQ16_PARAM_COEFS,                           //均衡器16 
+        EQ17_PARAM_COEFS,                           //均衡器17 
+        EQ18_PARAM_COEFS,                           //均衡器18 
+        EQ19_PARAM_COEFS,                           //均衡器19 
+        EQ20_PARAM_COEFS,                           //均衡器20 
+        EQ21_PARAM_COEFS,                           //均衡器21
+        EQ22_PARAM_COEFS,                           //均衡器22
+        EQ23_PARAM_COEFS,                           //均衡器23
+        EQ24_PARAM_COEFS,                           //均衡器24
+        EQ25_PARAM_COEFS,                           //均衡器25
+        EQ26_PARAM_COEFS,                           //均衡器26 
+        EQ27_PARAM_COEFS,                           //均衡器27 
+        EQ28_PARAM_COEFS,                           //均衡器28 
+        EQ29_PARAM_COEFS,                           //均衡器29 
+        EQ30_PARAM_COEFS,                           //均衡器30 
+        EQ31_PARAM_COEFS,                           //均衡器31
+
+        /// <summary>
+        /// This member follows EQ31 and is 35, so a new equalizer band added above shifts it and
+        /// every member below it.
+        /// </summary>
+        DYNEQ1_PARAM_COEFS,                         //动态均衡器1
+        DYNEQ2_PARAM_COEFS,                         //动态均衡器2
+        DYNEQ3_PARAM_COEFS,                         //动态均衡器3
+        HIGHPASS_PARAM_COEFS,                       //高通滤波器
+        LOWPASS_PARAM_COEFS,                        //低通滤波器
+        CMPS_PARAM_COEFS,                           //压缩器
+        LIMIT_PARAM_COEFS,                          //限幅器
+        EXPANDER_PARAM_COEFS,                      //扩展器
+
+        INPUTSOURCE_PARAM_COEFS,                    //输入参量
+        REVERB_PARAM_COEFS,                         //混响
+
+        AGC_PARAM_COEFS,                            //自动增益 
+        NS_PARAM_COEFS,                             //降噪
+        NHS_PARAM_COEFS,                            //声反馈
+        FREQSHILFT_PARAM_COEFS,                     //移频
+
+        FIR_PARAM_COEFS,                            //FIR的参数
+        FIR_INPORT_PARAM_COEFS,                     //FIR输入选择参数
+
+        MODULEENABLE_PARAM_COEFS,
+
+        MIXER_PARA_COEFS,                           //混音模块参数
+
+        NHS_GAIN_COEFS,
+
+        BASE_PARAM_COEFS,                           //反馈消除器
+
+        //系统模块的参数
+        SYSTEM_CONFIG_COEFS,                        //配置发送
+        /// <summary>
+        /// With the values counted from MUTE at 0, this member is 56 and AES_BASIC_COEFS after it
+        /// is 57.
+        /// </summary>
+        SYSTEM_ESC,                                 //ESC
+
+        AES_BASIC_COEFS,
+
+
+    };
+    /// <summary>
+    /// 读写的类型
+    /// </summary>
+    public enum ReadAndWrite_Type
+    {
+        /// <summary>
+        /// READ is 0, so a default or unset value of this type reads as READ, not WRITE.
+        /// </summary>
+        READ,
+        WRITE,
+
+    };
+
+    /// <summary>
+    /// 窗函数类型
+    /// </summary>
+    public enum WinType
+    {
+        /// <summary>
+        /// The values count up from 0 in listed order: wtKAISER is 0, wtNONE is 14 and wtTEST is
+        /// 15, so inserting a member shifts every later value.
+        /// </summary>
+        wtKAISER,
+        wtHANNING,
+        wtHAMMING,
+        wtBLACKMAN,
+        wtFLATTOP,
+        wtBLACKMAN_HARRIS,
+        wtBLACKMAN_NUTTALL,
+        wtNUTTALL,
+        wtKAISER_BESSEL,
+        wtTRAPEZOID,
+        wtGAUSS,
+        wtSINE,
+        wtSINC,
+        wtFIRSTWINDOW,
+        wtNONE,
+        wtTEST,
+
+    }
+}
