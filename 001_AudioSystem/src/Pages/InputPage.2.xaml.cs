@@ -303,7 +303,7 @@ namespace AudioSystem.Pages
 
                 // The band limit depends on channel direction and is read from the project
                 // information of the connected model.
-                if (user_state.channel_Type == Channel_Type.INPUT)
+                if (user_state.channel_Type == Channel_Type.CHANNEL_IN)
                     maxEQ = DataCollection.GetProjectInfo("InMaxEqNum");
                 else
                     maxEQ = DataCollection.GetProjectInfo("OutMaxEqNum");
@@ -318,7 +318,7 @@ namespace AudioSystem.Pages
 
                 // Band data is written only when the current channel is an input. On other channel
                 // types the imported bands are counted but not stored.
-                if (user_state.channel_Type == Channel_Type.INPUT)
+                if (user_state.channel_Type == Channel_Type.CHANNEL_IN)
                 {
                     for (int i = 0; i < checkNum; i++)
                     {
@@ -354,7 +354,7 @@ namespace AudioSystem.Pages
             //保存LPF参数到本地结构体
             if (lpfExist)
             {
-                if (user_state.channel_Type == Channel_Type.INPUT)
+                if (user_state.channel_Type == Channel_Type.CHANNEL_IN)
                 {
                     user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
 
@@ -387,7 +387,7 @@ namespace AudioSystem.Pages
             //保存HPF参数到本地结构体
             if (hpfExist)
             {
-                if (user_state.channel_Type == Channel_Type.INPUT)
+                if (user_state.channel_Type == Channel_Type.CHANNEL_IN)
                 {
                     user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
 
@@ -418,7 +418,7 @@ namespace AudioSystem.Pages
             }
 
             //数据有效时更新画板数据
-            if((eqCount != 0 || lpfExist || hpfExist) && user_state.channel_Type == Channel_Type.INPUT)
+            if((eqCount != 0 || lpfExist || hpfExist) && user_state.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 ChangeEqualizerData();
                 ChangeEqDrawBoardData();
@@ -437,7 +437,7 @@ namespace AudioSystem.Pages
             //发送指令
             User_State user_state = new User_State(DataCollection.GetInstance().systemSate);
 
-            user_state.channel_Type = Channel_Type.INPUT;
+            user_state.channel_Type = Channel_Type.CHANNEL_IN;
 
             user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
 
@@ -498,7 +498,7 @@ namespace AudioSystem.Pages
             EqualizerControl eq = EqualizerContent.Content as EqualizerControl;
             User_State user_state = new User_State(DataCollection.GetInstance().systemSate);
 
-            user_state.channel_Type = Channel_Type.INPUT;
+            user_state.channel_Type = Channel_Type.CHANNEL_IN;
 
             user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
 
@@ -665,7 +665,7 @@ namespace AudioSystem.Pages
             {
                 User_State user_state = new User_State(DataCollection.GetInstance().systemSate);
 
-                user_state.channel_Type = Channel_Type.INPUT;
+                user_state.channel_Type = Channel_Type.CHANNEL_IN;
 
                 user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
 

@@ -114,7 +114,7 @@ namespace AudioSystem.Pages
                 getDelayData = true;
                 // writeSate is shared by every block, so the mode and both IDs must be set again
                 // before each Data_handle call.
-                writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.Write;
+                writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
                 writeSate.module_ID = 3;
                 writeSate.data_ID = 3;
                 DataCollection.GetInstance().handleBaseData.Data_handle(writeSate, _delayVal);
@@ -142,7 +142,7 @@ namespace AudioSystem.Pages
             {
                 phaseVal = (bool)jsondata["polar"];
                 getRiseData = true;
-                writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.Write;
+                writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
                 writeSate.module_ID = 2;
                 writeSate.data_ID = 2;
                 DataCollection.GetInstance().handleBaseData.Data_handle(writeSate, phaseVal);
@@ -156,7 +156,7 @@ namespace AudioSystem.Pages
             {
                 gainVal = (double)jsondata["gain"];
                 getReverbData = true;
-                writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.Write;
+                writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
                 writeSate.module_ID = 1;
                 writeSate.data_ID = 1;
                 DataCollection.GetInstance().handleBaseData.Data_handle(writeSate,gainVal);

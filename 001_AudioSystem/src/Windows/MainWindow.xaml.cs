@@ -453,7 +453,7 @@ namespace AudioSystem.Windows
             user.channel_Type = MyEnumClass.Channel_Type.CHANNEL_IN;
             user.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.READ;
             user.channel_ID = 0x00;
-            user.module_ID = (byte)MyEnumClass.Module_ID.HELD4;
+            user.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
             // The result is cast to bool, so this relies on Data_handle returning a boolean for a
             // read of this module.
             bool isInvert = (bool)hba.Data_handle(user, flagTem);
@@ -478,7 +478,7 @@ namespace AudioSystem.Windows
             user.channel_Type = MyEnumClass.Channel_Type.CHANNEL_IN;
             user.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.READ;
             user.channel_ID = 0x02;
-            user.module_ID = (byte)MyEnumClass.Module_ID.HELD4;
+            user.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
             isInvert = (bool)hba.Data_handle(user, flagTem);
 
             toInt = 0;
@@ -525,7 +525,7 @@ namespace AudioSystem.Windows
                     // Channel 0 addresses the AB pair; the CD pair below uses channel 2, matching
                     // the reads in ABCDRadio_Update.
                     user.channel_ID = 0x00;
-                    user.module_ID = (byte)MyEnumClass.Module_ID.HELD4;
+                    user.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
                     user.dataFrame_Type = MyEnumClass.DataFrame_Type.ABCD;
                     isInvert = (byte)(abValue & 0x01);
                     isInvert_True = true;
@@ -539,7 +539,7 @@ namespace AudioSystem.Windows
                     user2.channel_Type = MyEnumClass.Channel_Type.CHANNEL_IN;
                     user2.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
                     user2.channel_ID = 0x02;
-                    user2.module_ID = (byte)MyEnumClass.Module_ID.HELD4;
+                    user2.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
                     user2.dataFrame_Type = MyEnumClass.DataFrame_Type.ABCD;
                     isInvert = (byte)(cdValue & 0x01);
                     isInvert_True = true;

@@ -28,10 +28,9 @@ namespace MyCommonFiles.MyMethods
         /// <returns></returns>
         public static UInt16 FreqValueToScale(double value)
         {
-            // The inverse uses a base of 10 rather than the 19.7 used above, so the round trip
-            // does not return the same value. Values below the base go negative and wrap when cast
-            // to UInt16.
-            return (UInt16)(Math.Log(value / 10, 2) * 36 + 0.5);
+            // Inverse of the mapping above, on the same 19.7 Hz base. Values below the base go
+            // negative and wrap when cast to UInt16.
+            return (UInt16)(Math.Log(value / 19.7, 2) * 36 + 0.5);
         }
 
         /// <summary>
@@ -72,14 +71,13 @@ namespace MyCommonFiles.MyMethods
 
         public static UInt16 QValueValueToScale(double value)
         {
-            // Solves the Q formula above for bw, since 2^(bw/2) = (1 + sqrt(1 + 4Q^2)) / (2Q); it
-            // rounds by adding only 0.05, not 0.5.
+            // Solves the Q formula above for bw, since 2^(bw/2) = (1 + sqrt(1 + 4Q^2)) / (2Q).
             double q = 1 + Math.Sqrt(1 + 4 * value * value);
             double data = q / (2 * value);
             double temp = Math.Log(2.0);
             double d = 2 * Math.Log(data) / temp;
             double result = 100 * (d - 0.05);
-            return (UInt16)(result + 0.05);
+            return (UInt16)(result + 0.5);
         }
 
         /// <summary>
@@ -97,7 +95,7 @@ namespace MyCommonFiles.MyMethods
         public static UInt16 SlopeValueToScale(double value)
         {
             double result = 100 * (value - 0.05);
-            return (UInt16)(result + 0.05);
+            return (UInt16)(result + 0.5);
         }
     }
 }

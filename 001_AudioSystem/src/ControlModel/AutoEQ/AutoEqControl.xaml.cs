@@ -149,7 +149,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                                     decimal checked_dec = decimal.Parse(sArry3[j], System.Globalization.NumberStyles.Float);
                                     sNum = checked_dec.ToString();
                                 }
-                                if (user.channel_Type == Channel_Type.InPut_Type)
+                                if (user.channel_Type == Channel_Type.CHANNEL_IN)
                                 {
                                     // len is read again for each field, so all three columns of
                                     // one row land at the same index. It only advances after the
@@ -172,7 +172,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                                     if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum);
                                 }
                             }
-                            if (user.channel_Type == Channel_Type.InPut_Type)
+                            if (user.channel_Type == Channel_Type.CHANNEL_IN)
                             {
                                 // This is a postfix increment: line_source receives the old count,
                                 // and that value is overwritten at line 158. Only the side effect
@@ -185,14 +185,14 @@ namespace AudioSystem.ControlModel.AutoEQ
                             }
                         }
                     }
-                    if (user.channel_Type == Channel_Type.InPut_Type) line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len;
+                    if (user.channel_Type == Channel_Type.CHANNEL_IN) line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len;
                     else line_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.len;
                     // Interpolation needs more than two points. With 0 to 2 valid rows, nothing
                     // downstream changes: the curve, offset, path and design stay as they were,
                     // even though the read buffer was reset.
                     if ((line_source > 2) && (line_source <= sourceLines.Length))
                     {
-                        if (user.channel_Type == Channel_Type.InPut_Type)
+                        if (user.channel_Type == Channel_Type.CHANNEL_IN)
                         {
                             // The raw points are resampled onto the display grid (wholeFreq,
                             // lineWidth points) and written to base_source_data. The curve is
@@ -305,7 +305,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                                     decimal checked_dec = decimal.Parse(sArry4[j], System.Globalization.NumberStyles.Float);
                                     sNum = checked_dec.ToString();
                                 }
-                                if (user.channel_Type == Channel_Type.InPut_Type)
+                                if (user.channel_Type == Channel_Type.CHANNEL_IN)
                                 {
                                     line_target_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
 
@@ -324,7 +324,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                                     if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum);
                                 }
                             }
-                            if (user.channel_Type == Channel_Type.InPut_Type)
+                            if (user.channel_Type == Channel_Type.CHANNEL_IN)
                             {
                                 line_target_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len++;
                             }
@@ -334,13 +334,13 @@ namespace AudioSystem.ControlModel.AutoEQ
                             }
                         }
                     }
-                    if (user.channel_Type == Channel_Type.InPut_Type) line_target_target = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
+                    if (user.channel_Type == Channel_Type.CHANNEL_IN) line_target_target = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
                     else line_target_target = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
                     // Fewer than three valid target rows leaves the existing target curve, path
                     // and design untouched.
                     if ((line_target_target > 2) && (line_target_target <= targetLines.Length))
                     {
-                        if (user.channel_Type == Channel_Type.InPut_Type)
+                        if (user.channel_Type == Channel_Type.CHANNEL_IN)
                         {
                             // The interpolated target goes into inport_target_data. The source
                             // offset gain is not touched by a target import.
@@ -407,7 +407,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                     {
                         return;
                     }
-                    if (user.channel_Type == Channel_Type.InPut_Type)
+                    if (user.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         // The row count comes from target_curve_data. wholeFreq is indexed with
                         // the same i, so it must be at least as long.
@@ -493,7 +493,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                 // display width. It also resets the offset gain and the stored path, so the
                 // channel looks as if nothing had been imported.
                 case "btnSourceClear":
-                    if (user.channel_Type == Channel_Type.InPut_Type)
+                    if (user.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
                         {
@@ -538,7 +538,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                 // the curve. The path and design parameters are cleared after the redraw; the
                 // redraw does not depend on them.
                 case "btnInTargetClear":
-                    if (user.channel_Type == Channel_Type.InPut_Type)
+                    if (user.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
                         {
@@ -560,7 +560,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                     }
                     update_target_curve();
                     targetFileText.Text = "";
-                    if (user.channel_Type == Channel_Type.InPut_Type)
+                    if (user.channel_Type == Channel_Type.CHANNEL_IN)
                         StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_path = "";
                     else
                         StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_path = "";

@@ -89,7 +89,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                             // other channel type uses stOutAutoFIRParam. Both are indexed by
                             // userStateTemp.channel_ID, taken from the state object built when the
                             // button was pressed.
-                            if (userStateTemp.channel_Type == MyEnumClass.Channel_Type.IPC)
+                            if (userStateTemp.channel_Type == MyEnumClass.Channel_Type.CHANNEL_IN)
                             {
 
                                 {
@@ -320,8 +320,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                 // Every frame sent below goes out as a Set207 write carrying
                                 // userStateTemp. The input branch and the output branch both set
                                 // this frame type.
-                                userStateTemp.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.Write;
-                                if (userStateTemp.channel_Type == MyEnumClass.Channel_Type.IPC)
+                                userStateTemp.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
+                                if (userStateTemp.channel_Type == MyEnumClass.Channel_Type.CHANNEL_IN)
                                 {
                                     userStateTemp.dataFrame_Type = MyEnumClass.DataFrame_Type.Set207;
                                     if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)

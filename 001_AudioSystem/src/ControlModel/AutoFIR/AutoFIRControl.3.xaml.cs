@@ -183,7 +183,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         p = d.ToString();
                                     }
 
-                                    if (userState.channel_Type == Channel_Type.Input)
+                                    if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                                     {
                                         // The index is read from len but len is only advanced
                                         // after the whole row, so columns 0, 1 and 2 all land at
@@ -207,7 +207,7 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                                 // len is advanced once per accepted row and ends up as the number
                                 // of stored points.
-                                if (userState.channel_Type == Channel_Type.Input)
+                                if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                                 {
                                     i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.len;
                                     StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.len++;
@@ -220,7 +220,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                             }
                         }
 
-                        if (userState.channel_Type == Channel_Type.Input)
+                        if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                             i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.len;
                         else
                             i_index = StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.len;
@@ -230,7 +230,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                         // nothing is replaced: the previous curve, path and offset all stay.
                         if (i_index > 2 && i_index <= strs.Length)
                         {
-                            if (userState.channel_Type == Channel_Type.Input)
+                            if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                             {
                                 // The magnitude column is resampled onto the amplitude board's
                                 // wholeFreq grid, lineWidth points, into base_source_data.
@@ -297,7 +297,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                             // amplitude and phase design arrays are zeroed. Both loops use the
                             // amplitude board's lineWidth, which means both design arrays must
                             // hold at least that many points.
-                            if (userState.channel_Type == Channel_Type.Input)
+                            if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                             {
                                 for (int j = 0; j < FirAmpDrawBoardControl.picDate.lineWidth; j++)
                                 {
@@ -381,7 +381,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         p = d.ToString();
                                     }
 
-                                    if (userState.channel_Type == Channel_Type.Input)
+                                    if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                                     {
                                         i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.len;
 
@@ -398,7 +398,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         if (j == 2) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.phase[i_index] = Convert.ToDouble(p);
                                     }
                                 }
-                                if (userState.channel_Type == Channel_Type.Input)
+                                if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                                 {
                                     i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.len;
                                     StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.len++;
@@ -410,7 +410,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                 }
                             }
                         }
-                        if (userState.channel_Type == Channel_Type.Input)
+                        if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                             i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.len;
                         else
                             i_index = StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.len;
@@ -418,7 +418,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                         // target curve and path in place.
                         if (i_index > 2 && i_index <= strs.Length)
                         {
-                            if (userState.channel_Type == Channel_Type.Input)
+                            if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                             {
                                 MyMethod.spec_interpolation(
                                     StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.freq,
@@ -449,7 +449,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                             }
                             // The designed curves are cleared after a target change too, because
                             // they were computed for the old target.
-                            if (userState.channel_Type == Channel_Type.Input)
+                            if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                             {
                                 for (int j = 0; j < FirAmpDrawBoardControl.picDate.lineWidth; j++)
                                 {
@@ -488,7 +488,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     string selectPath = sfd.FileName;
                     if (selectPath == "") return;
                     //以下写入更新的数据
-                    if (userState.channel_Type == Channel_Type.Input)
+                    if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         // The row count follows target_curve_data. wholeFreq is indexed with the
                         // same i, so it must be at least as long as the target curve.

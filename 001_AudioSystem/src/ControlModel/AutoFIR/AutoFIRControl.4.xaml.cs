@@ -35,7 +35,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             switch (btn.Name)
             {
                 case "btnSourceClear":
-                    if (userState.channel_Type == Channel_Type.OutputChannel)
+                    if (userState.channel_Type == Channel_Type.CHANNEL_OUT)
                     {
                         // Every per-point array must hold at least lineWidth entries, because all
                         // of them are cleared up to that bound.
@@ -99,7 +99,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // Clears the imported target magnitude and phase, along with the filter designed
                 // from them.
                 case "btnInTargetClear":
-                    if (userState.channel_Type == Channel_Type.OutputChannel)
+                    if (userState.channel_Type == Channel_Type.CHANNEL_OUT)
                     {
                         for (int i = 0; i < FirAmpDrawBoardControl.picDate.lineWidth; i++)
                         {
@@ -142,7 +142,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // target and source data.
                 case "btnTargetReset":
                     clear_target_eq_curve();
-                    if (userState.channel_Type == Channel_Type.OutputChannel)
+                    if (userState.channel_Type == Channel_Type.CHANNEL_OUT)
                     {
                         for (int i = 0; i < FirAmpDrawBoardControl.picDate.lineWidth; i++)
                         {

@@ -29,7 +29,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         {
             MainWindow auto_fir_mainForm = Window.GetWindow(this) as MainWindow;
             User_State userinfo = new User_State(DataCollection.GetInstance().systemSate);
-            if (userinfo.channel_Type == MyCommonFiles.MyModelClass.MyEnumClass.Channel_Type.Input)
+            if (userinfo.channel_Type == MyCommonFiles.MyModelClass.MyEnumClass.Channel_Type.CHANNEL_IN)
             {
                 // A null fircoefs skips both the device write and the panel update.
                 if (fircoefs != null)
@@ -104,7 +104,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     // FIRContent holds a FIRControl. If either does not, the casts below yield
                     // null and the access throws. The values are set before ChangeEnableEvent and
                     // ChangeFIRDrawEvent so that those calls see them.
-                    userinfo.readAndWrite_Type = MyCommonFiles.MyModelClass.MyEnumClass.ReadAndWrite_Type.Write;
+                    userinfo.readAndWrite_Type = MyCommonFiles.MyModelClass.MyEnumClass.ReadAndWrite_Type.WRITE;
                     userinfo.module_ID = 49;
                     userinfo.data_ID = 44;
 
@@ -204,7 +204,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                         ((auto_fir_mainForm.OutputContent.Content as Frame).Content as OutputPage).XoverContent.Content = outXoverControl;
                     }
                     // The same two writes as on the input side: 44 with 5 first, then 43.
-                    userinfo.readAndWrite_Type = MyCommonFiles.MyModelClass.MyEnumClass.ReadAndWrite_Type.Write;
+                    userinfo.readAndWrite_Type = MyCommonFiles.MyModelClass.MyEnumClass.ReadAndWrite_Type.WRITE;
                     userinfo.module_ID = 49;
                     userinfo.data_ID = 44;
 
@@ -246,7 +246,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         {
 
             User_State my_userst = new User_State(DataCollection.GetInstance().systemSate);
-            if (my_userst.channel_Type == MyEnumClass.Channel_Type.Input)
+            if (my_userst.channel_Type == MyEnumClass.Channel_Type.CHANNEL_IN)
             {
                 // Only the amplitude array is checked. The phase array is expected to be allocated
                 // along with it.
@@ -282,7 +282,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         {
 
             User_State my_userst = new User_State(DataCollection.GetInstance().systemSate);
-            if (my_userst.channel_Type == MyEnumClass.Channel_Type.Input)
+            if (my_userst.channel_Type == MyEnumClass.Channel_Type.CHANNEL_IN)
             {
                 if (StructUserData.stAutoFirData.stInAutoFIRParam[my_userst.channel_ID].import_source_data == null)
                 {
@@ -337,7 +337,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             //计算import和design和的spec data
             calc_TargetEQ_spec();
             //import随design变化
-            if (my_userst.channel_Type == MyEnumClass.Channel_Type.Input)
+            if (my_userst.channel_Type == MyEnumClass.Channel_Type.CHANNEL_IN)
             {
                 // This method has no allocation check. The target, import target and design target
                 // arrays must already exist and be at least as long as target_curve_data.
@@ -386,7 +386,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             //检测基础数据是否为空
             
 
-            if (my_userst.channel_Type == MyEnumClass.Channel_Type.Input)
+            if (my_userst.channel_Type == MyEnumClass.Channel_Type.CHANNEL_IN)
             {
                 // Only autoFIR_design_data is checked before allocation. The target and phase
                 // arrays are expected to be allocated with it.

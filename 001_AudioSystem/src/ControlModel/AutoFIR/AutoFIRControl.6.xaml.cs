@@ -22,7 +22,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         {
             User_State user_State = new User_State(Data.DataCollection.GetInstance().systemSate);
 
-            if (user_State.channel_Type == Channel_Type.Input_Dermination)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 // Buffers are allocated on first use, sized by the amplitude board's line width.
                 if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data == null)
@@ -95,7 +95,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         private void AdjustSpecEvent(double gain)
         {
             User_State user_State = new User_State(Data.DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type == Channel_Type.Input_Dermination)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].import_source_data == null)
                 {
@@ -170,7 +170,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             update_target_curve();
 
             // 文件名同步更新
-            if (user_State.channel_Type == Channel_Type.Input_Dermination)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 targetFileText.Text = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].target_path;
                 SourcefileText.Text = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].source_path;
@@ -205,7 +205,7 @@ namespace AudioSystem.ControlModel.AutoFIR
 
             // EQ参数写结构体先于界面写结构体，所以微微报错
             // 频域部分设置
-            if (user_State.channel_Type == Channel_Type.Input_Dermination)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 // The stored enable flag is an int, so the UI switch is stored as 0 or 1 and
                 // converted back to a bool for the board.
@@ -291,7 +291,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             User_State user_State = new User_State(Data.DataCollection.GetInstance().systemSate);
 
             // 当前通道是否为输入线路
-            if (user_State.channel_Type == Channel_Type.Input_Dermination)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 // 拷贝Target滤波器参数
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
@@ -357,7 +357,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // result of 0 sets the stored order to 256 and any other value sets it to 512.
                 // That order is then shown as nFirTaps further down.
                 user_State.module_ID = 49;
-                user_State.readAndWrite_Type = ReadAndWrite_Type.Read;
+                user_State.readAndWrite_Type = ReadAndWrite_Type.READ;
                 user_State.data_ID = 49;
 
                 // The module, read/write type and data IDs set just above route this read.

@@ -11,7 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows.Media;
-using static MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.MyEnumClass;
 
 namespace AudioSystem.ControlModel.AutoFIR
 {
@@ -27,7 +27,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         public void clear_target_eq_curve()
         {
             User_State user_State = new User_State(Data.DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type == Channel_Type.Input_Channel)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
@@ -110,7 +110,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             if (mode != 0)
             {
                 
-                if (user_State.channel_Type == Channel_Type.Input_Channel)
+                if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                 {
                     for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                     {
@@ -129,7 +129,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     }
                 }
             }
-            if (user_State.channel_Type == Channel_Type.Input_Channel)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
@@ -170,7 +170,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             // highlighted.
             for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 this.eqAssemblyList[i].titleBorder.Background = new SolidColorBrush(Color.FromRgb(122, 124, 133));
-            if (user_State.channel_Type == Channel_Type.Input_Channel)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 Data.StructData.StructUserData.AutoFirData.InAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
                 // Values flow from the board to the stored setting and then to the editor, the
@@ -222,7 +222,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         public void calc_TargetEQ_spec()
         {
             User_State user_State = new MyCommonFiles.MyModelClass.SystemAndUserState.User_State(Data.DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type == Channel_Type.Input_Channel)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data == null)
                 {

@@ -15,7 +15,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using static Auto_FIR.AutoFIROperate;
-using static MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.MyEnumClass;
 
 namespace AudioSystem.ControlModel.AutoFIR
 {
@@ -162,14 +162,14 @@ namespace AudioSystem.ControlModel.AutoFIR
             // The state is rebuilt from systemSate on every call, so the channel is read at copy
             // time, not at construction.
             User_State user_State = new User_State(DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type == Channel_Type.in_type)
+            if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 for (int i = 0; i < obj.Length; i++)
                 {
                     StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data[i] = obj[i];
                 }
             }
-            else if (user_State.channel_Type == Channel_Type.out_type)
+            else if (user_State.channel_Type == Channel_Type.CHANNEL_OUT)
             {
                 for (int i = 0; i < obj.Length; i++)
                 {

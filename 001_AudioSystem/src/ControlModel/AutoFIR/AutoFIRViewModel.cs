@@ -122,7 +122,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                         // Every channel type other than Input writes to the output array.
                         // channel_ID is used directly as the index, so it must be within that
                         // array's bounds.
-                        if (user_State.channel_Type == Channel_Type.Input)
+                        if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                             StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].minFreq = userNumericUpDownControl.CurrentValue;
                         else
                             StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].minFreq =userNumericUpDownControl.CurrentValue;
@@ -140,7 +140,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     case "AFirMaxFreq":
                         if (userNumericUpDownControl.CurrentValue < AutoFirDataModel.MinFreq)
                             userNumericUpDownControl.CurrentValue = AutoFirDataModel.MinFreq;
-                        if (user_State.channel_Type == Channel_Type.Input)
+                        if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                             StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].maxFreq = userNumericUpDownControl.CurrentValue;
                         else
                             StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].maxFreq = userNumericUpDownControl.CurrentValue;
@@ -154,7 +154,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     case "AFirMinGain":
                         if (userNumericUpDownControl.CurrentValue > AutoFirDataModel.MaxGain)
                             userNumericUpDownControl.CurrentValue = AutoFirDataModel.MaxGain;
-                        if (user_State.channel_Type == Channel_Type.Input)
+                        if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                             StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].minGain = userNumericUpDownControl.CurrentValue;
                         else
                             StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].minGain = userNumericUpDownControl.CurrentValue;
@@ -166,7 +166,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     case "AFirMaxGain":
                         if (userNumericUpDownControl.CurrentValue < AutoFirDataModel.MinGain)
                             userNumericUpDownControl.CurrentValue = AutoFirDataModel.MinGain;
-                        if (user_State.channel_Type == Channel_Type.Input)
+                        if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                             StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].maxGain = userNumericUpDownControl.CurrentValue;
                         else
                             StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].maxGain = userNumericUpDownControl.CurrentValue;
@@ -178,7 +178,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     // Offset gain has no bound check at all and triggers AdjustSpecAction with the
                     // new value instead of the target hook.
                     case "AFirOffsetGain":
-                        if (user_State.channel_Type == Channel_Type.Input)
+                        if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                             StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].OffsetGain = userNumericUpDownControl.CurrentValue;
                         else
                             StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].OffsetGain = userNumericUpDownControl.CurrentValue;

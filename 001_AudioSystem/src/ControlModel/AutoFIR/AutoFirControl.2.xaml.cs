@@ -86,7 +86,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     // Channel_Normal reads the input parameter array and every other channel type
                     // reads the output array. channel_ID is used as the index, so it must be
                     // within the bounds of whichever array is chosen.
-                    if (curUser.channel_Type == Channel_Type.Channel_Normal)
+                    if (curUser.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         update_source_curve();
                         SourcefileText.Text = StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)curUser.channel_ID].source_path;
@@ -124,7 +124,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     FirAmpDrawBoardControl.curCurveType = UserCurveType.UserTargetCurveModel;
                     FirPhaseDrawBoardControl.curCurveType = UserCurveType.UserTargetCurveModel;
 
-                    if (curUser.channel_Type == Channel_Type.Channel_Normal)
+                    if (curUser.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         update_target_curve();
                         targetFileText.Text = StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)curUser.channel_ID].target_path;

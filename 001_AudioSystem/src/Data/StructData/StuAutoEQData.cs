@@ -345,7 +345,7 @@ namespace AudioSystem.Data.StructData
             {
                 case 0:
                     // Any channel type other than Input is treated as an output channel.
-                    if(stUserState.channel_Type == MyCommonFiles.MyModelClass.MyEnumClass.Channel_Type.Input)
+                    if(stUserState.channel_Type == MyCommonFiles.MyModelClass.MyEnumClass.Channel_Type.CHANNEL_IN)
                     {
                         // The buffers are replaced when freq is null or when its length is not
                         // greater than size, so an equal size also gets new arrays. A longer
@@ -375,7 +375,7 @@ namespace AudioSystem.Data.StructData
                
                     break;
                 case 1:
-                    if (stUserState.channel_Type == MyCommonFiles.MyModelClass.MyEnumClass.Channel_Type.Input)
+                    if (stUserState.channel_Type == MyCommonFiles.MyModelClass.MyEnumClass.Channel_Type.CHANNEL_IN)
                     {
                         if (stInAutoEQParam[stUserState.channel_ID].readTargetSpecData.freq == null || stInAutoEQParam[stUserState.channel_ID].readTargetSpecData.freq.Length <= size)
                         {

@@ -1,7 +1,7 @@
 using System;
 using MyCommonFiles.MyModelClass;
-using static MyCommonFiles.MyModelClass.MyEnumClass;
-using static MyCommonFiles.MyModelClass.SystemAndUserState;
+using MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.SystemAndUserState;
 
 namespace AudioSystem.Data.StructData
 {
@@ -333,7 +333,7 @@ namespace AudioSystem.Data.StructData
             {
                 //原频谱数据
                 case 0:
-                    if (user_State.channel_Type == Channel_Type.Input_Channel)
+                    if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         // The existing arrays are kept only when they are strictly longer than
                         // size. An array of exactly size elements, or a shorter one, is replaced
@@ -369,7 +369,7 @@ namespace AudioSystem.Data.StructData
                     break;
                 //目标频谱数据
                 case 1:
-                    if (user_State.channel_Type == Channel_Type.Input_Channel)
+                    if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         // The target buffers follow the same allocate-or-reuse rule as the source
                         // buffers. They are kept separate so that importing a target file leaves

@@ -17,14 +17,13 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
         public static  void log(string logMessage)
         {
              string logPath = System.AppDomain.CurrentDomain.BaseDirectory;
-            // BaseDirectory ends in a separator; dropping it lets the next LastIndexOf find the
+            // BaseDirectory ends in a separator; dropping it lets GetDirectoryName return the
             // parent folder, so logs go one level above the application directory.
             logPath = logPath.Remove(logPath.Length - 1, 1);
-            logPath = logPath.Replace("/", "\\");
-            logPath = logPath.Substring(0, logPath.LastIndexOf("\\"));
+            logPath = Path.GetDirectoryName(logPath);
             // One folder per month-day, e.g. "logs\03-07\"; the year is not part of the name, so
             // the same day in another year appends to the same file.
-            logPath = logPath + "\\logs\\"+DateTime.Now.Date.ToString("MM-dd")+"\\";
+            logPath = Path.Combine(logPath, "logs", DateTime.Now.Date.ToString("MM-dd"));
            
             //判断文件不存在则创建
             if (!Directory.Exists(logPath))
@@ -32,7 +31,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                 
                 Directory.CreateDirectory(logPath);
             }
-            logPath = logPath + "log.txt";
+            logPath = Path.Combine(logPath, "log.txt");
 
             StreamWriter writer= new StreamWriter(logPath, true, Encoding.UTF8);
 

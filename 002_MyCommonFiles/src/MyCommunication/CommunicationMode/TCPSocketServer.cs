@@ -121,17 +121,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
             //从节点49152（0xC000）到65535（0xFFFF）之间的节点是自由分配的
             for (int i = 49152; i < 65535; i++)
             {
-                // When the set is empty this loop never runs, the flag stays false and no port is
-                // chosen, so the method returns 0.
-                foreach (int item in result)
-                {
-                    if (i == item)
-                    {
-                        isAvailablePort = false;
-                        break;
-                    }
-                    isAvailablePort = true;
-                }
+                isAvailablePort = !result.Contains(i);
                 if (isAvailablePort == true)
                 {
                     port = i;
@@ -602,15 +592,19 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
             try
             {
                 Monitor.Enter(clientSocketList);
-                // Data goes only to the client whose "ip:port" key is in socketClientItem; if it
-                // is not set or not connected, nothing is sent.
-                if (socketClientItem != null && clientSocketList.ContainsKey(socketClientItem))
+                try
                 {
-                    clientSocketList[socketClientItem].Send(message);
+                    // Data goes only to the client whose "ip:port" key is in socketClientItem; if
+                    // it is not set or not connected, nothing is sent.
+                    if (socketClientItem != null && clientSocketList.ContainsKey(socketClientItem))
+                    {
+                        clientSocketList[socketClientItem].Send(message);
+                    }
                 }
-                // If Send throws, this Exit is skipped and the lock stays held, so later callers
-                // on other threads block.
-                Monitor.Exit(clientSocketList);
+                finally
+                {
+                    Monitor.Exit(clientSocketList);
+                }
             }
             catch (Exception e)
             {

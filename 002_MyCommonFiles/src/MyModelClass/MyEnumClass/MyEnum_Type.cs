@@ -110,6 +110,56 @@ namespace MyCommonFiles.MyModelClass.MyEnumClass
 
     };
     /// <summary>
+    /// 通道的类型，占帧头的一个字节
+    /// </summary>
+    public enum Channel_Type : byte
+    {
+        CHANNEL_IN = 0,                             //输入通道
+        CHANNEL_OUT = 1,                            //输出通道
+        CHANNEL_MCU_UPDATE = 2,                     //MCU升级
+    };
+
+    /// <summary>
+    /// 数据帧的类型，占帧头的一个字节；设备回复时使用与请求相同的类型
+    /// </summary>
+    public enum DataFrame_Type : byte
+    {
+        /// <summary>
+        /// A parameter write; the payload is the value's bytes.
+        /// </summary>
+        PC_WRITE_MODULEID = 0x01,
+        /// <summary>
+        /// Analogue or AES input of a pair; the payload is one byte, 1 for AES.
+        /// </summary>
+        ABCD = 0x02,
+        /// <summary>
+        /// All EQ bands of a channel on or off; the payload is one byte.
+        /// </summary>
+        EQ_START = 0x03,
+        /// <summary>
+        /// Resets the EQ bands of a channel; no payload.
+        /// </summary>
+        EQ_RESET_TYPE = 0x04,
+        /// <summary>
+        /// One dynamic EQ band; the payload is its whole structure.
+        /// </summary>
+        DynEQ_TYPE = 0x05,
+        /// <summary>
+        /// Device search. From the PC the payload is the server's IPv4 address and big-endian port
+        /// (6 bytes) or empty; the device answers with its information.
+        /// </summary>
+        LISTEN_TYPE = 0x06,
+        /// <summary>
+        /// Asks the device to enter its MCU update mode; the payload is one byte, 0x3E.
+        /// </summary>
+        MCU_UPDATE_TYPE = 0x07,
+        /// <summary>
+        /// A block of FIR coefficients; the device answers with the same type and no payload.
+        /// </summary>
+        Set207 = 207,
+    };
+
+    /// <summary>
     /// 读写的类型
     /// </summary>
     public enum ReadAndWrite_Type

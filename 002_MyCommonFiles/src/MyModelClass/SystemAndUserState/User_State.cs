@@ -80,7 +80,7 @@ namespace MyCommonFiles.MyModelClass.SystemAndUserState
             dataFrame_Type = DataFrame_Type.PC_WRITE_MODULEID;
             device_Number = 0;
             user_ID = 0;
-            channel_Type = Channel_Type.TYPE_IN;
+            channel_Type = Channel_Type.CHANNEL_IN;
             channel_ID = 0;
             module_ID = 0;
             data_ID = 0;
