@@ -1,3 +1,4 @@
+using AudioSystem.FrameAction;
 using MyCommonFiles.FrameTypeBase;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
@@ -10,10 +11,10 @@ using Xunit;
 namespace AudioSystem.Tests
 {
     /// <summary>
-    /// A frame set that keeps what the receive thread hands it, registered once for the library's
-    /// own tests, and the queue threads started once as the program starts them.
+    /// The program's frame set, also keeping what the receive thread hands it; registered once,
+    /// and the receive thread started once, as the program does.
     /// </summary>
-    public class TestFrameSet : FrameTypeSet
+    public class TestFrameSet : AudioFrameTypeSet
     {
         public static readonly List<byte[]> received = new List<byte[]>();
         private static bool started;
@@ -24,6 +25,7 @@ namespace AudioSystem.Tests
             {
                 received.Add(frame);
             }
+            base.HandleReceive(frame, userState);
         }
 
         public static void Start()

@@ -146,7 +146,8 @@ namespace MyCommonFiles.MyModelClass.MyEnumClass
         DynEQ_TYPE = 0x05,
         /// <summary>
         /// Device search. From the PC the payload is the server's IPv4 address and big-endian port
-        /// (6 bytes) or empty; the device answers with its information.
+        /// (6 bytes) or empty; the device answers with its model (the program's ProjectVersion
+        /// number) and its firmware version, major then minor (3 bytes).
         /// </summary>
         LISTEN_TYPE = 0x06,
         /// <summary>
@@ -154,9 +155,88 @@ namespace MyCommonFiles.MyModelClass.MyEnumClass
         /// </summary>
         MCU_UPDATE_TYPE = 0x07,
         /// <summary>
+        /// Keeps the link alive; no payload either way.
+        /// </summary>
+        HANDSHAKE_TYPE = 0x08,
+        /// <summary>
+        /// Level meters from the device: for each channel of the header's channel type, its level
+        /// in dB as a signed byte, then 1 when its compressor acts.
+        /// </summary>
+        LEVEL_TYPE = 0x09,
+        /// <summary>
         /// A block of FIR coefficients; the device answers with the same type and no payload.
         /// </summary>
         Set207 = 207,
+    };
+
+    /// <summary>
+    /// 输入通道的模块ID
+    /// </summary>
+    public enum Input_Control
+    {
+        EQ_START = Module_Type.EQ1_PARAM_COEFS,      //均衡器1，其后每段加1
+        DYN_EQ_0 = Module_Type.DYNEQ1_PARAM_COEFS,   //动态均衡器1，其后每段加1
+    };
+
+    /// <summary>
+    /// 高通、低通滤波器的模块ID
+    /// </summary>
+    public enum Output_Delay_Control
+    {
+        HPF = Module_Type.HIGHPASS_PARAM_COEFS,
+        LPF = Module_Type.LOWPASS_PARAM_COEFS,
+    };
+
+    /// <summary>
+    /// 高通、低通滤波器的参数ID
+    /// </summary>
+    public enum Output_Delay_Data_ID
+    {
+        EN = 39,
+        TYPE = 40,
+        SLOPE = 41,
+        FREQ = 42,
+    };
+
+    /// <summary>
+    /// 均衡器的参数ID
+    /// </summary>
+    public enum Equalizer_Data_ID
+    {
+        EN = 50,
+        TYPE = 51,
+        SLOPE = 52,
+        QVAL = 53,
+        GAIN = 54,
+        FREQ = 55,
+    };
+
+    /// <summary>
+    /// 动态均衡器的参数ID
+    /// </summary>
+    public enum Dynamic_EQ_Data_ID
+    {
+        EN = 56,
+        TYPE = 57,
+        SLOPE = 58,
+        STARTUP_MODE = 59,
+        QVAL = 60,
+        GAIN = 61,
+        FREQ = 62,
+        START_TIME = 63,
+        RELEASE_TIME = 64,
+        COMPRESSION_RATIO = 65,
+        START_LEVEL = 66,
+    };
+
+    /// <summary>
+    /// 高通、低通滤波器的类型，与IIR类型的序号相同
+    /// </summary>
+    public enum Filter_Type
+    {
+        BUTTERWORTH,
+        BESSEL,
+        LINKWITZ_RILEY,
     };
 
     /// <summary>

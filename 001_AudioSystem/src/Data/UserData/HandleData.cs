@@ -1,0 +1,124 @@
+using AudioSystem.Data.StructData;
+using MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.SystemAndUserState;
+using System;
+
+namespace AudioSystem.Data.UserData
+{
+    /// <summary>
+    /// 读写当前型号的一个参数：读时value为null，返回调用者拆箱的类型（int、double或bool）；写时保存value
+    /// </summary>
+    public class HandleData
+    {
+        public virtual object Data_handle(User_State userState, object value)
+        {
+            StuDAModel model = StructUserData.GetModelData(DataCollection.Project_Version);
+            int key = StuDAModel.ParamKey((int)userState.channel_Type, userState.channel_ID, userState.module_ID, userState.data_ID);
+            object defaultValue = DefaultValue(userState.module_ID, userState.data_ID);
+            if (userState.readAndWrite_Type == ReadAndWrite_Type.WRITE)
+            {
+                model.parameters[key] = Convert.ChangeType(value, defaultValue.GetType());
+                return model.parameters[key];
+            }
+            object stored;
+            return model.parameters.TryGetValue(key, out stored) ? stored : defaultValue;
+        }
+
+        /// <summary>
+        /// The value of a parameter never written, which also fixes its type by data id: switches
+        /// are bool, types, slopes, modes and orders int, the rest double.
+        /// </summary>
+        public static object DefaultValue(byte moduleId, byte dataId)
+        {
+            switch (dataId)
+            {
+                case 0:
+                case 2:
+                case 39:
+                case 43:
+                case 50:
+                case 56:
+                case 67:
+                    return false;
+                case 40:
+                case 44:
+                case 51:
+                case 52:
+                case 57:
+                case 58:
+                case 59:
+                case 68:
+                    return 0;
+                case 41:
+                    return 12;
+                case 49:
+                    return 1;
+                case 42:
+                    return moduleId == (byte)Output_Delay_Control.LPF ? 20000.0 : 20.0;
+                case 53:
+                case 60:
+                    return 2.0;
+                case 55:
+                    // Band n of 31 from 20 Hz to 20 kHz on a log scale.
+                    return 20 * Math.Pow(1000, (moduleId - (int)Input_Control.EQ_START) / 30.0);
+                case 62:
+                    return 1000.0;
+                case 63:
+                    return 10.0;
+                case 64:
+                    return 100.0;
+                case 65:
+                    return 1.0;
+                default:
+                    return 0.0;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 动态均衡器：读写发送给设备的StructDynamicEQ
+    /// </summary>
+    public class HandleDynamicEQData : HandleData
+    {
+        public override object Data_handle(User_State userState, object value)
+        {
+            StructDynamicEQ[] bands = StructUserData.GetModelData(DataCollection.Project_Version).structUserData.stInChParam[userState.channel_ID].stDynamicEQ;
+            int band = userState.module_ID - (int)Input_Control.DYN_EQ_0;
+            if (band < 0 || band >= bands.Length)
+            {
+                return base.Data_handle(userState, value);
+            }
+            if (userState.readAndWrite_Type == ReadAndWrite_Type.WRITE)
+            {
+                switch ((Dynamic_EQ_Data_ID)userState.data_ID)
+                {
+                    case Dynamic_EQ_Data_ID.EN: bands[band].enable = Convert.ToByte(value); break;
+                    case Dynamic_EQ_Data_ID.TYPE: bands[band].type = Convert.ToByte(value); break;
+                    case Dynamic_EQ_Data_ID.SLOPE: bands[band].slope = Convert.ToByte(value); break;
+                    case Dynamic_EQ_Data_ID.STARTUP_MODE: bands[band].startupMode = Convert.ToByte(value); break;
+                    case Dynamic_EQ_Data_ID.QVAL: bands[band].qval = Convert.ToDouble(value); break;
+                    case Dynamic_EQ_Data_ID.GAIN: bands[band].gain = Convert.ToDouble(value); break;
+                    case Dynamic_EQ_Data_ID.FREQ: bands[band].freq = Convert.ToDouble(value); break;
+                    case Dynamic_EQ_Data_ID.START_TIME: bands[band].startTime = Convert.ToDouble(value); break;
+                    case Dynamic_EQ_Data_ID.RELEASE_TIME: bands[band].releaseTime = Convert.ToDouble(value); break;
+                    case Dynamic_EQ_Data_ID.COMPRESSION_RATIO: bands[band].compressionRatio = Convert.ToDouble(value); break;
+                    case Dynamic_EQ_Data_ID.START_LEVEL: bands[band].startLevel = Convert.ToDouble(value); break;
+                }
+            }
+            switch ((Dynamic_EQ_Data_ID)userState.data_ID)
+            {
+                case Dynamic_EQ_Data_ID.EN: return bands[band].enable != 0;
+                case Dynamic_EQ_Data_ID.TYPE: return (int)bands[band].type;
+                case Dynamic_EQ_Data_ID.SLOPE: return (int)bands[band].slope;
+                case Dynamic_EQ_Data_ID.STARTUP_MODE: return (int)bands[band].startupMode;
+                case Dynamic_EQ_Data_ID.QVAL: return bands[band].qval;
+                case Dynamic_EQ_Data_ID.GAIN: return bands[band].gain;
+                case Dynamic_EQ_Data_ID.FREQ: return bands[band].freq;
+                case Dynamic_EQ_Data_ID.START_TIME: return bands[band].startTime;
+                case Dynamic_EQ_Data_ID.RELEASE_TIME: return bands[band].releaseTime;
+                case Dynamic_EQ_Data_ID.COMPRESSION_RATIO: return bands[band].compressionRatio;
+                default: return bands[band].startLevel;
+            }
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using AudioSystem.Data;
+using MyCommonFiles.MyCommunication.MyMessageQueue;
+using MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.SystemAndUserState;
+using System;
+using System.Timers;
+
+namespace AudioSystem.PartClass
+{
+    /// <summary>
+    /// 握手定时器：每秒发送一次握手帧，连续三次没有回复则调用HandShakeBreakAction
+    /// </summary>
+    public class HandShakeTimer
+    {
+        private const int maxMissed = 3;
+        private static HandShakeTimer instance;
+        private readonly Timer timer = new Timer(1000);
+        private int missed;
+
+        public Action HandShakeBreakAction { get; set; }
+
+        private HandShakeTimer()
+        {
+            timer.Elapsed += Timer_Elapsed;
+        }
+
+        public static HandShakeTimer GetInstance()
+        {
+            if (instance == null)
+            {
+                instance = new HandShakeTimer();
+            }
+            return instance;
+        }
+
+        public void StartTimer()
+        {
+            missed = 0;
+            timer.Start();
+        }
+
+        public void StopTimer()
+        {
+            timer.Stop();
+        }
+
+        /// <summary>
+        /// 收到设备的握手回复
+        /// </summary>
+        public void ReplyReceived()
+        {
+            missed = 0;
+        }
+
+        private void Timer_Elapsed(object sender, ElapsedEventArgs e)
+        {
+            if (missed >= maxMissed)
+            {
+                StopTimer();
+                HandShakeBreakAction?.Invoke();
+                return;
+            }
+            missed++;
+            User_State user = new User_State(DataCollection.GetInstance().systemSate);
+            user.dataFrame_Type = DataFrame_Type.HANDSHAKE_TYPE;
+            SendQueue.SendFrame(null, user);
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using AudioSystem.Data;
+using AudioSystem.Data.StructData;
+using AudioSystem.Data.UserData;
+using AudioSystem.Data.UserData.BaseData;
+using MyCommonFiles.MyMethods;
+using MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.SystemAndUserState;
+using System;
+using Xunit;
+
+namespace AudioSystem.Tests
+{
+    public class DataLayerTests
+    {
+        public DataLayerTests()
+        {
+            DataCollection.GetInstance().InitData();
+            DataCollection.Project_Version = (int)DataCollection.ProjectVersion.DA0408;
+            StructUserData.ChangeUserData();
+        }
+
+        private static User_State State(Channel_Type type, byte channel, byte module, byte data, ReadAndWrite_Type rw)
+        {
+            return new User_State { channel_Type = type, channel_ID = channel, module_ID = module, data_ID = data, readAndWrite_Type = rw };
+        }
+
+        [Theory]
+        [InlineData("base", 1, 1, -6.5)]
+        [InlineData("base", 0, 0, true)]
+        [InlineData("eq", 9, 51, 3)]
+        [InlineData("eq", 9, 55, 1250.0)]
+        [InlineData("dyneq", 36, 59, 1)]
+        [InlineData("dyneq", 36, 62, 800.0)]
+        [InlineData("iir", 38, 41, 24)]
+        [InlineData("freqshifter", 48, 68, 2)]
+        [InlineData("fir", 49, 49, 0)]
+        [InlineData("aes", 57, 0, true)]
+        public void WrittenValueReadsBackAsItsTypeOnItsChannelOnly(string handlerName, int module, int data, object value)
+        {
+            DataCollection dc = DataCollection.GetInstance();
+            HandleData handler = handlerName == "base" ? dc.handleBaseData : handlerName == "eq" ? dc.handleEqualizerData
+                : handlerName == "dyneq" ? dc.handleDynamicEQData : handlerName == "iir" ? dc.handleIIRData
+                : handlerName == "freqshifter" ? dc.handleFreqShifterData : handlerName == "fir" ? dc.handleFIRData : new HandleBaseData_AES();
+            object before = handler.Data_handle(State(Channel_Type.CHANNEL_IN, 1, (byte)module, (byte)data, ReadAndWrite_Type.READ), null);
+
+            handler.Data_handle(State(Channel_Type.CHANNEL_IN, 1, (byte)module, (byte)data, ReadAndWrite_Type.WRITE), value);
+
+            object read = handler.Data_handle(State(Channel_Type.CHANNEL_IN, 1, (byte)module, (byte)data, ReadAndWrite_Type.READ), null);
+            Assert.Equal(value.GetType(), read.GetType());
+            Assert.Equal(value, read);
+            Assert.Equal(before, handler.Data_handle(State(Channel_Type.CHANNEL_IN, 2, (byte)module, (byte)data, ReadAndWrite_Type.READ), null));
+        }
+
+        [Fact]
+        public void EqualizerResetRestoresOnlyThatChannel()
+        {
+            HandleData eq = DataCollection.GetInstance().handleEqualizerData;
+            eq.Data_handle(State(Channel_Type.CHANNEL_IN, 0, 5, 54, ReadAndWrite_Type.WRITE), 4.5);
+            eq.Data_handle(State(Channel_Type.CHANNEL_IN, 1, 5, 54, ReadAndWrite_Type.WRITE), 4.5);
+            StructUserData.stuDA0408Data.InitInputEqualizerData(0);
+            Assert.Equal(0.0, eq.Data_handle(State(Channel_Type.CHANNEL_IN, 0, 5, 54, ReadAndWrite_Type.READ), null));
+            Assert.Equal(4.5, eq.Data_handle(State(Channel_Type.CHANNEL_IN, 1, 5, 54, ReadAndWrite_Type.READ), null));
+        }
+
+        [Fact]
+        public void DynamicEQBandWrittenIsTheStructureThatIsSent()
+        {
+            HandleData dyn = DataCollection.GetInstance().handleDynamicEQData;
+            dyn.Data_handle(State(Channel_Type.CHANNEL_IN, 2, (byte)Input_Control.DYN_EQ_0 + 1, (byte)Dynamic_EQ_Data_ID.EN, ReadAndWrite_Type.WRITE), true);
+            dyn.Data_handle(State(Channel_Type.CHANNEL_IN, 2, (byte)Input_Control.DYN_EQ_0 + 1, (byte)Dynamic_EQ_Data_ID.GAIN, ReadAndWrite_Type.WRITE), -3.0);
+
+            StructDynamicEQ band = StructUserData.stuDA0408Data.structUserData.stInChParam[2].stDynamicEQ[1];
+            byte[] sent = SerializationTool.StructToBytes(band);
+            Assert.Equal(60, sent.Length);
+            Assert.Equal(1, sent[0]);
+            Assert.Equal(-3.0, BitConverter.ToDouble(sent, 12));
+        }
+
+        [Fact]
+        public void FIRCoefficientsAreSentAs512Floats()
+        {
+            StuDAModel.StructFIRCoefs coefs = StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[1];
+            coefs.firCoefs[0] = 0.5f;
+            coefs.firCoefs[511] = -0.25f;
+            byte[] sent = SerializationTool.StructToBytes(StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[1]);
+            Assert.Equal(2048, sent.Length);
+            Assert.Equal(0.5f, BitConverter.ToSingle(sent, 0));
+            Assert.Equal(-0.25f, BitConverter.ToSingle(sent, 2044));
+        }
+
+        [Theory]
+        [InlineData(DataCollection.ProjectVersion.DA0408, 4, 8, 3)]
+        [InlineData(DataCollection.ProjectVersion.DA0206, 2, 6, 3)]
+        [InlineData(DataCollection.ProjectVersion.DA0404M, 4, 4, 3)]
+        [InlineData(DataCollection.ProjectVersion.DA0408F, 4, 8, 0)]
+        public void ProjectInfoFollowsTheModel(DataCollection.ProjectVersion version, int inCh, int outCh, int dynEq)
+        {
+            DataCollection.Project_Version = (int)version;
+            Assert.Equal(inCh, DataCollection.GetProjectInfo("InMaxChNum"));
+            Assert.Equal(outCh, DataCollection.GetProjectInfo("OutMaxChNum"));
+            Assert.Equal(dynEq, DataCollection.GetProjectInfo("InMaxDynEqNum"));
+            Assert.Equal(96000, DataCollection.GetProjectInfo("SampleRate"));
+        }
+    }
+}
