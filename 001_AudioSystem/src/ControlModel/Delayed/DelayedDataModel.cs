@@ -255,8 +255,8 @@ namespace AudioSystem.ControlModel.Delayed
         }
 
         /// <summary>
-        /// Inverse of ScaleValueToDisplayValue_Ms. The UInt16 cast truncates rather than rounds, so
-        /// 0.29 ms can become step 28 through floating error. Step counts above 65535 wrap around.
+        /// Inverse of ScaleValueToDisplayValue_Ms, rounded to the nearest step. Step counts above
+        /// 65535 wrap around.
         /// </summary>
         public double DisplayValueToScaleValue_Ms(double displayValue)
         {
@@ -268,22 +268,22 @@ namespace AudioSystem.ControlModel.Delayed
                 // 999 and 10 ms at step 1000.
                 if (displayValue < 10)
                 {
-                    value = (UInt16)(displayValue * 100);
+                    value = (UInt16)Math.Round(displayValue * 100);
                 }
                 else
                 {
-                    value = (UInt16)(displayValue + 990);
+                    value = (UInt16)Math.Round(displayValue + 990);
                 }
             }
             else
             {
                 if (displayValue < 50)
                 {
-                    value = (UInt16)(displayValue * 100);
+                    value = (UInt16)Math.Round(displayValue * 100);
                 }
                 else
                 {
-                    value = (UInt16)(displayValue + 4950);
+                    value = (UInt16)Math.Round(displayValue + 4950);
                 }
             }
 

@@ -275,7 +275,7 @@ namespace AudioSystem.ControlModel.Delayed
 
             /*目前數值 ms*/
             MsValueChange.CanExecuteFunc = o => false;
-            DelayedDataModel.DelayValueMs = Math.Round(msValue, 1);
+            DelayedDataModel.DelayValueMs = Math.Round(msValue, 2);
             MsValueChange.CanExecuteFunc = o => true;
 
             /*目前數值 m*/

@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using AudioSystem.DataClasses;
-using AudioSystem.FileHandle;
-using AudioSystem.GrapicsHelper;
 using MyCommonFiles.MyUserControl.UserLimiter;
-using MyCommonFiles.MyUserLimiter;
 
 namespace AudioSystem.ControlModel.ThreeDataLimiter
 {

@@ -1,0 +1,24 @@
+namespace AudioSystem.ControlModel.Limiter
+{
+    /// <summary>
+    /// 限幅器：阈值 -30~0 dB，检测方式 1 峰值、0 RMS
+    /// </summary>
+    public class LimiterDataModel : DynamicsDataModel
+    {
+        private int _detectionType = 1;
+
+        public LimiterDataModel() : base(0, -30, 0)
+        {
+        }
+
+        public int DetectionType
+        {
+            get { return _detectionType; }
+            set
+            {
+                _detectionType = value;
+                RaisePropertyChange("DetectionType");
+            }
+        }
+    }
+}
