@@ -88,6 +88,18 @@ namespace AudioSystem.Tests
             Assert.Equal(-0.25f, BitConverter.ToSingle(sent, 2044));
         }
 
+        [Fact]
+        public void ImportedFIRCoefficientsFillTheChannelSlotOnlyWhereTheModelHasOne()
+        {
+            StuDAModel.StructFIRCoefs? slot = StructUserData.stuDA0408CData.SetFIRCoefs(Channel_Type.CHANNEL_IN, 2, new[] { 0.5, -0.25 });
+            Assert.Equal(0.5f, slot.Value.firCoefs[0]);
+            Assert.Equal(-0.25f, slot.Value.firCoefs[1]);
+            Assert.Equal(0f, slot.Value.firCoefs[2]);
+            Assert.Same(slot.Value.firCoefs, StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[2].firCoefs);
+            Assert.Null(StructUserData.stuDA0408Data.SetFIRCoefs(Channel_Type.CHANNEL_IN, 2, new[] { 0.5 }));
+            Assert.NotNull(StructUserData.stuDA0206Data.SetFIRCoefs(Channel_Type.CHANNEL_OUT, 5, new[] { 0.5 }));
+        }
+
         [Theory]
         [InlineData(DataCollection.ProjectVersion.DA0408, 4, 8, 3)]
         [InlineData(DataCollection.ProjectVersion.DA0206, 2, 6, 3)]

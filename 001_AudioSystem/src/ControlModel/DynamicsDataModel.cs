@@ -1,4 +1,6 @@
+using MyCommonFiles.MyModelClass.MyEnumClass;
 using ProjectHelpFiles.MVVMHelper;
+using System;
 
 namespace AudioSystem.ControlModel
 {
@@ -70,6 +72,49 @@ namespace AudioSystem.ControlModel
             {
                 _enabledSwitch = value;
                 RaisePropertyChange("EnabledSwitch");
+            }
+        }
+
+        /// <summary>
+        /// The names the view models send under, each with the data id it is stored and sent
+        /// under.
+        /// </summary>
+        public virtual string[] ValueNames
+        {
+            get { return new[] { "Threshold", "StartTime", "ReleaseTime", "Enable" }; }
+        }
+
+        public static byte DataId(string name)
+        {
+            return (byte)(name == "Threshold" ? Dynamics_Data_ID.THRESHOLD : name == "Ratio" ? Dynamics_Data_ID.RATIO
+                : name == "StartTime" ? Dynamics_Data_ID.START_TIME : name == "ReleaseTime" ? Dynamics_Data_ID.RELEASE_TIME
+                : name == "DetectionType" ? Dynamics_Data_ID.DETECTION_TYPE : Dynamics_Data_ID.EN);
+        }
+
+        /// <summary>
+        /// A value by the name the view model sends it under.
+        /// </summary>
+        public virtual object this[string name]
+        {
+            get
+            {
+                switch (name)
+                {
+                    case "Threshold": return ThresholdValue;
+                    case "StartTime": return StartTimeValue;
+                    case "ReleaseTime": return ReleaseTimeValue;
+                    default: return EnabledSwitch;
+                }
+            }
+            set
+            {
+                switch (name)
+                {
+                    case "Threshold": ThresholdValue = Convert.ToDouble(value); break;
+                    case "StartTime": StartTimeValue = Convert.ToDouble(value); break;
+                    case "ReleaseTime": ReleaseTimeValue = Convert.ToDouble(value); break;
+                    default: EnabledSwitch = Convert.ToBoolean(value); break;
+                }
             }
         }
 

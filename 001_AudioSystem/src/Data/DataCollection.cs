@@ -75,6 +75,7 @@ namespace AudioSystem.Data
 
         public System_State systemSate;
         public bool[] linkInGroup = new bool[8];
+        public bool[] linkOutGroup = new bool[8];
         public List<EquipmentInfomation> EquipmentInfomationData = new List<EquipmentInfomation>();
 
         public HandleData handleBaseData = new HandleData();
@@ -100,6 +101,7 @@ namespace AudioSystem.Data
         {
             systemSate = new System_State { version = 1, channel_Type = Channel_Type.CHANNEL_IN };
             linkInGroup = new bool[8];
+            linkOutGroup = new bool[8];
             EquipmentInfomationData.Clear();
         }
 

@@ -17,7 +17,6 @@ using AudioSystem.ControlModel;
 using AudioSystem.ControlModel.Equalizer;
 using AudioSystem.Data;
 using MyCommonFiles.MyModelClass.HandleAllData;
-using AudioSystem.ControlModel.OutputDelay;
 using AudioSystem.Data.StructData;
 using AudioSystem.ControlModel.DynamicEQ;
 using AudioSystem.Windows;

@@ -5,14 +5,13 @@ using System.Windows.Threading;
 using AudioSystem.Data;
 using static AudioSystem.Data.DataCollection;
 using AudioSystem.Windows;
-using AudioSystem.Tips;
 using Newtonsoft.Json.Linq;
 using Microsoft.Win32;
 using System.IO;
 using MyCommonFiles.MyModelClass;
+using MyEnumClass = MyCommonFiles.MyModelClass.MyEnumClass;
+using SystemAndUserState = MyCommonFiles.MyModelClass.SystemAndUserState;
 using Newtonsoft.Json;
-using static AudioSystem.ControlModel.Delayed.DelayedView;
-using static AudioSystem.ControlModel.Volume.VolumeView;
 
 namespace AudioSystem.Pages
 {

@@ -1,14 +1,7 @@
-using AudioSystem.Beans;
 using AudioSystem.Data;
-using AudioSystem.Jsons;
-using AudioSystem.MyUserControl;
-using AudioSystem.Paddings;
-using AudioSystem.Parsing;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
-using MyCommonFiles.MyUserControl.UserAdd.UserAddEqControlModel;
-using MyCommonFiles.MyUserControl.UserEQDrawBoard;
-using MyCommonFiles.MyUserControl.UserEQDrawBoardModel;
+using MyCommonFiles.MyUserControl.UserAEQDrawBoard;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -388,7 +381,7 @@ namespace AudioSystem.Pages
                 return;
             }
 
-            if (FreqShifterContent == null)
+            if (FreqShifterContent.Content == null)
             {
                 return;
             }

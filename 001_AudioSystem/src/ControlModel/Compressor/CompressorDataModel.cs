@@ -1,3 +1,5 @@
+using System;
+
 namespace AudioSystem.ControlModel.Compressor
 {
     /// <summary>
@@ -14,6 +16,27 @@ namespace AudioSystem.ControlModel.Compressor
 
         public double MaxRatio { get { return 20; } }
         public double MinRatio { get { return 1; } }
+
+        public override string[] ValueNames
+        {
+            get { return new[] { "Threshold", "Ratio", "StartTime", "ReleaseTime", "Enable" }; }
+        }
+
+        public override object this[string name]
+        {
+            get { return name == "Ratio" ? RatioValue : base[name]; }
+            set
+            {
+                if (name == "Ratio")
+                {
+                    RatioValue = Convert.ToDouble(value);
+                }
+                else
+                {
+                    base[name] = value;
+                }
+            }
+        }
 
         public double RatioValue
         {

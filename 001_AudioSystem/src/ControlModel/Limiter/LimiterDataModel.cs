@@ -1,3 +1,5 @@
+using System;
+
 namespace AudioSystem.ControlModel.Limiter
 {
     /// <summary>
@@ -9,6 +11,27 @@ namespace AudioSystem.ControlModel.Limiter
 
         public LimiterDataModel() : base(0, -30, 0)
         {
+        }
+
+        public override string[] ValueNames
+        {
+            get { return new[] { "Threshold", "StartTime", "ReleaseTime", "DetectionType", "Enable" }; }
+        }
+
+        public override object this[string name]
+        {
+            get { return name == "DetectionType" ? DetectionType : base[name]; }
+            set
+            {
+                if (name == "DetectionType")
+                {
+                    DetectionType = Convert.ToInt32(value);
+                }
+                else
+                {
+                    base[name] = value;
+                }
+            }
         }
 
         public int DetectionType

@@ -1,3 +1,5 @@
+using MyCommonFiles.MyModelClass.MyEnumClass;
+using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -78,6 +80,25 @@ namespace AudioSystem.Data.StructData
                 coefs[ch].firCoefs = new float[512];
             }
             return coefs;
+        }
+
+        /// <summary>
+        /// Puts coefficients into a channel's FIR slot (past their end the slot is zero) and
+        /// returns the slot to send, or null when the model has no FIR on that side.
+        /// </summary>
+        public StructFIRCoefs? SetFIRCoefs(Channel_Type channelType, int ch, double[] coefs)
+        {
+            StructFIRCoefs[] slots = channelType == Channel_Type.CHANNEL_IN ? structFIRCoefsData.stInFIRCoefs
+                : structFIRCoefsData.stOutFIRCoefs ?? structFIRCoefsData.stFIRCoefs;
+            if (slots == null || ch >= slots.Length)
+            {
+                return null;
+            }
+            for (int i = 0; i < 512; i++)
+            {
+                slots[ch].firCoefs[i] = i < coefs.Length ? Convert.ToSingle(coefs[i]) : 0;
+            }
+            return slots[ch];
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using AudioSystem.Data.StructData;
+using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using System;
@@ -25,6 +26,33 @@ namespace AudioSystem.Data.UserData
         }
 
         /// <summary>
+        /// Writes a value to the channel in userState and to every linked channel of that side,
+        /// then sends it once for the channel in userState, with the linked channels' mask in
+        /// Linkage: a switch, type, slope, mode or order as one byte, any other value as a
+        /// little-endian float.
+        /// </summary>
+        public void SendValue(User_State userState, object value)
+        {
+            DataCollection dataCollection = DataCollection.GetInstance();
+            bool[] linkGroup = userState.channel_Type == Channel_Type.CHANNEL_IN ? dataCollection.linkInGroup : dataCollection.linkOutGroup;
+            byte selected = userState.channel_ID;
+            userState.readAndWrite_Type = ReadAndWrite_Type.WRITE;
+            userState.dataFrame_Type = DataFrame_Type.PC_WRITE_MODULEID;
+            for (int ch = 0; ch < linkGroup.Length; ch++)
+            {
+                if (linkGroup[ch])
+                {
+                    userState.Linkage |= (byte)(1 << ch);
+                    userState.channel_ID = (byte)ch;
+                    Data_handle(userState, value);
+                }
+            }
+            userState.channel_ID = selected;
+            object stored = Data_handle(userState, value);
+            SendQueue.SendFrame(stored is double ? (object)(float)(double)stored : Convert.ToByte(stored), userState);
+        }
+
+        /// <summary>
         /// The value of a parameter never written, which also fixes its type by data id: switches
         /// are bool, types, slopes, modes and orders int, the rest double.
         /// </summary>
@@ -39,9 +67,11 @@ namespace AudioSystem.Data.UserData
                 case 50:
                 case 56:
                 case 67:
+                case 69:
                     return false;
                 case 40:
                 case 44:
+                case 45:
                 case 51:
                 case 52:
                 case 57:
@@ -52,9 +82,24 @@ namespace AudioSystem.Data.UserData
                 case 41:
                     return 12;
                 case 49:
+                case 74:
                     return 1;
                 case 42:
                     return moduleId == (byte)Output_Delay_Control.LPF ? 20000.0 : 20.0;
+                case 46:
+                    return 20.0;
+                case 47:
+                    return 20000.0;
+                case 48:
+                    return 80.0;
+                case 70:
+                    return moduleId == (byte)Module_Type.CMPS_PARAM_COEFS ? -20.0 : moduleId == (byte)Module_Type.EXPANDER_PARAM_COEFS ? -60.0 : 0.0;
+                case 71:
+                    return 2.0;
+                case 72:
+                    return 10.0;
+                case 73:
+                    return 100.0;
                 case 53:
                 case 60:
                     return 2.0;

@@ -125,7 +125,8 @@ namespace MyCommonFiles.MyModelClass.MyEnumClass
     public enum DataFrame_Type : byte
     {
         /// <summary>
-        /// A parameter write; the payload is the value's bytes.
+        /// A parameter write, from the PC or reported by the device: a switch, type, slope, mode or
+        /// order as one byte, any other value as a little-endian float.
         /// </summary>
         PC_WRITE_MODULEID = 0x01,
         /// <summary>
@@ -163,6 +164,28 @@ namespace MyCommonFiles.MyModelClass.MyEnumClass
         /// in dB as a signed byte, then 1 when its compressor acts.
         /// </summary>
         LEVEL_TYPE = 0x09,
+        /// <summary>
+        /// Stores the device's current settings as user program n; the payload is n (one byte).
+        /// </summary>
+        PROGRAM_SAVE_TYPE = 0x0A,
+        /// <summary>
+        /// Loads user program n (one byte); the device then reports its settings as parameter
+        /// writes and DynEQ_TYPE bands, and ends with this type.
+        /// </summary>
+        PROGRAM_LOAD_TYPE = 0x0B,
+        /// <summary>
+        /// Copies the settings of one channel of the header's channel type to another; the payload
+        /// is the source and target channel (two bytes).
+        /// </summary>
+        CHANNEL_COPY_TYPE = 0x0C,
+        /// <summary>
+        /// Asks the device to report its current settings, as for PROGRAM_LOAD_TYPE; no payload.
+        /// </summary>
+        RECOVERY_TYPE = 0x0D,
+        /// <summary>
+        /// Puts the device back to factory settings; no payload.
+        /// </summary>
+        DEFAULT_TYPE = 0x0E,
         /// <summary>
         /// A block of FIR coefficients; the device answers with the same type and no payload.
         /// </summary>
@@ -227,6 +250,35 @@ namespace MyCommonFiles.MyModelClass.MyEnumClass
         RELEASE_TIME = 64,
         COMPRESSION_RATIO = 65,
         START_LEVEL = 66,
+    };
+
+    /// <summary>
+    /// FIR的参数ID（模块FIR_PARAM_COEFS）
+    /// </summary>
+    public enum FIR_Data_ID
+    {
+        EN = 43,
+        TYPE = 44,
+        WINDOW = 45,
+        HP_FREQ = 46,
+        LP_FREQ = 47,
+        ATTENUATION = 48,
+        ORDER = 49,
+    };
+
+    /// <summary>
+    /// 频移器、压缩器、限幅器、扩展器的参数ID
+    /// </summary>
+    public enum Dynamics_Data_ID
+    {
+        FREQSHIFT_EN = 67,
+        FREQSHIFT_LEVEL = 68,
+        EN = 69,
+        THRESHOLD = 70,
+        RATIO = 71,
+        START_TIME = 72,
+        RELEASE_TIME = 73,
+        DETECTION_TYPE = 74,
     };
 
     /// <summary>
