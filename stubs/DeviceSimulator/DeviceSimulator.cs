@@ -1,7 +1,8 @@
 // A stand-in for the DSP device, which this machine lacks. It finds the program through its UDP
 // discovery broadcast (or takes the server's address as arguments), connects to the program's TCP
 // server and speaks the frame format of MyCommonFiles: it answers device searches and handshakes,
-// keeps the parameters written to it, acknowledges FIR blocks and reports moving level meters.
+// keeps the parameters written to it (and eight user programs of them), acknowledges FIR blocks
+// and reports moving level meters.
 // It builds its frames with SendQueue.GetDataFrame only and touches none of the library's statics.
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
@@ -38,6 +39,12 @@ namespace DeviceSimulator
         /// </summary>
         public readonly Dictionary<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]> Parameters =
             new Dictionary<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>();
+
+        /// <summary>
+        /// User programs saved with PROGRAM_SAVE_TYPE, by number.
+        /// </summary>
+        private readonly Dictionary<byte, Dictionary<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>> programs =
+            new Dictionary<byte, Dictionary<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>>();
 
         private readonly object sendLock = new object();
         private readonly ManualResetEvent stopped = new ManualResetEvent(false);
@@ -275,10 +282,80 @@ namespace DeviceSimulator
                     Array.Copy(frame, 13, payload, 0, payload.Length);
                     lock (Parameters)
                     {
-                        Parameters[(header.dataFrame_Type, header.channel_Type, header.channel_ID, header.module_ID, header.data_ID)] = payload;
+                        // The value goes to the addressed channel and to every channel in the
+                        // Linkage mask.
+                        for (int ch = 0; ch < 8; ch++)
+                        {
+                            if (ch == header.channel_ID || (header.Linkage & (1 << ch)) != 0)
+                            {
+                                Parameters[(header.dataFrame_Type, header.channel_Type, (byte)ch, header.module_ID, header.data_ID)] = payload;
+                            }
+                        }
+                    }
+                    break;
+                case DataFrame_Type.PROGRAM_SAVE_TYPE:
+                    lock (Parameters)
+                    {
+                        programs[frame[13]] = new Dictionary<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>(Parameters);
+                    }
+                    break;
+                case DataFrame_Type.PROGRAM_LOAD_TYPE:
+                    lock (Parameters)
+                    {
+                        if (programs.TryGetValue(frame[13], out var program))
+                        {
+                            Parameters.Clear();
+                            foreach (var entry in program)
+                            {
+                                Parameters[entry.Key] = entry.Value;
+                            }
+                        }
+                    }
+                    Report(header);
+                    break;
+                case DataFrame_Type.CHANNEL_COPY_TYPE:
+                    lock (Parameters)
+                    {
+                        foreach (var entry in new List<KeyValuePair<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>>(Parameters))
+                        {
+                            if (entry.Key.Item2 == header.channel_Type && entry.Key.Item3 == frame[13])
+                            {
+                                Parameters[(entry.Key.Item1, entry.Key.Item2, frame[14], entry.Key.Item4, entry.Key.Item5)] = entry.Value;
+                            }
+                        }
+                    }
+                    break;
+                case DataFrame_Type.RECOVERY_TYPE:
+                    Report(header);
+                    break;
+                case DataFrame_Type.DEFAULT_TYPE:
+                    lock (Parameters)
+                    {
+                        Parameters.Clear();
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// Reports every kept setting (parameter writes, analogue/AES selects, dynamic EQ bands)
+        /// as the program wrote it, then ends with the request's own type.
+        /// </summary>
+        private void Report(User_State request)
+        {
+            List<KeyValuePair<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>> settings;
+            lock (Parameters)
+            {
+                settings = new List<KeyValuePair<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>>(Parameters);
+            }
+            foreach (var entry in settings)
+            {
+                if (entry.Key.Item1 == DataFrame_Type.PC_WRITE_MODULEID || entry.Key.Item1 == DataFrame_Type.ABCD || entry.Key.Item1 == DataFrame_Type.DynEQ_TYPE)
+                {
+                    Send(entry.Value, new User_State { version = 1, dataFrame_Type = entry.Key.Item1, channel_Type = entry.Key.Item2, channel_ID = entry.Key.Item3, module_ID = entry.Key.Item4, data_ID = entry.Key.Item5 });
+                }
+            }
+            Send(null, request);
         }
 
         /// <summary>

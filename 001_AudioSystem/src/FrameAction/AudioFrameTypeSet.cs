@@ -1,3 +1,4 @@
+using AudioSystem.Data.UserData;
 using AudioSystem.FrameAction.Action;
 using AudioSystem.PartClass;
 using MyCommonFiles.FrameTypeBase;
@@ -11,12 +12,28 @@ namespace AudioSystem.FrameAction
     /// </summary>
     public class AudioFrameTypeSet : FrameTypeSet
     {
+        /// <summary>
+        /// Told, on the receive thread, when the device has answered a search or finished
+        /// reporting its settings (PROGRAM_LOAD_TYPE, RECOVERY_TYPE).
+        /// </summary>
+        public static System.Action<DataFrame_Type> ReceivedAction;
+
         public override void HandleReceive(byte[] frame, User_State userState)
         {
             switch (userState.dataFrame_Type)
             {
                 case DataFrame_Type.LISTEN_TYPE:
                     ReadDeviceId.Action(frame, userState);
+                    ReceivedAction?.Invoke(userState.dataFrame_Type);
+                    break;
+                case DataFrame_Type.PC_WRITE_MODULEID:
+                case DataFrame_Type.ABCD:
+                case DataFrame_Type.DynEQ_TYPE:
+                    UserProgramData.ReceiveFrame(frame, userState);
+                    break;
+                case DataFrame_Type.PROGRAM_LOAD_TYPE:
+                case DataFrame_Type.RECOVERY_TYPE:
+                    ReceivedAction?.Invoke(userState.dataFrame_Type);
                     break;
                 case DataFrame_Type.Set207:
                     WirteFIRCoefs.waitEvent.Set();

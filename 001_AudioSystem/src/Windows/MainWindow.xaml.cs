@@ -6,6 +6,8 @@ using AudioSystem.Pages;
 using AudioSystem.PartClass;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass;
+using MyEnumClass = MyCommonFiles.MyModelClass.MyEnumClass;
+using StructData = AudioSystem.Data.StructData;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using System;
 using System.Collections.Generic;
