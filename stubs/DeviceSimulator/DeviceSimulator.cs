@@ -1,8 +1,8 @@
 // A stand-in for the DSP device, which this machine lacks. It finds the program through its UDP
 // discovery broadcast (or takes the server's address as arguments), connects to the program's TCP
 // server and speaks the frame format of MyCommonFiles: it answers device searches and handshakes,
-// keeps the parameters written to it (and eight user programs of them), acknowledges FIR blocks
-// and reports moving level meters.
+// keeps the parameters written to it (and eight user programs of them), acknowledges FIR blocks,
+// takes firmware transfers and reports moving level meters.
 // It builds its frames with SendQueue.GetDataFrame only and touches none of the library's statics.
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
@@ -45,6 +45,17 @@ namespace DeviceSimulator
         /// </summary>
         private readonly Dictionary<byte, Dictionary<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>> programs =
             new Dictionary<byte, Dictionary<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>>();
+
+        /// <summary>
+        /// Firmware transfer in progress: the announced image, the bytes taken and the next
+        /// chunk index; lock firmwareLock.
+        /// </summary>
+        private readonly object firmwareLock = new object();
+        private byte[] firmware = new byte[0];
+        private int firmwareTaken;
+        private int firmwareNextIndex;
+        private int firmwareTarget = -1;
+        private bool firmwareComplete;
 
         private readonly object sendLock = new object();
         private readonly ManualResetEvent stopped = new ManualResetEvent(false);
@@ -94,6 +105,50 @@ namespace DeviceSimulator
         /// Frames dropped because their checksum was wrong.
         /// </summary>
         public int BadFrames => Volatile.Read(ref badFrames);
+
+        /// <summary>
+        /// The firmware bytes taken so far, in order (a copy).
+        /// </summary>
+        public byte[] FirmwareImage
+        {
+            get
+            {
+                lock (firmwareLock)
+                {
+                    byte[] image = new byte[firmwareTaken];
+                    Array.Copy(firmware, image, firmwareTaken);
+                    return image;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Target of the last firmware transfer started: 0 MCU, 1 DSP, -1 none.
+        /// </summary>
+        public int FirmwareTarget
+        {
+            get
+            {
+                lock (firmwareLock)
+                {
+                    return firmwareTarget;
+                }
+            }
+        }
+
+        /// <summary>
+        /// True once the end frame of a transfer came with the whole image and its sum.
+        /// </summary>
+        public bool FirmwareComplete
+        {
+            get
+            {
+                lock (firmwareLock)
+                {
+                    return firmwareComplete;
+                }
+            }
+        }
 
         /// <summary>
         /// Set once the connection has ended, by Stop or by the program.
@@ -334,6 +389,85 @@ namespace DeviceSimulator
                         Parameters.Clear();
                     }
                     break;
+                case DataFrame_Type.FIRMWARE_START_TYPE:
+                case DataFrame_Type.FIRMWARE_DATA_TYPE:
+                case DataFrame_Type.FIRMWARE_END_TYPE:
+                    HandleFirmware(frame, header);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes a firmware transfer (layouts at DataFrame_Type.FIRMWARE_START_TYPE and after)
+        /// and answers each frame with its status: 0 taken, 1 refused or out of order, 2 wrong
+        /// chunk length. A chunk sent again after a lost answer is answered again, not kept twice.
+        /// </summary>
+        private void HandleFirmware(byte[] frame, User_State header)
+        {
+            int length = frame.Length - 15;
+            byte status = 1;
+            lock (firmwareLock)
+            {
+                if (header.dataFrame_Type == DataFrame_Type.FIRMWARE_START_TYPE)
+                {
+                    int total = length == 5 ? BitConverter.ToInt32(frame, 14) : -1;
+                    if (frame[13] <= 1 && total > 0 && total <= 0x10000 * 1024)
+                    {
+                        firmware = new byte[total];
+                        firmwareTaken = 0;
+                        firmwareNextIndex = 0;
+                        firmwareTarget = frame[13];
+                        firmwareComplete = false;
+                        status = 0;
+                    }
+                    Send(new[] { status }, header);
+                    return;
+                }
+                if (header.dataFrame_Type == DataFrame_Type.FIRMWARE_END_TYPE)
+                {
+                    uint sum = 0;
+                    for (int i = 0; i < firmwareTaken; i++)
+                    {
+                        sum += firmware[i];
+                    }
+                    if (length == 4 && firmwareTaken == firmware.Length && firmwareTarget >= 0 && BitConverter.ToUInt32(frame, 13) == sum)
+                    {
+                        firmwareComplete = true;
+                        status = 0;
+                    }
+                    Send(new[] { status }, header);
+                    return;
+                }
+                if (length < 2)
+                {
+                    return;
+                }
+                int index = frame[13] | (frame[14] << 8);
+                int size = length - 2;
+                int expected = Math.Min(1024, firmware.Length - firmwareTaken);
+                if (firmwareTarget < 0 || firmwareComplete)
+                {
+                    status = 1;
+                }
+                else if (index == (firmwareNextIndex & 0xFFFF) && expected > 0)
+                {
+                    if (size == expected)
+                    {
+                        Array.Copy(frame, 15, firmware, firmwareTaken, size);
+                        firmwareTaken += size;
+                        firmwareNextIndex++;
+                        status = 0;
+                    }
+                    else
+                    {
+                        status = 2;
+                    }
+                }
+                else if (firmwareNextIndex > 0 && index == ((firmwareNextIndex - 1) & 0xFFFF))
+                {
+                    status = 0;
+                }
+                Send(new[] { frame[13], frame[14], status }, header);
             }
         }
 

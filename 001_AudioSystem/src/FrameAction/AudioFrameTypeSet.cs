@@ -44,6 +44,11 @@ namespace AudioSystem.FrameAction
                 case DataFrame_Type.HANDSHAKE_TYPE:
                     HandShakeTimer.GetInstance().ReplyReceived();
                     break;
+                case DataFrame_Type.FIRMWARE_START_TYPE:
+                case DataFrame_Type.FIRMWARE_DATA_TYPE:
+                case DataFrame_Type.FIRMWARE_END_TYPE:
+                    FirmwareUpdate.Action(frame, userState);
+                    break;
             }
         }
     }

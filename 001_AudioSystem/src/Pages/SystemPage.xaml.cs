@@ -11,9 +11,6 @@ namespace AudioSystem.Pages
     /// </summary>
     public partial class SystemPage : Page
     {
-        /// <summary>
-        /// EquipmentInfoContent and FirmwareContent stay empty here.
-        /// </summary>
         public SystemPage()
         {
             InitializeComponent();
@@ -21,6 +18,8 @@ namespace AudioSystem.Pages
             ChanelReplicationContent.Content = new ChannelReplicationControl();
             LanguageSwitchingContent.Content = new LanguageSwitchingControl();
             RecoveryContent.Content = new RecoveryControl();
+            EquipmentInfoContent.Content = new ControlModel.EquipmentInfo.EquipmentInfoControl();
+            FirmwareContent.Content = new ControlModel.FirmwareUpdate.FirmwareUpdataControl();
         }
     }
 }

@@ -175,8 +175,8 @@ namespace AudioSystem.Windows
         }
 
         /// <summary>
-        /// The device stopped answering the handshake: it is dropped, shown as disconnected and
-        /// searched for again.
+        /// The device stopped answering the handshake: it is dropped, shown as disconnected, and
+        /// the link is opened again (an update or search may have closed it) to search anew.
         /// </summary>
         private void LinkBreakAction()
         {
@@ -185,6 +185,7 @@ namespace AudioSystem.Windows
                 ConnectionStatus.ConnectionStateFlag = false;
                 DataCollection.GetInstance().EquipmentInfomationData.Clear();
                 CommunicationExamples.tcpServer?.ClientSocketClear();
+                CommunicationExamples.communicationInterface?.SetOpenState(true);
                 DiviceConnectChange();
                 SearchDevice();
                 HandShakeTimer.GetInstance().StartTimer();

@@ -152,6 +152,9 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                 if (bufStr.Contains(strFileMCU))
                 {
                     updateInfo.McuEncryMode = 1;
+                    // An earlier file's image must not be sent in its place.
+                    updateInfo.UpdateBuffer = null;
+                    updateInfo.BufferLen = 0;
                 }
                 else if ((bufStr.ToUpper() != str) || (i <= 0))
                 {
@@ -233,9 +236,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).EquipmentInfoContent.Content as ControlModel.EquipmentInfo.EquipmentInfoControl).ChangeTextBlock();
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).userProgramContent.Content as ControlModel.UserProgram.UserProgramControl).ChangeListBlock();
             bool flag = false;
-            // Connection modes 0 and 1 search over the network by UDP broadcast, and mode 3 uses
-            // USB HID. Mode 2 does no search here, so it continues only if devices are already
-            // listed, which the Clear above prevents.
+            // Connection modes 0 and 1 search over the network by UDP broadcast, mode 2 probes the
+            // serial ports and mode 3 uses USB HID. A search that finds no device returns below.
             switch (ConnectionStatus.ConnectionMode)
             {
                 case 0:
@@ -245,6 +247,9 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         // closed again whether or not the broadcast succeeds.
                         flag = SearchScanning(0);
                         CommunicationExamples.udpServer.SetOpenState(false);
+                        // The link closed above is opened again so that the device's answer can
+                        // be accepted and read; a failure below closes it.
+                        CommunicationExamples.communicationInterface.SetOpenState(true);
                         if (!flag)
                         {
                             CommunicationExamples.communicationInterface.SetOpenState(false);
@@ -297,6 +302,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         CommunicationExamples.udpServer.SetOpenState(true);
                         flag = SearchScanning(1);
                         CommunicationExamples.udpServer.SetOpenState(false);
+                        CommunicationExamples.communicationInterface.SetOpenState(true);
                         if (!flag)
                         {
                             CommunicationExamples.communicationInterface.SetOpenState(false);
@@ -343,6 +349,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
 
                 case 2:
                     {
+                        flag = SearchScanning(2);
                         break;
                     }
 
@@ -398,7 +405,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                                 CommunicationExamples.communicationInterface.SetOpenState(false);
                                 MainWindow pWin0 = Window.GetWindow(this) as MainWindow;
                                
-                                ResultPromptWindow resultPrompt = new ResultPromptWindow(flag, "ConnectDevices");
+                                ResultPromptWindow resultPrompt = new ResultPromptWindow(false, "ConnectDevices");
                                 resultPrompt.WindowCloseTime = 4000;
                                 resultPrompt.Owner = pWin0;
                                 resultPrompt.WindowStartupLocation = WindowStartupLocation.Manual;
@@ -539,6 +546,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         byte[] sendData = SendQueue.GetDataFrame(ipBuffer, userInfo);
                         // Devices listen for the broadcast on port 8087.
                         CommunicationExamples.udpServer.BroadcastPort = 8087;
+                        // Reset first, so that an earlier answer does not end the wait at once.
+                        ReadDeviceId.waitEvent.Reset();
                         flag = CommunicationExamples.udpServer.Broadcast(sendData);
                     }
                     break;
@@ -567,6 +576,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         ipBuffer[5] = (byte)(port & 0xFF);
                         byte[] sendData = SendQueue.GetDataFrame(ipBuffer, userInfo);
                         CommunicationExamples.udpServer.BroadcastPort = 8087;
+                        ReadDeviceId.waitEvent.Reset();
                         flag = CommunicationExamples.udpServer.Broadcast(sendData);
                     }
                     break;
@@ -588,8 +598,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                             // After the UART broadcast, a second listen frame addressed to device
                             // 0 is sent, and the method waits for its reply.
                             userInfo.device_Number = 0x00;
-                            SendQueue.SendFrame(null, userInfo);
                             ReadDeviceId.waitEvent.Reset();
+                            SendQueue.SendFrame(null, userInfo);
                             bool flag1 = ReadDeviceId.waitEvent.WaitOne(200);
                             flag = flag1;
                         }
@@ -608,8 +618,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         userInfo.module_ID = DataCollection.pcode[0];
                         userInfo.channel_ID = DataCollection.pcode[1];
                         userInfo.data_ID = DataCollection.pcode[2];
-                        SendQueue.SendFrame(null, userInfo);
                         ReadDeviceId.waitEvent.Reset();
+                        SendQueue.SendFrame(null, userInfo);
                         bool flag1 = ReadDeviceId.waitEvent.WaitOne(200);
                         flag = flag1;
                     }

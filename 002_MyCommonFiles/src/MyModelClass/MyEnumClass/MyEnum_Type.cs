@@ -190,6 +190,24 @@ namespace MyCommonFiles.MyModelClass.MyEnumClass
         /// A block of FIR coefficients; the device answers with the same type and no payload.
         /// </summary>
         Set207 = 207,
+        /// <summary>
+        /// Starts a firmware transfer. From the PC the payload is the target, 0 for the MCU and 1
+        /// for the DSP, then the image length in bytes as a little-endian UInt32 (5 bytes); the
+        /// device answers with the same type and one status byte, 0 when it is ready.
+        /// </summary>
+        FIRMWARE_START_TYPE = 0x0F,
+        /// <summary>
+        /// One chunk of the image: its index from 0 as a little-endian UInt16, then the chunk,
+        /// 1024 bytes except the last. The device answers with the same type, the index and one
+        /// status byte: 0 taken, 1 index out of order, 2 wrong length.
+        /// </summary>
+        FIRMWARE_DATA_TYPE = 0x10,
+        /// <summary>
+        /// Ends a firmware transfer. From the PC the payload is the sum of all image bytes as a
+        /// little-endian UInt32 (4 bytes); the device answers with the same type and one status
+        /// byte, 0 when it has the whole image and the sum matches.
+        /// </summary>
+        FIRMWARE_END_TYPE = 0x11,
     };
 
     /// <summary>
