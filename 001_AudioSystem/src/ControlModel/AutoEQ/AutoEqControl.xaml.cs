@@ -1,44 +1,25 @@
 using Microsoft.Win32;
-using MyCommonFiles.MyEventCommand;
 using MyCommonFiles.MyMethods;
 using MyCommonFiles.MyModelClass;
 using MyCommonFiles.MyModelClass.MyEnumClass;
-using MyCommonFiles.MyModelClass.SingalWithler.Inter;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
-using MyCommonFiles.MyModelClass.User_BrandGroup;
 using MyCommonFiles.MyUserControl.UserAEQDrawBoard;
-using MyCommonFiles.MyUserControl.UserCrossDraw;
-using MyCommonFiles.MyUserControl.UserCrossViewModel;
-using MyCommonFiles.MyUserControl.UserSignalProcessFlow;
-using MyCommonFiles.MyUserControl.UserSignalProcessFlow.SignalProcessFlow;
-using MyCommonFiles.ProjectHelpFiles.ProjectStructDataFile;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using AudioSystem.Data.StructData;
-using MyCommonFiles.MyControl.MyScollBar;
 using System.Security.Cryptography;
 using System.IO;
 using System.Windows.Media.Media3D;
 using WPFUserControls.WPFUserControl.UserButton;
 using System.Linq;
-using MyCommonFiles.MyClass.MyConvert;
 using System.Windows.Media.Animation;
-using AudioSystem.ControlModel.MainControl;
-using MyCommonFiles.MyModelClass.log;
 using AudioSystem.Data;
-using AudioSystem.Model;
-using AudioSystem.Data.DataCalculation;
 using Newtonsoft.Json;
-using MyCommonFiles.MyModelClass.SingalWithler;
-using MyCommonFiles.MyModelClass.FrquencyResponseData;
-using MyCommonFiles.ProjectHelpFiles.ProjectDataFile;
 using AudioSystem.Windows;
 using System.Globalization;
 using WPFUserControls.WPFUserControl;
-using MyCommonFiles.MyTestAutomationClass;
 using static MyCommonFiles.MyMethods.MyMethod;
-using MyCommonFiles.MyControl.MyCheckBoxGroup;
 
 namespace AudioSystem.ControlModel.AutoEQ
 {
@@ -55,6 +36,9 @@ namespace AudioSystem.ControlModel.AutoEQ
         private void btnImportCurve_Click(object sender, RoutedEventArgs e)
         {
             ScreenButton btnSender = sender as ScreenButton;
+            // The cases below index the curve buffers, so they are allocated here if the board's
+            // Loaded has not done it yet. Without a board grid the click does nothing.
+            if (!init_autoeq_spec_space()) return;
             // Each handler acts on whichever channel is currently selected in the system state:
             // its type chooses input or output parameters, and channel_ID is the index used.
             User_State user = new User_State(DataCollection.GetInstance().systemSate);
@@ -111,7 +95,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                     int line_target = 0;
                     // Buffer slot 0 is the source buffer, sized to the file's line count. At most
                     // one row is stored per line, so len can never exceed sourceLines.Length. That
-                    // is the upper bound tested at line 160.
+                    // is the upper bound tested after the loop.
                     StructUserData.stAutoEqData.init_read_spectxt_space(0, sourceLines.Length);
                     for (int i = 0; i < sourceLines.Length; i++)
                     {
@@ -175,8 +159,8 @@ namespace AudioSystem.ControlModel.AutoEQ
                             if (user.channel_Type == Channel_Type.CHANNEL_IN)
                             {
                                 // This is a postfix increment: line_source receives the old count,
-                                // and that value is overwritten at line 158. Only the side effect
-                                // on len matters here.
+                                // and that value is overwritten before it is read again. Only the
+                                // side effect on len matters here.
                                 line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len++;
                             }
                             else
@@ -485,6 +469,8 @@ namespace AudioSystem.ControlModel.AutoEQ
         private void btnClearCurve_Click(object sender, RoutedEventArgs e)
         {
             ScreenButton btnSender = sender as ScreenButton;
+            // As in btnImportCurve_Click, nothing is cleared before the buffers exist.
+            if (!init_autoeq_spec_space()) return;
 
             User_State user = new User_State(DataCollection.GetInstance().systemSate);
             switch (btnSender.Name)
@@ -567,10 +553,17 @@ namespace AudioSystem.ControlModel.AutoEQ
                     StructUserData.stAutoEqData.clear_designeq_param(((int)user.channel_Type), user.channel_ID);
                     break;
                 // A reset restores the target curve through clear_target_eq_curve instead of
-                // zeroing it. The design parameters are cleared afterwards, because they were
-                // computed against the previous target.
+                // zeroing it. The design data and parameters are cleared afterwards, as after an
+                // import or a clear, because they were computed against the previous target.
                 case "btnTargetReset":
                     clear_target_eq_curve();
+                    for (int i = 0; i < eqDrawBoardControl.picDate.lineWidth; i++)
+                    {
+                        if (user.channel_Type == Channel_Type.CHANNEL_IN)
+                            StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                        else
+                            StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].autoeq_design_data[i] = 0;
+                    }
                     StructUserData.stAutoEqData.clear_designeq_param(((int)user.channel_Type), user.channel_ID);
                     break;
 
