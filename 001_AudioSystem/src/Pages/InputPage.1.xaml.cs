@@ -1,4 +1,6 @@
 using AudioSystem.ControlModel;
+using AudioSystem.ControlModel.AutoEQ;
+using AudioSystem.ControlModel.AutoFIR;
 using AudioSystem.ControlModel.Compressor;
 using AudioSystem.ControlModel.Delayed;
 using AudioSystem.ControlModel.DynamicEQ;
@@ -34,7 +36,7 @@ namespace AudioSystem.Pages
         public VolumeControl volumeControl;
         public UserAEQDrawBoardControl eqDrawBoardControl;
         /// <summary>
-        /// 当前子页面：0 均衡器，1 动态均衡器，2 分频，3 延时，4 压缩器，5 扩展器，6 限幅器，7 三段限幅器，9 移频器
+        /// 当前子页面：0 均衡器，1 动态均衡器，2 分频，3 延时，4 压缩器，5 扩展器，6 限幅器，7 三段限幅器，8 自动EQ，9 移频器，10 自动FIR
         /// </summary>
         public int selectIndex;
 
@@ -154,6 +156,22 @@ namespace AudioSystem.Pages
                     limiter.Refresh();
                     limiter.limiterViewModel.SendValueAction = name => DynamicsSendValue(limiter.limiterViewModel.LimiterDataModel, Module_Type.LIMIT_PARAM_COEFS, name);
                     (TDLimiterContent.Content as TDLimiterControl).picLimiter.Threshold = limiter.limiterViewModel.LimiterDataModel.ThresholdValue;
+                    break;
+                case 8:
+                    if (AutoEqContent.Content == null)
+                    {
+                        AutoEqContent.Content = new AutoEqControl("In");
+                    }
+                    AutoEqControl autoEq = AutoEqContent.Content as AutoEqControl;
+                    autoEq.update_source_curve();
+                    autoEq.update_target_curve();
+                    break;
+                case 10:
+                    if (AutoFIRContent.Content == null)
+                    {
+                        AutoFIRContent.Content = new AutoFIRControl("In");
+                    }
+                    (AutoFIRContent.Content as AutoFIRControl).update_all_autofir_data();
                     break;
                 case 9:
                     if (FreqShifterContent.Content == null)

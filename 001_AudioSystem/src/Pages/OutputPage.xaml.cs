@@ -1,4 +1,6 @@
 using AudioSystem.ControlModel;
+using AudioSystem.ControlModel.AutoEQ;
+using AudioSystem.ControlModel.AutoFIR;
 using AudioSystem.ControlModel.Compressor;
 using AudioSystem.ControlModel.Delayed;
 using AudioSystem.ControlModel.Equalizer;
@@ -71,7 +73,7 @@ namespace AudioSystem.Pages
 
         /// <summary>
         /// Shows the chosen sub-page (0 equalizer, 2 crossover, 3 delay, 4 compressor, 6 limiter,
-        /// 7 three-point limiter), creating its control the first time, and loads the selected
+        /// 7 three-point limiter, 8 AutoEQ, 10 AutoFIR), creating its control the first time, and loads the selected
         /// channel's stored values into it.
         /// </summary>
         public void ChangePageControl(int selectedIndex)
@@ -151,6 +153,22 @@ namespace AudioSystem.Pages
                         ChannelPageData.SendDynamicsValue(model, Channel_Type.CHANNEL_OUT, Module_Type.LIMIT_PARAM_COEFS, name);
                         tdLimiter.picLimiter.Threshold = model.ThresholdValue;
                     };
+                    break;
+                case 8:
+                    if (AutoEqContent.Content == null)
+                    {
+                        AutoEqContent.Content = new AutoEqControl("Out");
+                    }
+                    AutoEqControl autoEq = AutoEqContent.Content as AutoEqControl;
+                    autoEq.update_source_curve();
+                    autoEq.update_target_curve();
+                    break;
+                case 10:
+                    if (AutoFIRContent.Content == null)
+                    {
+                        AutoFIRContent.Content = new AutoFIRControl("Out");
+                    }
+                    (AutoFIRContent.Content as AutoFIRControl).update_all_autofir_data();
                     break;
             }
         }

@@ -3,13 +3,12 @@ using System.Threading;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using WPFUserControls.WPFUserControl.Drawboard;
-using WPFUserControls.WPFUserControl.MyCombox;
 using WPFUserControls.WPFUserControl.UserButton;
-using WPFUserControls.WPFCommon;
 using MyCommonFiles.MyModelClass;
+using MyEnumClass = MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyCommunication;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
+using MyMessageQueue = MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyMethods;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using AudioSystem.FrameAction;
@@ -85,7 +84,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                         Thread autoMethodThread = new Thread(delegate ()
                         {
                             #region AutoFilterSolvingThread
-                            // IPC channels read and write the stInAutoFIRParam arrays and every
+                            // Input channels read and write the stInAutoFIRParam arrays and every
                             // other channel type uses stOutAutoFIRParam. Both are indexed by
                             // userStateTemp.channel_ID, taken from the state object built when the
                             // button was pressed.
@@ -194,7 +193,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                             {
 
                                 {
-                                    // This branch is the output-side twin of the IPC branch above
+                                    // This branch is the output-side twin of the input branch above
                                     // and differs only in using stOutAutoFIRParam. Any change to
                                     // one branch has to be made in the other.
                                     MyMethod.AutoFirDesign(FirAmpDrawBoardControl.picDate.wholeFreq
@@ -403,13 +402,14 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // Only DA0408C, DA0408X, DA0408M and DA0408N send a frame
                                         // from the worker. Every other version only updates the
                                         // model here and relies on sendAutoEqToMcu after the
-                                        // dialog.
+                                        // dialog. The event is cleared before the send, so a
+                                        // quick reply is not lost.
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
                                         // Waits at most 100 ms for the write event. The result is
                                         // not checked, so a missing reply only costs the timeout
                                         // before the worker ends.
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
 
                                     }
@@ -432,17 +432,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
                                         }
                                         StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);   //这里读写区需等DSP消息(对应C#DA0408X写INCoefs)
 
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
                                     {
-                                        // This branch does not copy the design into the device
-                                        // data first, so fircoefs carries the coefficients already
-                                        // stored for this channel.
+                                        StructUserData.stuDA0404MData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_IN, DataCollection.GetInstance().systemSate.channel_ID,
+                                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0404M.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0404MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
@@ -458,8 +457,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
                                     {
-                                        // As with DA0404M, the stored coefficients are used as
-                                        // they are, and are then sent and awaited like DA0408C.
+                                        StructUserData.stuDA0408MData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_IN, DataCollection.GetInstance().systemSate.channel_ID,
+                                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0408M.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
@@ -472,17 +471,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
 
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);//这里读写区需等DSP消息(对应C#DA0408M写INCoefs)
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
                                     {
-                                        // The design is not copied into the device data here. The
-                                        // frame carries the coefficients already stored for this
-                                        // channel.
+                                        StructUserData.stuDA0408NData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_IN, DataCollection.GetInstance().systemSate.channel_ID,
+                                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0408N.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
@@ -494,8 +492,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
                                         }
                                         StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
-                                        MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
+                                        MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);//这里读写区需等DSP消息(对应C#DA0408N写INCoefs)
                                     }
                                 }
@@ -507,9 +505,8 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                                     if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)
                                     {
-                                        // The output slot is used as it already stands, without
-                                        // copying the design into it, so fircoefs carries the
-                                        // stored coefficients.
+                                        StructUserData.stuDA0408AData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0408A.StructFIRCoefs structFircoefsA;
                                         structFircoefsA = StructUserData.stuDA0408AData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
@@ -525,9 +522,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408)
                                     {
-                                        // DA0408 appears only in the output branch. An IPC channel
-                                        // on this version matches no input branch and leaves
-                                        // fircoefs null.
+                                        // DA0408 appears only in the output branch. An input
+                                        // channel on this version matches no input branch and
+                                        // leaves fircoefs null.
+                                        StructUserData.stuDA0408Data.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0408.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408Data.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
@@ -543,8 +542,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206)
                                     {
                                         // DA0206 keeps a single stFIRCoefs array rather than
-                                        // separate in and out arrays. The stored values are used
-                                        // without copying the design into them.
+                                        // separate in and out arrays.
+                                        StructUserData.stuDA0206Data.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0206.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0206Data.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
@@ -559,8 +559,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408F)
                                     {
-                                        // DA0408F also uses a single stFIRCoefs array and takes
-                                        // the stored values as they are.
+                                        // DA0408F also uses a single stFIRCoefs array.
+                                        StructUserData.stuDA0408FData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0408F.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
@@ -634,9 +635,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         // The output path waits for the same WirteFIRCoefs event
                                         // as the input path, with the same 100 ms limit and the
                                         // result left unchecked.
@@ -663,9 +664,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
@@ -707,10 +708,10 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
 
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
@@ -732,9 +733,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                     }
                                 }

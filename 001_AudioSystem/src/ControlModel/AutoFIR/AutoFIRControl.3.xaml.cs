@@ -8,49 +8,17 @@ using System.Windows;
 using System.Windows.Controls;
 
 using WPFUserControls.WPFUserControl.UserButton;
-using WPFUserControls.WPFUserControl.UserComboBox;
-using WPFUserControls.WPFUserControl.UserList;
 using WPFUserControls.WPFUserControl.UserNumericUpDown;
-using WPFUserControls.WPFUserControl.UserProgressBar;
-using WPFUserControls.WPFUserControl.UserSlider;
-using WPFUserControls.WPFUserControl.UserSwitch;
-using WPFUserControls.WPFUserControl.UserTabControl;
-using WPFUserControls.WPFUserControl.UserTextBlock;
-using WPFUserControls.WPFUserControl.UserTextBox;
-using WPFUserControls.WPFUserControl.UserTreeView;
 
 using MyCommonFiles.MyMethods;
 using MyCommonFiles.MyModelClass;
-using MyCommonFiles.MyModelClass.MyDataModel;
 using MyCommonFiles.MyModelClass.MyEnumClass;
-using MyCommonFiles.MyModelClass.MyEQGraph;
-using MyCommonFiles.MyModelClass.MyPageModel;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
-using MyCommonFiles.MyUserControl.UserDrawBoard;
-using MyCommonFiles.MyUserControl.UserFunctionDrawLine;
-using MyCommonFiles.MyUserControl.UserDrawCircle;
-using MyCommonFiles.MyUserControl.UserKeyboard;
 using MyCommonFiles.MyUserControl.UserAFIRDrawBoard;
-using MyCommonFiles.MyUserControl.UserLCDDrawLine;
 
 using AudioSystem.Data;
 using AudioSystem.Data.StructData;
-using AudioSystem.ControlModel.PEQ;
-using AudioSystem.ControlModel.XOVER;
-using AudioSystem.ControlModel.XOVER_FIR;
-using AudioSystem.ControlModel.DelayPhase;
-using AudioSystem.ControlModel.FrontEQ;
-using AudioSystem.ControlModel.SubEQ;
-using AudioSystem.ControlModel.SignalGenerator;
-using AudioSystem.ControlModel.METER;
-using AudioSystem.ControlModel.DRC;
-using AudioSystem.ControlModel.Mute;
-using AudioSystem.ControlModel.AutoEQ;
 using AudioSystem.ControlModel.AutoFIR;
-using AudioSystem.ControlModel.IARC;
-using AudioSystem.ControlModel.CrossOverChangeEQ;
-using AudioSystem.ControlModel.AutoVS;
-using AudioSystem.ControlModel.ActiveLearnEQ;
 using AudioSystem.Windows;
 
 

@@ -7,7 +7,6 @@ using MyCommonFiles.MyModelClass;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using System.Windows.Threading;//启动任务线程
 using WPFUserControls.WPFUserControl.UserButton;
-using WPFUserControls.Class.ShowMessageBox;
 using AudioSystem.Data.StructData;//结构数据
 using AudioSystem.Data;
 

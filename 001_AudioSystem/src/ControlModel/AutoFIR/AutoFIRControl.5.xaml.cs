@@ -1,4 +1,5 @@
 using MyCommonFiles.MyModelClass;
+using MyEnumClass = MyCommonFiles.MyModelClass.MyEnumClass;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -110,11 +111,11 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                     // The 5 sent here is the same value set as FirType on the FIR panel below.
                     // Change both together.
-                    DataCollection.GetInstance().handleFIRData.Data_handle(userinfo, 5);
+                    DataCollection.GetInstance().handleFIRData.SendValue(userinfo, 5);
                     // userinfo is reused for both calls, so data_ID has to be set just before each
-                    // Data_handle call. The write under 44 goes out before the write under 43.
+                    // SendValue call. The write under 44 goes out before the write under 43.
                     userinfo.data_ID = 43;
-                    DataCollection.GetInstance().handleFIRData.Data_handle(userinfo, true);
+                    DataCollection.GetInstance().handleFIRData.SendValue(userinfo, true);
 
                     //修改UI更新值
                     ((((auto_fir_mainForm.InputContent.Content as Frame).Content as
@@ -138,6 +139,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                         InputPage).XoverContent.Content as
                         InXoverControl).FIRContent.Content as
                         FIRControl).ChangeFIRDrawEvent();
+                    // Draws the response of the coefficients, which FirType 5 keeps on redraw.
+                    ((((auto_fir_mainForm.InputContent.Content as Frame).Content as
+                        InputPage).XoverContent.Content as
+                        InXoverControl).FIRContent.Content as
+                        FIRControl).firDrawBoard.ChangeDrawBoard(fircoefs);
                 }
             }
             else
@@ -208,9 +214,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                     userinfo.module_ID = 49;
                     userinfo.data_ID = 44;
 
-                    DataCollection.GetInstance().handleFIRData.Data_handle(userinfo, 5);
+                    DataCollection.GetInstance().handleFIRData.SendValue(userinfo, 5);
                     userinfo.data_ID = 43;
-                    DataCollection.GetInstance().handleFIRData.Data_handle(userinfo, true);
+                    DataCollection.GetInstance().handleFIRData.SendValue(userinfo, true);
 
                     //修改UI更新值
                     ((((auto_fir_mainForm.OutputContent.Content as Frame).Content as
@@ -234,6 +240,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                         OutputPage).XoverContent.Content as
                         OutXoverControl).FIRContent.Content as
                         FIRControl).ChangeFIRDrawEvent();
+                    // Draws the response of the coefficients, which FirType 5 keeps on redraw.
+                    ((((auto_fir_mainForm.OutputContent.Content as Frame).Content as
+                        OutputPage).XoverContent.Content as
+                        OutXoverControl).FIRContent.Content as
+                        FIRControl).firDrawBoard.ChangeDrawBoard(fircoefs);
                 }
             }
         }

@@ -1,10 +1,8 @@
 using AudioSystem.ControlModel.AutoEQAssembly;
 using AudioSystem.Data.StructData;
 using MyCommonFiles.MyModelClass;
-using MyCommonFiles.MyModelClass.DeviceModelClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using MyCommonFiles.MyUserControl.UserAFIRDrawBoard;
-using MyCommonFiles.MyViewModelClass;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -31,7 +29,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructUserData.AutoFirData.InAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
                     // Spreads the bands evenly on a log2 scale between 19.7 and 19.7 *
                     // 2^9.98758865, which is about 20000. Neither end point is used: band i sits
                     // at step (i + 1) of EqNum + 1 equal steps. If EqNum were 9, each step would
@@ -69,7 +67,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // Same reset as the input branch, applied to the output channel's stored settings.
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructUserData.AutoFirData.OutAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
                     user.eqTargetParam[i].freq = 19.7 * Math.Pow(2, ((i + 1) * (9.98758865 / (FirAmpDrawBoardControl.EqNum + 1))));
                     user.eqTargetParam[i].gain = 0;
                     user.eqTargetParam[i].qval = 2;
@@ -114,7 +112,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 {
                     for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                     {
-                        Data.StructData.StructUserData.AutoFirData.InAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                        Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
                         user.eqTargetParam[i].enable = 0;
                         user.eqTargetParam[i].gain = 0;
                     }
@@ -123,7 +121,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 {
                     for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                     {
-                        Data.StructData.StructUserData.AutoFirData.OutAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                        Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
                         user.eqTargetParam[i].enable = 0;
                         user.eqTargetParam[i].gain = 0;
                     }
@@ -133,7 +131,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructUserData.AutoFirData.InAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
                     FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(user.eqTargetParam[i].enable);
                     FirAmpDrawBoardControl.eqValue[i].Freq = user.eqTargetParam[i].freq;
                     FirAmpDrawBoardControl.eqValue[i].Gain = user.eqTargetParam[i].gain;
@@ -144,7 +142,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructUserData.AutoFirData.OutAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
                     FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(user.eqTargetParam[i].enable);
                     FirAmpDrawBoardControl.eqValue[i].Freq = user.eqTargetParam[i].freq;
                     FirAmpDrawBoardControl.eqValue[i].Gain = user.eqTargetParam[i].gain;
@@ -172,7 +170,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 this.eqAssemblyList[i].titleBorder.Background = new SolidColorBrush(Color.FromRgb(122, 124, 133));
             if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
-                Data.StructData.StructUserData.AutoFirData.InAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
                 // Values flow from the board to the stored setting and then to the editor, the
                 // reverse of the reset path.
                 user.eqTargetParam[eq_Num].enable = Convert.ToInt32(FirAmpDrawBoardControl.eqValue[eq_Num].Enable);
@@ -190,10 +188,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                 this.eqAssemblyList[eq_Num].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = o => { return false; };
                 this.eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.QValue = user.eqTargetParam[eq_Num].qval;
                 this.eqAssemblyList[eq_Num].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = o => { return true; };
+                this.eqAssemblyList[eq_Num].ChangeEnableEvent();
             }
             else
             {
-                Data.StructData.StructUserData.AutoFirData.OutAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
                 user.eqTargetParam[eq_Num].enable = Convert.ToInt32(FirAmpDrawBoardControl.eqValue[eq_Num].Enable);
                 user.eqTargetParam[eq_Num].freq = FirAmpDrawBoardControl.eqValue[eq_Num].Freq;
                 user.eqTargetParam[eq_Num].gain = FirAmpDrawBoardControl.eqValue[eq_Num].Gain;
@@ -209,15 +208,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                 this.eqAssemblyList[eq_Num].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = o => { return false; };
                 this.eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.QValue = user.eqTargetParam[eq_Num].qval;
                 this.eqAssemblyList[eq_Num].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = o => { return true; };
+                this.eqAssemblyList[eq_Num].ChangeEnableEvent();
             }
             update_target_curve();
         }
         #endregion
         #region calc_TargetEQ_spec
         /// <summary>
-        /// Rebuilds the current channel's design target by summing the response of every band as it
-        /// stands on the draw board. The board must already hold the wanted values. Enable is not
-        /// read here, so every band is added with its drawn gain.
+        /// Rebuilds the current channel's design target by summing the response of every enabled
+        /// band as it stands on the draw board. The board must already hold the wanted values.
+        /// Disabled bands are skipped, as the board skips them when it draws.
         /// </summary>
         public void calc_TargetEQ_spec()
         {
@@ -238,6 +238,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 double[] temp_spec_data = new double[Length];
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
+                    if (!FirAmpDrawBoardControl.eqValue[i].Enable) continue;
                     // The bandwidth passed to the filter drawing is derived from the Q scale. A
                     // scale of 100 gives 100 * 0.01 + 0.05 = 1.05, and a scale of 0 still gives
                     // 0.05.
@@ -261,6 +262,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 double[] temp_spec_data = new double[Length];
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
+                    if (!FirAmpDrawBoardControl.eqValue[i].Enable) continue;
                     float bw = MyCommonFiles.MyMethods.DataTransform.QValueValueToScale(FirAmpDrawBoardControl.eqValue[i].QValue) * 0.01f + 0.05f;
                     int filterType = 0;
                     MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, (float)FirAmpDrawBoardControl.picDate.Hz);

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using WPFUserControls.WPFUserControl.UserButton;
 using WPFUserControls.WPFUserControl.UserNumericUpDown;
 
@@ -354,6 +355,39 @@ namespace AudioSystem.ControlModel.AutoFIR
             root.Children.Add(FinalCurvePanel);
             root.Children.Add(AFIRCurvePanel);
             Content = root;
+        }
+
+        /// <summary>
+        /// Binds the AFir boxes to the view model as the XAML would: the value two-way, the range,
+        /// and the command, which gets the box itself. The commands are set after the values have
+        /// been transferred, so that transfer runs none of them. The order box only shows the
+        /// taps the design uses, which come from the channel.
+        /// </summary>
+        private void BindAFirControls()
+        {
+            AutoFIRDataModel model = AutoFirViewModel.AutoFirDataModel;
+            BindNumericUpDown(AFirMinFreq, model, "MinFreq", "MinRangeFreqValue", "MaxRangeFreqValue");
+            BindNumericUpDown(AFirMaxFreq, model, "MaxFreq", "MinRangeFreqValue", "MaxRangeFreqValue");
+            BindNumericUpDown(AFirMinGain, model, "MinGain", "MinRangeGainValue", "MaxRangeGainValue");
+            BindNumericUpDown(AFirMaxGain, model, "MaxGain", "MinRangeGainValue", "MaxRangeGainValue");
+            BindNumericUpDown(AFirOffsetGain, model, "OffsetGain", "MinRangeGainValue", "MaxRangeGainValue");
+            AFirOrder.SetBinding(UserNumericUpDownControl.CurrentValueProperty, new Binding("nFirTaps") { Source = model, Mode = BindingMode.OneWay });
+            AFirOrder.IsEnabled = false;
+
+            AFirMinFreq.Command = AutoFirViewModel.MaxMinFreqValueChange;
+            AFirMaxFreq.Command = AutoFirViewModel.MaxMinFreqValueChange;
+            AFirMinGain.Command = AutoFirViewModel.MaxMinGainValueChange;
+            AFirMaxGain.Command = AutoFirViewModel.MaxMinGainValueChange;
+            AFirOffsetGain.Command = AutoFirViewModel.offsetGainValueChange;
+            AFirOrder.Command = AutoFirViewModel.EqNumBandsValueChange;
+        }
+
+        private static void BindNumericUpDown(UserNumericUpDownControl box, object model, string value, string min, string max)
+        {
+            // The range first, so the value is held to it.
+            box.SetBinding(UserNumericUpDownControl.MinValueProperty, new Binding(min) { Source = model });
+            box.SetBinding(UserNumericUpDownControl.MaxValueProperty, new Binding(max) { Source = model });
+            box.SetBinding(UserNumericUpDownControl.CurrentValueProperty, new Binding(value) { Source = model, Mode = BindingMode.TwoWay });
         }
     }
 }

@@ -1,20 +1,15 @@
-using Auto_FIR;
 using AudioSystem.ControlModel.AutoEQAssembly;
 using AudioSystem.Data;
 using AudioSystem.Data.StructData;
-using AudioSystem.SuplementClass;
 using MyCommonFiles;
-using MyCommonFiles.ModelClass;
 using MyCommonFiles.MyModelClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
-using MyCommonFiles.MyTool;
 using MyCommonFiles.MyUserControl.UserAFIRDrawBoard;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using static Auto_FIR.AutoFIROperate;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 
 namespace AudioSystem.ControlModel.AutoFIR
@@ -150,6 +145,13 @@ namespace AudioSystem.ControlModel.AutoFIR
             AutoFirViewModel.AutoFirDataModel.NumEqBands = maxEqNum;
             AutoFirViewModel.AdjustSpecAction = AdjustSpecEvent;
             AutoFirViewModel.AutoFIRTargetAction = update_autoFIR_curve;
+            BindAFirControls();
+
+            // The phase radio matching the model's mode, then the source view to start with.
+            radioMinPhase.IsChecked = AutoFirViewModel.AutoFirDataModel.nFirMode == 1;
+            radioLinearPhase.IsChecked = AutoFirViewModel.AutoFirDataModel.nFirMode == 0;
+            radioAutoPhase.IsChecked = AutoFirViewModel.AutoFirDataModel.nFirMode == 2;
+            CurveButtonClick(btnSource, new RoutedEventArgs());
         }
 
         /// <summary>

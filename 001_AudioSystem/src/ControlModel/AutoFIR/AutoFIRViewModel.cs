@@ -119,7 +119,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                         // 9000 stores 8000.
                         if (userNumericUpDownControl.CurrentValue > AutoFirDataModel.MaxFreq)
                             userNumericUpDownControl.CurrentValue = AutoFirDataModel.MaxFreq;
-                        // Every channel type other than Input writes to the output array.
+                        // Every channel type other than CHANNEL_IN writes to the output array.
                         // channel_ID is used directly as the index, so it must be within that
                         // array's bounds.
                         if (user_State.channel_Type == Channel_Type.CHANNEL_IN)

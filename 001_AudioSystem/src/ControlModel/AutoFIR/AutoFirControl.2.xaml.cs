@@ -1,17 +1,13 @@
 using System.Windows;
 using System.Windows.Controls;
-using AudioSystem.ControlModel.Basement.ConfigOptions;
 using AudioSystem.Data;
-using AudioSystem.Others;
+using StructData = AudioSystem.Data.StructData;
 using MyCommonFiles.MyModelClass;
 using MyCommonFiles.MyModelClass.MyEnumClass;
-using MyCommonFiles.MyModelClass.MySystemClass;
 using MyCommonFiles.MyModelClass.MyValueClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using WPFUserControls.WPFUserControl.UserButton;
-using WPFUserControls.WPFUserControl.UserEQDrawBoard;
 using static MyCommonFiles.MyModelClass.MyValueClass.CurveDrawViewModelBase;
-using AudioSystem.Communication;
 
 namespace AudioSystem.ControlModel.AutoFIR
 {
@@ -83,7 +79,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     FirPhaseDrawBoardControl.autoeqDesignCurveSwitch = false;
                     FirPhaseDrawBoardControl.finalCurveSwitch = false;
 
-                    // Channel_Normal reads the input parameter array and every other channel type
+                    // CHANNEL_IN reads the input parameter array and every other channel type
                     // reads the output array. channel_ID is used as the index, so it must be
                     // within the bounds of whichever array is chosen.
                     if (curUser.channel_Type == Channel_Type.CHANNEL_IN)
