@@ -567,13 +567,24 @@ namespace DeviceSimulator
                 Console.Error.WriteLine("usage: DeviceSimulator.exe [<ip> <port>] [model]");
                 return 2;
             }
-            do
+            // Without an address every search broadcast is answered by connecting anew, also while
+            // connected, since the program's search waits for that answer.
+            UdpClient udp = fixedAddress ? null : new UdpClient();
+            if (udp != null)
             {
-                if (!fixedAddress)
+                udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                udp.Client.Bind(new IPEndPoint(IPAddress.Any, Device.DiscoveryPort));
+                Console.WriteLine("waiting for the program's discovery broadcast on UDP port {0}", Device.DiscoveryPort);
+            }
+            Device device = null;
+            while (true)
+            {
+                if (udp != null)
                 {
-                    WaitForBroadcast(out ip, out port);
+                    WaitForBroadcast(udp, out ip, out port);
                 }
-                Device device = new Device(model);
+                device?.Stop();
+                device = new Device(model);
                 Console.WriteLine("model {0} ({1} in / {2} out), connecting to {3}:{4}", model, device.Inputs, device.Outputs, ip, port);
                 try
                 {
@@ -588,31 +599,27 @@ namespace DeviceSimulator
                     }
                     continue;
                 }
-                device.Stopped.WaitOne();
-                device.Stop();
-                Console.WriteLine("connection closed after {0} handshakes", device.HandshakesAnswered);
+                if (fixedAddress)
+                {
+                    device.Stopped.WaitOne();
+                    device.Stop();
+                    Console.WriteLine("connection closed after {0} handshakes", device.HandshakesAnswered);
+                    return 0;
+                }
             }
-            while (!fixedAddress);
-            return 0;
         }
 
         /// <summary>
         /// Waits on UDP port 8087 for the program's search frame carrying its TCP server address.
         /// </summary>
-        private static void WaitForBroadcast(out string ip, out int port)
+        private static void WaitForBroadcast(UdpClient udp, out string ip, out int port)
         {
-            Console.WriteLine("waiting for the program's discovery broadcast on UDP port {0}", Device.DiscoveryPort);
-            using (UdpClient udp = new UdpClient())
+            while (true)
             {
-                udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-                udp.Client.Bind(new IPEndPoint(IPAddress.Any, Device.DiscoveryPort));
-                while (true)
+                IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                if (Device.TryParseDiscovery(udp.Receive(ref from), out ip, out port))
                 {
-                    IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
-                    if (Device.TryParseDiscovery(udp.Receive(ref from), out ip, out port))
-                    {
-                        return;
-                    }
+                    return;
                 }
             }
         }
