@@ -1,7 +1,7 @@
 using AudioSystem.ControlModel.ChannelReplication;
+using AudioSystem.ControlModel.FirmwareUpdate;
 using AudioSystem.Data;
 using AudioSystem.Data.StructData;
-using AudioSystem.Data.SystemData;
 using AudioSystem.Data.UserData;
 using AudioSystem.FrameAction;
 using AudioSystem.Pages;
@@ -12,7 +12,6 @@ using MyCommonFiles.MyCommunication.CommunicationMode;
 using MyCommonFiles.MyCommunication.ConnectionState;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
-using MyCommonFiles.MyModelClass.SystemAndUserState;
 using System;
 using System.IO;
 using System.Windows;
@@ -136,7 +135,7 @@ namespace AudioSystem.Windows
 
         /// <summary>
         /// Broadcasts the search frame carrying the TCP server's address and port, so a device
-        /// connects.
+        /// connects: the firmware control's own search does it.
         /// </summary>
         private void SearchDevice()
         {
@@ -145,19 +144,8 @@ namespace AudioSystem.Windows
             {
                 return;
             }
-            User_State userInfo = new User_State();
-            userInfo.dataFrame_Type = Common.listen;
-            userInfo.version = 1;
-            userInfo.device_Number = 0xFF;
-            userInfo.module_ID = DataCollection.pcode[0];
-            userInfo.channel_ID = DataCollection.pcode[1];
-            userInfo.data_ID = DataCollection.pcode[2];
-            byte[] ipBuffer = new byte[6];
-            Array.Copy(System.Net.IPAddress.Parse(tcpServer.TCPSourceIP).GetAddressBytes(), ipBuffer, 4);
-            ipBuffer[4] = (byte)(tcpServer.TCPSourcePort >> 8);
-            ipBuffer[5] = (byte)(tcpServer.TCPSourcePort & 0xFF);
-            CommunicationExamples.udpServer.BroadcastPort = 8087;
-            CommunicationExamples.udpServer.Broadcast(SendQueue.GetDataFrame(ipBuffer, userInfo));
+            SystemPage systemPage = (SystemContent.Content as Frame).Content as SystemPage;
+            (systemPage.FirmwareContent.Content as FirmwareUpdataControl).SearchScanning(0);
         }
 
         /// <summary>

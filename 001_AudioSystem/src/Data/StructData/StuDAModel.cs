@@ -50,8 +50,25 @@ namespace AudioSystem.Data.StructData
         /// </summary>
         public Dictionary<int, object> parameters = new Dictionary<int, object>();
 
-        public StuDAModel(int inChNum, int dynEqNum)
+        /// <summary>
+        /// A model with inChNum inputs, dynEqNum dynamic EQ bands per input, and FIR slots: inFirNum
+        /// on the inputs and outFirNum on the outputs, or, when single, outFirNum slots in
+        /// stFIRCoefs.
+        /// </summary>
+        public StuDAModel(int inChNum, int dynEqNum, int inFirNum, int outFirNum, bool single = false)
         {
+            if (inFirNum > 0)
+            {
+                structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(inFirNum);
+            }
+            if (single)
+            {
+                structFIRCoefsData.stFIRCoefs = NewFIRCoefs(outFirNum);
+            }
+            else
+            {
+                structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(outFirNum);
+            }
             structUserData.stInChParam = new StructInChParam[inChNum];
             for (int ch = 0; ch < inChNum; ch++)
             {
@@ -72,7 +89,7 @@ namespace AudioSystem.Data.StructData
             return (channelType << 24) | (channelId << 16) | (moduleId << 8) | dataId;
         }
 
-        protected static StructFIRCoefs[] NewFIRCoefs(int chNum)
+        private static StructFIRCoefs[] NewFIRCoefs(int chNum)
         {
             StructFIRCoefs[] coefs = new StructFIRCoefs[chNum];
             for (int ch = 0; ch < chNum; ch++)
@@ -83,13 +100,22 @@ namespace AudioSystem.Data.StructData
         }
 
         /// <summary>
+        /// The FIR slots of one side: the input slots, or the output (else the single) slots; null
+        /// when the model has none there.
+        /// </summary>
+        public StructFIRCoefs[] FIRSlots(Channel_Type channelType)
+        {
+            return channelType == Channel_Type.CHANNEL_IN ? structFIRCoefsData.stInFIRCoefs
+                : structFIRCoefsData.stOutFIRCoefs ?? structFIRCoefsData.stFIRCoefs;
+        }
+
+        /// <summary>
         /// Puts coefficients into a channel's FIR slot (past their end the slot is zero) and
         /// returns the slot to send, or null when the model has no FIR on that side.
         /// </summary>
         public StructFIRCoefs? SetFIRCoefs(Channel_Type channelType, int ch, double[] coefs)
         {
-            StructFIRCoefs[] slots = channelType == Channel_Type.CHANNEL_IN ? structFIRCoefsData.stInFIRCoefs
-                : structFIRCoefsData.stOutFIRCoefs ?? structFIRCoefsData.stFIRCoefs;
+            StructFIRCoefs[] slots = FIRSlots(channelType);
             if (slots == null || ch >= slots.Length)
             {
                 return null;
@@ -118,96 +144,78 @@ namespace AudioSystem.Data.StructData
 
     public class StuDA0408A : StuDAModel
     {
-        public StuDA0408A() : base(4, 3)
+        public StuDA0408A() : base(4, 3, 4, 8)
         {
-            structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(4);
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(8);
         }
     }
 
     public class StuDA0408 : StuDAModel
     {
-        public StuDA0408() : base(4, 3)
+        public StuDA0408() : base(4, 3, 0, 8)
         {
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(8);
         }
     }
 
     public class StuDA0206 : StuDAModel
     {
-        public StuDA0206() : base(2, 3)
+        public StuDA0206() : base(2, 3, 0, 6, true)
         {
-            structFIRCoefsData.stFIRCoefs = NewFIRCoefs(6);
         }
     }
 
     public class StuDA0408F : StuDAModel
     {
-        public StuDA0408F() : base(4, 0)
+        public StuDA0408F() : base(4, 0, 0, 8, true)
         {
-            structFIRCoefsData.stFIRCoefs = NewFIRCoefs(8);
         }
     }
 
     public class StuDA0206F : StuDAModel
     {
-        public StuDA0206F() : base(2, 0)
+        public StuDA0206F() : base(2, 0, 0, 6, true)
         {
-            structFIRCoefsData.stFIRCoefs = NewFIRCoefs(6);
         }
     }
 
     public class StuDA0408B : StuDAModel
     {
-        public StuDA0408B() : base(4, 3)
+        public StuDA0408B() : base(4, 3, 4, 8)
         {
-            structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(4);
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(8);
         }
     }
 
     public class StuDA0408C : StuDAModel
     {
-        public StuDA0408C() : base(4, 3)
+        public StuDA0408C() : base(4, 3, 4, 8)
         {
-            structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(4);
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(8);
         }
     }
 
     public class StuDA0408X : StuDAModel
     {
-        public StuDA0408X() : base(4, 3)
+        public StuDA0408X() : base(4, 3, 4, 8)
         {
-            structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(4);
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(8);
         }
     }
 
     public class StuDA0404M : StuDAModel
     {
-        public StuDA0404M() : base(4, 3)
+        public StuDA0404M() : base(4, 3, 4, 4)
         {
-            structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(4);
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(4);
         }
     }
 
     public class StuDA0408M : StuDAModel
     {
-        public StuDA0408M() : base(4, 3)
+        public StuDA0408M() : base(4, 3, 4, 8)
         {
-            structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(4);
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(8);
         }
     }
 
     public class StuDA0408N : StuDAModel
     {
-        public StuDA0408N() : base(4, 3)
+        public StuDA0408N() : base(4, 3, 4, 8)
         {
-            structFIRCoefsData.stInFIRCoefs = NewFIRCoefs(4);
-            structFIRCoefsData.stOutFIRCoefs = NewFIRCoefs(8);
         }
     }
 }

@@ -28,8 +28,7 @@ namespace AudioSystem.Data.UserData
         /// <summary>
         /// Writes a value to the channel in userState and to every linked channel of that side,
         /// then sends it once for the channel in userState, with the linked channels' mask in
-        /// Linkage: a switch, type, slope, mode or order as one byte, any other value as a
-        /// little-endian float.
+        /// Linkage (see Payload).
         /// </summary>
         public void SendValue(User_State userState, object value)
         {
@@ -48,8 +47,16 @@ namespace AudioSystem.Data.UserData
                 }
             }
             userState.channel_ID = selected;
-            object stored = Data_handle(userState, value);
-            SendQueue.SendFrame(stored is double ? (object)(float)(double)stored : Convert.ToByte(stored), userState);
+            SendQueue.SendFrame(Payload(Data_handle(userState, value)), userState);
+        }
+
+        /// <summary>
+        /// A stored value as a parameter frame carries it: a double as a float, anything else as
+        /// one byte.
+        /// </summary>
+        public static object Payload(object value)
+        {
+            return value is double ? (object)(float)(double)value : Convert.ToByte(value);
         }
 
         /// <summary>

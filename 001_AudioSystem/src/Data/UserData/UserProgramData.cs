@@ -85,8 +85,7 @@ namespace AudioSystem.Data.UserData
                 StructDynamicEQ[][] bands = model.structUserData.stInChParam.Select(ch => ch.stDynamicEQ).ToArray();
                 Array.Copy(bands[source], bands[target], bands[source].Length);
             }
-            StuDAModel.StructFIRCoefs[] firSlots = channelType == Channel_Type.CHANNEL_IN ? model.structFIRCoefsData.stInFIRCoefs
-                : model.structFIRCoefsData.stOutFIRCoefs ?? model.structFIRCoefsData.stFIRCoefs;
+            StuDAModel.StructFIRCoefs[] firSlots = model.FIRSlots(channelType);
             if (firSlots != null)
             {
                 Array.Copy(firSlots[source].firCoefs, firSlots[target].firCoefs, 512);
@@ -122,8 +121,8 @@ namespace AudioSystem.Data.UserData
                 model = DataCollection.Project_Version,
                 parameters = model.parameters,
                 dynamicEQ = model.structUserData.stInChParam.Select(ch => ch.stDynamicEQ).ToArray(),
-                inFIRCoefs = model.structFIRCoefsData.stInFIRCoefs?.Select(c => c.firCoefs).ToArray(),
-                outFIRCoefs = (model.structFIRCoefsData.stOutFIRCoefs ?? model.structFIRCoefsData.stFIRCoefs)?.Select(c => c.firCoefs).ToArray(),
+                inFIRCoefs = model.FIRSlots(Channel_Type.CHANNEL_IN)?.Select(c => c.firCoefs).ToArray(),
+                outFIRCoefs = model.FIRSlots(Channel_Type.CHANNEL_OUT)?.Select(c => c.firCoefs).ToArray(),
             };
             File.WriteAllText(path, JsonConvert.SerializeObject(file, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.None }));
         }
@@ -160,8 +159,8 @@ namespace AudioSystem.Data.UserData
             {
                 Array.Copy(file.dynamicEQ[ch], model.structUserData.stInChParam[ch].stDynamicEQ, Math.Min(file.dynamicEQ[ch].Length, model.structUserData.stInChParam[ch].stDynamicEQ.Length));
             }
-            CopyCoefs(file.inFIRCoefs, model.structFIRCoefsData.stInFIRCoefs);
-            CopyCoefs(file.outFIRCoefs, model.structFIRCoefsData.stOutFIRCoefs ?? model.structFIRCoefsData.stFIRCoefs);
+            CopyCoefs(file.inFIRCoefs, model.FIRSlots(Channel_Type.CHANNEL_IN));
+            CopyCoefs(file.outFIRCoefs, model.FIRSlots(Channel_Type.CHANNEL_OUT));
             return true;
         }
 
@@ -190,7 +189,7 @@ namespace AudioSystem.Data.UserData
                     data_ID = (byte)entry.Key,
                     readAndWrite_Type = ReadAndWrite_Type.WRITE,
                 };
-                SendQueue.SendFrame(entry.Value is double ? (object)(float)(double)entry.Value : Convert.ToByte(entry.Value), user);
+                SendQueue.SendFrame(HandleData.Payload(entry.Value), user);
             }
             for (int ch = 0; ch < model.structUserData.stInChParam.Length; ch++)
             {
@@ -208,12 +207,13 @@ namespace AudioSystem.Data.UserData
                     SendQueue.SendFrame(model.structUserData.stInChParam[ch].stDynamicEQ[band], user);
                 }
             }
-            SendCoefs(model.structFIRCoefsData.stInFIRCoefs, Channel_Type.CHANNEL_IN);
-            SendCoefs(model.structFIRCoefsData.stOutFIRCoefs ?? model.structFIRCoefsData.stFIRCoefs, Channel_Type.CHANNEL_OUT);
+            SendCoefs(model, Channel_Type.CHANNEL_IN);
+            SendCoefs(model, Channel_Type.CHANNEL_OUT);
         }
 
-        private static void SendCoefs(StuDAModel.StructFIRCoefs[] slots, Channel_Type channelType)
+        private static void SendCoefs(StuDAModel model, Channel_Type channelType)
         {
+            StuDAModel.StructFIRCoefs[] slots = model.FIRSlots(channelType);
             for (int ch = 0; slots != null && ch < slots.Length; ch++)
             {
                 User_State user = new User_State(DataCollection.GetInstance().systemSate)
