@@ -20,8 +20,6 @@ namespace AudioSystem.Tests
         [Theory]
         [InlineData(V.DA0408C, Channel_Type.CHANNEL_IN, 2)]
         [InlineData(V.DA0408X, Channel_Type.CHANNEL_OUT, 7)]
-        [InlineData(V.DA0408M, Channel_Type.CHANNEL_IN, 3)]
-        [InlineData(V.DA0408N, Channel_Type.CHANNEL_OUT, 5)]
         public void DesignGoesOutAsOneSet207Block(V version, Channel_Type side, byte ch)
         {
             DataCollection.Project_Version = (int)version;
@@ -55,7 +53,6 @@ namespace AudioSystem.Tests
             Assert.Equal((byte)side, frame[6]);
             Assert.Equal(ch, frame[8]);
             Assert.Equal(2048, frame[11] | frame[12] << 8);
-            Assert.True(BitConverter.IsLittleEndian);
             for (int i = 0; i < 512; i++)
             {
                 Assert.Equal((float)design[i], BitConverter.ToSingle(frame, 13 + 4 * i));

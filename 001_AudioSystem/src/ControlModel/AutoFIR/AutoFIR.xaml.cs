@@ -402,14 +402,13 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // Only DA0408C, DA0408X, DA0408M and DA0408N send a frame
                                         // from the worker. Every other version only updates the
                                         // model here and relies on sendAutoEqToMcu after the
-                                        // dialog. The event is cleared before the send, so a
-                                        // quick reply is not lost.
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
+                                        // dialog.
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
                                         // Waits at most 100 ms for the write event. The result is
                                         // not checked, so a missing reply only costs the timeout
                                         // before the worker ends.
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
 
                                     }
@@ -432,9 +431,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
                                         }
                                         StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);   //这里读写区需等DSP消息(对应C#DA0408X写INCoefs)
 
                                     }
@@ -471,10 +470,10 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
 
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);//这里读写区需等DSP消息(对应C#DA0408M写INCoefs)
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
@@ -492,8 +491,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
                                         }
                                         StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);//这里读写区需等DSP消息(对应C#DA0408N写INCoefs)
                                     }
                                 }
@@ -635,9 +634,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         // The output path waits for the same WirteFIRCoefs event
                                         // as the input path, with the same 100 ms limit and the
                                         // result left unchecked.
@@ -664,9 +663,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
@@ -708,10 +707,10 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
 
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
@@ -733,9 +732,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         }
 
                                         StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
-                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
+                                        FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                     }
                                 }

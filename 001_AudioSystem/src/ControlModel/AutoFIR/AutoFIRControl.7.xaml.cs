@@ -215,9 +215,9 @@ namespace AudioSystem.ControlModel.AutoFIR
         #endregion
         #region calc_TargetEQ_spec
         /// <summary>
-        /// Rebuilds the current channel's design target by summing the response of every enabled
-        /// band as it stands on the draw board. The board must already hold the wanted values.
-        /// Disabled bands are skipped, as the board skips them when it draws.
+        /// Rebuilds the current channel's design target by summing the response of every band as it
+        /// stands on the draw board. The board must already hold the wanted values. Enable is not
+        /// read here, so every band is added with its drawn gain.
         /// </summary>
         public void calc_TargetEQ_spec()
         {
@@ -238,7 +238,6 @@ namespace AudioSystem.ControlModel.AutoFIR
                 double[] temp_spec_data = new double[Length];
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    if (!FirAmpDrawBoardControl.eqValue[i].Enable) continue;
                     // The bandwidth passed to the filter drawing is derived from the Q scale. A
                     // scale of 100 gives 100 * 0.01 + 0.05 = 1.05, and a scale of 0 still gives
                     // 0.05.
@@ -262,7 +261,6 @@ namespace AudioSystem.ControlModel.AutoFIR
                 double[] temp_spec_data = new double[Length];
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    if (!FirAmpDrawBoardControl.eqValue[i].Enable) continue;
                     float bw = MyCommonFiles.MyMethods.DataTransform.QValueValueToScale(FirAmpDrawBoardControl.eqValue[i].QValue) * 0.01f + 0.05f;
                     int filterType = 0;
                     MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, (float)FirAmpDrawBoardControl.picDate.Hz);
