@@ -399,10 +399,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
                                         }
                                         StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
-                                        // Only DA0408C, DA0408X, DA0408M and DA0408N send a frame
-                                        // from the worker. Every other version only updates the
-                                        // model here and relies on sendAutoEqToMcu after the
-                                        // dialog.
+                                        // DA0408C, DA0408X, DA0408M and DA0408N send their frame
+                                        // in their branch. Every other version only updates the
+                                        // model in its branch, and its frame is sent after them.
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
                                         // Waits at most 100 ms for the write event. The result is
@@ -576,8 +575,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206F)
                                     {
                                         // DA0206F copies the output design into its single
-                                        // stFIRCoefs array before the round trip, but sends no
-                                        // frame from the worker.
+                                        // stFIRCoefs array before the round trip. Its frame is
+                                        // sent after the branches.
                                         for (int i = 0; i < 512; ++i)
                                         {
                                             StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
@@ -737,6 +736,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                     }
+                                }
+                                // The other versions' branches only fill the slot. Where one was
+                                // filled, its block is sent here once and awaited as above.
+                                DataCollection.ProjectVersion version = (DataCollection.ProjectVersion)DataCollection.Project_Version;
+                                if (fircoefs != null && version != DataCollection.ProjectVersion.DA0408C && version != DataCollection.ProjectVersion.DA0408X
+                                    && version != DataCollection.ProjectVersion.DA0408M && version != DataCollection.ProjectVersion.DA0408N)
+                                {
+                                    MyMessageQueue.SendQueue.SendFrame(StructUserData.GetModelData(DataCollection.Project_Version).FIRSlots(userStateTemp.channel_Type)[(int)DataCollection.GetInstance().systemSate.channel_ID], userStateTemp);
+                                    FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
+                                    FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                 }
                             }
                             #endregion
