@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using WPFUserControls.WPFUserControl.UserButton;
 using WPFUserControls.WPFUserControl.UserNumericUpDown;
@@ -10,7 +11,7 @@ namespace AudioSystem.ControlModel.AutoFIR
     {
         /// <summary>
         /// Root stack order is amplitude board, phase board, curve buttons, curve check boxes, then
-        /// the five parameter panels.
+        /// the five parameter panels in one place, one shown at a time.
         /// </summary>
         internal Border AutoFirAmpSpecDrawBoard;
         internal Border AutoFirPhaseDrawBoard;
@@ -32,13 +33,13 @@ namespace AudioSystem.ControlModel.AutoFIR
         internal CheckBox radioAutoEQTarget;
         internal CheckBox radioAutoEQCurve;
         internal CheckBox radioFinalCurve;
-        internal Grid SourceCurvePanel;
+        internal StackPanel SourceCurvePanel;
         internal TextBox SourcefileText;
         internal ScreenButton btnSourceOpenFile;
         internal Label sourcelabel;
         internal ScreenButton btnSourceClear;
-        internal Grid TargetCurvePanel;
-        internal Grid TargetInportPanel;
+        internal StackPanel TargetCurvePanel;
+        internal StackPanel TargetInportPanel;
         internal TextBox targetFileText;
         internal ScreenButton btnTargetOpenFile;
         internal ScreenButton btnInTargetClear;
@@ -48,7 +49,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         /// </summary>
         internal ScreenButton btnExportTarget;
         internal Label targetlabel;
-        internal Grid TargetDesignPanel;
+        internal StackPanel TargetDesignPanel;
         internal Label Tonelabel;
         /// <summary>
         /// Wired to btnClearCurve_Click, the same handler as the two clear buttons.
@@ -96,11 +97,11 @@ namespace AudioSystem.ControlModel.AutoFIR
         internal Label gainlable;
         internal Label qvallable;
         internal Label enablelable;
-        internal Grid FinalCurvePanel;
+        internal StackPanel FinalCurvePanel;
         internal ScreenButton btnFinalApply;
         internal Label Finallabel;
         internal Grid AFIRCurvePanel;
-        internal Grid AFIRParamPanel;
+        internal UniformGrid AFIRParamPanel;
         internal Label AFirMinFreqLable;
         /// <summary>
         /// The Name given to each AFir control is the key NumericUpDownValueChangeEvent switches
@@ -134,77 +135,98 @@ namespace AudioSystem.ControlModel.AutoFIR
 
             btnSource = new ScreenButton { Name = "btnSource" };
             btnSource.Click += CurveButtonClick;
+            btnSource.SetResourceReference(ContentProperty, "lblAeqSource");
             btnTarget = new ScreenButton { Name = "btnTarget" };
             btnTarget.Click += CurveButtonClick;
+            btnTarget.SetResourceReference(ContentProperty, "lblAeqTarget");
             btnDesign = new ScreenButton { Name = "btnDesign" };
             btnDesign.Click += CurveButtonClick;
+            btnDesign.SetResourceReference(ContentProperty, "lblAfirDesign");
             btnFinal = new ScreenButton { Name = "btnFinal" };
             btnFinal.Click += CurveButtonClick;
+            btnFinal.SetResourceReference(ContentProperty, "lblAfirFinal");
 
             radioSource = new CheckBox { Name = "radioSource" };
             radioSource.Click += CurveCheckBox_Click;
+            radioSource.SetResourceReference(ContentProperty, "lblAeqSource");
             radioImportTarget = new CheckBox { Name = "radioImportTarget" };
             radioImportTarget.Click += CurveCheckBox_Click;
+            radioImportTarget.SetResourceReference(ContentProperty, "lblAfirImportTarget");
             radioDesignTarget = new CheckBox { Name = "radioDesignTarget" };
             radioDesignTarget.Click += CurveCheckBox_Click;
+            radioDesignTarget.SetResourceReference(ContentProperty, "lblAfirTargetEQ");
             radioTarget = new CheckBox { Name = "radioTarget" };
             radioTarget.Click += CurveCheckBox_Click;
+            radioTarget.SetResourceReference(ContentProperty, "lblAeqTarget");
             radioAutoEQTarget = new CheckBox { Name = "radioAutoEQTarget" };
             radioAutoEQTarget.Click += CurveCheckBox_Click;
+            radioAutoEQTarget.SetResourceReference(ContentProperty, "lblAfirCorrection");
             radioAutoEQCurve = new CheckBox { Name = "radioAutoEQCurve" };
             radioAutoEQCurve.Click += CurveCheckBox_Click;
+            radioAutoEQCurve.SetResourceReference(ContentProperty, "lblAfirResponse");
             radioFinalCurve = new CheckBox { Name = "radioFinalCurve" };
             radioFinalCurve.Click += CurveCheckBox_Click;
+            radioFinalCurve.SetResourceReference(ContentProperty, "lblAfirFinal");
 
-            SourceCurvePanel = new Grid { Name = "SourceCurvePanel" };
-            SourcefileText = new TextBox { Name = "SourcefileText" };
+            SourceCurvePanel = new StackPanel { Name = "SourceCurvePanel", Orientation = Orientation.Horizontal };
+            SourcefileText = new TextBox { Name = "SourcefileText", Width = 360 };
             btnSourceOpenFile = new ScreenButton { Name = "btnSourceOpenFile" };
             btnSourceOpenFile.Click += btnImportCurve_Click;
+            btnSourceOpenFile.SetResourceReference(ContentProperty, "btnImport");
             sourcelabel = new Label { Name = "sourcelabel" };
+            sourcelabel.SetResourceReference(ContentProperty, "lblAeqSource");
             btnSourceClear = new ScreenButton { Name = "btnSourceClear" };
             btnSourceClear.Click += btnClearCurve_Click;
+            btnSourceClear.SetResourceReference(ContentProperty, "btnClear");
+            SourceCurvePanel.Children.Add(sourcelabel);
             SourceCurvePanel.Children.Add(SourcefileText);
             SourceCurvePanel.Children.Add(btnSourceOpenFile);
-            SourceCurvePanel.Children.Add(sourcelabel);
             SourceCurvePanel.Children.Add(btnSourceClear);
 
-            TargetCurvePanel = new Grid { Name = "TargetCurvePanel" };
-            TargetInportPanel = new Grid { Name = "TargetInportPanel" };
-            targetFileText = new TextBox { Name = "targetFileText" };
+            TargetCurvePanel = new StackPanel { Name = "TargetCurvePanel" };
+            TargetInportPanel = new StackPanel { Name = "TargetInportPanel", Orientation = Orientation.Horizontal };
+            targetFileText = new TextBox { Name = "targetFileText", Width = 360 };
             btnTargetOpenFile = new ScreenButton { Name = "btnTargetOpenFile" };
             btnTargetOpenFile.Click += btnImportCurve_Click;
+            btnTargetOpenFile.SetResourceReference(ContentProperty, "btnImport");
             btnInTargetClear = new ScreenButton { Name = "btnInTargetClear" };
             btnInTargetClear.Click += btnClearCurve_Click;
+            btnInTargetClear.SetResourceReference(ContentProperty, "btnClear");
             btnExportTarget = new ScreenButton { Name = "btnExportTarget" };
             btnExportTarget.Click += btnImportCurve_Click;
+            btnExportTarget.SetResourceReference(ContentProperty, "btnExport");
             targetlabel = new Label { Name = "targetlabel" };
+            targetlabel.SetResourceReference(ContentProperty, "lblAeqTarget");
+            TargetInportPanel.Children.Add(targetlabel);
             TargetInportPanel.Children.Add(targetFileText);
             TargetInportPanel.Children.Add(btnTargetOpenFile);
             TargetInportPanel.Children.Add(btnInTargetClear);
             TargetInportPanel.Children.Add(btnExportTarget);
-            TargetInportPanel.Children.Add(targetlabel);
 
-            TargetDesignPanel = new Grid { Name = "TargetDesignPanel" };
+            TargetDesignPanel = new StackPanel { Name = "TargetDesignPanel" };
             Tonelabel = new Label { Name = "Tonelabel" };
+            Tonelabel.SetResourceReference(ContentProperty, "lblAfirTargetEQ");
             btnTargetReset = new ScreenButton { Name = "btnTargetReset" };
             btnTargetReset.Click += btnClearCurve_Click;
-            scrollViewer = new ScrollViewer { Name = "scrollViewer" };
+            btnTargetReset.SetResourceReference(ContentProperty, "btnReset");
+            scrollViewer = new ScrollViewer { Name = "scrollViewer", Height = 240 };
             scrollViewer.ScrollChanged += scrollViewer_ScrollChanged;
             autoEQTargetStackPanel = new StackPanel { Name = "autoEQTargetStackPanel" };
             scrollViewer.Content = autoEQTargetStackPanel;
-            serialLbl = new Label { Name = "serialLbl" };
-            freqLbl = new Label { Name = "freqLbl" };
-            gainLbl = new Label { Name = "gainLbl" };
-            qvalLbl = new Label { Name = "qvalLbl" };
-            enableLbl = new Label { Name = "enableLbl" };
-            TargetDesignPanel.Children.Add(Tonelabel);
-            TargetDesignPanel.Children.Add(btnTargetReset);
+            // The captions take the widths of the band editors' columns.
+            serialLbl = new Label { Name = "serialLbl", Width = 47, Padding = new Thickness(1) };
+            serialLbl.SetResourceReference(ContentProperty, "lblAfirBand");
+            freqLbl = new Label { Name = "freqLbl", Width = 82, Padding = new Thickness(1) };
+            freqLbl.SetResourceReference(ContentProperty, "lblFreq");
+            gainLbl = new Label { Name = "gainLbl", Width = 72, Padding = new Thickness(1) };
+            gainLbl.SetResourceReference(ContentProperty, "lblGain");
+            qvalLbl = new Label { Name = "qvalLbl", Width = 72, Padding = new Thickness(1) };
+            qvalLbl.SetResourceReference(ContentProperty, "lblQValue");
+            enableLbl = new Label { Name = "enableLbl", Width = 62, Padding = new Thickness(1) };
+            enableLbl.SetResourceReference(ContentProperty, "btnEnable");
+            TargetDesignPanel.Children.Add(Row(Tonelabel, btnTargetReset));
+            TargetDesignPanel.Children.Add(Row(serialLbl, freqLbl, gainLbl, qvalLbl, enableLbl));
             TargetDesignPanel.Children.Add(scrollViewer);
-            TargetDesignPanel.Children.Add(serialLbl);
-            TargetDesignPanel.Children.Add(freqLbl);
-            TargetDesignPanel.Children.Add(gainLbl);
-            TargetDesignPanel.Children.Add(qvalLbl);
-            TargetDesignPanel.Children.Add(enableLbl);
             TargetCurvePanel.Children.Add(TargetInportPanel);
             TargetCurvePanel.Children.Add(TargetDesignPanel);
 
@@ -276,41 +298,54 @@ namespace AudioSystem.ControlModel.AutoFIR
             DesignCurvePanel.Children.Add(DesignParamPanel);
             DesignCurvePanel.Children.Add(DesignEQPanel);
 
-            FinalCurvePanel = new Grid { Name = "FinalCurvePanel" };
+            FinalCurvePanel = new StackPanel { Name = "FinalCurvePanel", Orientation = Orientation.Horizontal };
             btnFinalApply = new ScreenButton { Name = "btnFinalApply" };
             btnFinalApply.Click += btnOperation_Click;
+            btnFinalApply.SetResourceReference(ContentProperty, "btnAfirApply");
             Finallabel = new Label { Name = "Finallabel" };
-            FinalCurvePanel.Children.Add(btnFinalApply);
+            Finallabel.SetResourceReference(ContentProperty, "lblAfirFinal");
             FinalCurvePanel.Children.Add(Finallabel);
+            FinalCurvePanel.Children.Add(btnFinalApply);
 
             AFIRCurvePanel = new Grid { Name = "AFIRCurvePanel" };
-            AFIRParamPanel = new Grid { Name = "AFIRParamPanel" };
+            // Two columns: each label beside its box, then the phase radios and the button.
+            AFIRParamPanel = new UniformGrid { Name = "AFIRParamPanel", Columns = 2 };
             AFirMinFreqLable = new Label { Name = "AFirMinFreqLable" };
+            AFirMinFreqLable.SetResourceReference(ContentProperty, "lblAfirMinFreq");
             AFirMinFreq = new UserNumericUpDownControl { Name = "AFirMinFreq" };
             AFirMinFreq.Loaded += UserNumericUpDownControl_Loaded;
             AFirMaxFreqLable = new Label { Name = "AFirMaxFreqLable" };
+            AFirMaxFreqLable.SetResourceReference(ContentProperty, "lblAfirMaxFreq");
             AFirMaxFreq = new UserNumericUpDownControl { Name = "AFirMaxFreq" };
             AFirMaxFreq.Loaded += UserNumericUpDownControl_Loaded;
             AFirMinGainLable = new Label { Name = "AFirMinGainLable" };
+            AFirMinGainLable.SetResourceReference(ContentProperty, "lblAfirMinGain");
             AFirMinGain = new UserNumericUpDownControl { Name = "AFirMinGain" };
             AFirMinGain.Loaded += UserNumericUpDownControl_Loaded;
             AFirMaxGainLable = new Label { Name = "AFirMaxGainLable" };
+            AFirMaxGainLable.SetResourceReference(ContentProperty, "lblAfirMaxGain");
             AFirMaxGain = new UserNumericUpDownControl { Name = "AFirMaxGain" };
             AFirMaxGain.Loaded += UserNumericUpDownControl_Loaded;
             AFirOrderLbl = new Label { Name = "AFirOrderLbl" };
+            AFirOrderLbl.SetResourceReference(ContentProperty, "lblFirLength");
             AFirOrder = new UserNumericUpDownControl { Name = "AFirOrder" };
             AFirOrder.Loaded += UserNumericUpDownControl_Loaded;
             btnAutoFirCalc = new ScreenButton { Name = "btnAutoFirCalc" };
             btnAutoFirCalc.Click += btnOperation_Click;
+            btnAutoFirCalc.SetResourceReference(ContentProperty, "btnAfirCalc");
             AFirOffsetGain = new UserNumericUpDownControl { Name = "AFirOffsetGain" };
             AFirOffsetGain.Loaded += UserNumericUpDownControl_Loaded;
             AFirAccurateGainLable = new Label { Name = "AFirAccurateGainLable" };
+            AFirAccurateGainLable.SetResourceReference(ContentProperty, "lblOffsetGain");
             radioMinPhase = new RadioButton { Name = "radioMinPhase" };
             radioMinPhase.Click += RadioButton_Click;
+            radioMinPhase.SetResourceReference(ContentProperty, "rbtAfirMinPhase");
             radioLinearPhase = new RadioButton { Name = "radioLinearPhase" };
             radioLinearPhase.Click += RadioButton_Click;
+            radioLinearPhase.SetResourceReference(ContentProperty, "rbtAfirLinearPhase");
             radioAutoPhase = new RadioButton { Name = "radioAutoPhase" };
             radioAutoPhase.Click += RadioButton_Click;
+            radioAutoPhase.SetResourceReference(ContentProperty, "rbtAfirAutoPhase");
             AFIRParamPanel.Children.Add(AFirMinFreqLable);
             AFIRParamPanel.Children.Add(AFirMinFreq);
             AFIRParamPanel.Children.Add(AFirMaxFreqLable);
@@ -321,12 +356,12 @@ namespace AudioSystem.ControlModel.AutoFIR
             AFIRParamPanel.Children.Add(AFirMaxGain);
             AFIRParamPanel.Children.Add(AFirOrderLbl);
             AFIRParamPanel.Children.Add(AFirOrder);
-            AFIRParamPanel.Children.Add(btnAutoFirCalc);
-            AFIRParamPanel.Children.Add(AFirOffsetGain);
             AFIRParamPanel.Children.Add(AFirAccurateGainLable);
+            AFIRParamPanel.Children.Add(AFirOffsetGain);
             AFIRParamPanel.Children.Add(radioMinPhase);
             AFIRParamPanel.Children.Add(radioLinearPhase);
             AFIRParamPanel.Children.Add(radioAutoPhase);
+            AFIRParamPanel.Children.Add(btnAutoFirCalc);
             AFIRCurvePanel.Children.Add(AFIRParamPanel);
 
             StackPanel curveButtons = new StackPanel { Orientation = Orientation.Horizontal };
@@ -349,12 +384,26 @@ namespace AudioSystem.ControlModel.AutoFIR
             root.Children.Add(AutoFirPhaseDrawBoard);
             root.Children.Add(curveButtons);
             root.Children.Add(curveChecks);
-            root.Children.Add(SourceCurvePanel);
-            root.Children.Add(TargetCurvePanel);
-            root.Children.Add(DesignCurvePanel);
-            root.Children.Add(FinalCurvePanel);
-            root.Children.Add(AFIRCurvePanel);
-            Content = root;
+            // The five panels share one place; each view shows one of them.
+            Grid panels = new Grid();
+            panels.Children.Add(SourceCurvePanel);
+            panels.Children.Add(TargetCurvePanel);
+            panels.Children.Add(DesignCurvePanel);
+            panels.Children.Add(FinalCurvePanel);
+            panels.Children.Add(AFIRCurvePanel);
+            root.Children.Add(panels);
+            Content = new ScrollViewer { Content = root, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto };
+        }
+
+        /// <summary>   A row of elements side by side. </summary>
+        private static StackPanel Row(params UIElement[] children)
+        {
+            StackPanel row = new StackPanel { Orientation = Orientation.Horizontal };
+            foreach (UIElement child in children)
+            {
+                row.Children.Add(child);
+            }
+            return row;
         }
 
         /// <summary>
