@@ -69,14 +69,20 @@ namespace AudioSystem.Data.UserData
         }
 
         /// <summary>
-        /// Copies every setting of one channel to another on the PC, and has the device do the
-        /// same with one CHANNEL_COPY_TYPE frame.
+        /// Makes one channel's settings those of another on the PC (the target's own settings go),
+        /// and has the device do the same with one CHANNEL_COPY_TYPE frame.
         /// </summary>
         public static void CopyChannel(Channel_Type channelType, int source, int target)
         {
             StuDAModel model = Model;
             int sourcePrefix = StuDAModel.ParamKey((int)channelType, source, 0, 0);
-            foreach (KeyValuePair<int, object> entry in model.parameters.Where(e => (e.Key & ~0xFFFF) == sourcePrefix).ToList())
+            int targetPrefix = StuDAModel.ParamKey((int)channelType, target, 0, 0);
+            List<KeyValuePair<int, object>> copied = model.parameters.Where(e => (e.Key & ~0xFFFF) == sourcePrefix).ToList();
+            foreach (int key in model.parameters.Keys.Where(k => (k & ~0xFFFF) == targetPrefix).ToList())
+            {
+                model.parameters.Remove(key);
+            }
+            foreach (KeyValuePair<int, object> entry in copied)
             {
                 model.parameters[StuDAModel.ParamKey((int)channelType, target, (entry.Key >> 8) & 0xFF, entry.Key & 0xFF)] = entry.Value;
             }
@@ -100,10 +106,15 @@ namespace AudioSystem.Data.UserData
 
         /// <summary>
         /// Sends a system command (user program save or load, recovery, factory default) for the
-        /// selected channel, with its payload.
+        /// selected channel, with its payload. Before a program load or a recovery the PC's
+        /// settings go back to their defaults, so that it holds just what the device reports.
         /// </summary>
         public static void SendCommand(DataFrame_Type type, params byte[] payload)
         {
+            if (type == DataFrame_Type.PROGRAM_LOAD_TYPE || type == DataFrame_Type.RECOVERY_TYPE)
+            {
+                StructUserData.ChangeUserData();
+            }
             User_State user = new User_State(DataCollection.GetInstance().systemSate);
             user.dataFrame_Type = type;
             user.readAndWrite_Type = ReadAndWrite_Type.WRITE;
@@ -173,11 +184,13 @@ namespace AudioSystem.Data.UserData
         }
 
         /// <summary>
-        /// Sends every setting of the current model to the device: each stored parameter, each
-        /// dynamic EQ band and each FIR coefficient block.
+        /// Puts the device back to its defaults, then sends every setting of the current model to
+        /// it: each stored parameter (the analogue/AES select as ABCD), each dynamic EQ band and
+        /// each FIR coefficient block.
         /// </summary>
         public static void SendAll()
         {
+            SendCommand(DataFrame_Type.DEFAULT_TYPE);
             StuDAModel model = Model;
             foreach (KeyValuePair<int, object> entry in model.parameters.ToList())
             {
@@ -187,6 +200,7 @@ namespace AudioSystem.Data.UserData
                     channel_ID = (byte)(entry.Key >> 16),
                     module_ID = (byte)(entry.Key >> 8),
                     data_ID = (byte)entry.Key,
+                    dataFrame_Type = (byte)(entry.Key >> 8) == (byte)Module_Type.AES_BASIC_COEFS ? DataFrame_Type.ABCD : DataFrame_Type.PC_WRITE_MODULEID,
                     readAndWrite_Type = ReadAndWrite_Type.WRITE,
                 };
                 SendQueue.SendFrame(HandleData.Payload(entry.Value), user);
