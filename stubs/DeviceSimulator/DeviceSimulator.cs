@@ -1,7 +1,8 @@
 // A stand-in for the DSP device, which this machine lacks. It finds the program through its UDP
 // discovery broadcast (or takes the server's address as arguments), connects to the program's TCP
 // server and speaks the frame format of MyCommonFiles: it answers device searches and handshakes,
-// keeps the parameters written to it (and eight user programs of them), acknowledges FIR blocks,
+// keeps the parameters written to it (and eight user programs of them) for its whole run,
+// applies channel copies and EQ resets, acknowledges FIR blocks,
 // takes firmware transfers and reports moving level meters.
 // It builds its frames with SendQueue.GetDataFrame only and touches none of the library's statics.
 using MyCommonFiles.MyCommunication.MyMessageQueue;
@@ -326,12 +327,18 @@ namespace DeviceSimulator
                     Interlocked.Increment(ref handshakes);
                     break;
                 case DataFrame_Type.Set207:
-                    Send(null, header);
+                    // Only a whole block of 512 floats is taken.
+                    if (frame.Length - 15 == 512 * sizeof(float))
+                    {
+                        Send(null, header);
+                    }
+                    break;
+                case DataFrame_Type.EQ_START:
+                case DataFrame_Type.EQ_RESET_TYPE:
+                    ApplyEqualizer(frame, header);
                     break;
                 case DataFrame_Type.PC_WRITE_MODULEID:
                 case DataFrame_Type.ABCD:
-                case DataFrame_Type.EQ_START:
-                case DataFrame_Type.EQ_RESET_TYPE:
                 case DataFrame_Type.DynEQ_TYPE:
                     byte[] payload = new byte[frame.Length - 15];
                     Array.Copy(frame, 13, payload, 0, payload.Length);
@@ -341,7 +348,7 @@ namespace DeviceSimulator
                         // Linkage mask.
                         for (int ch = 0; ch < 8; ch++)
                         {
-                            if (ch == header.channel_ID || (header.Linkage & (1 << ch)) != 0)
+                            if (Addressed(header, ch))
                             {
                                 Parameters[(header.dataFrame_Type, header.channel_Type, (byte)ch, header.module_ID, header.data_ID)] = payload;
                             }
@@ -371,7 +378,16 @@ namespace DeviceSimulator
                 case DataFrame_Type.CHANNEL_COPY_TYPE:
                     lock (Parameters)
                     {
-                        foreach (var entry in new List<KeyValuePair<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>>(Parameters))
+                        // The target's own settings go, then it takes the source's.
+                        var settings = new List<KeyValuePair<(DataFrame_Type, Channel_Type, byte, byte, byte), byte[]>>(Parameters);
+                        foreach (var entry in settings)
+                        {
+                            if (entry.Key.Item2 == header.channel_Type && entry.Key.Item3 == frame[14])
+                            {
+                                Parameters.Remove(entry.Key);
+                            }
+                        }
+                        foreach (var entry in settings)
                         {
                             if (entry.Key.Item2 == header.channel_Type && entry.Key.Item3 == frame[13])
                             {
@@ -394,6 +410,44 @@ namespace DeviceSimulator
                 case DataFrame_Type.FIRMWARE_END_TYPE:
                     HandleFirmware(frame, header);
                     break;
+            }
+        }
+
+        /// <summary>
+        /// True when the frame addresses the channel itself or through its Linkage mask.
+        /// </summary>
+        private static bool Addressed(User_State header, int ch)
+        {
+            return ch == header.channel_ID || (header.Linkage & (1 << ch)) != 0;
+        }
+
+        /// <summary>
+        /// EQ_RESET_TYPE puts every EQ band of the addressed channels back to its defaults;
+        /// EQ_START switches all the bands the model has on or off, as its one byte says.
+        /// </summary>
+        private void ApplyEqualizer(byte[] frame, User_State header)
+        {
+            int bands = header.channel_Type == Channel_Type.CHANNEL_IN ? (Inputs == 2 ? 10 : 15) : (Outputs == 8 ? 31 : 15);
+            lock (Parameters)
+            {
+                for (int ch = 0; ch < 8; ch++)
+                {
+                    for (int band = 0; band < 31 && Addressed(header, ch); band++)
+                    {
+                        byte module = (byte)((int)Input_Control.EQ_START + band);
+                        if (header.dataFrame_Type == DataFrame_Type.EQ_RESET_TYPE)
+                        {
+                            for (byte data = (byte)Equalizer_Data_ID.EN; data <= (byte)Equalizer_Data_ID.FREQ; data++)
+                            {
+                                Parameters.Remove((DataFrame_Type.PC_WRITE_MODULEID, header.channel_Type, (byte)ch, module, data));
+                            }
+                        }
+                        else if (band < bands && frame.Length == 16)
+                        {
+                            Parameters[(DataFrame_Type.PC_WRITE_MODULEID, header.channel_Type, (byte)ch, module, (byte)Equalizer_Data_ID.EN)] = new[] { frame[13] };
+                        }
+                    }
+                }
             }
         }
 
@@ -576,15 +630,16 @@ namespace DeviceSimulator
                 udp.Client.Bind(new IPEndPoint(IPAddress.Any, Device.DiscoveryPort));
                 Console.WriteLine("waiting for the program's discovery broadcast on UDP port {0}", Device.DiscoveryPort);
             }
-            Device device = null;
+            // One device for the whole run: like a real one it keeps its settings and user
+            // programs from one connection to the next.
+            Device device = new Device(model);
             while (true)
             {
                 if (udp != null)
                 {
                     WaitForBroadcast(udp, out ip, out port);
                 }
-                device?.Stop();
-                device = new Device(model);
+                device.Stop();
                 Console.WriteLine("model {0} ({1} in / {2} out), connecting to {3}:{4}", model, device.Inputs, device.Outputs, ip, port);
                 try
                 {
