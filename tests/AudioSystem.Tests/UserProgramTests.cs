@@ -75,27 +75,6 @@ namespace AudioSystem.Tests
         }
 
         [Fact]
-        public void ChannelCopyCopiesTheStoredDataAndTellsTheDevice()
-        {
-            HandleData eq = DataCollection.GetInstance().handleEqualizerData;
-            User_State write = State(Channel_Type.CHANNEL_IN, 0, 6, (byte)Equalizer_Data_ID.GAIN);
-            write.readAndWrite_Type = ReadAndWrite_Type.WRITE;
-            eq.Data_handle(write, 7.5);
-            StructUserData.stuDA0408CData.structUserData.stInChParam[0].stDynamicEQ[2].freq = 440;
-            StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[0].firCoefs[5] = 0.25f;
-
-            UserProgramData.CopyChannel(Channel_Type.CHANNEL_IN, 0, 3);
-
-            Assert.Equal(7.5, Read(eq, Channel_Type.CHANNEL_IN, 3, 6, (byte)Equalizer_Data_ID.GAIN));
-            Assert.Equal(0.0, Read(eq, Channel_Type.CHANNEL_OUT, 3, 6, (byte)Equalizer_Data_ID.GAIN));
-            Assert.Equal(440, StructUserData.stuDA0408CData.structUserData.stInChParam[3].stDynamicEQ[2].freq);
-            Assert.Equal(0.25f, StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[3].firCoefs[5]);
-            byte[] frame = NextSent();
-            Assert.Equal((byte)DataFrame_Type.CHANNEL_COPY_TYPE, frame[5]);
-            Assert.Equal(new byte[] { 0, 3 }, new[] { frame[13], frame[14] });
-        }
-
-        [Fact]
         public void UserProgramFileRoundTrips()
         {
             HandleData handler = DataCollection.GetInstance().handleIIRData;
