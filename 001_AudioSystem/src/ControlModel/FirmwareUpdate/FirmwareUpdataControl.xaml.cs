@@ -152,9 +152,6 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                 if (bufStr.Contains(strFileMCU))
                 {
                     updateInfo.McuEncryMode = 1;
-                    // An earlier file's image must not be sent in its place.
-                    updateInfo.UpdateBuffer = null;
-                    updateInfo.BufferLen = 0;
                 }
                 else if ((bufStr.ToUpper() != str) || (i <= 0))
                 {
@@ -236,8 +233,9 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).EquipmentInfoContent.Content as ControlModel.EquipmentInfo.EquipmentInfoControl).ChangeTextBlock();
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).userProgramContent.Content as ControlModel.UserProgram.UserProgramControl).ChangeListBlock();
             bool flag = false;
-            // Connection modes 0 and 1 search over the network by UDP broadcast, mode 2 probes the
-            // serial ports and mode 3 uses USB HID. A search that finds no device returns below.
+            // Connection modes 0 and 1 search over the network by UDP broadcast, and mode 3 uses
+            // USB HID. Mode 2 does no search here, so it continues only if devices are already
+            // listed, which the Clear above prevents.
             switch (ConnectionStatus.ConnectionMode)
             {
                 case 0:
@@ -349,7 +347,6 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
 
                 case 2:
                     {
-                        flag = SearchScanning(2);
                         break;
                     }
 
