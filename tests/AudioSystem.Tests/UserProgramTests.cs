@@ -75,6 +75,20 @@ namespace AudioSystem.Tests
         }
 
         [Fact]
+        public void ReportsForChannelsTheModelLacksAreIgnored()
+        {
+            DataCollection.Project_Version = (int)DataCollection.ProjectVersion.DA0206;
+            User_State band = new User_State { dataFrame_Type = DataFrame_Type.DynEQ_TYPE, channel_ID = 3, module_ID = (byte)Input_Control.DYN_EQ_0 };
+            UserProgramData.ReceiveFrame(SendQueue.GetDataFrame(new byte[60], band), band);
+            User_State freq = State(Channel_Type.CHANNEL_IN, 3, (byte)Input_Control.DYN_EQ_0, (byte)Dynamic_EQ_Data_ID.FREQ);
+            UserProgramData.ReceiveFrame(SendQueue.GetDataFrame(BitConverter.GetBytes(500f), freq), freq);
+            User_State gain = State(Channel_Type.CHANNEL_IN, 3, 1, 1);
+            UserProgramData.ReceiveFrame(SendQueue.GetDataFrame(BitConverter.GetBytes(-3.5f), gain), gain);
+
+            Assert.Equal(0.0, Read(DataCollection.GetInstance().handleBaseData, Channel_Type.CHANNEL_IN, 3, 1, 1));
+        }
+
+        [Fact]
         public void UserProgramFileRoundTrips()
         {
             HandleData handler = DataCollection.GetInstance().handleIIRData;

@@ -37,9 +37,14 @@ namespace AudioSystem.Data.UserData
         /// <summary>
         /// Stores a setting the device reports: a parameter write (one byte for a switch, type,
         /// slope, mode or order, else a float), an analogue/AES select or a whole dynamic EQ band.
+        /// A report for a channel the chosen model lacks is ignored.
         /// </summary>
         public static void ReceiveFrame(byte[] frame, User_State userState)
         {
+            if (userState.channel_ID >= DataCollection.GetProjectInfo(userState.channel_Type == Channel_Type.CHANNEL_IN ? "InMaxChNum" : "OutMaxChNum"))
+            {
+                return;
+            }
             byte[] payload = frame.Skip(13).Take(frame.Length - 15).ToArray();
             userState.readAndWrite_Type = ReadAndWrite_Type.WRITE;
             if (userState.dataFrame_Type == DataFrame_Type.DynEQ_TYPE)
