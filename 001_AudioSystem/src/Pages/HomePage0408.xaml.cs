@@ -80,7 +80,8 @@ namespace AudioSystem.Pages
                 // Page has its own ContentProperty, so the button's is named in full.
                 button.SetResourceReference(ContentControl.ContentProperty, (inOrOut == "In" ? "btnInput" : "btnOutput") + (i + 1));
                 button.Click += (s, e) => SwitchChannel(inOrOut, channel);
-                CheckBox link = new CheckBox { VerticalAlignment = VerticalAlignment.Center };
+                // The theme's check box style sets its own foreground; it takes the page's.
+                CheckBox link = new CheckBox { VerticalAlignment = VerticalAlignment.Center, Foreground = Foreground };
                 link.SetResourceReference(ContentControl.ContentProperty, "lblLink");
                 StackPanel row = new StackPanel { Orientation = Orientation.Horizontal };
                 row.Children.Add(button);

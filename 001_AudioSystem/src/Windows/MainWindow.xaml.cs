@@ -384,6 +384,11 @@ namespace AudioSystem.Windows
             SystemPage systemPage = new SystemPage();
 
             SystemContent.Content = new Frame() { Content = systemPage };
+            // A Frame stops property inheritance, so each page is given the window's foreground.
+            foreach (Page page in new Page[] { homePage0404, homePage0408, inputPage, outputPage, systemPage })
+            {
+                page.Foreground = Foreground;
+            }
 
         }
 
