@@ -114,7 +114,7 @@ namespace AudioSystem.Windows
 
         /// <summary>
         /// Creates the links and opens the TCP server (the device connects to it) with the UDP
-        /// link on the same adapter, then searches for the device.
+        /// link on the same adapter; StartThread searches for the device.
         /// </summary>
         private void InitServer()
         {
@@ -129,7 +129,6 @@ namespace AudioSystem.Windows
             {
                 CommunicationExamples.udpServer.StartServer(CommunicationExamples.tcpServer.TCPSourceIP);
                 CommunicationExamples.tcpServer.SetOpenState(true);
-                SearchDevice();
             }
         }
 
@@ -150,6 +149,8 @@ namespace AudioSystem.Windows
 
         /// <summary>
         /// 启动发送、接收线程，握手定时器和电平刷新定时器
+        /// Then searches for the device: this runs once Model.ini is read, so the first search
+        /// carries the passcode.
         /// </summary>
         private void StartThread()
         {
@@ -160,6 +161,7 @@ namespace AudioSystem.Windows
             HandShakeTimer.GetInstance().StartTimer();
             initSignalTimer();
             startSignalTimer();
+            SearchDevice();
         }
 
         /// <summary>
