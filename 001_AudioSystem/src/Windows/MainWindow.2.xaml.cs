@@ -1,4 +1,5 @@
 using AudioSystem.ControlModel.ChannelReplication;
+using AudioSystem.ControlModel.EquipmentInfo;
 using AudioSystem.ControlModel.FirmwareUpdate;
 using AudioSystem.Data;
 using AudioSystem.Data.StructData;
@@ -97,10 +98,12 @@ namespace AudioSystem.Windows
         }
 
         /// <summary>
-        /// 显示连接状态
+        /// 显示连接状态，也在系统页的设备信息里
         /// </summary>
         public void DiviceConnectChange()
         {
+            SystemPage systemPage = (SystemContent.Content as Frame).Content as SystemPage;
+            (systemPage.EquipmentInfoContent.Content as EquipmentInfoControl).ChangeTextBlock();
             if (ConnectionStatus.ConnectionStateFlag && DataCollection.GetInstance().EquipmentInfomationData.Count > 0)
             {
                 DataCollection.EquipmentInfomation device = DataCollection.GetInstance().EquipmentInfomationData[0];
