@@ -270,5 +270,62 @@ namespace AudioSystem.Tests
                 StopServer(tcpServer);
             }
         }
+
+        [Fact]
+        public void AnAnsweringDeviceStaysWhileABurstDrains()
+        {
+            TestFrameSet.Start();
+            DataCollection.GetInstance().InitData();
+            if ((SendQueue.thread_send.ThreadState & ThreadState.Unstarted) != 0)
+            {
+                SendQueue.thread_send.IsBackground = true;
+                SendQueue.thread_send.Start();
+            }
+            TCPSocketServer tcpServer = new TCPSocketServer();
+            Device device = new Device(1);
+            HandShakeTimer timer = HandShakeTimer.GetInstance();
+            int breaks = 0;
+            try
+            {
+                Assert.True(tcpServer.StartServer(null));
+                tcpServer.SetOpenState(true);
+                CommunicationExamples.tcpServer = tcpServer;
+                CommunicationExamples.communicationInterface = tcpServer;
+                ConnectionStatus.ConnectionMode = 0;
+                ReadDeviceId.waitEvent.Reset();
+                device.Connect(tcpServer.TCPSourceIP, tcpServer.TCPSourcePort);
+                Assert.True(ReadDeviceId.waitEvent.WaitOne(3000));
+                timer.HandShakeBreakAction = () => Interlocked.Increment(ref breaks);
+                timer.StartTimer();
+
+                // About five seconds of frames at the send thread's 90 ms pace, as an import sends.
+                for (int i = 0; i < 60; i++)
+                {
+                    SendQueue.SendFrame(new byte[] { (byte)i }, new User_State { channel_Type = Channel_Type.CHANNEL_OUT, module_ID = 1, data_ID = (byte)i });
+                }
+                for (int i = 0; i < 100 && SendQueue.send_Queue.Count > 0; i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Thread.Sleep(1500);
+
+                Assert.Equal(0, breaks);
+                Assert.True(device.HandshakesAnswered >= 1);
+                lock (device.Parameters)
+                {
+                    Assert.Equal(new byte[] { 59 }, device.Parameters[(DataFrame_Type.PC_WRITE_MODULEID, Channel_Type.CHANNEL_OUT, 0, 1, 59)]);
+                }
+            }
+            finally
+            {
+                timer.StopTimer();
+                timer.HandShakeBreakAction = null;
+                device.Stop();
+                CommunicationExamples.communicationInterface = null;
+                CommunicationExamples.tcpServer = null;
+                tcpServer.SetOpenState(false);
+                Thread.Sleep(300);
+            }
+        }
     }
 }

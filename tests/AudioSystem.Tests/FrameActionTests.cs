@@ -86,8 +86,18 @@ namespace AudioSystem.Tests
             }
             Assert.Equal(0, breaks);
 
-            Thread.Sleep(5000);
+            // The device falls silent while the frames still go out; the meters fall with the link.
+            DataCollection.levelIn[0] = -5;
+            for (int i = 0; i < 50; i++)
+            {
+                lock (SendQueue.send_Queue)
+                {
+                    SendQueue.send_Queue.Clear();
+                }
+                Thread.Sleep(100);
+            }
             Assert.Equal(1, breaks);
+            Assert.Equal(-60, DataCollection.levelIn[0]);
         }
     }
 }

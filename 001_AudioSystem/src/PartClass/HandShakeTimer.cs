@@ -1,4 +1,5 @@
 using AudioSystem.Data;
+using AudioSystem.FrameAction.Action;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
@@ -9,6 +10,7 @@ namespace AudioSystem.PartClass
 {
     /// <summary>
     /// 握手定时器：每秒发送一次握手帧，连续三次没有回复则调用HandShakeBreakAction
+    /// While earlier frames still wait to be sent, no handshake is added and no miss counted.
     /// </summary>
     public class HandShakeTimer
     {
@@ -52,12 +54,25 @@ namespace AudioSystem.PartClass
             missed = 0;
         }
 
+        /// <summary>
+        /// The device is gone: the meters fall to their floor and HandShakeBreakAction runs.
+        /// </summary>
+        public void LinkBreak()
+        {
+            StopTimer();
+            ReadLevel.Clear();
+            HandShakeBreakAction?.Invoke();
+        }
+
         private void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
+            if (SendQueue.send_Queue.Count > 0)
+            {
+                return;
+            }
             if (missed >= maxMissed)
             {
-                StopTimer();
-                HandShakeBreakAction?.Invoke();
+                LinkBreak();
                 return;
             }
             missed++;

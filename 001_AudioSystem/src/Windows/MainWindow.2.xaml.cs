@@ -5,6 +5,7 @@ using AudioSystem.Data;
 using AudioSystem.Data.StructData;
 using AudioSystem.Data.UserData;
 using AudioSystem.FrameAction;
+using AudioSystem.FrameAction.Action;
 using AudioSystem.Pages;
 using AudioSystem.PartClass;
 using MyCommonFiles.FrameTypeBase;
@@ -162,6 +163,7 @@ namespace AudioSystem.Windows
             ReceiveQueue.thread_Receive.IsBackground = true;
             ReceiveQueue.thread_Receive.Start();
             HandShakeTimer.GetInstance().StartTimer();
+            ReadLevel.Clear();
             initSignalTimer();
             startSignalTimer();
             SearchDevice();

@@ -1,6 +1,7 @@
 using AudioSystem.Data;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
+using System;
 
 namespace AudioSystem.FrameAction.Action
 {
@@ -20,6 +21,22 @@ namespace AudioSystem.FrameAction.Action
                 level[ch] = (sbyte)frame[13 + 2 * ch];
                 cprsled[ch] = frame[14 + 2 * ch] != 0;
             }
+        }
+
+        /// <summary>
+        /// Puts every meter at its floor (-60 dB), as without a device.
+        /// </summary>
+        public static void Clear()
+        {
+            foreach (double[] level in new[] { DataCollection.levelIn, DataCollection.levelOut })
+            {
+                for (int ch = 0; ch < level.Length; ch++)
+                {
+                    level[ch] = -60;
+                }
+            }
+            Array.Clear(DataCollection.cprsledIn, 0, DataCollection.cprsledIn.Length);
+            Array.Clear(DataCollection.cprsledOut, 0, DataCollection.cprsledOut.Length);
         }
     }
 }
