@@ -671,6 +671,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
             CommunicationExamples.communicationInterface.SetOpenState(false);
             ConnectionStatus.ConnectionStateFlag = false;
             DataCollection.GetInstance().EquipmentInfomationData.Clear();
+            // The window shows it, and the program searches again as after a link break.
+            HandShakeTimer.GetInstance().LinkBreak();
          
             // The result shown comes from the flag the worker set before it finished or was
             // aborted.
