@@ -274,27 +274,13 @@ namespace AudioSystem.Tests
         [Fact]
         public void AnAnsweringDeviceStaysWhileABurstDrains()
         {
-            TestFrameSet.Start();
-            DataCollection.GetInstance().InitData();
-            if ((SendQueue.thread_send.ThreadState & ThreadState.Unstarted) != 0)
-            {
-                SendQueue.thread_send.IsBackground = true;
-                SendQueue.thread_send.Start();
-            }
-            TCPSocketServer tcpServer = new TCPSocketServer();
-            Device device = new Device(1);
+            TCPSocketServer tcpServer = StartServer();
+            Device device = null;
             HandShakeTimer timer = HandShakeTimer.GetInstance();
             int breaks = 0;
             try
             {
-                Assert.True(tcpServer.StartServer(null));
-                tcpServer.SetOpenState(true);
-                CommunicationExamples.tcpServer = tcpServer;
-                CommunicationExamples.communicationInterface = tcpServer;
-                ConnectionStatus.ConnectionMode = 0;
-                ReadDeviceId.waitEvent.Reset();
-                device.Connect(tcpServer.TCPSourceIP, tcpServer.TCPSourcePort);
-                Assert.True(ReadDeviceId.waitEvent.WaitOne(3000));
+                device = Connect(tcpServer);
                 timer.HandShakeBreakAction = () => Interlocked.Increment(ref breaks);
                 timer.StartTimer();
 
@@ -320,11 +306,8 @@ namespace AudioSystem.Tests
             {
                 timer.StopTimer();
                 timer.HandShakeBreakAction = null;
-                device.Stop();
-                CommunicationExamples.communicationInterface = null;
-                CommunicationExamples.tcpServer = null;
-                tcpServer.SetOpenState(false);
-                Thread.Sleep(300);
+                device?.Stop();
+                StopServer(tcpServer);
             }
         }
     }
