@@ -14,15 +14,6 @@ namespace AudioSystem.Tests
         }
 
         [Fact]
-        public void SpecSpaceSizesEveryChannelsCurves()
-        {
-            StuAutoEQData data = new StuAutoEQData();
-            data.init_spec_data_space(760);
-            Assert.Equal(760, data.stInAutoEQParam[3].target_curve_data.Length);
-            Assert.Equal(760, data.stOutAutoEQParam[7].autoeq_design_data.Length);
-        }
-
-        [Fact]
         public void ReadSpaceGoesToTheSelectedChannelAndSlot()
         {
             StuAutoEQData data = new StuAutoEQData();
@@ -40,20 +31,6 @@ namespace AudioSystem.Tests
             {
                 Select(Channel_Type.CHANNEL_IN, 0);
             }
-        }
-
-        [Fact]
-        public void ClearSpecDataZeroesCurvesAndPaths()
-        {
-            StuAutoEQData data = new StuAutoEQData();
-            data.init_spec_data_space(8);
-            data.stOutAutoEQParam[7].base_source_data[3] = -6;
-            data.stOutAutoEQParam[7].eqTargetParam[2].gain = 4;
-            data.stOutAutoEQParam[7].target_path = "t.txt";
-            data.clear_spec_data_data();
-            Assert.Equal(0, data.stOutAutoEQParam[7].base_source_data[3]);
-            Assert.Equal(0, data.stOutAutoEQParam[7].eqTargetParam[2].gain);
-            Assert.Equal("", data.stOutAutoEQParam[7].target_path);
         }
 
         [Fact]

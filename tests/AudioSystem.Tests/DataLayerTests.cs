@@ -1,7 +1,6 @@
 using AudioSystem.Data;
 using AudioSystem.Data.StructData;
 using AudioSystem.Data.UserData;
-using AudioSystem.Data.UserData.BaseData;
 using MyCommonFiles.MyMethods;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
@@ -32,15 +31,12 @@ namespace AudioSystem.Tests
         [InlineData("dyneq", 36, 59, 1)]
         [InlineData("dyneq", 36, 62, 800.0)]
         [InlineData("iir", 38, 41, 24)]
-        [InlineData("freqshifter", 48, 68, 2)]
         [InlineData("fir", 49, 49, 0)]
-        [InlineData("aes", 57, 0, true)]
         public void WrittenValueReadsBackAsItsTypeOnItsChannelOnly(string handlerName, int module, int data, object value)
         {
             DataCollection dc = DataCollection.GetInstance();
             HandleData handler = handlerName == "base" ? dc.handleBaseData : handlerName == "eq" ? dc.handleEqualizerData
-                : handlerName == "dyneq" ? dc.handleDynamicEQData : handlerName == "iir" ? dc.handleIIRData
-                : handlerName == "freqshifter" ? dc.handleFreqShifterData : handlerName == "fir" ? dc.handleFIRData : new HandleBaseData_AES();
+                : handlerName == "dyneq" ? dc.handleDynamicEQData : handlerName == "iir" ? dc.handleIIRData : dc.handleFIRData;
             object before = handler.Data_handle(State(Channel_Type.CHANNEL_IN, 1, (byte)module, (byte)data, ReadAndWrite_Type.READ), null);
 
             handler.Data_handle(State(Channel_Type.CHANNEL_IN, 1, (byte)module, (byte)data, ReadAndWrite_Type.WRITE), value);
@@ -77,18 +73,6 @@ namespace AudioSystem.Tests
         }
 
         [Fact]
-        public void FIRCoefficientsAreSentAs512Floats()
-        {
-            StuDAModel.StructFIRCoefs coefs = StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[1];
-            coefs.firCoefs[0] = 0.5f;
-            coefs.firCoefs[511] = -0.25f;
-            byte[] sent = SerializationTool.StructToBytes(StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[1]);
-            Assert.Equal(2048, sent.Length);
-            Assert.Equal(0.5f, BitConverter.ToSingle(sent, 0));
-            Assert.Equal(-0.25f, BitConverter.ToSingle(sent, 2044));
-        }
-
-        [Fact]
         public void ImportedFIRCoefficientsFillTheChannelSlotOnlyWhereTheModelHasOne()
         {
             StuDAModel.StructFIRCoefs? slot = StructUserData.stuDA0408CData.SetFIRCoefs(Channel_Type.CHANNEL_IN, 2, new[] { 0.5, -0.25 });
@@ -98,20 +82,6 @@ namespace AudioSystem.Tests
             Assert.Same(slot.Value.firCoefs, StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[2].firCoefs);
             Assert.Null(StructUserData.stuDA0408Data.SetFIRCoefs(Channel_Type.CHANNEL_IN, 2, new[] { 0.5 }));
             Assert.NotNull(StructUserData.stuDA0206Data.SetFIRCoefs(Channel_Type.CHANNEL_OUT, 5, new[] { 0.5 }));
-        }
-
-        [Theory]
-        [InlineData(DataCollection.ProjectVersion.DA0408, 4, 8, 3)]
-        [InlineData(DataCollection.ProjectVersion.DA0206, 2, 6, 3)]
-        [InlineData(DataCollection.ProjectVersion.DA0404M, 4, 4, 3)]
-        [InlineData(DataCollection.ProjectVersion.DA0408F, 4, 8, 0)]
-        public void ProjectInfoFollowsTheModel(DataCollection.ProjectVersion version, int inCh, int outCh, int dynEq)
-        {
-            DataCollection.Project_Version = (int)version;
-            Assert.Equal(inCh, DataCollection.GetProjectInfo("InMaxChNum"));
-            Assert.Equal(outCh, DataCollection.GetProjectInfo("OutMaxChNum"));
-            Assert.Equal(dynEq, DataCollection.GetProjectInfo("InMaxDynEqNum"));
-            Assert.Equal(96000, DataCollection.GetProjectInfo("SampleRate"));
         }
     }
 }

@@ -119,15 +119,23 @@ namespace AudioSystem.Tests
 
                 timer.HandShakeBreakAction = () => Interlocked.Increment(ref breaks);
                 timer.StartTimer();
-                User_State user = new User_State { channel_Type = Channel_Type.CHANNEL_OUT, channel_ID = 3, module_ID = 1, data_ID = 2 };
-                SendQueue.SendFrame(new byte[] { 0xAB, 0xCD }, user);
-                Thread.Sleep(3500);
+                // About five seconds of frames at the send thread's 90 ms pace, as an import
+                // sends: the answering device is not dropped while they drain.
+                for (int i = 0; i < 60; i++)
+                {
+                    SendQueue.SendFrame(new byte[] { 0xAB, (byte)i }, new User_State { channel_Type = Channel_Type.CHANNEL_OUT, channel_ID = 3, module_ID = 1, data_ID = (byte)i });
+                }
+                for (int i = 0; i < 100 && SendQueue.send_Queue.Count > 0; i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Thread.Sleep(2500);
 
                 Assert.True(device.HandshakesAnswered >= 2);
                 Assert.Equal(0, breaks);
                 lock (device.Parameters)
                 {
-                    Assert.Equal(new byte[] { 0xAB, 0xCD }, device.Parameters[(DataFrame_Type.PC_WRITE_MODULEID, Channel_Type.CHANNEL_OUT, 3, 1, 2)]);
+                    Assert.Equal(new byte[] { 0xAB, 59 }, device.Parameters[(DataFrame_Type.PC_WRITE_MODULEID, Channel_Type.CHANNEL_OUT, 3, 1, 59)]);
                 }
                 Assert.InRange(DataCollection.levelIn[0], -60, 0);
                 Assert.InRange(DataCollection.levelOut[7], -60, 0);
@@ -267,46 +275,6 @@ namespace AudioSystem.Tests
             {
                 standIn.Kill();
                 standIn.WaitForExit();
-                StopServer(tcpServer);
-            }
-        }
-
-        [Fact]
-        public void AnAnsweringDeviceStaysWhileABurstDrains()
-        {
-            TCPSocketServer tcpServer = StartServer();
-            Device device = null;
-            HandShakeTimer timer = HandShakeTimer.GetInstance();
-            int breaks = 0;
-            try
-            {
-                device = Connect(tcpServer);
-                timer.HandShakeBreakAction = () => Interlocked.Increment(ref breaks);
-                timer.StartTimer();
-
-                // About five seconds of frames at the send thread's 90 ms pace, as an import sends.
-                for (int i = 0; i < 60; i++)
-                {
-                    SendQueue.SendFrame(new byte[] { (byte)i }, new User_State { channel_Type = Channel_Type.CHANNEL_OUT, module_ID = 1, data_ID = (byte)i });
-                }
-                for (int i = 0; i < 100 && SendQueue.send_Queue.Count > 0; i++)
-                {
-                    Thread.Sleep(100);
-                }
-                Thread.Sleep(1500);
-
-                Assert.Equal(0, breaks);
-                Assert.True(device.HandshakesAnswered >= 1);
-                lock (device.Parameters)
-                {
-                    Assert.Equal(new byte[] { 59 }, device.Parameters[(DataFrame_Type.PC_WRITE_MODULEID, Channel_Type.CHANNEL_OUT, 0, 1, 59)]);
-                }
-            }
-            finally
-            {
-                timer.StopTimer();
-                timer.HandShakeBreakAction = null;
-                device?.Stop();
                 StopServer(tcpServer);
             }
         }

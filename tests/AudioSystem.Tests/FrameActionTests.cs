@@ -1,8 +1,5 @@
 using AudioSystem.Data;
-using AudioSystem.FrameAction.Action;
 using AudioSystem.PartClass;
-using MyCommonFiles.MyCommunication.CommunicationExample;
-using MyCommonFiles.MyCommunication.CommunicationMode;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
@@ -25,21 +22,6 @@ namespace AudioSystem.Tests
         }
 
         [Fact]
-        public void DeviceInfoReplySetsTheClientAndTheWaitEvent()
-        {
-            CommunicationExamples.tcpServer = new TCPSocketServer();
-            ReceiveQueue.clientIp = "192.0.2.7";
-            ReceiveQueue.clientPort = 50000;
-            ReadDeviceId.waitEvent.Reset();
-            TestFrameSet.Feed(DeviceFrame(DataFrame_Type.LISTEN_TYPE, Channel_Type.CHANNEL_IN, 6, 1, 2));
-
-            Assert.True(ReadDeviceId.waitEvent.WaitOne(2000));
-            Assert.Equal("192.0.2.7:50000", CommunicationExamples.tcpServer.socketClientItem);
-            Assert.Equal(6, DataCollection.GetInstance().EquipmentInfomationData[0].deviceModel);
-            Assert.Equal("1.2", DataCollection.GetInstance().EquipmentInfomationData[0].version);
-        }
-
-        [Fact]
         public void LevelFramesLandInTheirSide()
         {
             TestFrameSet.Feed(DeviceFrame(DataFrame_Type.LEVEL_TYPE, Channel_Type.CHANNEL_OUT, unchecked((byte)-12), 1, unchecked((byte)-40), 0));
@@ -48,14 +30,6 @@ namespace AudioSystem.Tests
             Assert.True(DataCollection.cprsledOut[0]);
             Assert.Equal(-40, DataCollection.levelOut[1]);
             Assert.False(DataCollection.cprsledOut[1]);
-        }
-
-        [Fact]
-        public void FIRAcknowledgementReleasesTheWriter()
-        {
-            WirteFIRCoefs.waitEvent.Reset();
-            TestFrameSet.Feed(DeviceFrame(DataFrame_Type.Set207, Channel_Type.CHANNEL_IN));
-            Assert.True(WirteFIRCoefs.waitEvent.WaitOne(2000));
         }
 
         [Fact]

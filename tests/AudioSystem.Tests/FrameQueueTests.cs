@@ -30,15 +30,9 @@ namespace AudioSystem.Tests
             SendQueue.SendFrame((byte)0x3E, user);
             Assert.Equal(new byte[] { 0x5A, 0x5A, 5, 0, 0, (byte)DataFrame_Type.PC_WRITE_MODULEID, 0, 0, 2, 4, 55, 2, 0, 0xAB, 0xCD, 0x71, 0xAA }, SendQueue.send_Queue.Dequeue());
             Assert.Equal(new byte[] { 0x5A, 0x5A, 5, 0, 0, (byte)DataFrame_Type.PC_WRITE_MODULEID, 0, 0, 2, 4, 55, 1, 0, 0x3E, 0x36, 0xAA }, SendQueue.send_Queue.Dequeue());
-        }
-
-        [Fact]
-        public void LengthIsLittleEndian()
-        {
-            byte[] frame = SendQueue.GetDataFrame(new byte[300], new User_State());
-            Assert.Equal(315, frame.Length);
-            Assert.Equal(300 & 0xFF, frame[11]);
-            Assert.Equal(1, frame[12]);
+            SendQueue.SendFrame(new byte[300], user);
+            byte[] longFrame = SendQueue.send_Queue.Dequeue();
+            Assert.Equal(new byte[] { 300 & 0xFF, 1 }, new[] { longFrame[11], longFrame[12] });
         }
 
         [Fact]

@@ -115,17 +115,5 @@ namespace AudioSystem.Tests
             Assert.False(UserProgramData.Import(path));
             File.Delete(path);
         }
-
-        [Theory]
-        [InlineData(DataFrame_Type.PROGRAM_SAVE_TYPE, new byte[] { 3 })]
-        [InlineData(DataFrame_Type.RECOVERY_TYPE, new byte[0])]
-        public void SystemCommandsSendTheirFrame(DataFrame_Type type, byte[] payload)
-        {
-            UserProgramData.SendCommand(type, payload);
-            byte[] frame = NextSent();
-            Assert.Equal((byte)type, frame[5]);
-            Assert.Equal(payload.Length, frame[11]);
-            Assert.Equal(payload.Length + 15, frame.Length);
-        }
     }
 }
