@@ -144,6 +144,60 @@ API void CALL ALLPASS_FirstOrder_Phase_Draw(double *g, double *f, int n, int typ
     draw_biquad(g, f, n, fs, w0 < 0 ? NULL : &q, 1);
 }
 
+/* |B(jx)| / B(0) of the Bessel polynomial with coefficients a[0..N]. */
+static double bessel_mag(const double *a, int N, double x)
+{
+    double re = 0, im = 0, p = 1;
+    for (int j = 0; j <= N; j++, p *= x)
+    {
+        if (j % 4 == 0) re += a[j] * p;
+        else if (j % 4 == 1) im += a[j] * p;
+        else if (j % 4 == 2) re -= a[j] * p;
+        else im -= a[j] * p;
+    }
+    return hypot(re, im) / a[0];
+}
+
+/* Crossover high or low pass of order slope + 1 (6 dB/oct per order; slope 0..7 as the boards
+ * pass IIRSlope): type 0 Butterworth, 1 Bessel, 2 Linkwitz-Riley (others as Butterworth), -3 dB
+ * at f0 except Linkwitz-Riley (-6 dB). The analogue response is taken at the bilinear-warped
+ * frequency tan(w/2)/tan(w0/2), so the low pass falls to nothing at Nyquist. */
+static void xover_draw(double *g, const double *f, int n, int type, int slope, double f0, double fs, int high)
+{
+    if (!g || !f || n <= 0) return;
+    double w0 = omega0(f0, fs), a[9], k = 1;
+    int N = slope < 0 ? 1 : slope > 7 ? 8 : slope + 1;
+    for (int j = 0; j <= N; j++) /* a_j = (2N-j)! / (2^(N-j) j! (N-j)!) */
+    {
+        a[j] = 1;
+        for (int m = N - j + 1; m <= 2 * N - j; m++) a[j] *= m;
+        for (int m = 1; m <= j; m++) a[j] /= m;
+        a[j] /= pow(2, N - j);
+    }
+    if (type == 1) /* scale the Bessel frequency so that f0 is its -3 dB point */
+    {
+        double lo = 0, hi = 2 * N + 2;
+        for (int it = 0; it < 60; it++)
+        {
+            k = (lo + hi) / 2;
+            if (bessel_mag(a, N, k) < sqrt(2.0)) lo = k; else hi = k;
+        }
+    }
+    for (int i = 0; i < n; i++)
+    {
+        if (w0 < 0) { g[i] = 0; continue; }
+        double x = fabs(tan(PI * f[i] / fs)) / tan(w0 / 2);
+        if (high) x = 1 / x;
+        double mag = type == 1 ? 1 / bessel_mag(a, N, k * x) : type == 2 ? 1 / (1 + pow(x, N)) : 1 / sqrt(1 + pow(x, 2 * N));
+        g[i] = DB(mag);
+    }
+}
+
+API void CALL Xover_HighPass_Filter_Draw(double *g, double *f, int n, int type, int slope, float f0, float fs)
+{ xover_draw(g, f, n, type, slope, f0, fs, 1); }
+API void CALL Xover_LowPass_Filter_Draw(double *g, double *f, int n, int type, int slope, float f0, float fs)
+{ xover_draw(g, f, n, type, slope, f0, fs, 0); }
+
 /* ---------------------------------------------------------------- FIR */
 
 /* Last InitFirWeight state. FIRCoefs_Spec_Draw has no grid argument and the FIR functions no fs.

@@ -17,6 +17,7 @@ using AudioSystem.Data;
 using AudioSystem.Data.StructData;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.MyValueClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using MyCommonFiles.MyUserControl.UserAEQDrawBoard;
 using Newtonsoft.Json.Linq;
@@ -48,6 +49,7 @@ namespace AudioSystem.Pages
             VolumeContent.Content = volumeControl;
 
             eqDrawBoardControl = new UserAEQDrawBoardControl(20000, 20, 20, -20, 28, 0.4, 0, 0);
+            eqDrawBoardControl.curCurveType = CurveDrawViewModelBase.UserCurveType.UserEQCurveModel;
             eqDrawBoardControl.EqNum = DataCollection.GetProjectInfo("InMaxEqNum");
             eqDrawBoardControl.WithOrWithoutHighPass = true;
             eqDrawBoardControl.WithOrWithoutLowPass = true;

@@ -14,6 +14,7 @@ using AudioSystem.Data;
 using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.HandleAllData;
 using MyCommonFiles.MyModelClass.MyEnumClass;
+using MyCommonFiles.MyModelClass.MyValueClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using MyCommonFiles.MyUserControl.UserAEQDrawBoard;
 using System;
@@ -37,6 +38,7 @@ namespace AudioSystem.Pages
             volumeControl.VolumeSendValueAction = valueType => ChannelPageData.SendVolumeValue(volumeControl, Channel_Type.CHANNEL_OUT, valueType);
             VolumeContent.Content = volumeControl;
             eqDrawBoardControl = new UserAEQDrawBoardControl(20000, 20, 20, -20, 28, 0.4, 0, 0);
+            eqDrawBoardControl.curCurveType = CurveDrawViewModelBase.UserCurveType.UserEQCurveModel;
             eqDrawBoardControl.WithOrWithoutHighPass = true;
             eqDrawBoardControl.WithOrWithoutLowPass = true;
             EqDrawBoardContent.Child = eqDrawBoardControl;

@@ -14,6 +14,10 @@ namespace MyCommonFiles.MyModelClass.MyValueClass
             public const byte UserTargetCurveModel = 1;
             public const byte UserAutoEQCurveModel = 2;
             public const byte UserFinalCurveModel = 3;
+            /// <summary>
+            /// A channel's EQ: every band type with the high and low pass (the channel pages).
+            /// </summary>
+            public const byte UserEQCurveModel = 4;
         }
     }
 }

@@ -534,8 +534,6 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             if (uc != null)
             {
                 uc.EqColor = (Color)e.NewValue;
-                // Only the stroke is updated here. eqPath itself is never added to a visual tree
-                // in the shown code.
                 uc.eqPath.Stroke = new SolidColorBrush(uc.EqColor);
             }
         }
@@ -1049,7 +1047,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
         /// the target points in eqValue; any other value uses the design points.
         /// update_path_display also handles 0 and 3.
         /// </summary>
-        public byte curCurveType = 0; // 当前的曲线类型的索引 0：初始状态(默认都显示)  1：PEQ目标曲线  2：PEQ设计曲线
+        public byte curCurveType = 0; // 当前的曲线类型的索引 0：初始状态(默认都显示)  1：PEQ目标曲线  2：PEQ设计曲线  4：通道EQ曲线(Onpaint)
         /// <summary>
         /// These counts are compared with EqNum and designEQ_num in display_eq_point. A point is
         /// shown only while the count stays below the size of its set.
@@ -1216,6 +1214,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 //设置位置
                 Canvas.SetLeft(highPassGrid, x_freq - highPassGrid.Width * 0.5 - picDate.Distance_LeftToLeft);
                 Canvas.SetTop(highPassGrid, y_gain - highPassGrid.Height * 0.5 - picDate.Distance_TopToTop);
+                highPassGrid.Visibility = highPassValue.Enable ? Visibility.Visible : Visibility.Hidden;
             }
             if (WithOrWithoutLowPass)
             {
@@ -1225,6 +1224,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 //设置位置
                 Canvas.SetLeft(lowPassGrid, x_freq - lowPassGrid.Width * 0.5 - picDate.Distance_LeftToLeft);
                 Canvas.SetTop(lowPassGrid, y_gain - lowPassGrid.Height * 0.5 - picDate.Distance_TopToTop);
+                lowPassGrid.Visibility = lowPassValue.Enable ? Visibility.Visible : Visibility.Hidden;
             }
         }
 
@@ -1412,6 +1412,9 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 if (!picBoard.Children.Contains(AutoEQ_Target_Path)) picBoard.Children.Add(AutoEQ_Target_Path);
                 if (!picBoard.Children.Contains(AutoEQ_Design_Path)) picBoard.Children.Add(AutoEQ_Design_Path);
                 if (!picBoard.Children.Contains(Final_Spec_Path)) picBoard.Children.Add(Final_Spec_Path);
+                // The channel EQ curve (mode 4), drawn by Onpaint.
+                eqPath.Stroke = new SolidColorBrush(EqColor);
+                if (!picBoard.Children.Contains(eqPath)) picBoard.Children.Add(eqPath);
             }
         }
 
@@ -1529,7 +1532,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 //DAEQPEQ指示器status
                 for (int i = 0; i < EqNum; i++)
                 {
-                    if (!((eqValue[i].Enable) && ((curTargetEqNum) < EqNum) && (designTargetCurveSwitch)) || (curCurveType != 1))
+                    if (!((eqValue[i].Enable) && ((curTargetEqNum) < EqNum) && (designTargetCurveSwitch)) || (curCurveType != 1 && curCurveType != 4))
                     { //PEQ点不显示
                         myEqDrawBoard.eqGrid[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.eqText[i].Visibility = Visibility.Hidden;
@@ -1716,6 +1719,12 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
         protected override void OnRender(DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);
+            // Mode 4 is a channel's EQ: every band type with the high and low pass.
+            if (curCurveType == 4)
+            {
+                Onpaint();
+                return;
+            }
 
             // OnRender draws nothing with the DrawingContext itself. It rebuilds the live EQ curve
             // as Path geometry, so it runs after every InvalidateVisual.
@@ -2718,6 +2727,21 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                         break;
                 }
             }
+            //高通和低通开启时加入曲线
+            double[] passLine = new double[picDate.lineWidth];
+            if (WithOrWithoutHighPass && highPassValue.Enable)
+            {
+                MyMethod.Xover_HighPass_Filter_Draw(passLine, picDate.wholeFreq, picDate.lineWidth,
+                    highPassValue.IIRModeType, highPassValue.IIRSlope, (float)highPassValue.IIRFreq, picDate.Hz);
+                for (int j = 0; j < picDate.lineWidth; j++) wholeDrawEQLine[j] += passLine[j];
+            }
+            if (WithOrWithoutLowPass && lowPassValue.Enable)
+            {
+                MyMethod.Xover_LowPass_Filter_Draw(passLine, picDate.wholeFreq, picDate.lineWidth,
+                    lowPassValue.IIRModeType, lowPassValue.IIRSlope, (float)lowPassValue.IIRFreq, picDate.Hz);
+                for (int j = 0; j < picDate.lineWidth; j++) wholeDrawEQLine[j] += passLine[j];
+            }
+            SetHighOrLowPassPosition();
             for (int j = 0; j < picDate.lineWidth; j++) //进行PEQ点的汇总，求和
             {
                 pointsLine[j].X = j;
@@ -2762,8 +2786,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             plFigureLineC.Clear();
             plFigureLineC.Add(lineFigure);
             PathGeometry lineGeometry = new PathGeometry(plFigureLineC);
-            // The result goes to eqPath, which is not added to a visual tree in the shown code.
-            // The shadow, however, is built from this same figure.
+            // The shadow is built from this same figure.
             eqPath.Data = lineGeometry;
 
             //绘制阴影
