@@ -5,6 +5,7 @@ using AudioSystem.ControlModel.FIR;
 using AudioSystem.ControlModel.IIR;
 using AudioSystem.ControlModel.Volume;
 using AudioSystem.Data;
+using AudioSystem.Data.StructData;
 using AudioSystem.Data.UserData;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
@@ -189,6 +190,39 @@ namespace AudioSystem.Pages
                 : id == Output_Delay_Data_ID.FREQ ? (highPass ? model.HPFreqValue : model.LPFreqValue)
                 : (object)(highPass ? model.HPEnableSwitch : model.LPEnableSwitch);
             Send(DataCollection.GetInstance().handleIIRData, channelType, (byte)(highPass ? Output_Delay_Control.HPF : Output_Delay_Control.LPF), (byte)id, value);
+        }
+
+        /// <summary>
+        /// FIR数据显示到FIR控件，自定义系数(FirType 5)时画出通道的系数
+        /// </summary>
+        public static void LoadFIR(FIRControl fir, Channel_Type channelType)
+        {
+            HandleData handler = DataCollection.GetInstance().handleFIRData;
+            FIRViewModel viewModel = fir.fIRViewModel;
+            FIRDataModel model = viewModel.FIRDataModel;
+            byte module = (byte)Module_Type.FIR_PARAM_COEFS;
+            viewModel.NumericHPFreqValueChange.CanExecuteFunc = o => false;
+            viewModel.NumericLPFreqValueChange.CanExecuteFunc = o => false;
+            viewModel.NumericAttenuationValueChange.CanExecuteFunc = o => false;
+            model.EnableSwitch = (bool)Read(handler, channelType, module, (byte)FIR_Data_ID.EN);
+            model.FirType = (int)Read(handler, channelType, module, (byte)FIR_Data_ID.TYPE);
+            model.WindowTypeSelectedIndex = (int)Read(handler, channelType, module, (byte)FIR_Data_ID.WINDOW);
+            model.HPFreq = (double)Read(handler, channelType, module, (byte)FIR_Data_ID.HP_FREQ);
+            model.LPFreq = (double)Read(handler, channelType, module, (byte)FIR_Data_ID.LP_FREQ);
+            model.AttenuationValue = (double)Read(handler, channelType, module, (byte)FIR_Data_ID.ATTENUATION);
+            // Stored as SendFIRValue sends it: 0 is 256 taps, 1 is 512, 2 is 1024.
+            model.OrderSelectedIndex = model.FirLengths.IndexOf((256 << (int)Read(handler, channelType, module, (byte)FIR_Data_ID.ORDER)).ToString());
+            viewModel.NumericHPFreqValueChange.CanExecuteFunc = o => true;
+            viewModel.NumericLPFreqValueChange.CanExecuteFunc = o => true;
+            viewModel.NumericAttenuationValueChange.CanExecuteFunc = o => true;
+            fir.ChangeEnableEvent();
+            fir.ChangeFIRDrawEvent();
+            StuDAModel.StructFIRCoefs[] slots = StructUserData.GetModelData(DataCollection.Project_Version).FIRSlots(channelType);
+            int ch = DataCollection.GetInstance().systemSate.channel_ID;
+            if (model.FirType == 5 && slots != null && ch < slots.Length)
+            {
+                fir.firDrawBoard.ChangeDrawBoard(Array.ConvertAll(slots[ch].firCoefs, c => (double)c));
+            }
         }
 
         /// <summary>

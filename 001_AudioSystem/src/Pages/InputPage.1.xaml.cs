@@ -113,6 +113,7 @@ namespace AudioSystem.Pages
                     (inXover.IIRContent.Content as IIRControl).IIRSendValueAction = IIRSendValue;
                     (inXover.FIRContent.Content as FIRControl).FIRSendValueAction = FIRSendValue;
                     ChangeIIRData();
+                    ChannelPageData.LoadFIR(inXover.FIRContent.Content as FIRControl, Channel_Type.CHANNEL_IN);
                     break;
                 case 3:
                     if (delayedContent.Content == null)

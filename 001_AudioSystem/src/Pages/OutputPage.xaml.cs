@@ -115,6 +115,7 @@ namespace AudioSystem.Pages
                     };
                     fir.FIRSendValueAction = valueType => ChannelPageData.SendFIRValue(fir.fIRViewModel.FIRDataModel, Channel_Type.CHANNEL_OUT, valueType);
                     ChannelPageData.LoadIIR(iir, Channel_Type.CHANNEL_OUT);
+                    ChannelPageData.LoadFIR(fir, Channel_Type.CHANNEL_OUT);
                     break;
                 case 3:
                     if (delayedContent.Content == null)
