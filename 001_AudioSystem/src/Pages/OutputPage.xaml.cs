@@ -91,6 +91,9 @@ namespace AudioSystem.Pages
                     {
                         EqualizerControl equalizer = new EqualizerControl(DataCollection.GetProjectInfo("OutMaxEqNum"));
                         equalizer.EqualizerAllEnableAction = EqualizerAllEnableEvent;
+                        // Reset and import are the input EQ's only.
+                        equalizer.btnReset.Visibility = Visibility.Collapsed;
+                        equalizer.btnImport.Visibility = Visibility.Collapsed;
                         equalizer.EqualizerSendValueAction = (band, valueType) =>
                         {
                             ChannelPageData.SendEqualizerValue(equalizer, Channel_Type.CHANNEL_OUT, band, valueType);
@@ -194,20 +197,30 @@ namespace AudioSystem.Pages
         }
 
         /// <summary>
-        /// Every EQ band of the output channel on or off, as the equalizer's switch says, then one
-        /// enable frame.
+        /// Every EQ band of the output channel's linked channels (the channel among them) on or
+        /// off, as the equalizer's switch says, then one enable frame with their mask.
         /// </summary>
         private void EqualizerAllEnableEvent()
         {
             EqualizerControl equalizer = EqualizerContent.Content as EqualizerControl;
-            for (int i = 0; i < equalizer.eqAssemblyList.Count; i++)
+            bool[] linkGroup = DataCollection.GetInstance().linkOutGroup;
+            User_State frame = ChannelPageData.ChannelState(Channel_Type.CHANNEL_OUT, (byte)HandleProtocol.FUNCTION_wEq, 0);
+            for (int ch = 0; ch < linkGroup.Length; ch++)
             {
-                User_State user = ChannelPageData.ChannelState(Channel_Type.CHANNEL_OUT, (byte)((int)Input_Control.EQ_START + i), (byte)Equalizer_Data_ID.EN);
-                user.readAndWrite_Type = ReadAndWrite_Type.WRITE;
-                DataCollection.GetInstance().handleEqualizerData.Data_handle(user, equalizer.allEqEnableFalg);
+                if (!linkGroup[ch])
+                {
+                    continue;
+                }
+                frame.Linkage |= (byte)(1 << ch);
+                for (int i = 0; i < equalizer.eqAssemblyList.Count; i++)
+                {
+                    User_State user = ChannelPageData.ChannelState(Channel_Type.CHANNEL_OUT, (byte)((int)Input_Control.EQ_START + i), (byte)Equalizer_Data_ID.EN);
+                    user.channel_ID = (byte)ch;
+                    user.readAndWrite_Type = ReadAndWrite_Type.WRITE;
+                    DataCollection.GetInstance().handleEqualizerData.Data_handle(user, equalizer.allEqEnableFalg);
+                }
             }
             ChangeEqDrawBoardData();
-            User_State frame = ChannelPageData.ChannelState(Channel_Type.CHANNEL_OUT, (byte)HandleProtocol.FUNCTION_wEq, 0);
             frame.dataFrame_Type = DataFrame_Type.EQ_START;
             SendQueue.SendFrame(new byte[] { Convert.ToByte(equalizer.allEqEnableFalg) }, frame);
         }
