@@ -10,6 +10,7 @@ using AudioSystem.Data.UserData;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using MyCommonFiles.MyUserControl.UserAEQDrawBoard;
+using ProjectHelpFiles.MVVMHelper;
 using System;
 using System.Collections.Generic;
 
@@ -319,13 +320,22 @@ namespace AudioSystem.Pages
         }
 
         /// <summary>
-        /// 压缩器、扩展器、限幅器的数据显示到控件
+        /// 压缩器、扩展器、限幅器的数据显示到控件, with the number boxes' edit commands off, so
+        /// that the load is not taken for an edit.
         /// </summary>
-        public static void LoadDynamics(DynamicsDataModel model, Channel_Type channelType, Module_Type module)
+        public static void LoadDynamics(DynamicsDataModel model, Channel_Type channelType, Module_Type module, params CommandBase[] numericCommands)
         {
+            foreach (CommandBase command in numericCommands)
+            {
+                command.CanExecuteFunc = o => false;
+            }
             foreach (string name in model.ValueNames)
             {
                 model[name] = Read(DataCollection.GetInstance().handleBaseData, channelType, (byte)module, DynamicsDataModel.DataId(name));
+            }
+            foreach (CommandBase command in numericCommands)
+            {
+                command.CanExecuteFunc = o => true;
             }
         }
 

@@ -131,7 +131,9 @@ namespace AudioSystem.Pages
                     }
                     CompressorControl compressor = CompressorContent.Content as CompressorControl;
                     compressor.compressorViewModel.SendValueAction = null;
-                    ChannelPageData.LoadDynamics(compressor.compressorViewModel.CompressorDataModel, Channel_Type.CHANNEL_IN, Module_Type.CMPS_PARAM_COEFS);
+                    CompressorViewModel compressorVM = compressor.compressorViewModel;
+                    ChannelPageData.LoadDynamics(compressorVM.CompressorDataModel, Channel_Type.CHANNEL_IN, Module_Type.CMPS_PARAM_COEFS,
+                        compressorVM.NumericThresholdValueChange, compressorVM.NumericRatioValueChange, compressorVM.NumericStartTimeValueChange, compressorVM.NumericReleaseTimeValueChange);
                     compressor.Refresh();
                     compressor.compressorViewModel.SendValueAction = name => DynamicsSendValue(compressor.compressorViewModel.CompressorDataModel, Module_Type.CMPS_PARAM_COEFS, name);
                     break;
@@ -142,7 +144,9 @@ namespace AudioSystem.Pages
                     }
                     ExpanderControl expander = ExpanderContent.Content as ExpanderControl;
                     expander.expanderViewModel.SendValueAction = null;
-                    ChannelPageData.LoadDynamics(expander.expanderViewModel.ExpanderDataModel, Channel_Type.CHANNEL_IN, Module_Type.EXPANDER_PARAM_COEFS);
+                    ExpanderViewModel expanderVM = expander.expanderViewModel;
+                    ChannelPageData.LoadDynamics(expanderVM.ExpanderDataModel, Channel_Type.CHANNEL_IN, Module_Type.EXPANDER_PARAM_COEFS,
+                        expanderVM.NumericThresholdValueChange, expanderVM.NumericRatioValueChange, expanderVM.NumericStartTimeValueChange, expanderVM.NumericReleaseTimeValueChange);
                     expander.Refresh();
                     expander.expanderViewModel.SendValueAction = name => DynamicsSendValue(expander.expanderViewModel.ExpanderDataModel, Module_Type.EXPANDER_PARAM_COEFS, name);
                     break;
@@ -155,7 +159,9 @@ namespace AudioSystem.Pages
                     }
                     LimiterControl limiter = LimiterContent.Content as LimiterControl;
                     limiter.limiterViewModel.SendValueAction = null;
-                    ChannelPageData.LoadDynamics(limiter.limiterViewModel.LimiterDataModel, Channel_Type.CHANNEL_IN, Module_Type.LIMIT_PARAM_COEFS);
+                    LimiterViewModel limiterVM = limiter.limiterViewModel;
+                    ChannelPageData.LoadDynamics(limiterVM.LimiterDataModel, Channel_Type.CHANNEL_IN, Module_Type.LIMIT_PARAM_COEFS,
+                        limiterVM.NumericThresholdValueChange, limiterVM.NumericStartTimeValueChange, limiterVM.NumericReleaseTimeValueChange);
                     limiter.Refresh();
                     limiter.limiterViewModel.SendValueAction = name => DynamicsSendValue(limiter.limiterViewModel.LimiterDataModel, Module_Type.LIMIT_PARAM_COEFS, name);
                     (TDLimiterContent.Content as TDLimiterControl).picLimiter.Threshold = limiter.limiterViewModel.LimiterDataModel.ThresholdValue;

@@ -136,7 +136,9 @@ namespace AudioSystem.Pages
                     }
                     CompressorControl compressor = CompressorContent.Content as CompressorControl;
                     compressor.compressorViewModel.SendValueAction = null;
-                    ChannelPageData.LoadDynamics(compressor.compressorViewModel.CompressorDataModel, Channel_Type.CHANNEL_OUT, Module_Type.CMPS_PARAM_COEFS);
+                    CompressorViewModel compressorVM = compressor.compressorViewModel;
+                    ChannelPageData.LoadDynamics(compressorVM.CompressorDataModel, Channel_Type.CHANNEL_OUT, Module_Type.CMPS_PARAM_COEFS,
+                        compressorVM.NumericThresholdValueChange, compressorVM.NumericRatioValueChange, compressorVM.NumericStartTimeValueChange, compressorVM.NumericReleaseTimeValueChange);
                     compressor.Refresh();
                     compressor.compressorViewModel.SendValueAction = name => ChannelPageData.SendDynamicsValue(compressor.compressorViewModel.CompressorDataModel, Channel_Type.CHANNEL_OUT, Module_Type.CMPS_PARAM_COEFS, name);
                     break;
@@ -151,7 +153,8 @@ namespace AudioSystem.Pages
                     TDLimiterControl tdLimiter = TDLimiterContent.Content as TDLimiterControl;
                     LimiterDataModel model = limiter.limiterViewModel.LimiterDataModel;
                     limiter.limiterViewModel.SendValueAction = null;
-                    ChannelPageData.LoadDynamics(model, Channel_Type.CHANNEL_OUT, Module_Type.LIMIT_PARAM_COEFS);
+                    ChannelPageData.LoadDynamics(model, Channel_Type.CHANNEL_OUT, Module_Type.LIMIT_PARAM_COEFS, limiter.limiterViewModel.NumericThresholdValueChange,
+                        limiter.limiterViewModel.NumericStartTimeValueChange, limiter.limiterViewModel.NumericReleaseTimeValueChange);
                     limiter.Refresh();
                     tdLimiter.picLimiter.Threshold = model.ThresholdValue;
                     limiter.limiterViewModel.SendValueAction = name =>
