@@ -30,6 +30,10 @@ namespace AudioSystem.Pages
     {
         public VolumeControl volumeControl;
         public UserAEQDrawBoardControl eqDrawBoardControl;
+        /// <summary>
+        /// 当前子页面，见ChangePageControl
+        /// </summary>
+        public int selectIndex;
 
         public OutputPage()
         {
@@ -80,6 +84,7 @@ namespace AudioSystem.Pages
         /// </summary>
         public void ChangePageControl(int selectedIndex)
         {
+            selectIndex = selectedIndex;
             foreach (ContentControl content in subPages.Children)
             {
                 content.Visibility = Convert.ToInt32(content.Tag) == selectedIndex ? Visibility.Visible : Visibility.Collapsed;

@@ -277,6 +277,7 @@ namespace AudioSystem.Windows
                 OutputPage outputPage = (OutputContent.Content as Frame).Content as OutputPage;
                 outputPage.ChangeVolumeData();
                 outputPage.ChangeEqDrawBoardData();
+                outputPage.ChangePageControl(outputPage.selectIndex);
             }
         }
         #endregion
