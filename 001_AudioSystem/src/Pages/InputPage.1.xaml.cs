@@ -171,9 +171,7 @@ namespace AudioSystem.Pages
                     {
                         AutoEqContent.Content = new AutoEqControl("In");
                     }
-                    AutoEqControl autoEq = AutoEqContent.Content as AutoEqControl;
-                    autoEq.update_source_curve();
-                    autoEq.update_target_curve();
+                    (AutoEqContent.Content as AutoEqControl).update_all_autoeq_data();
                     break;
                 case 10:
                     if (AutoFIRContent.Content == null)

@@ -5,7 +5,6 @@ using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using MyCommonFiles.MyUserControl.UserAEQDrawBoard;
 using System;
-using System.Windows;
 using System.Windows.Controls;
 
 namespace AudioSystem.ControlModel.AutoEQ
@@ -49,9 +48,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                 EqNum = maxEqNum,
             };
             AutoEqDrawBoard.Child = eqDrawBoardControl;
-            // The curve buffers are allocated once the board has been laid out, from its Loaded
-            // event, which comes after the board's own Loaded handler has added the curve paths.
-            eqDrawBoardControl.Loaded += eqDrawBoardControl_Loaded;
+            init_autoeq_spec_space();
 
             AutoEqViewModel = new AutoEQViewModel();
             AutoEqViewModel.AdjustSpecAction = AdjustSpecEvent;
@@ -59,25 +56,28 @@ namespace AudioSystem.ControlModel.AutoEQ
         }
 
         /// <summary>
-        /// Allocates the curve buffers, then draws the selected channel's curves. Drawing also
-        /// gives the board's curves their colours, which they lack until update_path_display.
+        /// Shows the selected channel's curves, source and target file names and offset gain,
+        /// which the channel keeps so that switching channels can restore them.
         /// </summary>
-        private void eqDrawBoardControl_Loaded(object sender, RoutedEventArgs e)
+        public void update_all_autoeq_data()
         {
-            if (!init_autoeq_spec_space()) return;
+            StructAutoEQParam[] param = get_channel_param(out int ch);
+            SourcefileText.Text = param[ch].source_path;
+            targetFileText.Text = param[ch].target_path;
+            AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => false;
+            AutoEqViewModel.AutoEqDataModel.OffsetGain = param[ch].OffsetGain;
+            AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => true;
             update_source_curve();
             update_target_curve();
         }
 
         /// <summary>
         /// Allocates the curve buffers of all channels at the board's lineWidth when they are
-        /// missing or shorter. Returns false while the board has no grid yet; nothing may then
-        /// index the buffers.
+        /// missing or shorter. The board has its grid from construction (PicBoardHeight).
         /// </summary>
-        private bool init_autoeq_spec_space()
+        private void init_autoeq_spec_space()
         {
             int lineWidth = eqDrawBoardControl.picDate.lineWidth;
-            if (lineWidth <= 0 || eqDrawBoardControl.picDate.wholeFreq == null) return false;
             // init_spec_data_space allocates every buffer of every channel together, so one
             // buffer stands for all.
             double[] first = StructUserData.stAutoEqData.stInAutoEQParam[0].inport_source_data;
@@ -85,7 +85,6 @@ namespace AudioSystem.ControlModel.AutoEQ
             {
                 StructUserData.stAutoEqData.init_spec_data_space(lineWidth);
             }
-            return true;
         }
 
         /// <summary>
@@ -107,7 +106,6 @@ namespace AudioSystem.ControlModel.AutoEQ
         /// </summary>
         public void update_basesource_curve()
         {
-            if (!init_autoeq_spec_space()) return;
             StructAutoEQParam[] param = get_channel_param(out int ch);
             for (int i = 0; i < param[ch].base_source_data.Length; i++)
             {
@@ -123,7 +121,6 @@ namespace AudioSystem.ControlModel.AutoEQ
         /// </summary>
         public void update_source_curve()
         {
-            if (!init_autoeq_spec_space()) return;
             StructAutoEQParam[] param = get_channel_param(out int ch);
             for (int i = 0; i < param[ch].base_source_data.Length; i++)
             {
@@ -139,7 +136,6 @@ namespace AudioSystem.ControlModel.AutoEQ
         /// </summary>
         public void update_target_curve()
         {
-            if (!init_autoeq_spec_space()) return;
             calc_TargetEQ_spec();
             StructAutoEQParam[] param = get_channel_param(out int ch);
             for (int i = 0; i < param[ch].target_curve_data.Length; i++)
@@ -203,7 +199,6 @@ namespace AudioSystem.ControlModel.AutoEQ
         /// </summary>
         private void AdjustSpecEvent(double gain)
         {
-            if (!init_autoeq_spec_space()) return;
             StructAutoEQParam[] param = get_channel_param(out int ch);
             for (int i = 0; i < param[ch].autoeq_target_data.Length; i++)
             {

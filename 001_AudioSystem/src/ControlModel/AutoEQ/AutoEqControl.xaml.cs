@@ -36,9 +36,6 @@ namespace AudioSystem.ControlModel.AutoEQ
         private void btnImportCurve_Click(object sender, RoutedEventArgs e)
         {
             ScreenButton btnSender = sender as ScreenButton;
-            // The cases below index the curve buffers, so they are allocated here if the board's
-            // Loaded has not done it yet. Without a board grid the click does nothing.
-            if (!init_autoeq_spec_space()) return;
             // Each handler acts on whichever channel is currently selected in the system state:
             // its type chooses input or output parameters, and channel_ID is the index used.
             User_State user = new User_State(DataCollection.GetInstance().systemSate);
@@ -469,8 +466,6 @@ namespace AudioSystem.ControlModel.AutoEQ
         private void btnClearCurve_Click(object sender, RoutedEventArgs e)
         {
             ScreenButton btnSender = sender as ScreenButton;
-            // As in btnImportCurve_Click, nothing is cleared before the buffers exist.
-            if (!init_autoeq_spec_space()) return;
 
             User_State user = new User_State(DataCollection.GetInstance().systemSate);
             switch (btnSender.Name)
