@@ -4,6 +4,9 @@ using AudioSystem.ControlModel.Delayed;
 using AudioSystem.ControlModel.Expander;
 using AudioSystem.ControlModel.Limiter;
 using AudioSystem.Data;
+using AudioSystem.Pages;
+using MyCommonFiles.MyModelClass.MyEnumClass;
+using ProjectHelpFiles.MVVMHelper;
 using Xunit;
 
 namespace AudioSystem.Tests
@@ -53,6 +56,19 @@ namespace AudioSystem.Tests
             LimiterDataModel limiter = new LimiterDataModel();
             limiter.ThresholdValue = 3;
             Assert.Equal(0, limiter.ThresholdValue);
+        }
+
+        [Fact]
+        public void DynamicsLoadRunsNoEditCommand()
+        {
+            int edits = 0;
+            CommandBase edit = new CommandBase { CanExecuteFunc = o => true, ExecuteAction = o => edits++ };
+            CompressorDataModel model = new CompressorDataModel();
+            // A bound number box runs its command on each change of its value, when allowed.
+            model.PropertyChanged += (s, e) => { if (edit.CanExecute(null)) edit.Execute(null); };
+            ChannelPageData.LoadDynamics(model, Channel_Type.CHANNEL_OUT, Module_Type.CMPS_PARAM_COEFS, edit);
+            Assert.Equal(0, edits);
+            Assert.True(edit.CanExecute(null));
         }
     }
 }
