@@ -1045,9 +1045,10 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
         /// <summary>
         /// Selects which set of points is interactive and which curve is emphasised. Value 1 uses
         /// the target points in eqValue; any other value uses the design points.
-        /// update_path_display also handles 0 and 3.
+        /// update_path_display also handles 0 and 3. Value 4 draws Onpaint's curve of eqValue
+        /// (every type) with the high and low pass, and shows the enabled target points.
         /// </summary>
-        public byte curCurveType = 0; // 当前的曲线类型的索引 0：初始状态(默认都显示)  1：PEQ目标曲线  2：PEQ设计曲线  4：通道EQ曲线(Onpaint)
+        public byte curCurveType = 0; // 当前的曲线类型的索引 0：初始状态(默认都显示)  1：PEQ目标曲线  2：PEQ设计曲线
         /// <summary>
         /// These counts are compared with EqNum and designEQ_num in display_eq_point. A point is
         /// shown only while the count stays below the size of its set.
@@ -1508,8 +1509,8 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 //DAEQPEQ指示器status
                 for (int i = 0; i < EqNum; i++)
                 {
-                    // Target points are shown only in mode 1, with the same enable, switch and
-                    // count conditions, using curTargetEqNum and EqNum.
+                    // Target points are shown only in mode 1 (and 4 below), with the same enable,
+                    // switch and count conditions, using curTargetEqNum and EqNum.
                     if (!((eqValue[i].Enable) && ((curTargetEqNum) < EqNum) && (designTargetCurveSwitch)) || (curCurveType != 1))
                     { //PEQ点不显示
                         myEqDrawBoard.eqGrid[i].Visibility = Visibility.Hidden;
