@@ -30,7 +30,7 @@ namespace AudioSystem.Tests
         /// <summary>
         /// Opens the program's TCP server as its link, with the program's settings at their defaults.
         /// </summary>
-        private static TCPSocketServer StartServer()
+        internal static TCPSocketServer StartServer()
         {
             TestFrameSet.Start();
             DataCollection.GetInstance().InitData();
@@ -55,7 +55,7 @@ namespace AudioSystem.Tests
             return tcpServer;
         }
 
-        private static void StopServer(TCPSocketServer tcpServer)
+        internal static void StopServer(TCPSocketServer tcpServer)
         {
             CommunicationExamples.communicationInterface = null;
             CommunicationExamples.tcpServer = null;
@@ -64,7 +64,7 @@ namespace AudioSystem.Tests
             Thread.Sleep(300);
         }
 
-        private static Device Connect(TCPSocketServer tcpServer)
+        internal static Device Connect(TCPSocketServer tcpServer)
         {
             Device device = new Device(DataCollection.Project_Version);
             device.Connect(tcpServer.TCPSourceIP, tcpServer.TCPSourcePort);

@@ -1,15 +1,9 @@
-using AudioSystem.Data;
-using AudioSystem.FrameAction.Action;
 using AudioSystem.PartClass;
 using DeviceSimulator;
-using MyCommonFiles.MyCommunication.CommunicationExample;
 using MyCommonFiles.MyCommunication.CommunicationMode;
-using MyCommonFiles.MyCommunication.ConnectionState;
-using MyCommonFiles.MyCommunication.MyMessageQueue;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 namespace AudioSystem.Tests
@@ -22,26 +16,10 @@ namespace AudioSystem.Tests
         [Fact]
         public void TheDeviceTakesTheWholeImageInOrder()
         {
-            TestFrameSet.Start();
-            DataCollection.GetInstance().InitData();
-            if ((SendQueue.thread_send.ThreadState & ThreadState.Unstarted) != 0)
-            {
-                SendQueue.thread_send.IsBackground = true;
-                SendQueue.thread_send.Start();
-            }
-            TCPSocketServer tcpServer = new TCPSocketServer();
-            Device device = new Device(1);
+            TCPSocketServer tcpServer = DeviceSimulatorTests.StartServer();
+            Device device = DeviceSimulatorTests.Connect(tcpServer);
             try
             {
-                Assert.True(tcpServer.StartServer(null));
-                tcpServer.SetOpenState(true);
-                CommunicationExamples.tcpServer = tcpServer;
-                CommunicationExamples.communicationInterface = tcpServer;
-                ConnectionStatus.ConnectionMode = 0;
-                ReadDeviceId.waitEvent.Reset();
-                device.Connect(tcpServer.TCPSourceIP, tcpServer.TCPSourcePort);
-                Assert.True(ReadDeviceId.waitEvent.WaitOne(3000));
-
                 // Five whole KiB and a short last chunk.
                 byte[] image = new byte[5 * 1024 + 300];
                 new Random(7).NextBytes(image);
@@ -61,11 +39,7 @@ namespace AudioSystem.Tests
             finally
             {
                 device.Stop();
-                CommunicationExamples.communicationInterface = null;
-                CommunicationExamples.tcpServer = null;
-                tcpServer.SetOpenState(false);
-                // Let the receive thread finish the last level frames before other tests feed it.
-                Thread.Sleep(300);
+                DeviceSimulatorTests.StopServer(tcpServer);
             }
         }
     }
