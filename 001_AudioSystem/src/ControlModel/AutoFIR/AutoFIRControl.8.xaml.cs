@@ -1,7 +1,9 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Media;
 using WPFUserControls.WPFUserControl.UserButton;
 using WPFUserControls.WPFUserControl.UserNumericUpDown;
 
@@ -392,6 +394,12 @@ namespace AudioSystem.ControlModel.AutoFIR
             panels.Children.Add(FinalCurvePanel);
             panels.Children.Add(AFIRCurvePanel);
             root.Children.Add(panels);
+            // The theme styles of Label, CheckBox and RadioButton set their own text colour over
+            // the page's; here they take white, as the project's XAML gives them.
+            foreach (Type type in new[] { typeof(Label), typeof(CheckBox), typeof(RadioButton) })
+            {
+                Resources.Add(type, new Style(type) { Setters = { new Setter(ForegroundProperty, Brushes.White) } });
+            }
             Content = new ScrollViewer { Content = root, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto };
         }
 
