@@ -56,8 +56,9 @@ namespace AudioSystem.ControlModel.AutoEQ
         }
 
         /// <summary>
-        /// Shows the selected channel's curves, source and target file names and offset gain,
-        /// which the channel keeps so that switching channels can restore them.
+        /// Shows the selected channel's curves, the correction curve too, its source and target
+        /// file names and offset gain, which the channel keeps so that switching channels can
+        /// restore them.
         /// </summary>
         public void update_all_autoeq_data()
         {
@@ -68,6 +69,7 @@ namespace AudioSystem.ControlModel.AutoEQ
             AutoEqViewModel.AutoEqDataModel.OffsetGain = param[ch].OffsetGain;
             AutoEqViewModel.offsetGainValueChange.CanExecuteFunc = (o) => true;
             update_source_curve();
+            eqDrawBoardControl.ChangeBoardAutoEQCurve(param[ch].autoeq_design_data, param[ch].autoeq_target_data);
             update_target_curve();
         }
 
