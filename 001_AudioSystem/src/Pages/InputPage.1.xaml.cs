@@ -48,7 +48,7 @@ namespace AudioSystem.Pages
             volumeControl.VolumeSendValueAction = VolumeSendValue;
             VolumeContent.Content = volumeControl;
 
-            eqDrawBoardControl = new UserAEQDrawBoardControl(20000, 20, 20, -20, 28, 0.4, 0, 0);
+            eqDrawBoardControl = new UserAEQDrawBoardControl(20000, 10.0, 20, -20, 28, 0.4, 0, 0);
             eqDrawBoardControl.curCurveType = CurveDrawViewModelBase.UserCurveType.UserEQCurveModel;
             eqDrawBoardControl.EqNum = DataCollection.GetProjectInfo("InMaxEqNum");
             eqDrawBoardControl.WithOrWithoutHighPass = true;

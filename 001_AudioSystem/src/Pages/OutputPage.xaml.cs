@@ -41,7 +41,7 @@ namespace AudioSystem.Pages
             volumeControl = new VolumeControl();
             volumeControl.VolumeSendValueAction = valueType => ChannelPageData.SendVolumeValue(volumeControl, Channel_Type.CHANNEL_OUT, valueType);
             VolumeContent.Content = volumeControl;
-            eqDrawBoardControl = new UserAEQDrawBoardControl(20000, 20, 20, -20, 28, 0.4, 0, 0);
+            eqDrawBoardControl = new UserAEQDrawBoardControl(20000, 10.0, 20, -20, 28, 0.4, 0, 0);
             eqDrawBoardControl.curCurveType = CurveDrawViewModelBase.UserCurveType.UserEQCurveModel;
             eqDrawBoardControl.WithOrWithoutHighPass = true;
             eqDrawBoardControl.WithOrWithoutLowPass = true;
