@@ -595,8 +595,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                             // After the UART broadcast, a second listen frame addressed to device
                             // 0 is sent, and the method waits for its reply.
                             userInfo.device_Number = 0x00;
-                            ReadDeviceId.waitEvent.Reset();
                             SendQueue.SendFrame(null, userInfo);
+                            ReadDeviceId.waitEvent.Reset();
                             bool flag1 = ReadDeviceId.waitEvent.WaitOne(200);
                             flag = flag1;
                         }
@@ -615,8 +615,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         userInfo.module_ID = DataCollection.pcode[0];
                         userInfo.channel_ID = DataCollection.pcode[1];
                         userInfo.data_ID = DataCollection.pcode[2];
-                        ReadDeviceId.waitEvent.Reset();
                         SendQueue.SendFrame(null, userInfo);
+                        ReadDeviceId.waitEvent.Reset();
                         bool flag1 = ReadDeviceId.waitEvent.WaitOne(200);
                         flag = flag1;
                     }
