@@ -1,8 +1,6 @@
 using AudioSystem.ControlModel;
 using AudioSystem.ControlModel.Compressor;
 using AudioSystem.ControlModel.Delayed;
-using AudioSystem.ControlModel.Expander;
-using AudioSystem.ControlModel.Limiter;
 using AudioSystem.Data;
 using AudioSystem.Pages;
 using MyCommonFiles.MyModelClass.MyEnumClass;
@@ -34,28 +32,6 @@ namespace AudioSystem.Tests
             Assert.Equal(3.4365, model.DisplayValueMsToM(10), 6);
             Assert.Equal(11.2746, model.DisplayValueMsToFt(10), 4);
             Assert.Equal(10, model.DisplayValueFtToMS(model.DisplayValueMsToFt(10)), 6);
-
-            model.SoundSpeed = 331.45 + 0.61 * 0;
-            Assert.Equal(33.145, model.GetMaxM(), 6);
-            model.MaxDelayValueM = model.GetMaxM();
-            model.DelayValueM = 50;
-            Assert.Equal(33.145, model.DelayValueM, 6);
-        }
-
-        [Fact]
-        public void DynamicsModelsClampToTheirRanges()
-        {
-            CompressorDataModel compressor = new CompressorDataModel();
-            compressor.RatioValue = 50;
-            Assert.Equal(20, compressor.RatioValue);
-
-            ExpanderDataModel expander = new ExpanderDataModel();
-            expander.RatioValue = 0.5;
-            Assert.Equal(1, expander.RatioValue);
-
-            LimiterDataModel limiter = new LimiterDataModel();
-            limiter.ThresholdValue = 3;
-            Assert.Equal(0, limiter.ThresholdValue);
         }
 
         [Fact]

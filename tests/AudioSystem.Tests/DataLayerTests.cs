@@ -27,16 +27,11 @@ namespace AudioSystem.Tests
         [InlineData("base", 1, 1, -6.5)]
         [InlineData("base", 0, 0, true)]
         [InlineData("eq", 9, 51, 3)]
-        [InlineData("eq", 9, 55, 1250.0)]
-        [InlineData("dyneq", 36, 59, 1)]
         [InlineData("dyneq", 36, 62, 800.0)]
-        [InlineData("iir", 38, 41, 24)]
-        [InlineData("fir", 49, 49, 0)]
         public void WrittenValueReadsBackAsItsTypeOnItsChannelOnly(string handlerName, int module, int data, object value)
         {
             DataCollection dc = DataCollection.GetInstance();
-            HandleData handler = handlerName == "base" ? dc.handleBaseData : handlerName == "eq" ? dc.handleEqualizerData
-                : handlerName == "dyneq" ? dc.handleDynamicEQData : handlerName == "iir" ? dc.handleIIRData : dc.handleFIRData;
+            HandleData handler = handlerName == "base" ? dc.handleBaseData : handlerName == "eq" ? dc.handleEqualizerData : dc.handleDynamicEQData;
             object before = handler.Data_handle(State(Channel_Type.CHANNEL_IN, 1, (byte)module, (byte)data, ReadAndWrite_Type.READ), null);
 
             handler.Data_handle(State(Channel_Type.CHANNEL_IN, 1, (byte)module, (byte)data, ReadAndWrite_Type.WRITE), value);

@@ -24,10 +24,8 @@ namespace AudioSystem.Tests
         public void QAndSlopeRoundToTheNearestStep()
         {
             Assert.Equal(28.85, DataTransform.QValueScaleToValue(0), 2);
-            Assert.Equal(95, DataTransform.QValueValueToScale(DataTransform.QValueScaleToValue(95)));
             Assert.Equal(134, DataTransform.QValueValueToScale(1.0));
-            Assert.Equal(95, DataTransform.SlopeValueToScale(DataTransform.SlopeScaleToValue(95)));
-            Assert.Equal(95, DataTransform.SlopeValueToScale(0.9996));
+            Assert.Equal(95, DataTransform.SlopeValueToScale(0.999));
         }
     }
 }

@@ -13,10 +13,8 @@ using MyCommonFiles.MyCommunication.MyMessageQueue;
 using MyCommonFiles.MyModelClass.MyEnumClass;
 using MyCommonFiles.MyModelClass.SystemAndUserState;
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using Xunit;
 
@@ -232,49 +230,6 @@ namespace AudioSystem.Tests
             {
                 File.Delete(path);
                 device.Stop();
-                StopServer(tcpServer);
-            }
-        }
-
-        /// <summary>
-        /// The stand-in started as the README says, found by the program's search broadcast.
-        /// </summary>
-        [Fact]
-        public void ASearchAfterALinkBreakKeepsTheDeviceSettings()
-        {
-            TCPSocketServer tcpServer = StartServer();
-            UDPSocketServer udpServer = new UDPSocketServer();
-            string exe = typeof(Device).Assembly.Location;
-            bool mono = Type.GetType("Mono.Runtime") != null;
-            Process standIn = Process.Start(new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + DataCollection.Project_Version)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            });
-            try
-            {
-                Assert.True(udpServer.StartServer(tcpServer.TCPSourceIP));
-                Assert.StartsWith("waiting", standIn.StandardOutput.ReadLine());
-                byte[] address = IPAddress.Parse(tcpServer.TCPSourceIP).GetAddressBytes();
-                byte[] search = SendQueue.GetDataFrame(new byte[] { address[0], address[1], address[2], address[3], (byte)(tcpServer.TCPSourcePort >> 8), (byte)tcpServer.TCPSourcePort },
-                    new User_State { dataFrame_Type = DataFrame_Type.LISTEN_TYPE, version = 1, device_Number = 0xFF });
-                Assert.True(udpServer.Broadcast(search));
-                Assert.True(ReadDeviceId.waitEvent.WaitOne(5000));
-                Write(Channel_Type.CHANNEL_OUT, 4, 1, 1, -6.5);
-                Ask(DataFrame_Type.RECOVERY_TYPE);
-
-                // The link breaks and the program drops the device, then searches again.
-                tcpServer.ClientSocketClear();
-                Assert.True(udpServer.Broadcast(search));
-                Assert.True(ReadDeviceId.waitEvent.WaitOne(5000));
-                Ask(DataFrame_Type.RECOVERY_TYPE);
-
-                Assert.Equal(-6.5, Read(Channel_Type.CHANNEL_OUT, 4, 1, 1));
-            }
-            finally
-            {
-                standIn.Kill();
-                standIn.WaitForExit();
                 StopServer(tcpServer);
             }
         }

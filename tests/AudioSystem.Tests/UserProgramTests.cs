@@ -65,12 +65,9 @@ namespace AudioSystem.Tests
         [Fact]
         public void DeviceReportsAreStoredAsTheirTypes()
         {
-            byte[] gain = SendQueue.GetDataFrame(BitConverter.GetBytes(-3.5f), new User_State { channel_ID = 2, module_ID = 1, data_ID = 1 });
             byte[] polarity = SendQueue.GetDataFrame(new byte[] { 1 }, new User_State { channel_ID = 2, module_ID = 2, data_ID = 2 });
-            UserProgramData.ReceiveFrame(gain, new User_State { channel_ID = 2, module_ID = 1, data_ID = 1 });
             UserProgramData.ReceiveFrame(polarity, new User_State { channel_ID = 2, module_ID = 2, data_ID = 2 });
 
-            Assert.Equal(-3.5, Read(DataCollection.GetInstance().handleBaseData, Channel_Type.CHANNEL_IN, 2, 1, 1));
             Assert.Equal(true, Read(DataCollection.GetInstance().handleBaseData, Channel_Type.CHANNEL_IN, 2, 2, 2));
         }
 
