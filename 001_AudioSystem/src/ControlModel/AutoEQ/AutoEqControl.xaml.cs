@@ -105,15 +105,15 @@ namespace AudioSystem.ControlModel.AutoEQ
                         string[] sArry = strOneLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                         string[] sArry3;
                         if (sArry.Length > sArry2.Length) sArry3 = sArry; else sArry3 = sArry2;
-                        // A row is stored only if every field parses as an int or a double in the
-                        // current culture. Header and comment lines fail this test and are skipped
-                        // instead of aborting the import.
+                        // A row is stored only if every field parses as an int or a double with a
+                        // dot as the decimal point, whatever the system culture. Header and comment
+                        // lines fail this test and are skipped instead of aborting the import.
                         byte checkok = 1;
                         for (int j = 0; j < sArry3.Length; j++)
                         {
                             string sNum = sArry3[j];
-                            bool bool_i = int.TryParse(sNum, out int iNum);
-                            bool bool_d = double.TryParse(sNum, out double dNum);
+                            bool bool_i = int.TryParse(sNum, NumberStyles.Integer, CultureInfo.InvariantCulture, out int iNum);
+                            bool bool_d = double.TryParse(sNum, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dNum);
                             if (bool_i || bool_d) continue;
                             else checkok = 0;
                         }
@@ -127,8 +127,8 @@ namespace AudioSystem.ControlModel.AutoEQ
                                 string sNum = sArry3[j];
                                 if ((sArry3[j].Contains("E")) || (sArry3[j].Contains("e")))
                                 {
-                                    decimal checked_dec = decimal.Parse(sArry3[j], System.Globalization.NumberStyles.Float);
-                                    sNum = checked_dec.ToString();
+                                    decimal checked_dec = decimal.Parse(sArry3[j], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture);
+                                    sNum = checked_dec.ToString(CultureInfo.InvariantCulture);
                                 }
                                 if (user.channel_Type == Channel_Type.CHANNEL_IN)
                                 {
@@ -137,20 +137,20 @@ namespace AudioSystem.ControlModel.AutoEQ
                                     // whole row has been written.
                                     line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len;
 
-                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum);
+                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                     // The magnitude is shifted by spectrum_by, which is -94 only
                                     // for REW/SPL files and 0 otherwise. Frequency and phase are
                                     // stored unshifted.
-                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum) + spectrum_by;
-                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum);
+                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture) + spectrum_by;
+                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                                 else
                                 {
                                     line_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.len;
 
-                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum);
-                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum) + spectrum_by;
-                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum);
+                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture) + spectrum_by;
+                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                             }
                             if (user.channel_Type == Channel_Type.CHANNEL_IN)
@@ -271,8 +271,8 @@ namespace AudioSystem.ControlModel.AutoEQ
                         for (int j = 0; j < sArry4.Length; j++)
                         {
                             string sNum = sArry4[j];
-                            bool checked_int = int.TryParse(sNum, out int iNum);
-                            bool checked_double = double.TryParse(sNum, out double dNum);
+                            bool checked_int = int.TryParse(sNum, NumberStyles.Integer, CultureInfo.InvariantCulture, out int iNum);
+                            bool checked_double = double.TryParse(sNum, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dNum);
                             if (checked_int || checked_double) continue;
                             checkok = 0;
                         }
@@ -283,26 +283,26 @@ namespace AudioSystem.ControlModel.AutoEQ
                                 string sNum = sArry4[j];
                                 if ((sArry4[j].Contains("E")) || (sArry4[j].Contains("e")))
                                 {
-                                    decimal checked_dec = decimal.Parse(sArry4[j], System.Globalization.NumberStyles.Float);
-                                    sNum = checked_dec.ToString();
+                                    decimal checked_dec = decimal.Parse(sArry4[j], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture);
+                                    sNum = checked_dec.ToString(CultureInfo.InvariantCulture);
                                 }
                                 if (user.channel_Type == Channel_Type.CHANNEL_IN)
                                 {
                                     line_target_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
 
-                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum);
+                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                     // No level offset is applied to the target magnitude, whatever
                                     // tool produced the file.
-                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum);
-                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum);
+                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                                 else
                                 {
                                     line_target_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
 
-                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum);
-                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum);
-                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum);
+                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                             }
                             if (user.channel_Type == Channel_Type.CHANNEL_IN)
@@ -407,9 +407,9 @@ namespace AudioSystem.ControlModel.AutoEQ
                             // The values are cast to decimal so that "G" prints them without
                             // exponent notation. Casting NaN or infinity to decimal throws.
                             // Columns are tab-separated, and phase is always written as 0.
-                            TargetGraph[i] = ((decimal)T_CurText).ToString("G") + "\t" +
-                                             ((decimal)T_MagText).ToString("G") + "\t" +
-                                             ((decimal)T_PhaseText).ToString("G");
+                            TargetGraph[i] = ((decimal)T_CurText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)T_MagText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)T_PhaseText).ToString("G", CultureInfo.InvariantCulture);
                         }
                         //提供把一个字符串数组写入到一个文本文件的方法？
                         File.WriteAllLines(Path, TargetGraph);
@@ -423,9 +423,9 @@ namespace AudioSystem.ControlModel.AutoEQ
                             double T_CurText = eqDrawBoardControl.picDate.wholeFreq[i];
                             double T_MagText = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_curve_data[i];
                             double T_PhaseText = 0;
-                            TargetGraph[i] = ((decimal)T_CurText).ToString("G") + "\t" +
-                                             ((decimal)T_MagText).ToString("G") + "\t" +
-                                             ((decimal)T_PhaseText).ToString("G");
+                            TargetGraph[i] = ((decimal)T_CurText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)T_MagText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)T_PhaseText).ToString("G", CultureInfo.InvariantCulture);
                         }
                         //提供把一个字符串数组写入到一个文本文件的方法？
                         File.WriteAllLines(Path, TargetGraph);

@@ -121,7 +121,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                             // A row is kept only if every field parses as an int or a double and
                             // there are at least 3 fields. Header text, comments and blank lines
                             // are skipped this way. A blank line has 0 fields and fails the count
-                            // test. Parsing uses the current culture.
+                            // test. Parsing uses the invariant culture.
                             byte byte_fula = 1;
                             for (int j = 0; j < words.Length; j++)
                             {
@@ -131,8 +131,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                 int iTemp;
                                 double dTemp;
 
-                                isNum = int.TryParse(p, out iTemp);
-                                isDouble = double.TryParse(p, out dTemp);
+                                isNum = int.TryParse(p, NumberStyles.Integer, CultureInfo.InvariantCulture, out iTemp);
+                                isDouble = double.TryParse(p, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dTemp);
 
                                 if (!isNum && !isDouble)
                                 {
@@ -147,8 +147,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     var p = words[j];
                                     if (words[j].Contains("E") || words[j].Contains("e"))
                                     {
-                                        Decimal d = decimal.Parse(words[j], NumberStyles.Float);
-                                        p = d.ToString();
+                                        Decimal d = decimal.Parse(words[j], NumberStyles.Float, CultureInfo.InvariantCulture);
+                                        p = d.ToString(CultureInfo.InvariantCulture);
                                     }
 
                                     if (userState.channel_Type == Channel_Type.CHANNEL_IN)
@@ -159,17 +159,17 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // coherence, is ignored.
                                         i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.len;
 
-                                        if (j == 0) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.freq[i_index] = Convert.ToDouble(p);
-                                        if (j == 1) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p) + power_error;
-                                        if (j == 2) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.phase[i_index] = Convert.ToDouble(p);
+                                        if (j == 0) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.freq[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
+                                        if (j == 1) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture) + power_error;
+                                        if (j == 2) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.phase[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
                                         i_index = StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.len;
 
-                                        if (j == 0) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.freq[i_index] = Convert.ToDouble(p);
-                                        if (j == 1) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p) + power_error;
-                                        if (j == 2) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.phase[i_index] = Convert.ToDouble(p);
+                                        if (j == 0) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.freq[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
+                                        if (j == 1) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture) + power_error;
+                                        if (j == 2) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.phase[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
                                     }
                                 }
 
@@ -327,8 +327,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                 int iTemp;
                                 double dTemp;
 
-                                isNum = int.TryParse(p, out iTemp);
-                                isDouble = double.TryParse(p, out dTemp);
+                                isNum = int.TryParse(p, NumberStyles.Integer, CultureInfo.InvariantCulture, out iTemp);
+                                isDouble = double.TryParse(p, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dTemp);
 
                                 if (!isNum && !isDouble)
                                 {
@@ -345,25 +345,25 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     // source import.
                                     if (words[j].Contains("E") || words[j].Contains("e"))
                                     {
-                                        Decimal d = decimal.Parse(words[j], NumberStyles.Float);
-                                        p = d.ToString();
+                                        Decimal d = decimal.Parse(words[j], NumberStyles.Float, CultureInfo.InvariantCulture);
+                                        p = d.ToString(CultureInfo.InvariantCulture);
                                     }
 
                                     if (userState.channel_Type == Channel_Type.CHANNEL_IN)
                                     {
                                         i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.len;
 
-                                        if (j == 0) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.freq[i_index] = Convert.ToDouble(p);
-                                        if (j == 1) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.Spec[i_index] = Convert.ToDouble(p);
-                                        if (j == 2) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.phase[i_index] = Convert.ToDouble(p);
+                                        if (j == 0) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.freq[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
+                                        if (j == 1) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
+                                        if (j == 2) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readTargetSpecData.phase[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
                                         i_index = StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.len;
 
-                                        if (j == 0) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.freq[i_index] = Convert.ToDouble(p);
-                                        if (j == 1) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.Spec[i_index] = Convert.ToDouble(p);
-                                        if (j == 2) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.phase[i_index] = Convert.ToDouble(p);
+                                        if (j == 0) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.freq[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
+                                        if (j == 1) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
+                                        if (j == 2) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readTargetSpecData.phase[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
                                     }
                                 }
                                 if (userState.channel_Type == Channel_Type.CHANNEL_IN)
@@ -474,16 +474,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                             // 0.00001 is written as 0.00001, not 1E-05. Casting NaN or an infinity
                             // to decimal throws.
                             dec = (decimal)x;
-                            s += dec.ToString("G");
+                            s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
                             dec = (decimal)y;
-                            s += dec.ToString("G");
+                            s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
                             // The third column is always 0. This gives every row three fields,
                             // which the importer above requires (more than 2 fields), so an
                             // exported file can be loaded back as a target.
                             dec = (decimal)z;
-                            s += dec.ToString("G");
+                            s += dec.ToString("G", CultureInfo.InvariantCulture);
 
                             stringData[i] = s;
                         }
@@ -504,13 +504,13 @@ namespace AudioSystem.ControlModel.AutoFIR
                            string s = "";
                             decimal dec;
                             dec = (decimal)x;
-                            s += dec.ToString("G");
+                            s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
                             dec = (decimal)y;
-                            s += dec.ToString("G");
+                            s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
                             dec = (decimal)z;
-                            s += dec.ToString("G");
+                            s += dec.ToString("G", CultureInfo.InvariantCulture);
 
                             stringData[i] = s;
                         }
