@@ -139,11 +139,15 @@ namespace AudioSystem.ControlModel.Delayed
             {
                 // Equal old and new values mean typed input rather than an arrow click. Typed
                 // input is rounded to the decimals the region allows, then converted through ms.
-                if (userNumericUpDownControl.CurrentValue >= threshold)
+                // A feet value is larger than its ms value, so its region is found from the ms
+                // value; below the threshold it keeps two decimals.
+                double regionValue = userNumericUpDownControl.CurrentValue;
+                if (nameString == "Ft") regionValue = DelayedDataModel.DisplayValueFtToMS(regionValue);
+                if (regionValue >= threshold)
                 {
                     userNumericUpDownControl.DecimalPlaces = 0;
                 }
-                else if (userNumericUpDownControl.CurrentValue < threshold)
+                else if (regionValue < threshold)
                 {
                     userNumericUpDownControl.DecimalPlaces = 2;
                 }
@@ -218,9 +222,8 @@ namespace AudioSystem.ControlModel.Delayed
 
             /*目前數值 ms*/
             MsValueChange.CanExecuteFunc = o => false;
-            // The knob path rounds to one decimal, while the arrow path uses two. Sub-millisecond
-            // steps can therefore be shown as a neighbouring value.
-            DelayedDataModel.DelayValueMs = Math.Round(convertValueToMs, 1);
+            // Rounded to two decimals like the arrow path, so every 0.01 ms step is kept.
+            DelayedDataModel.DelayValueMs = Math.Round(convertValueToMs, 2);
             MsValueChange.CanExecuteFunc = o => true;
 
             /*目前數值 m*/
