@@ -148,10 +148,12 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                 string strFileIny = bufStr.ToLower();
                 // When the header contains this marker, the file is accepted without the model
                 // check and McuEncryMode is set to 1. In that mode no payload is copied into
-                // updateInfo below.
+                // updateInfo below, and an earlier file's payload is dropped.
                 if (bufStr.Contains(strFileMCU))
                 {
                     updateInfo.McuEncryMode = 1;
+                    updateInfo.UpdateBuffer = null;
+                    updateInfo.BufferLen = 0;
                 }
                 else if ((bufStr.ToUpper() != str) || (i <= 0))
                 {
@@ -233,9 +235,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).EquipmentInfoContent.Content as ControlModel.EquipmentInfo.EquipmentInfoControl).ChangeTextBlock();
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).userProgramContent.Content as ControlModel.UserProgram.UserProgramControl).ChangeListBlock();
             bool flag = false;
-            // Connection modes 0 and 1 search over the network by UDP broadcast, and mode 3 uses
-            // USB HID. Mode 2 does no search here, so it continues only if devices are already
-            // listed, which the Clear above prevents.
+            // Connection modes 0 and 1 search over the network by UDP broadcast, mode 2 over the
+            // serial ports, and mode 3 uses USB HID.
             switch (ConnectionStatus.ConnectionMode)
             {
                 case 0:
@@ -347,6 +348,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
 
                 case 2:
                     {
+                        flag = SearchScanning(2);
                         break;
                     }
 
