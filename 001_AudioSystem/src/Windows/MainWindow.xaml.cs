@@ -62,8 +62,8 @@ namespace AudioSystem.Windows
             InitServer();
             LoadPageControl();
             // The settings file is read on every load. Its lines are expected in this order:
-            // device model, language, system volume, then the passcode. Only an empty file falls
-            // back to the defaults below.
+            // device model, language, system volume, then the passcode. A missing line keeps
+            // the default below, and a missing passcode counts as empty.
             string[] settings = File.ReadAllLines("./Model.ini");
             // Defaults when the file is empty or a line does not parse: device model 1 and
             // language 0, which means Chinese.
@@ -72,9 +72,9 @@ namespace AudioSystem.Windows
             if (settings.Length != 0)
             {
                 bool isDevice = int.TryParse(settings[0], out int device);
-                bool isLanguage = int.TryParse(settings[1], out int language);
-                bool isSysvol = int.TryParse(settings[2], out int sysvol);
-                string passcode = settings[3];
+                bool isLanguage = settings.Length > 1 && int.TryParse(settings[1], out int language);
+                bool isSysvol = settings.Length > 2 && int.TryParse(settings[2], out int sysvol);
+                string passcode = settings.Length > 3 ? settings[3] : "";
                 byte[] bytesPasscode= System.Text.Encoding.UTF8.GetBytes(passcode);
                 // Copies the passcode's UTF-8 bytes into the fixed-length pcode buffer. Bytes
                 // beyond the buffer length are dropped, and any slots past the end of the passcode
