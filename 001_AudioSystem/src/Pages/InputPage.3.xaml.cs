@@ -183,14 +183,15 @@ namespace AudioSystem.Pages
                 if (firData["taps"] != null)
                     tap = (int)firData["taps"];
                 JArray coef = (JArray)firData["b"];
-                // Coefficients are only stored when taps is above zero. Otherwise coeffs stays
-                // null and is passed on as null.
-                if (tap > 0) coeffs = new double[tap];
-                // count_fir counts every value in b, even when nothing is stored.
+                // Coefficients are only stored when taps is above zero and b is there. Otherwise
+                // coeffs stays null and is passed on as null.
+                if (tap > 0 && coef != null) coeffs = new double[tap];
+                // count_fir counts every value in b, even when nothing is stored; values past
+                // taps are not stored.
                 count_fir = 0;
-                foreach (double x in coef.Values<Double>())
+                foreach (double x in coef?.Values<Double>() ?? new double[0])
                 {
-                    if (coeffs != null)
+                    if (coeffs != null && count_fir < tap)
                         coeffs[count_fir] = x;
                     ++count_fir;
                 }
