@@ -1539,7 +1539,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                         myEqDrawBoard.eqText[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.eqEllipse[i].Visibility = Visibility.Hidden;
                         //动右左点时DAEQPEQ指示器status
-                        if (!(isTouch || eq_MouseDown[i]) || !(left_MouseDown[i] && right_MouseDown[i])) { LeftAndRightEQDrawing(0, 0, false); TextDrawing(null, 0, 0, false); }//绘制左右边和字体
+                        if (!(isTouch || eq_MouseDown[i]) && !(left_MouseDown[i] && right_MouseDown[i])) { LeftAndRightEQDrawing(0, 0, false); TextDrawing(null, 0, 0, false); }//绘制左右边和字体
                     }
                     else //PEQ点显示
                     {
@@ -1558,7 +1558,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                         myEqDrawBoard.designEQ_Text[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.designEQ_Ellipse[i].Visibility = Visibility.Hidden;
                         //动右左点时EQ设计指示器status
-                        if (!(isTouch || designEQ_MouseDown[i]) || !(designEQ_left_MouseDown[i] && designEQ_right_MouseDown[i])) { LeftAndRightEQDrawing(0, 0, false); TextDrawing(null, 0, 0, false); }//绘制左右边和字体
+                        if (!(isTouch || designEQ_MouseDown[i]) && !(designEQ_left_MouseDown[i] && designEQ_right_MouseDown[i])) { LeftAndRightEQDrawing(0, 0, false); TextDrawing(null, 0, 0, false); }//绘制左右边和字体
                     }
                     else //PEQ点显示
                     {

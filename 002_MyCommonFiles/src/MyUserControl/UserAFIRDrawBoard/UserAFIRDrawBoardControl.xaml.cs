@@ -2170,7 +2170,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         myEqDrawBoard.designEQ_Grid[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.designEQ_Ellipse[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.designEQ_Text[i].Visibility = Visibility.Hidden;
-                        if (!isTouch && !designEQ_MouseDown[i] && (!left_MouseDown[i] || !right_MouseDown[i]))
+                        if (!isTouch && !designEQ_MouseDown[i] && (!designEQ_left_MouseDown[i] || !designEQ_right_MouseDown[i]))
                         {
                             LeftAndRightEQDrawing(0, 0, false);
                             TextDrawing(null, 0, 0, false);
@@ -2217,7 +2217,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         myEqDrawBoard.eqGrid[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.eqEllipse[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.eqText[i].Visibility = Visibility.Hidden;
-                        if ((!isTouch && !eq_MouseDown[i]) || (!left_MouseDown[i] || !right_MouseDown[i]))
+                        if ((!isTouch && !eq_MouseDown[i]) && (!left_MouseDown[i] || !right_MouseDown[i]))
                         {
                             LeftAndRightEQDrawing(0, 0, false);
                             TextDrawing(null, 0, 0, false);
@@ -2237,7 +2237,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         myEqDrawBoard.designEQ_Grid[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.designEQ_Ellipse[i].Visibility = Visibility.Hidden;
                         myEqDrawBoard.designEQ_Text[i].Visibility = Visibility.Hidden;
-                        if ((!isTouch && !designEQ_MouseDown[i]) || (!left_MouseDown[i] || !right_MouseDown[i]))
+                        if ((!isTouch && !designEQ_MouseDown[i]) && (!designEQ_left_MouseDown[i] || !designEQ_right_MouseDown[i]))
                         {
                             LeftAndRightEQDrawing(0, 0, false);
                             TextDrawing(null, 0, 0, false);
