@@ -2160,10 +2160,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     if (left_MouseDown[mouseDownNum] || right_MouseDown[mouseDownNum])
                     {
                         int c_x_freq = MyMethod.GetDrawFreqToX(Draw_Freq_Min, eqValue[mouseDownNum].Freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
-                        // This maps with the drag gain limits, not the axis limits. The two
-                        // results differ when Draw_Gain_Min or Draw_Gain_Max differ from min_gain
-                        // or max_gain.
-                        int c_y_gain = MyMethod.GetDrawGainToY(picDate.max_gain, picDate.min_gain, eqValue[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                        int c_y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, eqValue[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                         Point down_byMove = new Point();
                         if (left_MouseDown[mouseDownNum]) { down_byMove.X = pointMove.X; down_byMove.Y = pointMove.Y; }//左侧Q值点按下时中心点是在右边
                         else if (right_MouseDown[mouseDownNum]) { down_byMove.X = pointMove.X; down_byMove.Y = pointMove.Y; }//右侧Q值点按下时中心点是在左边
@@ -2256,7 +2253,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     if (designEQ_left_MouseDown[mouseDownNum] || designEQ_right_MouseDown[mouseDownNum])
                     {
                         int c_x_freq = MyMethod.GetDrawFreqToX(Draw_Freq_Min, designEQ_Value[mouseDownNum].Freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
-                        int c_y_gain = MyMethod.GetDrawGainToY(picDate.max_gain, picDate.min_gain, designEQ_Value[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                        int c_y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, designEQ_Value[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                         Point down_byMove = new Point();
                         if (designEQ_left_MouseDown[mouseDownNum]) { down_byMove.X = pointMove.X; down_byMove.Y = pointMove.Y; }//左侧Q值点按下时中心点是在右边
                         else if (designEQ_right_MouseDown[mouseDownNum]) { down_byMove.X = pointMove.X; down_byMove.Y = pointMove.Y; }//右侧Q值点按下时中心点是在左边

@@ -3412,7 +3412,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                             if (left_MouseDown[mouseDownNum] || right_MouseDown[mouseDownNum])
                             {
                                 int pointStandardX = MyMethod.GetDrawFreqToX(Draw_Freq_Min, eqValue[mouseDownNum].Freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
-                                int pointStandardY = MyMethod.GetDrawGainToY(picDate.max_gain, picDate.min_gain, eqValue[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                                int pointStandardY = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, eqValue[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
 
                                 Point pt;
                                 pt = new Point();
@@ -3556,7 +3556,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                             if (designEQ_left_MouseDown[mouseDownNum] || designEQ_right_MouseDown[mouseDownNum])
                             {
                                 int pointStandardX = MyMethod.GetDrawFreqToX(Draw_Freq_Min, designEQ_Value[mouseDownNum].Freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
-                                int pointStandardY = MyMethod.GetDrawGainToY(picDate.max_gain, picDate.min_gain, designEQ_Value[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                                int pointStandardY = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, designEQ_Value[mouseDownNum].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
 
                                 Point pt;
                                 pt = new Point();
