@@ -1176,9 +1176,8 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 picEqBoard.Children.Add(designEQ_Grid[i]);
 
                 designEQ_Value[i] = new EQDataClass(picDate.max_freq, picDate.min_freq, picDate.max_gain, picDate.min_gain, picDate.max_qValue, picDate.min_qValue);
-                // This divides by EqNum, not 31, so when EqNum is 0 the result is not a finite
-                // number.
-                designEQ_Value[i].Freq = (picDate.max_freq - picDate.min_freq) / EqNum * i + picDate.min_freq;
+                // Design points are spread over their 31 slots; EqNum is still 0 here.
+                designEQ_Value[i].Freq = (picDate.max_freq - picDate.min_freq) / 31 * i + picDate.min_freq;
                 designEQ_Value[i].Gain = 0;
                 designEQ_Value[i].QValue = (float)picDate.max_qValue;
                 designEQ_Value[i].Type = 0;

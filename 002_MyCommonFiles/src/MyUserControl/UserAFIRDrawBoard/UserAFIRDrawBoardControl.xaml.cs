@@ -1789,7 +1789,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 this.picEqBoard.Children.Add(designEQ_Grid[i]);
                 designEQ_Value[i] = new EQDataClass(picDate.max_freq, picDate.min_freq, picDate.max_gain, picDate.min_gain, picDate.max_qValue, picDate.min_qValue);
                 //频率赋值
-                designEQ_Value[i].Freq = (picDate.max_freq - picDate.min_freq) / (double)this.EqNum * i + picDate.min_freq;
+                designEQ_Value[i].Freq = (picDate.max_freq - picDate.min_freq) / 31.0 * i + picDate.min_freq;
 
                 //增益赋值
                 designEQ_Value[i].Gain = 0;
