@@ -2358,8 +2358,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             }
             else
             {
-                // Loops to EqNum, so only the first EqNum design drag flags are cleared.
-                for (int i = 0; i < EqNum; i++)
+                for (int i = 0; i < designEQ_num; i++)
                 {
                     designEQ_MouseDown[i] = false;
                     designEQ_left_MouseDown[i] = false;

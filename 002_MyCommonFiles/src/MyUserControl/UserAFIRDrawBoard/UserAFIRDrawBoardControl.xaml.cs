@@ -3714,8 +3714,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             }
             else
             {
-                // The loop bound is `EqNum`, while the design arrays always hold 31 entries.
-                for (int i = 0; i < EqNum; i++)
+                for (int i = 0; i < designEQ_num; i++)
                 {
                     designEQ_MouseDown[i] = false;
                     designEQ_left_MouseDown[i] = false;
