@@ -2567,7 +2567,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                         Canvas.SetTop(eqQValueTextBlock, y - picDate.Distance_TopToTop + 55);
                     }
                 }
-                else if (eq.Type == 3 || eq.Type == 4)
+                else if (eq.Type == 3 || eq.Type == 4 || eq.Type == 6 || eq.Type == 7)
                 {
                     eqFreqTextBlock.Text = "F:" + eq.Freq.ToString("F0");
                     eqFreqTextBlock.Foreground = new SolidColorBrush(colorStrokeList[mouseDownNum % colorStrokeList.Count]);

@@ -3999,7 +3999,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     }
                     #endregion 对应EQ点情况
                 }
-                else if (eq.Type == 5 || eq.Type == 5)
+                else if (eq.Type == 6 || eq.Type == 7)
                 {
                     #region 对应EQ点情况
                     eqFreqTextBlock.Text = "F:" + eq.Freq.ToString("F0");
