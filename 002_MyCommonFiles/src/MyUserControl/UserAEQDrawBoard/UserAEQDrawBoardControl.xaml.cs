@@ -73,7 +73,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             public double max_gainToY;//最大增益转换为y
             /// <summary>
             /// This rate is passed to the filter-response helpers when curves are drawn. It is set
-            /// once in InitStruct and is separate from the SamplingFrequency dependency property.
+            /// in InitStruct and follows each change of the SamplingFrequency dependency property.
             /// </summary>
             public int Hz;//采样频率
         }
@@ -274,6 +274,8 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     // callback again, because WPF only notifies when the value differs.
                     uc.SamplingFrequency = (float)e.NewValue;
                 }
+                // The curves are drawn at the new rate too.
+                uc.picDate.Hz = (int)uc.SamplingFrequency;
 
                 // These need wholeFreq to be filled already. If this property is set before the
                 // first layout, wholeFreq is still null when it reaches the helpers.

@@ -873,8 +873,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         }
 
         /// <summary>
-        /// The default of 96000 feeds the weight tables, while the filter drawers read
-        /// `picDate.Hz`, which is set separately in `InitStruct`.
+        /// The default of 96000 feeds the weight tables. The filter drawers read `picDate.Hz`,
+        /// which is set in `InitStruct` and follows each change of this property.
         /// </summary>
         public static DependencyProperty SamplingFrequencyProperty =
             DependencyProperty.Register(nameof(SamplingFrequency),
@@ -898,6 +898,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     // change, because the value is already set.
                     ctrl.SamplingFrequency = (float)e.NewValue;
                 }
+                // The curves are drawn at the new rate too.
+                ctrl.picDate.Hz = (int)ctrl.SamplingFrequency;
                 MyMethod.InitiirWeight(ctrl.picDate.wholeFreq, ctrl.picDate.lineWidth,
                                                             ctrl.SamplingFrequency);
                 MyMethod.InitFirWeight(ctrl.picDate.wholeFreq, ctrl.picDate.lineWidth, 512,
