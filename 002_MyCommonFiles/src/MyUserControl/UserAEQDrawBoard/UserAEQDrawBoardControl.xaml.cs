@@ -134,6 +134,9 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             InitEqPosition();
             //初始化高通和低通位置
             SetHighOrLowPassPosition();
+            // The handles, axes and mouse handlers are added once; they stay when the control is
+            // loaded again.
+            if (leftEQ != null) { return; }
             //绘制左右边
             InitLeft_RightEQAndText();
             //绘制坐标系

@@ -723,6 +723,12 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             InitEqPosition();
             //设置高低通位置
             SetHighOrLowPassPosition();
+            // The handles, title, axes and mouse handlers are added once; they stay when the
+            // control is loaded again.
+            if (leftEQ != null)
+            {
+                return;
+            }
             //初始化Q值左右EQ
             InitLeft_RightEQAndText();
 

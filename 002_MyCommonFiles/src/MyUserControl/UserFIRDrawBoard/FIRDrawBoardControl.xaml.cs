@@ -575,6 +575,8 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
         /// </summary>
         private void myDrawBoard_Loaded(object sender, RoutedEventArgs e)
         {
+            // Runs once: what it adds stays in place when the control is loaded again.
+            Loaded -= myDrawBoard_Loaded;
             //UserControl类的绘画
             this.DrawPaint();
         }
