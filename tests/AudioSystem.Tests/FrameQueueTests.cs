@@ -56,5 +56,17 @@ namespace AudioSystem.Tests
             var frames = TestFrameSet.WaitFor(2);
             Assert.Equal(new[] { good }, frames);
         }
+
+        [Fact]
+        public void ReceiveDropsAnOversizedHeaderAndKeepsTheNextFrame()
+        {
+            byte[] oversized = DeviceFrame(7).Take(13).ToArray();
+            // 5000 bytes announced, above the 4800-byte maximum.
+            oversized[11] = 0x88;
+            oversized[12] = 0x13;
+            byte[] good = DeviceFrame(8, 4);
+            TestFrameSet.Feed(oversized, good);
+            Assert.Equal(new[] { good }, TestFrameSet.WaitFor(1));
+        }
     }
 }

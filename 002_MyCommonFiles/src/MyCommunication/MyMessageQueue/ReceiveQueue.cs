@@ -168,8 +168,9 @@ namespace MyCommonFiles.MyCommunication.MyMessageQueue
                         case 0:
                             if (buffer[i] != 0x5A)
                             {
+                                // Bytes before a frame header are skipped.
                                 verifyData.dataBit = 0;
-                                return null;
+                                continue;
                             }
                             else
                             {
@@ -207,6 +208,7 @@ namespace MyCommonFiles.MyCommunication.MyMessageQueue
                                 verifyData.verifyDataLength = 15 + verifyData.data[12] * 256 + verifyData.data[11];
                                 if (verifyData.verifyDataLength > verifyData.dataMaxLength)
                                 {
+                                    verifyData.dataBit = 0;
                                     return null;
                                 }
                             }
@@ -379,7 +381,7 @@ namespace MyCommonFiles.MyCommunication.MyMessageQueue
                         verifyData.checkSum += buffer[i];
                         verifyData.dataBit = 13;
                         verifyData.verifyDataLength = 15 + buffer[12] * 256 + buffer[11];
-                        if (verifyData.verifyDataLength >= verifyData.dataMaxLength)
+                        if (verifyData.verifyDataLength > verifyData.dataMaxLength)
                         {
                             verifyData.dataBit = 0;
                             verifyData.VerifyResult = -1;
