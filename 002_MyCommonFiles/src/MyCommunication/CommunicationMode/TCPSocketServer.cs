@@ -472,13 +472,9 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                         if (strByte != null)
                         {
                             ipEnd = (IPEndPoint)socketClient.RemoteEndPoint;
-                            // These fields are shared by all clients; they hold the sender of the
-                            // most recent data, which may not be the sender of the queued item
-                            // that is read next.
-                            ReceiveQueue.clientIp = ipEnd.Address.ToString();
-                            ReceiveQueue.clientPort = ipEnd.Port;
 
                             Monitor.Enter(ReceiveQueue.receive_Queue);
+                            ReceiveQueue.chunkSenders[strByte] = ipEnd;
                             ReceiveQueue.receive_Queue.Enqueue(strByte);
                             Monitor.Exit(ReceiveQueue.receive_Queue);
                         }

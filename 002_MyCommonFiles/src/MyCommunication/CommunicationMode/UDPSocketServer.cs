@@ -103,10 +103,9 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                         continue;
                     }
                     remoteEndPoint = ipEnd;
-                    ReceiveQueue.clientIp = ipEnd.Address.ToString();
-                    ReceiveQueue.clientPort = ipEnd.Port;
 
                     Monitor.Enter(ReceiveQueue.receive_Queue);
+                    ReceiveQueue.chunkSenders[strByte] = ipEnd;
                     ReceiveQueue.receive_Queue.Enqueue(strByte);
                     Monitor.Exit(ReceiveQueue.receive_Queue);
                 }

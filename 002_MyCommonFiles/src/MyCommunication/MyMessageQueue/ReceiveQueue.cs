@@ -4,6 +4,7 @@ using MyCommonFiles.MyModelClass.SystemAndUserState;
 using ProjectHelpFiles.LogHelper;
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Timers;
@@ -20,6 +21,9 @@ namespace MyCommonFiles.MyCommunication.MyMessageQueue
 
         public static string clientIp;//保存最近一次接收到的客户端IP
         public static int clientPort;//保存最近一次接收到的客户端端口
+        // The sender of each queued network chunk; it becomes clientIp and clientPort when the
+        // chunk is dequeued.
+        public static Dictionary<byte[], IPEndPoint> chunkSenders = new Dictionary<byte[], IPEndPoint>();
 
 
         public static VerifyData verifyData = new VerifyData();
@@ -92,6 +96,13 @@ namespace MyCommonFiles.MyCommunication.MyMessageQueue
                         if (receive_Queue.Count > 0)
                         {
                             dequeueBuffer = receive_Queue.Dequeue();
+                            IPEndPoint sender;
+                            if (chunkSenders.TryGetValue(dequeueBuffer, out sender))
+                            {
+                                chunkSenders.Remove(dequeueBuffer);
+                                clientIp = sender.Address.ToString();
+                                clientPort = sender.Port;
+                            }
                         }
                         Monitor.Exit(receive_Queue);
                     }
