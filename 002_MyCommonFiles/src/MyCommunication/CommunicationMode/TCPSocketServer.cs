@@ -433,10 +433,13 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                         //起一条线程来接收这个客户端发来的数据
                         Thread threadReceive = new Thread(new ParameterizedThreadStart(ReceiveEnqueue));
                         threadReceive.IsBackground = true;
-                        threadReceive.Start(socketClient);
-                        // The thread map is changed without a lock, and the receive thread can
-                        // already be removing its own entry at this point.
-                        clientReceiveThread.Add(socketClient, threadReceive);
+                        // The thread map stays locked until the entry is added, so the receive
+                        // thread can only remove it afterwards.
+                        lock (clientReceiveThread)
+                        {
+                            threadReceive.Start(socketClient);
+                            clientReceiveThread.Add(socketClient, threadReceive);
+                        }
                     }
                     catch (Exception e)
                     {
@@ -514,10 +517,13 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                     }
                     Monitor.Exit(clientSocketList);
 
-                    if (clientReceiveThread.ContainsKey(socketClient))
+                    lock (clientReceiveThread)
                     {
-                        thread = clientReceiveThread[socketClient];
-                        clientReceiveThread.Remove(socketClient);
+                        if (clientReceiveThread.ContainsKey(socketClient))
+                        {
+                            thread = clientReceiveThread[socketClient];
+                            clientReceiveThread.Remove(socketClient);
+                        }
                     }
                     socketClient.Close();
                     if (thread != null)
