@@ -632,16 +632,18 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
             Monitor.Exit(clientSocketList);
             for (int i = 0; i < count; i++)
             {
-                Monitor.Enter(clientSocketList);
-                if (clientSocketList.ContainsKey(ipPort[i]))
+                // The lock is released even when Disconnect throws on a reset connection.
+                lock (clientSocketList)
                 {
-                    
-                    // Disconnect(true) leaves the entry in the dictionary; the entry is removed
-                    // only when that client's receive thread ends.
-                    clientSocketList[ipPort[i]].Disconnect(true);
-                   
+                    if (clientSocketList.ContainsKey(ipPort[i]))
+                    {
+
+                        // Disconnect(true) leaves the entry in the dictionary; the entry is removed
+                        // only when that client's receive thread ends.
+                        clientSocketList[ipPort[i]].Disconnect(true);
+
+                    }
                 }
-                Monitor.Exit(clientSocketList);
             }
        
         }
@@ -649,13 +651,14 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
         
         public void ClientSocketClose(string clientIPAndPort)
         {
-            Monitor.Enter(clientSocketList);
-            if (clientSocketList.ContainsKey(clientIPAndPort))
-            {   
-                clientSocketList[clientIPAndPort].Disconnect(true);
-                
+            lock (clientSocketList)
+            {
+                if (clientSocketList.ContainsKey(clientIPAndPort))
+                {
+                    clientSocketList[clientIPAndPort].Disconnect(true);
+
+                }
             }
-            Monitor.Exit(clientSocketList);
         }
 
 
