@@ -223,6 +223,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                         Status = "虚拟网卡";
                     else if (nCType == 2)
                         Status = "无线网卡";
+                    r1.Close();
                 }
                 string physicalAddr = adapters[i].GetPhysicalAddress().ToString();
                 string adapterAddr = null;
@@ -281,6 +282,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
         public void GetNetworkCardNames()
         {
             NetworkInterface[] adapters = NetworkInterface.GetAllNetworkInterfaces();
+            networkCardNames.Clear();
             for (int i = 0; i < adapters.Length; i++)
             {
                 if (adapters[i].OperationalStatus != OperationalStatus.Up) //跳过未启用的网卡
@@ -291,8 +293,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                 {
                     continue;
                 }
-                // Throws if two adapters that are up share a name, or if this is called twice
-                // without clearing the dictionary.
+                // Throws if two adapters that are up share a name.
                 networkCardNames.Add(adapters[i].Name, adapters[i].NetworkInterfaceType);
             }
         }
@@ -359,7 +360,8 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
             catch (Exception e)
             {
                 // A bind or listen failure is swallowed here and leads to the wireless retry
-                // below; the socket that failed is not closed.
+                // below; the socket that failed is closed first.
+                socketListen?.Close();
                 isSuccess = false;
             }
 
@@ -394,6 +396,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                 }
                 catch (Exception e)
                 {
+                    socketListen?.Close();
                     isSuccess = false;
                 }
             }
