@@ -91,6 +91,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
         {
             string[] str1 = SerialPort.GetPortNames();
             Array.Sort(str1);
+            portNames.Clear();
             for (int i =0;i< str1.Length; i++)
             {
                 portNames.Add(str1[i]);
@@ -129,9 +130,9 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                             if (serialPort.IsOpen)
                             {
                                 serialPort.DiscardInBuffer();
-                                // The handler is added on every successful start and is never
-                                // removed here, so repeated starts queue each chunk of data more
-                                // than once.
+                                // The handler is removed first so that repeated starts attach it
+                                // only once.
+                                serialPort.DataReceived -= new SerialDataReceivedEventHandler(ReceiveEnqueue);
                                 serialPort.DataReceived += new SerialDataReceivedEventHandler(ReceiveEnqueue);
                             }
                              isSuccess = true;
@@ -141,9 +142,8 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                             if (serialPort.IsOpen)
                             {
                                 serialPort.Close();
-                                LogHelp.WriteLog("UartStartServer", "开启串口:" + e.Message);
                             }
-                            // On failure the error is logged only when the port was open.
+                            LogHelp.WriteLog("UartStartServer", "开启串口:" + e.Message);
                             isSuccess =  false;
                         }
                         break;
@@ -295,6 +295,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                                 // it is closed before being opened again below.
                                 break;
                             }
+                            serialPort.Close();
                         
                     
                     }
@@ -306,9 +307,7 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                         serialPort.Close();
                         LogHelp.WriteLog("UartBroadcast", "串口连接:" + e.Message);
                     }
-                    // Ports that fail or give no matching reply are skipped; on a port that did
-                    // not match, the port is still open when the next PortName is set, which
-                    // throws, so later ports are not actually tried.
+                    // Ports that fail or give no matching reply are closed and skipped.
                     continue;
                 }
               
