@@ -27,5 +27,11 @@ namespace AudioSystem.Tests
             Assert.Equal(134, DataTransform.QValueValueToScale(1.0));
             Assert.Equal(95, DataTransform.SlopeValueToScale(0.999));
         }
+
+        [Fact]
+        public void LinearTransformWithEqualRangesShiftsTheValue()
+        {
+            Assert.Equal(7, MyMethod.LinearTransform(5, 10, 10, 2, 0), 6);
+        }
     }
 }

@@ -665,8 +665,8 @@ namespace MyCommonFiles.MyMethods
         {
             double results = 0;
             // The ratio is rounded to two decimals, so results are approximate; ranges of 3 and 1
-            // use 3.0, but 1 and 3 use 1/3.00.
-            if (rangeT > rangeS)
+            // use 3.0, but 1 and 3 use 1/3.00. Equal ranges use a ratio of 1.
+            if (rangeT >= rangeS)
             {
                 double beforeTOS = Math.Round((rangeT / rangeS), 2);//已知推目标比值
                 results = (currentValue - startValueS) * beforeTOS + startValueT;//已知值推目标值
@@ -676,7 +676,6 @@ namespace MyCommonFiles.MyMethods
                 double beforeSOT = Math.Round((rangeS / rangeT), 2);//目标推已知比值
                 results = (currentValue - startValueS) / beforeSOT + startValueT;//已知值推目标值
             }
-            // Equal ranges give 0 and not currentValue, because neither branch runs.
             return results;
         }
 
