@@ -12,7 +12,7 @@ namespace MyCommonFiles.MyMethods
         /// 立即回收
         /// </summary>
         [DllImport("kernel32.dll", EntryPoint = "SetProcessWorkingSetSize")]
-        public static extern bool SetProcessWorkingSetSize(IntPtr proc, int min, int max);
+        public static extern bool SetProcessWorkingSetSize(IntPtr proc, IntPtr min, IntPtr max);
 
         /// <summary>
         /// 立即回收
@@ -29,7 +29,7 @@ namespace MyCommonFiles.MyMethods
             {
                 // Passing -1 for both sizes asks Windows to swap out as much of the working set as
                 // it can.
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
             }
         }
     }
