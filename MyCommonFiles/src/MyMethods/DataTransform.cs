@@ -64,19 +64,19 @@ namespace MyCommonFiles.MyMethods
         {
             // The scale is a bandwidth in octaves: bw = 0.01 * scale + 0.05, and Q = 2^(bw/2) /
             // (2^bw - 1). Scale 0 gives bw 0.05, which is about 28.85.
-            double data1 = scale * 0.01 + 0.05;
-            double result = Math.Pow(2, data1 / 2) / (Math.Pow(2, data1) - 1);
+            double bandwidth = scale * 0.01 + 0.05;
+            double result = Math.Pow(2, bandwidth / 2) / (Math.Pow(2, bandwidth) - 1);
             return result;
         }
 
         public static UInt16 QValueValueToScale(double value)
         {
             // Solves the Q formula above for bw, since 2^(bw/2) = (1 + sqrt(1 + 4Q^2)) / (2Q).
-            double q = 1 + Math.Sqrt(1 + 4 * value * value);
-            double data = q / (2 * value);
-            double temp = Math.Log(2.0);
-            double d = 2 * Math.Log(data) / temp;
-            double result = 100 * (d - 0.05);
+            double numerator = 1 + Math.Sqrt(1 + 4 * value * value);
+            double halfBandwidthPower = numerator / (2 * value);
+            double ln2 = Math.Log(2.0);
+            double bandwidth = 2 * Math.Log(halfBandwidthPower) / ln2;
+            double result = 100 * (bandwidth - 0.05);
             return (UInt16)(result + 0.5);
         }
 
