@@ -439,7 +439,7 @@ namespace MyCommonFiles.MyMethods
         public static UInt16 GetFullNumber(byte numberHigh, byte numberLow)
         {
             // Joins a big-endian pair; for example, 0x12 and 0x34 give 0x1234.
-            return (UInt16)((UInt16)(numberHigh << 8) + (UInt16)numberLow);
+            return (UInt16)((numberHigh << 8) + numberLow);
         }
 
         /// <summary>
@@ -496,8 +496,8 @@ namespace MyCommonFiles.MyMethods
         {
             // Exact inverse of GetDrawFreqToX except for the truncation there; frequencies must be
             // positive for the logarithm.
-            double yy1 = (x_t - x_s) * (Math.Log10(freq_e) - Math.Log10(freq_s)) / width + Math.Log10(freq_s);
-            double freq_t = Math.Pow(10, yy1);
+            double logFreq = (x_t - x_s) * (Math.Log10(freq_e) - Math.Log10(freq_s)) / width + Math.Log10(freq_s);
+            double freq_t = Math.Pow(10, logFreq);
             return freq_t;
         }
 
@@ -602,22 +602,22 @@ namespace MyCommonFiles.MyMethods
         { 
           // Horizontal offset from the centre is (qValueMax - Q) + 15.5; for example, Q 28 gives
           // 15.5 and Q 0.4 gives 43.1.
-          float tt= Convert.ToSingle(pt.X - (qValueMax - bw_y) - 15.5);
-            return new Point(tt, pt.Y);
+          float leftX = Convert.ToSingle(pt.X - (qValueMax - bw_y) - 15.5);
+            return new Point(leftX, pt.Y);
         }
 
         public static Point GetRightQPoint(Point pt, float bw_y)
         {
-            float tt = Convert.ToSingle(pt.X + (qValueMax - bw_y) + 15.5);
-            return new Point(tt, pt.Y);
+            float rightX = Convert.ToSingle(pt.X + (qValueMax - bw_y) + 15.5);
+            return new Point(rightX, pt.Y);
         }
 
         public static float GetPointToQValue(Point pt_s, Point pt_e)
         {
-            float tt = Convert.ToSingle(Math.Abs(pt_s.X - pt_e.X));
+            float distance = Convert.ToSingle(Math.Abs(pt_s.X - pt_e.X));
             // Inverse of the handle offset, taking the distance between the two points. A distance
             // of 15.5 gives 28, and larger distances give a lower Q.
-            return Convert.ToSingle(qValueMax - (tt - 15.5));
+            return Convert.ToSingle(qValueMax - (distance - 15.5));
         }
 
         /// <summary>
@@ -625,14 +625,14 @@ namespace MyCommonFiles.MyMethods
         /// </summary>
         public static double GetLeftQValue(double center, float qvalue)
         {
-            float tt = Convert.ToSingle(center - (qValueMax - qvalue) - 15.5);
-            return tt;
+            float leftX = Convert.ToSingle(center - (qValueMax - qvalue) - 15.5);
+            return leftX;
         }
 
         public static double GetRightQValue(double center, float qvalue)
         {
-            float tt = Convert.ToSingle(center + (qValueMax - qvalue) + 15.5);
-            return tt;
+            float rightX = Convert.ToSingle(center + (qValueMax - qvalue) + 15.5);
+            return rightX;
         }
         /// <summary>
         /// 按比例对转化角度和数值
