@@ -128,39 +128,39 @@ namespace MyCommonFiles.MyResources.MyStyles
             // widths; widths 30 and 10 on a 20 px box give 15 and 5.
             if (topLeftCorner.Right > topRightCorner.Left)
             {
-                double num2 = topLeftCorner.Width / (topLeftCorner.Width + topRightCorner.Width) * baseRect.Width;
-                topLeftCorner = new Rect(topLeftCorner.Location.X, topLeftCorner.Location.Y, num2, topLeftCorner.Height);
-                topRightCorner = new Rect(baseRect.Left + num2, topRightCorner.Location.Y,
-                    Math.Max(0, baseRect.Width - num2), topRightCorner.Height);
+                double topLeftWidth = topLeftCorner.Width / (topLeftCorner.Width + topRightCorner.Width) * baseRect.Width;
+                topLeftCorner = new Rect(topLeftCorner.Location.X, topLeftCorner.Location.Y, topLeftWidth, topLeftCorner.Height);
+                topRightCorner = new Rect(baseRect.Left + topLeftWidth, topRightCorner.Location.Y,
+                    Math.Max(0, baseRect.Width - topLeftWidth), topRightCorner.Height);
             }
 
             // The same proportional split is applied down the right edge, using the heights of the
             // two corners.
             if (topRightCorner.Bottom > bottomRightCorner.Top)
             {
-                double num2 = topRightCorner.Height / (topRightCorner.Height + bottomRightCorner.Height) * baseRect.Height;
-                topRightCorner = new Rect(topRightCorner.Location.X, topRightCorner.Location.Y, topRightCorner.Width, num2);
-                bottomRightCorner = new Rect(bottomRightCorner.Location.X, baseRect.Top + num2, bottomRightCorner.Width,
-                    Math.Max(0, baseRect.Height - num2));
+                double topRightHeight = topRightCorner.Height / (topRightCorner.Height + bottomRightCorner.Height) * baseRect.Height;
+                topRightCorner = new Rect(topRightCorner.Location.X, topRightCorner.Location.Y, topRightCorner.Width, topRightHeight);
+                bottomRightCorner = new Rect(bottomRightCorner.Location.X, baseRect.Top + topRightHeight, bottomRightCorner.Width,
+                    Math.Max(0, baseRect.Height - topRightHeight));
             }
 
             // The bottom edge is split in proportion to the corner widths, as on the top edge.
             if (bottomRightCorner.Left < bottomLeftCorner.Right)
             {
-                double num2 = bottomLeftCorner.Width / (bottomLeftCorner.Width + bottomRightCorner.Width) * baseRect.Width;
-                bottomLeftCorner = new Rect(bottomLeftCorner.Location.X, bottomLeftCorner.Location.Y, num2,
+                double bottomLeftWidth = bottomLeftCorner.Width / (bottomLeftCorner.Width + bottomRightCorner.Width) * baseRect.Width;
+                bottomLeftCorner = new Rect(bottomLeftCorner.Location.X, bottomLeftCorner.Location.Y, bottomLeftWidth,
                     bottomLeftCorner.Height);
-                bottomRightCorner = new Rect(baseRect.Left + num2, bottomRightCorner.Location.Y,
-                    Math.Max(0, baseRect.Width - num2), bottomRightCorner.Height);
+                bottomRightCorner = new Rect(baseRect.Left + bottomLeftWidth, bottomRightCorner.Location.Y,
+                    Math.Max(0, baseRect.Width - bottomLeftWidth), bottomRightCorner.Height);
             }
 
             // The left edge is split in proportion to the corner heights, as on the right edge.
             if (bottomLeftCorner.Top < topLeftCorner.Bottom)
             {
-                double num2 = topLeftCorner.Height / (topLeftCorner.Height + bottomLeftCorner.Height) * baseRect.Height;
-                topLeftCorner = new Rect(topLeftCorner.Location.X, topLeftCorner.Location.Y, topLeftCorner.Width, num2);
-                bottomLeftCorner = new Rect(bottomLeftCorner.Location.X, baseRect.Top + num2, bottomLeftCorner.Width,
-                    Math.Max(0, baseRect.Height - num2));
+                double topLeftHeight = topLeftCorner.Height / (topLeftCorner.Height + bottomLeftCorner.Height) * baseRect.Height;
+                topLeftCorner = new Rect(topLeftCorner.Location.X, topLeftCorner.Location.Y, topLeftCorner.Width, topLeftHeight);
+                bottomLeftCorner = new Rect(bottomLeftCorner.Location.X, baseRect.Top + topLeftHeight, bottomLeftCorner.Width,
+                    Math.Max(0, baseRect.Height - topLeftHeight));
             }
 
             StreamGeometry streamGeometry = new StreamGeometry();
