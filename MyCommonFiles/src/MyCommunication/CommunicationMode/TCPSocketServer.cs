@@ -205,25 +205,25 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                 string Status = "未知网卡";
                 // Reads the adapter's Connection key under the network class key in HKLM; when the
                 // key cannot be opened the adapter stays "unknown" and is skipped.
-                string ss1 = "SYSTEM\\CurrentControlSet\\Control\\Network\\{4D36E972-E325-11CE-BFC1-08002BE10318}\\" + adapters[i].Id + "\\Connection";
-                Microsoft.Win32.RegistryKey r1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ss1, false);
-                if (r1 != null)
+                string connectionKeyPath = "SYSTEM\\CurrentControlSet\\Control\\Network\\{4D36E972-E325-11CE-BFC1-08002BE10318}\\" + adapters[i].Id + "\\Connection";
+                Microsoft.Win32.RegistryKey connectionKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(connectionKeyPath, false);
+                if (connectionKey != null)
                 {
-                    string nCconnection = r1.GetValue("PnpInstanceID", "").ToString();
+                    string pnpInstanceId = connectionKey.GetValue("PnpInstanceID", "").ToString();
 
-                    int nCType = Convert.ToInt32(r1.GetValue("MediaSubType", 0));
+                    int mediaSubType = Convert.ToInt32(connectionKey.GetValue("MediaSubType", 0));
 
                     // Plug-and-play IDs that start with PCI or USB mark physical adapters;
                     // MediaSubType 1 marks virtual and 2 marks wireless.
-                    if (nCconnection.Length > 3 && nCconnection.Substring(0, 3) == "PCI")
+                    if (pnpInstanceId.Length > 3 && pnpInstanceId.Substring(0, 3) == "PCI")
                         Status = "物理网卡";
-                    else if (nCconnection.Length > 3 && nCconnection.Substring(0, 3) == "USB")
+                    else if (pnpInstanceId.Length > 3 && pnpInstanceId.Substring(0, 3) == "USB")
                         Status = "物理网卡";
-                    else if (nCType == 1)
+                    else if (mediaSubType == 1)
                         Status = "虚拟网卡";
-                    else if (nCType == 2)
+                    else if (mediaSubType == 2)
                         Status = "无线网卡";
-                    r1.Close();
+                    connectionKey.Close();
                 }
                 string physicalAddr = adapters[i].GetPhysicalAddress().ToString();
                 string adapterAddr = null;
@@ -474,14 +474,14 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                     if (isOpen)
                     {
                         //拿到接收的数据
-                        byte[] strByte = Receive(socketClient);
-                        if (strByte != null)
+                        byte[] receivedBytes = Receive(socketClient);
+                        if (receivedBytes != null)
                         {
                             ipEnd = (IPEndPoint)socketClient.RemoteEndPoint;
 
                             Monitor.Enter(ReceiveQueue.receive_Queue);
-                            ReceiveQueue.chunkSenders[strByte] = ipEnd;
-                            ReceiveQueue.receive_Queue.Enqueue(strByte);
+                            ReceiveQueue.chunkSenders[receivedBytes] = ipEnd;
+                            ReceiveQueue.receive_Queue.Enqueue(receivedBytes);
                             Monitor.Exit(ReceiveQueue.receive_Queue);
                         }
                         else
@@ -559,19 +559,19 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                 // A new 2 MB buffer is allocated on every call; any data beyond that size arrives
                 // in later calls.
                 byte[] byterecMsg = new byte[2 * 1024 * 1024];
-                int num = -1;
-                num = socketClient.Receive(byterecMsg);  //阻塞直到接收到数据
+                int receivedLength = -1;
+                receivedLength = socketClient.Receive(byterecMsg);  //阻塞直到接收到数据
                 // Zero bytes means the peer closed the connection in an orderly way; the caller
                 // treats null as the end of the session.
-                if (num == 0)
+                if (receivedLength == 0)
                 {
                     return null;
                 }
                 else
                 {
 
-                    byte[] results = new byte[num];
-                    System.Array.Copy(byterecMsg, results, num);
+                    byte[] results = new byte[receivedLength];
+                    System.Array.Copy(byterecMsg, results, receivedLength);
                     return results;
                 }
             }
