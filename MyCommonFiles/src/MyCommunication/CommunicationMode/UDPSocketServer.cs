@@ -97,16 +97,16 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
                 try
                 {
                     IPEndPoint ipEnd = new IPEndPoint(IPAddress.Any, 0);
-                    byte[] strByte = udpClient.Receive(ref ipEnd);
-                    if (!isOpen || strByte.Length == 0)
+                    byte[] receivedBytes = udpClient.Receive(ref ipEnd);
+                    if (!isOpen || receivedBytes.Length == 0)
                     {
                         continue;
                     }
                     remoteEndPoint = ipEnd;
 
                     Monitor.Enter(ReceiveQueue.receive_Queue);
-                    ReceiveQueue.chunkSenders[strByte] = ipEnd;
-                    ReceiveQueue.receive_Queue.Enqueue(strByte);
+                    ReceiveQueue.chunkSenders[receivedBytes] = ipEnd;
+                    ReceiveQueue.receive_Queue.Enqueue(receivedBytes);
                     Monitor.Exit(ReceiveQueue.receive_Queue);
                 }
                 catch (Exception e)

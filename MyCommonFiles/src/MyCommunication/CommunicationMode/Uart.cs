@@ -89,12 +89,12 @@ namespace MyCommonFiles.MyCommunication.CommunicationMode
         }
             public void GetPortNames()
         {
-            string[] str1 = SerialPort.GetPortNames();
-            Array.Sort(str1);
+            string[] systemPortNames = SerialPort.GetPortNames();
+            Array.Sort(systemPortNames);
             portNames.Clear();
-            for (int i =0;i< str1.Length; i++)
+            for (int i =0;i< systemPortNames.Length; i++)
             {
-                portNames.Add(str1[i]);
+                portNames.Add(systemPortNames[i]);
             }
         }
         /// <summary>

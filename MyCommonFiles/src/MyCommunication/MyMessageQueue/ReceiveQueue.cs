@@ -123,9 +123,9 @@ namespace MyCommonFiles.MyCommunication.MyMessageQueue
                         Array.Copy(verifyData.data, 0, newDataFrame, 0, verifyData.verifyDataLength);
                         Array.Clear(verifyData.data, 0, verifyData.data.Length);
                         verifyData.verifyDataLength = 0;
-                        bool rs = Verify(newDataFrame);
+                        bool verified = Verify(newDataFrame);
                         verifyData.dataBit = 0;
-                        if (!rs)
+                        if (!verified)
                         {
                             continue;
                         }
