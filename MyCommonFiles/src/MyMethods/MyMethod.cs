@@ -590,25 +590,25 @@ namespace MyCommonFiles.MyMethods
         /// 为了求出和公式对的上的参数，q值的范围是0.404~28
         /// 而 UI可用的范围是15.5~271.5。
         /// 添加两点坐标，让UI可用的q值对应的最大点为271.5-15.5
-        /// 得到两点的坐标 分别为 ：（pt.X-(257-bw_y)-15.5,pt.Y）
-        ///                       (pt.X+（257-bw_y）+15.5，pt.Y)
+        /// 得到两点的坐标 分别为 ：（pt.X-(257-qvalue)-15.5,pt.Y）
+        ///                       (pt.X+（257-qvalue）+15.5，pt.Y)
         /// 257——max 28
         /// 15.5 ——min 0.404
         /// </summary>
         /// <param name="pt"></param>
-        /// <param name="bw_y"></param>
+        /// <param name="qvalue"></param>
         /// <returns></returns>
-        public static Point GetLeftQPoint(Point pt, float bw_y)
+        public static Point GetLeftQPoint(Point pt, float qvalue)
         { 
           // Horizontal offset from the centre is (qValueMax - Q) + 15.5; for example, Q 28 gives
           // 15.5 and Q 0.4 gives 43.1.
-          float leftX = Convert.ToSingle(pt.X - (qValueMax - bw_y) - 15.5);
+          float leftX = Convert.ToSingle(pt.X - (qValueMax - qvalue) - 15.5);
             return new Point(leftX, pt.Y);
         }
 
-        public static Point GetRightQPoint(Point pt, float bw_y)
+        public static Point GetRightQPoint(Point pt, float qvalue)
         {
-            float rightX = Convert.ToSingle(pt.X + (qValueMax - bw_y) + 15.5);
+            float rightX = Convert.ToSingle(pt.X + (qValueMax - qvalue) + 15.5);
             return new Point(rightX, pt.Y);
         }
 
