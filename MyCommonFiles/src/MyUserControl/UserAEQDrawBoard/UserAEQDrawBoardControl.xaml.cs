@@ -426,7 +426,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 for (int i = 0; i < (int)e.OldValue; i++)
                 {
                     // The loop is bounded by the old count, so the arrays must still be the ones
-                    // sized for that old count. This holds because this callback is the only shown
+                    // sized for that old count. This holds because this callback is the only
                     // place that resizes them after construction.
                     uc.picEqBoard.Children.Remove(uc.eqGrid[i]);
                     uc.eqGrid[i] = null;
@@ -907,7 +907,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             set { SetValue(ChartWidthProperty, value); }
         }
         /// <summary>
-        /// Neither ChartWidth nor ChartHeight is read in the shown code.
+        /// Neither ChartWidth nor ChartHeight is read anywhere.
         /// </summary>
         public static readonly DependencyProperty ChartWidthProperty =
         DependencyProperty.Register(name: "ChartWidth", propertyType: typeof(double), ownerType: typeof(UserAEQDrawBoardControl),
@@ -1007,7 +1007,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     Color.FromRgb(4, 183, 202),  Color.FromRgb(6, 163, 147),  Color.FromRgb(132, 232, 137),  Color.FromRgb(80, 197, 86),
         };
         /// <summary>
-        /// Same colours as colorStrokeList at alpha 128. It is not read in the shown code.
+        /// Same colours as colorStrokeList at alpha 128. It is not read anywhere.
         /// </summary>
         List<Color> colorFillList = new List<Color>()
         {
@@ -1426,10 +1426,10 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
         #endregion
 
         //根据传进来的窗函数数量进行转换
-        private int SetWinType(int num)
+        private int SetWinType(int windowCode)
         {
             int winType = 0;
-            switch (num)
+            switch (windowCode)
             {
                 case 0:
                     winType = 0;
@@ -1809,11 +1809,11 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     pointsPhaseLine[j].Y = MyMethod.GetDrawPhaseToY(picDate.phase_Max, picDate.phase_Min, wholePhaseEQLine[j], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     pointsPhaseLine[j].Y = pointsPhaseLine[j].Y - picDate.Distance_TopToTop;
                 }
-                List<Point> ycs = pointsLine.ToList();
+                List<Point> smoothedPoints = pointsLine.ToList();
                 // Smoothing is applied only to the gain curve. The phase points are computed but
                 // not drawn here.
-                ycs = linearSmooth5(ycs);
-                pointsLine = ycs.ToArray();
+                smoothedPoints = linearSmooth5(smoothedPoints);
+                pointsLine = smoothedPoints.ToArray();
                 PathFigure lineFigure = new PathFigure();
                 lineFigure.StartPoint = pointsLine[0];
 
@@ -1913,9 +1913,9 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 // takes effect on the next redraw.
                 display_eq_point();//显示EQ点
 
-                List<Point> ycs = pointsLine.ToList();
-                ycs = linearSmooth5(ycs);
-                pointsLine = ycs.ToArray();
+                List<Point> smoothedPoints = pointsLine.ToList();
+                smoothedPoints = linearSmooth5(smoothedPoints);
+                pointsLine = smoothedPoints.ToArray();
                 PathFigure lineFigure = new PathFigure();
                 lineFigure.StartPoint = pointsLine[0];
                 for (int i = 0; i < picDate.lineWidth; i++)
@@ -1984,12 +1984,12 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
         private void Canvas_MouseDown(object sender, MouseButtonEventArgs e)
         {
             if (e.LeftButton != MouseButtonState.Pressed) { return; }
-            Canvas m = (Canvas)sender;
+            Canvas canvas = (Canvas)sender;
             // The press position is taken relative to the control, so it lines up with the
             // picCanvas-based pixel mappings only while picCanvas sits at the control's origin.
             pointMove = e.GetPosition(this);
             //将EQ位置数据存储到数组
-            m.CaptureMouse();
+            canvas.CaptureMouse();
             isTouch = true;
             if (curCurveType == 1)
             {
@@ -2203,7 +2203,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 }
                 else if (mouseDownNum == 100 && WithOrWithoutHighPass)
                 {
-                    double temp = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                    double y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     if (highPassValue.FilterType == 0)
                     {
                         highPassValue.IIRFreq = freqValue;
@@ -2219,13 +2219,13 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     LeftAndRightEQDrawing(0, 0, false);
                     TextDrawing(new EQDataClass(picDate.max_freq, picDate.min_freq, picDate.max_gain, picDate.min_gain, picDate.max_qValue, picDate.min_qValue), 0, 0, false);
                     point_X -= highPassGrid.Width * 0.5;
-                    temp -= highPassGrid.Height * 0.5;
+                    y_gain -= highPassGrid.Height * 0.5;
                     Canvas.SetLeft(highPassGrid, point_X - picDate.Distance_LeftToLeft);
-                    Canvas.SetTop(highPassGrid, temp - picDate.Distance_TopToTop);
+                    Canvas.SetTop(highPassGrid, y_gain - picDate.Distance_TopToTop);
                 }
                 else if (mouseDownNum == 200 && WithOrWithoutLowPass)
                 {
-                    double temp = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                    double y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     if (lowPassValue.FilterType == 0)
                     {
                         lowPassValue.IIRFreq = freqValue;
@@ -2241,9 +2241,9 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     LeftAndRightEQDrawing(0, 0, false);
                     TextDrawing(new EQDataClass(picDate.max_freq, picDate.min_freq, picDate.max_gain, picDate.min_gain, picDate.max_qValue, picDate.min_qValue), 0, 0, false);
                     point_X -= lowPassGrid.Width * 0.5;
-                    temp -= lowPassGrid.Height * 0.5;
+                    y_gain -= lowPassGrid.Height * 0.5;
                     Canvas.SetLeft(lowPassGrid, point_X - picDate.Distance_LeftToLeft);
-                    Canvas.SetTop(lowPassGrid, temp - picDate.Distance_TopToTop);
+                    Canvas.SetTop(lowPassGrid, y_gain - picDate.Distance_TopToTop);
                 }
             }
             else
@@ -2292,7 +2292,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 }
                 else if (mouseDownNum == 100 && WithOrWithoutHighPass)
                 {
-                    double temp = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                    double y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     if (highPassValue.FilterType == 0)
                     {
                         highPassValue.IIRFreq = freqValue;
@@ -2308,13 +2308,13 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     LeftAndRightEQDrawing(0, 0, false);
                     TextDrawing(new EQDataClass(picDate.max_freq, picDate.min_freq, picDate.max_gain, picDate.min_gain, picDate.max_qValue, picDate.min_qValue), 0, 0, false);
                     point_X -= highPassGrid.Width * 0.5;
-                    temp -= highPassGrid.Height * 0.5;
+                    y_gain -= highPassGrid.Height * 0.5;
                     Canvas.SetLeft(highPassGrid, point_X - picDate.Distance_LeftToLeft);
-                    Canvas.SetTop(highPassGrid, temp - picDate.Distance_TopToTop);
+                    Canvas.SetTop(highPassGrid, y_gain - picDate.Distance_TopToTop);
                 }
                 else if (mouseDownNum == 200 && WithOrWithoutLowPass)
                 {
-                    double temp = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                    double y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, 0, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     if (lowPassValue.FilterType == 0)
                     {
                         lowPassValue.IIRFreq = freqValue;
@@ -2330,9 +2330,9 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     LeftAndRightEQDrawing(0, 0, false);
                     TextDrawing(new EQDataClass(picDate.max_freq, picDate.min_freq, picDate.max_gain, picDate.min_gain, picDate.max_qValue, picDate.min_qValue), 0, 0, false);
                     point_X -= lowPassGrid.Width * 0.5;
-                    temp -= lowPassGrid.Height * 0.5;
+                    y_gain -= lowPassGrid.Height * 0.5;
                     Canvas.SetLeft(lowPassGrid, point_X - picDate.Distance_LeftToLeft);
-                    Canvas.SetTop(lowPassGrid, temp - picDate.Distance_TopToTop);
+                    Canvas.SetTop(lowPassGrid, y_gain - picDate.Distance_TopToTop);
                 }
             }
             this.InvalidateVisual();
@@ -2340,10 +2340,10 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
 
         private void Canvas_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            Canvas m = (Canvas)sender;
+            Canvas canvas = (Canvas)sender;
             // Releasing the capture ends the drag even if the button is released outside the
             // control.
-            m.ReleaseMouseCapture();
+            canvas.ReleaseMouseCapture();
             this.Cursor = Cursors.Arrow;
             if (curCurveType == 1)
             {
@@ -2761,9 +2761,9 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 pointsPhaseLine[j].Y = pointsPhaseLine[j].Y - picDate.Distance_TopToTop;
             }
 
-            List<Point> ycs = pointsLine.ToList();
-            ycs = linearSmooth5(ycs);
-            pointsLine = ycs.ToArray();
+            List<Point> smoothedPoints = pointsLine.ToList();
+            smoothedPoints = linearSmooth5(smoothedPoints);
+            pointsLine = smoothedPoints.ToArray();
             PathFigure lineFigure = new PathFigure();
             lineFigure.StartPoint = pointsLine[0];
 
@@ -2806,7 +2806,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             for (int i = 0; i < picDate.lineWidth; i++)
             {
                 pointsLine[i].X = i;
-                pointsLine[i].Y = (double)MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, inportData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                pointsLine[i].Y = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, inportData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                 pointsLine[i].Y = pointsLine[i].Y - picDate.Distance_TopToTop;
             }
             PathFigure lineFigure = new PathFigure();
@@ -2849,11 +2849,11 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                 pointsLineImport[i].X = i;
                 pointsLineDesign[i].X = i;
                 pointsLine[i].X = i;
-                pointsLineImport[i].Y = (double)MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, inportData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                pointsLineImport[i].Y = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, inportData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                 pointsLineImport[i].Y = pointsLineImport[i].Y - picDate.Distance_TopToTop;
-                pointsLineDesign[i].Y = (double)MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, designData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                pointsLineDesign[i].Y = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, designData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                 pointsLineDesign[i].Y = pointsLineDesign[i].Y - picDate.Distance_TopToTop;
-                pointsLine[i].Y = (double)MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, targetData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                pointsLine[i].Y = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, targetData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                 pointsLine[i].Y = pointsLine[i].Y - picDate.Distance_TopToTop;
             }
             PathFigure lineFigureImport = new PathFigure();
@@ -2937,9 +2937,9 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             {
                 pointsLineDesign[i].X = i;
                 pointsLine[i].X = i;
-                pointsLineDesign[i].Y = (double)MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, designData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                pointsLineDesign[i].Y = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, designData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                 pointsLineDesign[i].Y = pointsLineDesign[i].Y - picDate.Distance_TopToTop;
-                pointsLine[i].Y = (double)MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, targetData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                pointsLine[i].Y = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, targetData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                 pointsLine[i].Y = pointsLine[i].Y - picDate.Distance_TopToTop;
             }
 
@@ -2999,7 +2999,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
             for (int i = 0; i < picDate.lineWidth; i++)
             {
                 pointsLine[i].X = i;
-                pointsLine[i].Y = (double)MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, finalData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                pointsLine[i].Y = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, finalData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                 pointsLine[i].Y = pointsLine[i].Y - picDate.Distance_TopToTop;
             }
             PathFigure lineFigure = new PathFigure();
@@ -3035,32 +3035,32 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
         //五点线性平滑
         private List<Point> linearSmooth5(List<Point> Data)
         {
-            double t;
-            List<Point> mart = new List<Point>();
+            double smoothedY;
+            List<Point> smoothedPoints = new List<Point>();
             int totalNumber = Data.Count;
             if (totalNumber <= 5)///长度太小，无法处理数据
             {
                 for (int i = 0; i <= totalNumber - 1; i++)
                 {
-                    mart.Add(Data[i]);
+                    smoothedPoints.Add(Data[i]);
                 }
-                return mart;
+                return smoothedPoints;
             }
             //处理头尾的数据
-            t = (3 * Data[0].Y + 2 * Data[1].Y + Data[2].Y - Data[4].Y) / 5;
-            mart.Add(new Point(Data[0].X, t));
-            t = (4 * Data[0].Y + 3 * Data[1].Y + 2 * Data[2].Y + Data[3].Y) / 10;
-            mart.Add(new Point(Data[1].X, t));
+            smoothedY = (3 * Data[0].Y + 2 * Data[1].Y + Data[2].Y - Data[4].Y) / 5;
+            smoothedPoints.Add(new Point(Data[0].X, smoothedY));
+            smoothedY = (4 * Data[0].Y + 3 * Data[1].Y + 2 * Data[2].Y + Data[3].Y) / 10;
+            smoothedPoints.Add(new Point(Data[1].X, smoothedY));
             for (int i = 2; i <= totalNumber - 3; i++)
             {
-                t = (Data[i - 2].Y + Data[i - 1].Y + Data[i].Y + Data[i + 1].Y + Data[i + 2].Y) / 5;
-                mart.Add(new Point(Data[i].X, t));
+                smoothedY = (Data[i - 2].Y + Data[i - 1].Y + Data[i].Y + Data[i + 1].Y + Data[i + 2].Y) / 5;
+                smoothedPoints.Add(new Point(Data[i].X, smoothedY));
             }
-            t = (4 * Data[totalNumber - 1].Y + 3 * Data[totalNumber - 2].Y + 2 * Data[totalNumber - 3].Y + Data[totalNumber - 4].Y) / 10;
-            mart.Add(new Point(Data[totalNumber - 2].X, t));
-            t = (3 * Data[totalNumber - 1].Y + 2 * Data[totalNumber - 2].Y + Data[totalNumber - 3].Y - Data[totalNumber - 5].Y) / 5;
-            mart.Add(new Point(Data[totalNumber - 1].X, t));
-            return mart;
+            smoothedY = (4 * Data[totalNumber - 1].Y + 3 * Data[totalNumber - 2].Y + 2 * Data[totalNumber - 3].Y + Data[totalNumber - 4].Y) / 10;
+            smoothedPoints.Add(new Point(Data[totalNumber - 2].X, smoothedY));
+            smoothedY = (3 * Data[totalNumber - 1].Y + 2 * Data[totalNumber - 2].Y + Data[totalNumber - 3].Y - Data[totalNumber - 5].Y) / 5;
+            smoothedPoints.Add(new Point(Data[totalNumber - 1].X, smoothedY));
+            return smoothedPoints;
         }
 
         #endregion
