@@ -130,15 +130,15 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         /// <summary>
         /// 当前的曲线种类
         /// </summary>
-        public byte curCurveType = (byte)0;
+        public byte curCurveType = 0;
         /// <summary>
         /// 显示的 EQ 类型的数量
         /// </summary>
-        public byte curTargetEqNum = (byte)0;
+        public byte curTargetEqNum = 0;
         /// <summary>
         /// 显示的 EQ 类型的数量
         /// </summary>
-        public byte curDesignEqNum = (byte)0;
+        public byte curDesignEqNum = 0;
         #endregion
 
         #region 做 x 轴坐标点用
@@ -256,7 +256,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
 
         public string titleStr = "Amplitude Curve";
 
-        public byte PhaseMode = (byte)0;
+        public byte PhaseMode = 0;
 
         #region 全局曲线开关
         public bool sourceCurveSwitch = true;
@@ -341,11 +341,11 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             this.picDate.min_qValue = minQValue;
             this.picDate.max_alpha = maxAlpha;
             this.picDate.min_alpha = minAlpha;
-            this.PhaseMode = (byte)0;
+            this.PhaseMode = 0;
             // Phase mode depends on the exact title text. The curve-setting methods then treat
             // incoming data as degrees and convert it to radians.
             if (title == "Phase Curve")
-                this.PhaseMode = (byte)1;
+                this.PhaseMode = 1;
             //初始化变量
             InitEq();
         }
@@ -597,7 +597,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                             MyMethod.PEQ_Peak_Filter_Draw(val[i], this.picDate.wholeFreq, this.picDate.lineWidth, type,
                                                         (float)designEQ_Value[i].Freq, (float)designEQ_Value[i].Gain, designEQ_Value[i].QValue, this.picDate.Hz);
                             MyMethod.PEQ_Phase_Draw(val_phase[i], this.picDate.wholeFreq, this.picDate.lineWidth, type,
-                                                       (float)designEQ_Value[i].Freq, (float)designEQ_Value[i].Gain, Q_scale[i], (int)this.picDate.Hz);
+                                                       (float)designEQ_Value[i].Freq, (float)designEQ_Value[i].Gain, Q_scale[i], this.picDate.Hz);
                             break;
                         default:
                             break;
@@ -842,7 +842,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 // equal to `lineWidth`.
                 ctrl.picDate.wholeFreq = new double[(int)ctrl.picBoard.Width];
                 for (int i = 0; i < ctrl.picDate.lineWidth; i++)
-                    ctrl.picDate.wholeFreq[i] = MyMethod.GetDrawXToFreq(ctrl.Draw_Freq_Min, ctrl.Draw_Freq_Max, 0, i, (int)ctrl.picDate.lineWidth);
+                    ctrl.picDate.wholeFreq[i] = MyMethod.GetDrawXToFreq(ctrl.Draw_Freq_Min, ctrl.Draw_Freq_Max, 0, i, ctrl.picDate.lineWidth);
                 MyMethod.InitiirWeight(ctrl.picDate.wholeFreq, ctrl.picDate.lineWidth,
                                                             ctrl.SamplingFrequency);
                 MyMethod.InitFirWeight(ctrl.picDate.wholeFreq, ctrl.picDate.lineWidth, 512,
@@ -1383,12 +1383,12 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     // A new high-pass marker starts at the lowest editable frequency and disabled,
                     // so it has no audible effect until the host enables it.
                     ctrl.highPassValue = new HighOrLowPassDataType(ctrl.picDate.max_freq, ctrl.picDate.min_freq, ctrl.picDate.max_alpha, ctrl.picDate.min_alpha);
-                    ctrl.highPassValue.FilterType = (byte)0;
+                    ctrl.highPassValue.FilterType = 0;
                     ctrl.highPassValue.IIRFreq = ctrl.picDate.min_freq;
-                    ctrl.highPassValue.IIRModeType = (byte)0;
-                    ctrl.highPassValue.IIRSlope = (byte)0;
+                    ctrl.highPassValue.IIRModeType = 0;
+                    ctrl.highPassValue.IIRSlope = 0;
                     ctrl.highPassValue.FIRFreq = ctrl.picDate.min_freq;
-                    ctrl.highPassValue.FIRWindowType = (byte)0;
+                    ctrl.highPassValue.FIRWindowType = 0;
                     ctrl.highPassValue.FIRalpha = 0;
                     ctrl.highPassValue.Enable = false;
                 }
@@ -1478,13 +1478,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         ctrl.picEqBoard.Children.Add(ctrl.lowPassGrid);
                     }
                     ctrl.lowPassValue = new HighOrLowPassDataType(ctrl.picDate.max_freq, ctrl.picDate.min_freq, ctrl.picDate.max_alpha, ctrl.picDate.min_alpha);
-                    ctrl.lowPassValue.FilterType = (byte)0;
+                    ctrl.lowPassValue.FilterType = 0;
                     // A new low-pass marker starts at the highest editable frequency.
                     ctrl.lowPassValue.IIRFreq = ctrl.picDate.max_freq;
-                    ctrl.lowPassValue.IIRModeType = (byte)0;
-                    ctrl.lowPassValue.IIRSlope = (byte)0;
+                    ctrl.lowPassValue.IIRModeType = 0;
+                    ctrl.lowPassValue.IIRSlope = 0;
                     ctrl.lowPassValue.FIRFreq = ctrl.picDate.max_freq;
-                    ctrl.lowPassValue.FIRWindowType = (byte)0;
+                    ctrl.lowPassValue.FIRWindowType = 0;
                     ctrl.lowPassValue.FIRalpha = 0;
                     ctrl.lowPassValue.Enable = false;
                 }
@@ -1634,7 +1634,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     ctrl.eqValue[i] = new EQDataClass(ctrl.picDate.max_freq, ctrl.picDate.min_freq, ctrl.picDate.max_gain, ctrl.picDate.min_gain, ctrl.picDate.max_qValue, ctrl.picDate.min_qValue);
 
                     // 均匀分布EQ点
-                    double peqHeight = ctrl.picEqBoard.Height / ((ctrl.picDate.max_gain - ctrl.picDate.min_gain) / (int)5);
+                    double peqHeight = ctrl.picEqBoard.Height / ((ctrl.picDate.max_gain - ctrl.picDate.min_gain) / 5);
                     // New points are spread evenly in pixels across the board width. For a width
                     // of 760 and 3 points, the spacing is 190 and the handle centres sit at x =
                     // 190, 380 and 570 from the board's left edge.
@@ -1647,7 +1647,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
 
 
                     //频率赋值
-                    ctrl.eqValue[i].Freq = (float)MyMethod.GetDrawXToFreq(ctrl.Draw_Freq_Min, ctrl.Draw_Freq_Max, ctrl.picDate.Distance_LeftToLeft, (int)(gainBase + ctrl.EqRadius * 0.5), (int)(ctrl.picDate.lineWidth));
+                    ctrl.eqValue[i].Freq = (float)MyMethod.GetDrawXToFreq(ctrl.Draw_Freq_Min, ctrl.Draw_Freq_Max, ctrl.picDate.Distance_LeftToLeft, (int)(gainBase + ctrl.EqRadius * 0.5), ctrl.picDate.lineWidth);
 
                     //增益赋值
                     ctrl.eqValue[i].Gain = 0;
@@ -1753,7 +1753,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 this.picEqBoard.Children.Add(eqGrid[i]);
                 eqValue[i] = new EQDataClass(picDate.max_freq, picDate.min_freq, picDate.max_gain, picDate.min_gain, picDate.max_qValue, picDate.min_qValue);
                 //频率赋值
-                eqValue[i].Freq = (picDate.max_freq - picDate.min_freq) / (double)this.EqNum * i + picDate.min_freq;
+                eqValue[i].Freq = (picDate.max_freq - picDate.min_freq) / this.EqNum * i + picDate.min_freq;
 
                 //增益赋值
                 eqValue[i].Gain = 0;
@@ -2041,7 +2041,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 stbVertiacalLine.Add(new Line());
                 stbVertiacalLine[j].Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
                 stbVertiacalLine[j].StrokeThickness = 1;
-                int xPos = MyMethod.GetDrawFreqToX(this.Draw_Freq_Min, (double)FreqLine[j], this.Draw_Freq_Max, this.picDate.Distance_LeftToLeft, this.picDate.lineWidth);
+                int xPos = MyMethod.GetDrawFreqToX(this.Draw_Freq_Min, FreqLine[j], this.Draw_Freq_Max, this.picDate.Distance_LeftToLeft, this.picDate.lineWidth);
                 stbVertiacalLine[j].X1 = xPos;
                 stbVertiacalLine[j].Y1 = this.picDate.Distance_TopToTop;
                 stbVertiacalLine[j].X2 = xPos;
@@ -2292,7 +2292,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             // Other values keep the previous strokes.
             switch (this.curCurveType)
             {
-                case (byte)0:
+                case 0:
                     
                     this.Source_Spec_Path.Stroke = new SolidColorBrush(UserAFIRDrawBoardControl.sourceCurveColor);
                     this.Source_Spec_Path.StrokeThickness = 2.5;
@@ -2320,7 +2320,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     
                     break;
                  
-                case (byte)1:
+                case 1:
                     
                     this.Source_Spec_Path.Stroke = new SolidColorBrush(this.Color_Dark_Alpha(UserAFIRDrawBoardControl.sourceCurveColor));
                     this.Source_Spec_Path.StrokeThickness = 1.5;
@@ -2348,7 +2348,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     
                     break;
                  
-                case (byte)2:
+                case 2:
                     
                     this.Source_Spec_Path.Stroke = new SolidColorBrush(this.Color_Dark_Alpha(UserAFIRDrawBoardControl.sourceCurveColor));
                     this.Source_Spec_Path.StrokeThickness = 1.5;
@@ -2376,7 +2376,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     
                     break;
                  
-                case (byte)3:
+                case 3:
                     
                     this.Source_Spec_Path.Stroke = new SolidColorBrush(this.Color_Dark_Alpha(UserAFIRDrawBoardControl.sourceCurveColor));
                     this.Source_Spec_Path.StrokeThickness = 1.5;
