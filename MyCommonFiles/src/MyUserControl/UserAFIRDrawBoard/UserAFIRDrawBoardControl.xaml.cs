@@ -2690,31 +2690,31 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
 
             //初始化 FIR IIR 分隔数据
             MyMethod.InitiirWeight(this.picDate.wholeFreq, this.picDate.lineWidth, this.SamplingFrequency);
-            Point[] pt = new Point[this.picDate.lineWidth];
             Point[] pt_import = new Point[this.picDate.lineWidth];
             Point[] pt_design = new Point[this.picDate.lineWidth];
+            Point[] pt_target = new Point[this.picDate.lineWidth];
 
             if (PhaseMode == 0)
             {
                 for (int i = 0; i < this.picDate.lineWidth; i++)
                 {
                     //X轴对应数值
-                    pt[i].X = i;
                     pt_import[i].X = i;
                     pt_design[i].X = i;
+                    pt_target[i].X = i;
                     //y轴对应数据归一化 --- import Target Curve                    
-                    pt[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
-                                    inportData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
-                    pt[i].Y -= picDate.Distance_TopToTop;
-                    //y轴对应数据归一化 --- design Target Curve                    
                     pt_import[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
-                                    designData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                                    inportData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     pt_import[i].Y -= picDate.Distance_TopToTop;
+                    //y轴对应数据归一化 --- design Target Curve                    
+                    pt_design[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
+                                    designData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                    pt_design[i].Y -= picDate.Distance_TopToTop;
 
                     //y轴对应数据归一化 --- total Target Curve
-                    pt_design[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
+                    pt_target[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
                                     targetData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
-                    pt_design[i].Y -= picDate.Distance_TopToTop;
+                    pt_target[i].Y -= picDate.Distance_TopToTop;
                 }
 
             }
@@ -2723,24 +2723,24 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 for (int i = 0; i < this.picDate.lineWidth; i++)
                 {
                     //X轴对应数值
-                    pt[i].X = i;
                     pt_import[i].X = i;
                     pt_design[i].X = i;
-
-                    //y轴对应数据归一化 --- phase Curve
-                    pt[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
-                                    inportData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
-                    pt[i].Y -= picDate.Distance_TopToTop;
+                    pt_target[i].X = i;
 
                     //y轴对应数据归一化 --- phase Curve
                     pt_import[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
-                                    designData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                                    inportData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     pt_import[i].Y -= picDate.Distance_TopToTop;
 
-                    //y轴对应数据归一化--- phase Curve
+                    //y轴对应数据归一化 --- phase Curve
                     pt_design[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
-                                    targetData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                                    designData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     pt_design[i].Y -= picDate.Distance_TopToTop;
+
+                    //y轴对应数据归一化--- phase Curve
+                    pt_target[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
+                                    targetData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                    pt_target[i].Y -= picDate.Distance_TopToTop;
                 }
             }
 
@@ -2748,7 +2748,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             /*定义一个PathFigure它包含path面和connected segments*/
             PathFigure pFig = new PathFigure();
             //定义segment的起始点
-            pFig.StartPoint = pt[0];
+            pFig.StartPoint = pt_import[0];
 
             //connected lineSegment
             for (int i = 0; i < this.picDate.lineWidth; i++)
@@ -2757,10 +2757,10 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 // 贝塞尔曲线
                 if (i >= 1 && i < picDate.lineWidth - 1)
                 {
-                    pBSeg = new BezierSegment(pt[i - 1], pt[i], pt[i + 1], true);
+                    pBSeg = new BezierSegment(pt_import[i - 1], pt_import[i], pt_import[i + 1], true);
                 }
                 else
-                    pBSeg = new BezierSegment(pt[i], pt[i], pt[i], true);
+                    pBSeg = new BezierSegment(pt_import[i], pt_import[i], pt_import[i], true);
 
                 //curve如果与相邻的curve方向一致,可以设置该参数为true, 使转弯更圆滑一些
                 pBSeg.IsSmoothJoin = true;
@@ -2777,17 +2777,17 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
 
 
             PathFigure pFig_design = new PathFigure();
-            pFig_design.StartPoint = pt_import[0];
+            pFig_design.StartPoint = pt_design[0];
             for (int i = 0; i < this.picDate.lineWidth; i++)
             {
                 BezierSegment pBSeg_design;
                 // 贝塞尔曲线
                 if (i >= 1 && i < picDate.lineWidth - 1)
                 {
-                    pBSeg_design = new BezierSegment(pt_import[i - 1], pt_import[i], pt_import[i + 1], true);
+                    pBSeg_design = new BezierSegment(pt_design[i - 1], pt_design[i], pt_design[i + 1], true);
                 }
                 else
-                    pBSeg_design = new BezierSegment(pt_import[i], pt_import[i], pt_import[i], true);
+                    pBSeg_design = new BezierSegment(pt_design[i], pt_design[i], pt_design[i], true);
 
                 //curve如果与相邻的curve方向一致,可以设置该参数为true, 使转弯更圆滑一些
                 pBSeg_design.IsSmoothJoin = true;
@@ -2801,17 +2801,17 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             Design_Target_Path.Data = pGeo_design;
 
             PathFigure pFig_target = new PathFigure();
-            pFig_target.StartPoint = pt_design[0];
+            pFig_target.StartPoint = pt_target[0];
             for (int i = 0; i < this.picDate.lineWidth; i++)
             {
                 BezierSegment pBSeg_target;
                 // 贝塞尔曲线
                 if (i >= 1 && i < picDate.lineWidth - 1)
                 {
-                    pBSeg_target = new BezierSegment(pt_design[i - 1], pt_design[i], pt_design[i + 1], true);
+                    pBSeg_target = new BezierSegment(pt_target[i - 1], pt_target[i], pt_target[i + 1], true);
                 }
                 else
-                    pBSeg_target = new BezierSegment(pt_design[i], pt_design[i], pt_design[i], true);
+                    pBSeg_target = new BezierSegment(pt_target[i], pt_target[i], pt_target[i], true);
 
                 //curve如果与相邻的curve方向一致,可以设置该参数为true, 使转弯更圆滑一些
                 pBSeg_target.IsSmoothJoin = true;
@@ -2839,26 +2839,26 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             MyMethod.InitiirWeight(this.picDate.wholeFreq, this.picDate.lineWidth,
                                                         this.SamplingFrequency);
 
-            Point[] pt_design = new Point[this.picDate.lineWidth];
-
             Point[] pt_target = new Point[this.picDate.lineWidth];
+
+            Point[] pt_design = new Point[this.picDate.lineWidth];
             if (PhaseMode == 0)
             {
                 for (int i = 0; i < this.picDate.lineWidth; i++)
                 {
                     //X轴对应数值
-                    pt_target[i].X = i;
                     pt_design[i].X = i;
+                    pt_target[i].X = i;
 
                     // y轴对应数据归一化 --- AutoEq design 后 Curve
-                    pt_target[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
+                    pt_design[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
                                     designData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
-                    pt_target[i].Y -= picDate.Distance_TopToTop;
+                    pt_design[i].Y -= picDate.Distance_TopToTop;
 
                     //y轴对应数据归一化 --- final 后 Curve
-                    pt_design[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
+                    pt_target[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
                                     targetData[i], picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
-                    pt_design[i].Y -= picDate.Distance_TopToTop;
+                    pt_target[i].Y -= picDate.Distance_TopToTop;
                 }
             }
             else
@@ -2866,24 +2866,24 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 for (int i = 0; i < this.picDate.lineWidth; i++)
                 {
                     //X轴对应数值
-                    pt_target[i].X = i;
                     pt_design[i].X = i;
+                    pt_target[i].X = i;
 
                     // y轴对应数据归一化 --- AutoEq design 后 Curve
-                    pt_target[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
+                    pt_design[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
                                     designData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
-                    pt_target[i].Y -= picDate.Distance_TopToTop;
+                    pt_design[i].Y -= picDate.Distance_TopToTop;
 
                     //y轴对应数据归一化 --- final 后 Curve
-                    pt_design[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
+                    pt_target[i].Y = MyMethod.GetDrawPhaseToY(this.picDate.phase_Max, this.picDate.phase_Min,
                                     targetData[i] * Math.PI / 180, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
-                    pt_design[i].Y -= picDate.Distance_TopToTop;
+                    pt_target[i].Y -= picDate.Distance_TopToTop;
                 }
             }
 
             /*定义一个PathFigure它包含path面和connected segments*/
             PathFigure pFig_design = new PathFigure();
-            pFig_design.StartPoint = pt_target[0];
+            pFig_design.StartPoint = pt_design[0];
 
             //connected lineSegment
             for (int i = 0; i < this.picDate.lineWidth; i++)
@@ -2892,10 +2892,10 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 // 贝塞尔曲线
                 if (i >= 1 && i < picDate.lineWidth - 1)
                 {
-                    pBSeg_design = new BezierSegment(pt_target[i - 1], pt_target[i], pt_target[i + 1], true);
+                    pBSeg_design = new BezierSegment(pt_design[i - 1], pt_design[i], pt_design[i + 1], true);
                 }
                 else
-                    pBSeg_design = new BezierSegment(pt_target[i], pt_target[i], pt_target[i], true);
+                    pBSeg_design = new BezierSegment(pt_design[i], pt_design[i], pt_design[i], true);
 
                 //curve如果与相邻的curve方向一致,可以设置该参数为true, 使转弯更圆滑一些
                 pBSeg_design.IsSmoothJoin = true;
@@ -2910,7 +2910,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             AutoEQ_Design_Path.Data = pGeo_design;
 
             PathFigure pFig = new PathFigure();
-            pFig.StartPoint = pt_design[0];
+            pFig.StartPoint = pt_target[0];
 
             //connected lineSegment
             for (int i = 0; i < this.picDate.lineWidth; i++)
@@ -2919,10 +2919,10 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 // 贝塞尔曲线
                 if (i >= 1 && i < picDate.lineWidth - 1)
                 {
-                    pBSeg = new BezierSegment(pt_design[i - 1], pt_design[i], pt_design[i + 1], true);
+                    pBSeg = new BezierSegment(pt_target[i - 1], pt_target[i], pt_target[i + 1], true);
                 }
                 else
-                    pBSeg = new BezierSegment(pt_design[i], pt_design[i], pt_design[i], true);
+                    pBSeg = new BezierSegment(pt_target[i], pt_target[i], pt_target[i], true);
 
                 //curve如果与相邻的curve方向一致,可以设置该参数为true, 使转弯更圆滑一些
                 pBSeg.IsSmoothJoin = true;
