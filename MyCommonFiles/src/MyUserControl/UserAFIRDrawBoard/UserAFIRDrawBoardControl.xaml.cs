@@ -389,12 +389,12 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             // handled in this branch.
             if (this.curCurveType == 1)
             {
-                double[][] val = new double[EqNum][];
-                double[][] val_phase = new double[EqNum][];
+                double[][] drawEQLine = new double[EqNum][];
+                double[][] drawPhaseLine = new double[EqNum][];
                 for (int i = 0; i < EqNum; i++)
                 {
-                    val[i] = new double[this.picDate.lineWidth];
-                    val_phase[i] = new double[this.picDate.lineWidth];
+                    drawEQLine[i] = new double[this.picDate.lineWidth];
+                    drawPhaseLine[i] = new double[this.picDate.lineWidth];
                 }
 
                 float[] Q_scale = new float[this.EqNum];
@@ -434,13 +434,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     }
 
                     // Disabled points still get their handle repositioned above, but they add
-                    // nothing to the sum. Their `val` rows stay all zero.
+                    // nothing to the sum. Their `drawEQLine` rows stay all zero.
                     if (!eqValue[i].Enable)
                         continue;
                     // 转换Q值
                     Q_scale[i] = (DataTransform.QValueValueToScale(eqValue[i].QValue) * 0.01f) + 0.05f;
-                    // With a scale of 1.0, this gives 2^0.5 / (2^1 - 1) ≈ 1.414. Among the shown
-                    // cases, only the all-pass branches read `alpha_0`.
+                    // With a scale of 1.0, this gives 2^0.5 / (2^1 - 1) ≈ 1.414. Only the all-pass
+                    // cases in `Onpaint` read `alpha_0`.
                     double alpha_0 = Math.Pow(2.0, Q_scale[i] * 0.5) / (Math.Pow(2.0, Q_scale[i]) - 1.0);
                     // The slope code is offset by 8 before it is passed to the shelf drawers, so
                     // slope byte 0 becomes 8 and 1 becomes 9.
@@ -453,11 +453,11 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     {
 
                         case 0:
-                            MyMethod.PEQ_Filter_Draw(val[i], this.picDate.wholeFreq,
+                            MyMethod.PEQ_Filter_Draw(drawEQLine[i], this.picDate.wholeFreq,
                                                      this.picDate.lineWidth, type,
                                                      (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                      Q_scale[i], this.picDate.Hz);
-                            MyMethod.PEQ_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                            MyMethod.PEQ_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                     this.picDate.lineWidth, type,
                                                     (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                     Q_scale[i], this.picDate.Hz);
@@ -478,8 +478,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         // The per-filter responses are added point by point. This treats each
                         // response as additive, like dB values, so the total curve is the plain
                         // sum of all enabled filters.
-                        gain[i] += val[j][i];
-                        phase[i] += val_phase[j][i];
+                        gain[i] += drawEQLine[j][i];
+                        phase[i] += drawPhaseLine[j][i];
                     }
                     //y轴对应数据归一化
                     pt[i].Y = MyCommonFiles.MyMethods.MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
@@ -496,14 +496,14 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 }
                 #region Smooth path
                 // 定义线性平滑5点
-                // 将PT复制到SPtList中
-                List<Point> SPtList = pt.ToList();
+                // 将PT复制到smoothedPoints中
+                List<Point> smoothedPoints = pt.ToList();
 
-                //对SPtList中的点根据算法进行平滑
-                SPtList = linearSmooth5(SPtList);
+                //对smoothedPoints中的点根据算法进行平滑
+                smoothedPoints = linearSmooth5(smoothedPoints);
 
-                //把SPtList中的点拷贝会pt
-                pt = SPtList.ToArray();
+                //把smoothedPoints中的点拷贝会pt
+                pt = smoothedPoints.ToArray();
 
                 #endregion
 
@@ -540,12 +540,12 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             }
             else
             {
-                double[][] val = new double[designEQ_num][];
-                double[][] val_phase = new double[designEQ_num][];
+                double[][] drawEQLine = new double[designEQ_num][];
+                double[][] drawPhaseLine = new double[designEQ_num][];
                 for (int i = 0; i < designEQ_num; i++)
                 {
-                    val[i] = new double[this.picDate.lineWidth];
-                    val_phase[i] = new double[this.picDate.lineWidth];
+                    drawEQLine[i] = new double[this.picDate.lineWidth];
+                    drawPhaseLine[i] = new double[this.picDate.lineWidth];
                 }
 
                 float[] Q_scale = new float[designEQ_num];
@@ -594,9 +594,9 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     {
 
                         case 0:
-                            MyMethod.PEQ_Peak_Filter_Draw(val[i], this.picDate.wholeFreq, this.picDate.lineWidth, type,
+                            MyMethod.PEQ_Peak_Filter_Draw(drawEQLine[i], this.picDate.wholeFreq, this.picDate.lineWidth, type,
                                                         (float)designEQ_Value[i].Freq, (float)designEQ_Value[i].Gain, designEQ_Value[i].QValue, this.picDate.Hz);
-                            MyMethod.PEQ_Phase_Draw(val_phase[i], this.picDate.wholeFreq, this.picDate.lineWidth, type,
+                            MyMethod.PEQ_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq, this.picDate.lineWidth, type,
                                                        (float)designEQ_Value[i].Freq, (float)designEQ_Value[i].Gain, Q_scale[i], this.picDate.Hz);
                             break;
                         default:
@@ -616,8 +616,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     //y轴对应error数据
                     for (int j = 0; j < this.designEQ_num; j++)
                     {
-                        gain[i] += val[j][i];
-                        phase[i] += val_phase[j][i];
+                        gain[i] += drawEQLine[j][i];
+                        phase[i] += drawPhaseLine[j][i];
                     }
                     //y轴对应数据归一化
                     pt[i].Y = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
@@ -636,14 +636,14 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
 
                 #region Smooth path
                 // 定义线性平滑5点
-                // 将PT复制到SPtList中
-                List<Point> SPtList = pt.ToList();
+                // 将PT复制到smoothedPoints中
+                List<Point> smoothedPoints = pt.ToList();
 
-                //对SPtList中的点根据算法进行平滑
-                SPtList = linearSmooth5(SPtList);
+                //对smoothedPoints中的点根据算法进行平滑
+                smoothedPoints = linearSmooth5(smoothedPoints);
 
-                //把SPtList中的点拷贝会pt
-                pt = SPtList.ToArray();
+                //把smoothedPoints中的点拷贝会pt
+                pt = smoothedPoints.ToArray();
 
                 #endregion
 
@@ -1638,16 +1638,16 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     // New points are spread evenly in pixels across the board width. For a width
                     // of 760 and 3 points, the spacing is 190 and the handle centres sit at x =
                     // 190, 380 and 570 from the board's left edge.
-                    double peqWidth = ctrl.picEqBoard.Width / (ctrl.EqNum + 1);
+                    double space = ctrl.picEqBoard.Width / (ctrl.EqNum + 1);
 
                     // y 横坐标
-                    double freqBase = 4 * peqHeight + Canvas.GetTop(ctrl.picEqBoard) - ctrl.EqRadius * 0.5;
+                    double top = 4 * peqHeight + Canvas.GetTop(ctrl.picEqBoard) - ctrl.EqRadius * 0.5;
                     // x 纵坐标
-                    double gainBase = peqWidth * (i + 1) + Canvas.GetLeft(ctrl.picEqBoard) - ctrl.EqRadius * 0.5;
+                    double left = space * (i + 1) + Canvas.GetLeft(ctrl.picEqBoard) - ctrl.EqRadius * 0.5;
 
 
                     //频率赋值
-                    ctrl.eqValue[i].Freq = (float)MyMethod.GetDrawXToFreq(ctrl.Draw_Freq_Min, ctrl.Draw_Freq_Max, ctrl.picDate.Distance_LeftToLeft, (int)(gainBase + ctrl.EqRadius * 0.5), ctrl.picDate.lineWidth);
+                    ctrl.eqValue[i].Freq = (float)MyMethod.GetDrawXToFreq(ctrl.Draw_Freq_Min, ctrl.Draw_Freq_Max, ctrl.picDate.Distance_LeftToLeft, (int)(left + ctrl.EqRadius * 0.5), ctrl.picDate.lineWidth);
 
                     //增益赋值
                     ctrl.eqValue[i].Gain = 0;
@@ -1950,105 +1950,105 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         private void DrawCoordinate()
         {
             //横向线条
-            List<Line> stbLine = new List<Line>();
+            List<Line> linesGain = new List<Line>();
             //横轴标注1
-            List<TextBlock> txtArray1 = new List<TextBlock>();
+            List<TextBlock> leftNumText = new List<TextBlock>();
             //横轴标注2
-            List<TextBlock> txtArray2 = new List<TextBlock>();
+            List<TextBlock> phaseNumText = new List<TextBlock>();
             int i = 0;//定义序列变量
-            int phase = -180;
+            int phaseDegree = -180;
             //纵坐标
             for (int j = (int)this.Draw_Gain_Min; j <= (int)this.Draw_Gain_Max; j += 5)
             {
                 //坐标线                
-                stbLine.Add(new Line());
-                stbLine[i].Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
-                stbLine[i].StrokeThickness = 1;
+                linesGain.Add(new Line());
+                linesGain[i].Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
+                linesGain[i].StrokeThickness = 1;
                 int yPos = MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min, j, this.picDate.Distance_TopToTop, this.picDate.Distance_BottomToTop);
-                stbLine[i].X1 = this.picDate.Distance_LeftToLeft;
-                stbLine[i].X2 = this.picDate.Distance_LeftToLeft + this.picDate.lineWidth;
-                stbLine[i].Y1 = stbLine[i].Y2 = yPos;
+                linesGain[i].X1 = this.picDate.Distance_LeftToLeft;
+                linesGain[i].X2 = this.picDate.Distance_LeftToLeft + this.picDate.lineWidth;
+                linesGain[i].Y1 = linesGain[i].Y2 = yPos;
 
                 //配置到界面上                
-                picCanvas.Children.Insert(i + 1, stbLine[i]);
+                picCanvas.Children.Insert(i + 1, linesGain[i]);
 
                 //纵坐标文字
                 //添加(i+1)
-                txtArray1.Add(new TextBlock());
-                txtArray1[i].Foreground = new SolidColorBrush(Colors.White);
-                txtArray1[i].FontSize = 10;
-                txtArray1[i].Width = 30;
+                leftNumText.Add(new TextBlock());
+                leftNumText[i].Foreground = new SolidColorBrush(Colors.White);
+                leftNumText[i].FontSize = 10;
+                leftNumText[i].Width = 30;
                 if (titleStr != "Phase Curve")
                 {
-                    txtArray1[i].Text = (j.ToString() + "dB").PadLeft(5, ' ');
+                    leftNumText[i].Text = (j.ToString() + "dB").PadLeft(5, ' ');
                 }
                 else
                 {
-                    txtArray1[i].Text = (phase.ToString() + "°").PadLeft(5, ' ');
+                    leftNumText[i].Text = (phaseDegree.ToString() + "°").PadLeft(5, ' ');
                     // The phase labels start at -180° and step by 360 divided by the number of
                     // 5-unit bands. The default range gives 10 bands, so the step is 36°.
-                    phase += 360 / ((int)(this.Draw_Gain_Max - this.Draw_Gain_Min) / 5);
+                    phaseDegree += 360 / ((int)(this.Draw_Gain_Max - this.Draw_Gain_Min) / 5);
                 }
-                txtArray1[i].HorizontalAlignment = HorizontalAlignment.Right;
-                txtArray1[i].TextAlignment = TextAlignment.Right;
-                System.Windows.Controls.Canvas.SetLeft(txtArray1[i], stbLine[i].X1 - 37);
+                leftNumText[i].HorizontalAlignment = HorizontalAlignment.Right;
+                leftNumText[i].TextAlignment = TextAlignment.Right;
+                System.Windows.Controls.Canvas.SetLeft(leftNumText[i], linesGain[i].X1 - 37);
 
-                System.Windows.Controls.Canvas.SetTop(txtArray1[i], stbLine[i].Y1 - 5);
-                picCanvas.Children.Insert(2 * i + 1, txtArray1[i]);
+                System.Windows.Controls.Canvas.SetTop(leftNumText[i], linesGain[i].Y1 - 5);
+                picCanvas.Children.Insert(2 * i + 1, leftNumText[i]);
                 if (this._withOrWithoutPhaseCurve)
                 {
                     //添加(i+2)
-                    txtArray2.Add(new TextBlock());
-                    txtArray2[i].Foreground = new SolidColorBrush(Colors.White);
-                    txtArray2[i].FontSize = 10;
-                    txtArray2[i].Width = 30;
+                    phaseNumText.Add(new TextBlock());
+                    phaseNumText[i].Foreground = new SolidColorBrush(Colors.White);
+                    phaseNumText[i].FontSize = 10;
+                    phaseNumText[i].Width = 30;
 
 
-                    txtArray2[i].Text = (phase.ToString() + "°").PadLeft(5, ' ');
-                    phase += 360 / ((int)(this.Draw_Gain_Max - this.Draw_Gain_Min) / 5);
+                    phaseNumText[i].Text = (phaseDegree.ToString() + "°").PadLeft(5, ' ');
+                    phaseDegree += 360 / ((int)(this.Draw_Gain_Max - this.Draw_Gain_Min) / 5);
 
-                    txtArray2[i].HorizontalAlignment = HorizontalAlignment.Left;
-                    txtArray2[i].TextAlignment = TextAlignment.Right;
-                    System.Windows.Controls.Canvas.SetLeft(txtArray2[i], stbLine[i].X2 + 2);
+                    phaseNumText[i].HorizontalAlignment = HorizontalAlignment.Left;
+                    phaseNumText[i].TextAlignment = TextAlignment.Right;
+                    System.Windows.Controls.Canvas.SetLeft(phaseNumText[i], linesGain[i].X2 + 2);
 
-                    System.Windows.Controls.Canvas.SetTop(txtArray2[i], stbLine[i].Y2 - 6);
-                    picCanvas.Children.Insert(2 * i + 2, txtArray2[i]);
+                    System.Windows.Controls.Canvas.SetTop(phaseNumText[i], linesGain[i].Y2 - 6);
+                    picCanvas.Children.Insert(2 * i + 2, phaseNumText[i]);
                 }
                 i++;
             }
 
 
             //left 
-            Line line1 = new Line();
-            line1.Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
-            line1.X1 = line1.X2 = this.picDate.Distance_LeftToLeft;
-            line1.Y1 = this.picDate.Distance_TopToTop;
-            line1.Y2 = this.picDate.Distance_BottomToTop;
-            picCanvas.Children.Insert(1, line1);
+            Line leftLine = new Line();
+            leftLine.Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
+            leftLine.X1 = leftLine.X2 = this.picDate.Distance_LeftToLeft;
+            leftLine.Y1 = this.picDate.Distance_TopToTop;
+            leftLine.Y2 = this.picDate.Distance_BottomToTop;
+            picCanvas.Children.Insert(1, leftLine);
             //right
-            Line line2 = new Line();
-            line2.Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
-            line2.X1 = line2.X2 = this.picDate.Distance_LeftToLeft + picDate.lineWidth;
-            line2.Y1 = this.picDate.Distance_TopToTop;
-            line2.Y2 = this.picDate.Distance_BottomToTop;
-            picCanvas.Children.Insert(2, line2);
+            Line rightLine = new Line();
+            rightLine.Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
+            rightLine.X1 = rightLine.X2 = this.picDate.Distance_LeftToLeft + picDate.lineWidth;
+            rightLine.Y1 = this.picDate.Distance_TopToTop;
+            rightLine.Y2 = this.picDate.Distance_BottomToTop;
+            picCanvas.Children.Insert(2, rightLine);
 
-            List<Line> stbVertiacalLine = new List<Line>();
-            List<TextBlock> stbUnitLine = new List<TextBlock>();
+            List<Line> linesFreq = new List<Line>();
+            List<TextBlock> freqNumText = new List<TextBlock>();
             for (int j = 0; j < FreqLine.Length; j++)
             {
                 //坐标线                
-                stbVertiacalLine.Add(new Line());
-                stbVertiacalLine[j].Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
-                stbVertiacalLine[j].StrokeThickness = 1;
+                linesFreq.Add(new Line());
+                linesFreq[j].Stroke = new SolidColorBrush(Color.FromRgb(155, 162, 166));
+                linesFreq[j].StrokeThickness = 1;
                 int xPos = MyMethod.GetDrawFreqToX(this.Draw_Freq_Min, FreqLine[j], this.Draw_Freq_Max, this.picDate.Distance_LeftToLeft, this.picDate.lineWidth);
-                stbVertiacalLine[j].X1 = xPos;
-                stbVertiacalLine[j].Y1 = this.picDate.Distance_TopToTop;
-                stbVertiacalLine[j].X2 = xPos;
-                stbVertiacalLine[j].Y2 = this.picDate.Distance_BottomToTop;
+                linesFreq[j].X1 = xPos;
+                linesFreq[j].Y1 = this.picDate.Distance_TopToTop;
+                linesFreq[j].X2 = xPos;
+                linesFreq[j].Y2 = this.picDate.Distance_BottomToTop;
 
                 //配置到界面上                
-                picCanvas.Children.Insert(j + 2, stbVertiacalLine[j]);
+                picCanvas.Children.Insert(j + 2, linesFreq[j]);
                 for (int k = 0; k < FreqUnit_Tagging.Length; k++)
                 {
                     // `FreqUnit_Tagging` lists the indexes of `FreqLine` that get a label: 20, 50,
@@ -2056,13 +2056,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     if (j == FreqUnit_Tagging[k])
                     {
                         //横坐标文字
-                        stbUnitLine.Add(new TextBlock());
-                        stbUnitLine[k].Foreground = new SolidColorBrush(Colors.White);
-                        stbUnitLine[k].FontSize = 10;
-                        stbUnitLine[k].Text = FreqUnit[j].ToString();
-                        System.Windows.Controls.Canvas.SetLeft(stbUnitLine[k], stbVertiacalLine[j].X2 - 10);
-                        System.Windows.Controls.Canvas.SetTop(stbUnitLine[k], stbVertiacalLine[j].Y2 + 5);
-                        picCanvas.Children.Insert(j + 1, stbUnitLine[k]);
+                        freqNumText.Add(new TextBlock());
+                        freqNumText[k].Foreground = new SolidColorBrush(Colors.White);
+                        freqNumText[k].FontSize = 10;
+                        freqNumText[k].Text = FreqUnit[j].ToString();
+                        System.Windows.Controls.Canvas.SetLeft(freqNumText[k], linesFreq[j].X2 - 10);
+                        System.Windows.Controls.Canvas.SetTop(freqNumText[k], linesFreq[j].Y2 + 5);
+                        picCanvas.Children.Insert(j + 1, freqNumText[k]);
                     }
                 }
             }
@@ -2090,13 +2090,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         /// <summary>
         ///  为类型匹配对应的类型
         /// </summary>
-        /// <param name="num"></param>
+        /// <param name="windowCode"></param>
         /// <returns></returns>
-        private int SetWinType(int num)
+        private int SetWinType(int windowCode)
         {
             int res = 0;
             // Codes 0 to 3 map to themselves and 4 maps to 5. Any other code gives 0.
-            switch (num)
+            switch (windowCode)
             {
                 case 0:
                     res = 0;
@@ -2265,10 +2265,10 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         {
             // Each channel keeps 85% of its value (200 becomes 170), and alpha is fixed at 162 so
             // dimmed curves stay partly transparent.
-            var r = orig.R * 0.85;
-            var g = orig.G * 0.85;
-            var b = orig.B * 0.85;
-            return Color.FromArgb(162, Convert.ToByte(r), Convert.ToByte(g), Convert.ToByte(b));
+            var red = orig.R * 0.85;
+            var green = orig.G * 0.85;
+            var blue = orig.B * 0.85;
+            return Color.FromArgb(162, Convert.ToByte(red), Convert.ToByte(green), Convert.ToByte(blue));
         }
 
 
@@ -2422,15 +2422,15 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             Point[] ptPhase = new Point[this.picDate.lineWidth];
 
 
-            double[][] val = new double[EqNum][];
-            double[][] val_phase = new double[EqNum][];
+            double[][] drawEQLine = new double[EqNum][];
+            double[][] drawPhaseLine = new double[EqNum][];
             double[] gain = new double[this.picDate.lineWidth];
             double[] phase = new double[this.picDate.lineWidth];
 
             for (int i = 0; i < EqNum; i++)
             {
-                val[i] = new double[this.picDate.lineWidth];
-                val_phase[i] = new double[this.picDate.lineWidth];
+                drawEQLine[i] = new double[this.picDate.lineWidth];
+                drawPhaseLine[i] = new double[this.picDate.lineWidth];
             }
 
             float[] Q_scale = new float[this.EqNum];
@@ -2475,59 +2475,59 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 {
 
                     case 0:
-                        MyMethod.PEQ_Filter_Draw(val[i], this.picDate.wholeFreq,
+                        MyMethod.PEQ_Filter_Draw(drawEQLine[i], this.picDate.wholeFreq,
                                                  this.picDate.lineWidth, type,
                                                  (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                  Q_scale[i], this.picDate.Hz);
-                        MyMethod.PEQ_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                        MyMethod.PEQ_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                 this.picDate.lineWidth, type,
                                                 (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                 Q_scale[i], this.picDate.Hz);
                         break;
                     case 1:
                     case 2:
-                        MyMethod.HL_Shelf_Filter_Draw(val[i], this.picDate.wholeFreq,
+                        MyMethod.HL_Shelf_Filter_Draw(drawEQLine[i], this.picDate.wholeFreq,
                                                       this.picDate.lineWidth, type, slope,
                                                       (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                       this.picDate.Hz);
-                        MyMethod.HL_Shelf_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                        MyMethod.HL_Shelf_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                      this.picDate.lineWidth, type, slope,
                                                      (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                      this.picDate.Hz);
                         break;
                     case 3:
-                        MyMethod.BiqaudBandPass_Draw(val[i], this.picDate.wholeFreq,
+                        MyMethod.BiqaudBandPass_Draw(drawEQLine[i], this.picDate.wholeFreq,
                                                      this.picDate.lineWidth, (float)eqValue[i].Freq, (float)eqValue[i].QValue,
                                                      this.picDate.Hz);
-                        MyMethod.BiqaudBandPass_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                        MyMethod.BiqaudBandPass_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                            this.picDate.lineWidth, (float)eqValue[i].Freq, (float)eqValue[i].QValue,
                                                            this.picDate.Hz);
                         break;
                     case 4:
-                        MyMethod.BiqaudBandStop_Draw(val[i], this.picDate.wholeFreq,
+                        MyMethod.BiqaudBandStop_Draw(drawEQLine[i], this.picDate.wholeFreq,
                                                      this.picDate.lineWidth, (float)eqValue[i].Freq, (float)eqValue[i].QValue,
                                                      this.picDate.Hz);
-                        MyMethod.BiqaudBandStop_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                        MyMethod.BiqaudBandStop_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                            this.picDate.lineWidth, (float)eqValue[i].Freq, (float)eqValue[i].QValue,
                                                            this.picDate.Hz);
                         break;
                     // All-pass types only affect phase, so their gain row stays zero.
                     case 5:
-                        MyMethod.ALLPASS_FirstOrder_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                        MyMethod.ALLPASS_FirstOrder_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                                this.picDate.lineWidth, 0, (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                                (float)alpha_0, this.picDate.Hz);
                         break;
                     case 6:
-                        MyMethod.ALLPASS_SecondOrder_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                        MyMethod.ALLPASS_SecondOrder_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                                 this.picDate.lineWidth, 0, (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                                 (float)alpha_0, this.picDate.Hz);
                         break;
                     case 7:
-                        MyMethod.Notch_Filter_Draw(val[i], this.picDate.wholeFreq,
+                        MyMethod.Notch_Filter_Draw(drawEQLine[i], this.picDate.wholeFreq,
                                                 this.picDate.lineWidth, type,
                                                 (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                 (float)eqValue[i].QValue, this.picDate.Hz);
-                        MyMethod.Notch_Phase_Draw(val_phase[i], this.picDate.wholeFreq,
+                        MyMethod.Notch_Phase_Draw(drawPhaseLine[i], this.picDate.wholeFreq,
                                                   this.picDate.lineWidth, type,
                                                   (float)eqValue[i].Freq, (float)eqValue[i].Gain,
                                                   (float)eqValue[i].QValue, this.picDate.Hz);
@@ -2545,8 +2545,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 //y轴对应error数据
                 for (int j = 0; j < this.EqNum; j++)
                 {
-                    gain[i] += val[j][i];
-                    phase[i] += val_phase[j][i];
+                    gain[i] += drawEQLine[j][i];
+                    phase[i] += drawPhaseLine[j][i];
                 }
                 //y轴对应数据归一化
                 pt[i].Y = MyCommonFiles.MyMethods.MyMethod.GetDrawGainToY(this.Draw_Gain_Max, this.Draw_Gain_Min,
@@ -2560,13 +2560,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             }
             #region Smooth path
             // 定义线性平滑5点
-            // 将PT复制到SPtList中
-            List<Point> SPtList = pt.ToList();
+            // 将PT复制到smoothedPoints中
+            List<Point> smoothedPoints = pt.ToList();
 
-            //对SPtList中的点根据算法进行平滑
-            SPtList = linearSmooth5(SPtList);
-            //把SPtList中的点拷贝会pt
-            pt = SPtList.ToArray();
+            //对smoothedPoints中的点根据算法进行平滑
+            smoothedPoints = linearSmooth5(smoothedPoints);
+            //把smoothedPoints中的点拷贝会pt
+            pt = smoothedPoints.ToArray();
 
             #endregion
 
@@ -3069,7 +3069,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         /// <param name="Data"></param>
         private List<Point> linearSmooth5(List<Point> Data)
         {
-            List<Point> sptList = new List<Point>();
+            List<Point> smoothedPoints = new List<Point>();
             int lenData = Data.Count;
 
             // Lists of five points or fewer are returned unchanged. The end formulas read indexes
@@ -3078,7 +3078,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             {
                 for (int i = 0; i <= lenData - 1; i++)
                 {
-                    sptList.Add(Data[i]);
+                    smoothedPoints.Add(Data[i]);
                 }
             }
             else
@@ -3088,27 +3088,27 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 // The first two and last two points use one-sided weights, because a centred
                 // window does not fit there. The output always has the same count and X values as
                 // the input.
-                double yy = (3 * Data[0].Y + 2 * Data[1].Y + Data[2].Y - Data[4].Y) / 5;
-                sptList.Add(new Point(Data[0].X, yy));
-                yy = (4 * Data[0].Y + 3 * Data[1].Y + 2 * Data[2].Y + Data[3].Y) / 10;
-                sptList.Add(new Point(Data[1].X, yy));
+                double smoothedY = (3 * Data[0].Y + 2 * Data[1].Y + Data[2].Y - Data[4].Y) / 5;
+                smoothedPoints.Add(new Point(Data[0].X, smoothedY));
+                smoothedY = (4 * Data[0].Y + 3 * Data[1].Y + 2 * Data[2].Y + Data[3].Y) / 10;
+                smoothedPoints.Add(new Point(Data[1].X, smoothedY));
                 for (int i = 2; i <= lenData - 3; i++)
                 {
-                    yy = (Data[i - 2].Y + Data[i - 1].Y + Data[i].Y + Data[i + 1].Y + Data[i + 2].Y) / 5;
-                    sptList.Add(new Point(Data[i].X, yy));
+                    smoothedY = (Data[i - 2].Y + Data[i - 1].Y + Data[i].Y + Data[i + 1].Y + Data[i + 2].Y) / 5;
+                    smoothedPoints.Add(new Point(Data[i].X, smoothedY));
                 }
                 // The mirror of the second-point weight, (4,3,2,1)/10, applied from the right end.
                 // It is stored at the `lenData - 2` X position so the output order stays
                 // monotonic.
-                yy = (4 * Data[lenData - 1].Y + 3 * Data[lenData - 2].Y + 2 * Data[lenData - 3].Y + Data[lenData - 4].Y) / 10;
-                sptList.Add(new Point(Data[lenData - 2].X, yy));
-                yy = (3 * Data[lenData - 1].Y + 2 * Data[lenData - 2].Y + Data[lenData - 3].Y - Data[lenData - 5].Y) / 5;
-                sptList.Add(new Point(Data[lenData - 1].X, yy));
+                smoothedY = (4 * Data[lenData - 1].Y + 3 * Data[lenData - 2].Y + 2 * Data[lenData - 3].Y + Data[lenData - 4].Y) / 10;
+                smoothedPoints.Add(new Point(Data[lenData - 2].X, smoothedY));
+                smoothedY = (3 * Data[lenData - 1].Y + 2 * Data[lenData - 2].Y + Data[lenData - 3].Y - Data[lenData - 5].Y) / 5;
+                smoothedPoints.Add(new Point(Data[lenData - 1].X, smoothedY));
             }
 
 
 
-            return sptList;
+            return smoothedPoints;
             
         }
         #endregion
@@ -3134,13 +3134,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
             }
             // The canvas captures the mouse on any left press. The capture is released only in
             // `Canvas_MouseUp`, including after a press that hit nothing.
-            Canvas cs = (Canvas)sender;
+            Canvas canvas = (Canvas)sender;
             // Positions are taken relative to the whole control, so they are compared against
             // `GetDrawFreqToX`/`GetDrawGainToY` results, which include the board offsets.
             pointMove = e.GetPosition(this);
 
             //捕获鼠标指针
-            cs.CaptureMouse();
+            canvas.CaptureMouse();
             isTouch = true;
             if (curCurveType == 1)
             {
@@ -3339,7 +3339,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         /// <param name="e"></param>
         private void Canvas_MouseMove(object sender, MouseEventArgs e)
         {
-            Canvas cs = (Canvas)sender;
+            Canvas canvas = (Canvas)sender;
             if (e.LeftButton == MouseButtonState.Pressed)
             {
                 // The move is ignored unless the press landed on something. `mouseDownNum` is -1
@@ -3508,8 +3508,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                             Canvas.SetLeft(highPassGrid, pointX - picDate.Distance_LeftToLeft);
                             Canvas.SetTop(highPassGrid, pointY - picDate.Distance_TopToTop);
 
-                            double val1 = Canvas.GetLeft(highPassGrid);
-                            double val2 = Canvas.GetTop(highPassGrid);
+                            double markerLeft = Canvas.GetLeft(highPassGrid);
+                            double markerTop = Canvas.GetTop(highPassGrid);
                         }
                         #endregion highpass
                         #region lowpass
@@ -3649,8 +3649,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                             Canvas.SetLeft(highPassGrid, pointX - picDate.Distance_LeftToLeft);
                             Canvas.SetTop(highPassGrid, pointY - picDate.Distance_TopToTop);
 
-                            double val1 = Canvas.GetLeft(highPassGrid);
-                            double val2 = Canvas.GetTop(highPassGrid);
+                            double markerLeft = Canvas.GetLeft(highPassGrid);
+                            double markerTop = Canvas.GetTop(highPassGrid);
                         }
                         #endregion highpass
                         #region lowpass
@@ -3697,8 +3697,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
         /// <param name="e"></param>
         private void Canvas_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            Canvas cs = (Canvas)sender;
-            cs.ReleaseMouseCapture();
+            Canvas canvas = (Canvas)sender;
+            canvas.ReleaseMouseCapture();
             this.Cursor = Cursors.Arrow;
 
             if (curCurveType == 1)
@@ -3925,7 +3925,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 else if (eq.Type == 1 || eq.Type == 2)
                 {
                     #region 对应EQ点情况
-                    int qValue = 0;
+                    int shelfQ = 0;
                     eqFreqTextBlock.Text = "F:" + eq.Freq.ToString("F0");
                     eqFreqTextBlock.Foreground = new SolidColorBrush(colorStrokeList[mouseDownNum % colorStrokeList.Count]);
                     eqFreqTextBlock.FontSize = 12;
@@ -3943,13 +3943,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     // value. Any other slope code keeps the previous text.
                     if (eq.Slope == 0)
                     {
-                        qValue = 6;
-                        eqQValueTextBlock.Text = "Q:" + qValue.ToString("F0");
+                        shelfQ = 6;
+                        eqQValueTextBlock.Text = "Q:" + shelfQ.ToString("F0");
                     }
                     else if (eq.Slope == 1)
                     {
-                        qValue = 12;
-                        eqQValueTextBlock.Text = "Q:" + qValue.ToString("F0");
+                        shelfQ = 12;
+                        eqQValueTextBlock.Text = "Q:" + shelfQ.ToString("F0");
                     }
                     eqQValueTextBlock.Foreground = new SolidColorBrush(colorStrokeList[mouseDownNum % colorStrokeList.Count]);
                     eqQValueTextBlock.FontSize = 12;
