@@ -712,13 +712,13 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                 lineYs[newLine_y].Stroke = new SolidColorBrush(Color.FromRgb(0x9b, 0xa2, 0xa6));//纵坐标刻度线的颜色
                 lineYs[newLine_y].StrokeThickness = 1;//纵坐标刻度线的宽度
 
-                int money = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, i, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
+                int gainY = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, i, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
 
                 //每条纵坐标刻度线的横坐标位置(x1,x2),后续刻度线的绘制就是沿着这个横坐标展开的 
                 lineYs[newLine_y].X1 = picDate.Distance_LeftToLeft;
                 lineYs[newLine_y].X2 = picDate.Distance_LeftToLeft + picDate.lineWidth;
                 //每条纵坐标刻度线的纵坐标位置(y1,y2)，每次刻度变化都会需要被计算，这是因为意味着(-20——20dB)和(-6——6dB)两种不同增益范围的纵坐标位置y是不同的
-                lineYs[newLine_y].Y1 = lineYs[newLine_y].Y2 = money;
+                lineYs[newLine_y].Y1 = lineYs[newLine_y].Y2 = gainY;
 
                 //将计算好的刻度线逐步插入到画板上
                 this.picCanvas.Children.Insert(newLine_y + 1, lineYs[newLine_y]);
@@ -794,11 +794,11 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
 
                 // The board's left offset is passed in, so the X returned is in picCanvas
                 // coordinates, not board coordinates.
-                int money = MyMethod.GetDrawFreqToX(Draw_Freq_Min, FreqLine[i], Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
+                int freqX = MyMethod.GetDrawFreqToX(Draw_Freq_Min, FreqLine[i], Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
 
-                lineXs[i].X1 = money;//每条横坐标刻度线的横坐标位置(x1,x2)，每次刻度变化都会需要被计算
+                lineXs[i].X1 = freqX;//每条横坐标刻度线的横坐标位置(x1,x2)，每次刻度变化都会需要被计算
                 lineXs[i].Y1 = picDate.Distance_TopToTop;
-                lineXs[i].X2 = money;
+                lineXs[i].X2 = freqX;
                 lineXs[i].Y2 = picDate.Distance_BottomToTop;//每条横坐标刻度线的纵坐标位置(y1,y2)
 
                 //将计算好的刻度线逐步插入到画板上
@@ -878,18 +878,18 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             MyMethod.InitiirWeight(picDate.wholeFreq,  picDate.lineWidth, SamplingFrequency);
 
             //初始化权重
-            int ifirlength_index = 512;
+            int taps = 512;
 
             // OrderSelectedIndex 0, 1 and 2 select 256, 512 and 1024 taps. Any other index keeps
             // the default of 512. The same mapping is repeated in ChangeDrawBoard and GetFirCoefs
             // and must stay the same in all three.
-            if (fIRData.OrderSelectedIndex == 0) ifirlength_index = 256;
-            else if (fIRData.OrderSelectedIndex == 1) ifirlength_index = 512;
-            else if (fIRData.OrderSelectedIndex == 2) ifirlength_index = 1024;
+            if (fIRData.OrderSelectedIndex == 0) taps = 256;
+            else if (fIRData.OrderSelectedIndex == 1) taps = 512;
+            else if (fIRData.OrderSelectedIndex == 2) taps = 1024;
 
             // The FIR weights depend on the tap count, so they are rebuilt after it has been
             // chosen.
-            MyMethod.InitFirWeight(picDate.wholeFreq, picDate.lineWidth, ifirlength_index, SamplingFrequency);
+            MyMethod.InitFirWeight(picDate.wholeFreq, picDate.lineWidth, taps, SamplingFrequency);
 
             //这里声明曲线的数值表示 y的范围一般从-200到99999，用于存储相位数据，当某个对应X轴坐标的Y轴超过绘图坐标系的时，就会写入一个超过绘图坐标系y范围的值，这样就会导致曲线突变
             System.Windows.Point[] temp_pic_EQ = new Point[picDate.lineWidth];
@@ -918,8 +918,8 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                     // The attenuation is passed as AttenuationValue minus 21. With the defaults
                     // from InitFirData (21 to 120) that gives a range of 0 to 99, and the starting
                     // value of 21 passes 0.
-                    MyMethod.FIR_Spec_Draw(hpFiltGain, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.HPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(hpFiltPhase, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.HPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(hpFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.HPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(hpFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.HPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
                 else if (fIRData.HPFreqValue < picDate.min_freq)//当取值的频率小于20是，高通滤波不能覆盖全部画板，因此需要有限制，20是Draw_freq_Min的最小值
                 {
@@ -927,8 +927,8 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                     // computed with 20000 as the second frequency, but the check in the loop below
                     // stops it from being added. The plotted gain therefore stays at 0 for every
                     // column.
-                    MyMethod.FIR_Spec_Draw(hpFiltGain, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(hpFiltPhase, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(hpFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(hpFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
 
                 for (int i = 0; i < picDate.lineWidth; i++)//循环picDate.lineWidth行写入
@@ -954,13 +954,13 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                 // which InitStruct sets to 20000.
                 if (fIRData.LPFreqValue <= picDate.max_freq)//当取值是从左上至右下(右上)，会达到leftup区域，当取值是从右下至左上(左下)，会达到前面的某些区域
                 {
-                    MyMethod.FIR_Spec_Draw(lpFiltGain, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.LPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(lpFiltPhase, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.LPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(lpFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.LPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(lpFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.LPFreqValue, 0.0f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
                 else if (fIRData.LPFreqValue > picDate.max_freq)//当取值的频率大于20000是，低通滤波不能覆盖全部画板，因此需要有限制，20000是Draw_freq_Max的最大值
                 {
-                    MyMethod.FIR_Spec_Draw(lpFiltGain, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(lpFiltPhase, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(lpFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(lpFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
                 for (int i = 0; i < picDate.lineWidth; i++)//循环picDate.lineWidthEQ行写入
                 {
@@ -983,24 +983,24 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
 
                 if ((fIRData.LPFreqValue <= picDate.max_freq) && (fIRData.HPFreqValue >= picDate.min_freq))
                 {
-                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.HPFreqValue, (float)fIRData.LPFreqValue, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, (int)fIRData.FirType, (float)fIRData.HPFreqValue, (float)fIRData.LPFreqValue, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.HPFreqValue, (float)fIRData.LPFreqValue, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, fIRData.FirType, (float)fIRData.HPFreqValue, (float)fIRData.LPFreqValue, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
                 else if (fIRData.LPFreqValue > picDate.max_freq)  //当右边界的频率值"超"了，左边界跟着右边界变
                 {
                     // When the low-pass edge is above max_freq, the call is made as type 0
                     // (low-pass) on LPFreqValue. The condition in the loop below is false in this
                     // case, so the result is not added and the plot stays flat.
-                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, 0, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, 0, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, 0, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, 0, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
                 else if (fIRData.HPFreqValue < picDate.min_freq)  //当左边界的频率值"超"了，左边界停止滤波、不变化
                 {
                     // When the high-pass edge is below min_freq, the call is made as type 1
                     // (high-pass) on HPFreqValue. As in the branch above, the result is not added
                     // to the plotted arrays.
-                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, 1, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, (int)ifirlength_index, 1, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, 1, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, 1, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
 
                 for (int i = 0; i < picDate.lineWidth; i++)//循环picDate.lineWidth行写入
@@ -1121,13 +1121,13 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             MyMethod.InitiirWeight(picDate.wholeFreq, picDate.lineWidth, SamplingFrequency);
 
             //初始化权重
-            int ifirlength_index = 512;
+            int taps = 512;
 
-            if (fIRData.OrderSelectedIndex == 0) ifirlength_index = 256;
-            else if (fIRData.OrderSelectedIndex == 1) ifirlength_index = 512;
-            else if (fIRData.OrderSelectedIndex == 2) ifirlength_index = 1024;
+            if (fIRData.OrderSelectedIndex == 0) taps = 256;
+            else if (fIRData.OrderSelectedIndex == 1) taps = 512;
+            else if (fIRData.OrderSelectedIndex == 2) taps = 1024;
 
-            MyMethod.InitFirWeight(picDate.wholeFreq, picDate.lineWidth, ifirlength_index, SamplingFrequency);
+            MyMethod.InitFirWeight(picDate.wholeFreq, picDate.lineWidth, taps, SamplingFrequency);
 
             System.Windows.Point[] temp_pic_EQ = new Point[picDate.lineWidth];
             System.Windows.Point[] temp_pic_PhaseCurve = new Point[picDate.lineWidth];
@@ -1142,17 +1142,17 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             if (fIRData.EnableSwitch == false)
             {
             }
-            #region 从fircoefs[ifirlength]中，获得需要的增益和相位数据
+            #region 从fircoefs[taps]中，获得需要的增益和相位数据
             else if (fIRData.FirType >= 5)
             {
                 float[] tempFiltGain = new float[picDate.lineWidth]; //临时数组，用于存储FIR各频率权重值
                 float[] tempFiltPhase = new float[picDate.lineWidth];
 
-                //注意：fircoefs[ifirlength_index]是临时数组,用于 存储/获取 FIR
-                MyMethod.FIRCoefs_Spec_Draw(tempFiltGain, fircoefs, picDate.lineWidth, (int)ifirlength_index);
+                //注意：fircoefs[taps]是临时数组,用于 存储/获取 FIR
+                MyMethod.FIRCoefs_Spec_Draw(tempFiltGain, fircoefs, picDate.lineWidth, taps);
                 // The gain call takes no wholeFreq, while the phase call evaluates at the board's
                 // per-column frequencies. Both fill lineWidth entries.
-                MyMethod.FIRCoefs_Phase_Draw(tempFiltPhase, picDate.wholeFreq, fircoefs, picDate.lineWidth, (int)ifirlength_index);
+                MyMethod.FIRCoefs_Phase_Draw(tempFiltPhase, picDate.wholeFreq, fircoefs, picDate.lineWidth, taps);
 
                 for (int i = 0; i < picDate.lineWidth; i++)
                 {
@@ -1244,18 +1244,18 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
         /// <param name="fircoefs">FIR系数</param>
         public void GetFirCoefs(double[] fircoefs)
         {
-            int ifirlength_index = 512;
+            int taps = 512;
             if (fIRData.OrderSelectedIndex == 0)
             {
-                ifirlength_index = 256;
+                taps = 256;
             }
             else if (fIRData.OrderSelectedIndex == 1)
             {
-                ifirlength_index = 512;
+                taps = 512;
             }
             else if (fIRData.OrderSelectedIndex == 2)
             {
-                ifirlength_index = 1024;
+                taps = 1024;
             }
 
 
@@ -1267,7 +1267,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                 // band-pass, with the same minus-21 attenuation offset used for drawing. For a
                 // single cutoff the second frequency argument is 0.
                 MyMethod.FIR_Calc_Coefs(fircoefs, picDate.lineWidth,
-                        (int)ifirlength_index, 0, (float)fIRData.LPFreqValue,
+                        taps, 0, (float)fIRData.LPFreqValue,
                         0f, winType, (float)fIRData.AttenuationValue - 21.0f);
             }
             else if (fIRData.FirType == 1)//高通滤波
@@ -1275,7 +1275,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                 int winType = SetWinType(fIRData.WindowTypeSelectedIndex);
 
                 MyMethod.FIR_Calc_Coefs(fircoefs, picDate.lineWidth,
-                        (int)ifirlength_index, 1, (float)fIRData.HPFreqValue,
+                        taps, 1, (float)fIRData.HPFreqValue,
                         0f, winType, (float)fIRData.AttenuationValue - 21.0f);
             }
             else if (fIRData.FirType == 2)//带通滤波
@@ -1285,7 +1285,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                 // For band-pass the high-pass value is the lower edge and the low-pass value the
                 // upper edge, in the same order as the drawing calls.
                 MyMethod.FIR_Calc_Coefs(fircoefs, picDate.lineWidth,
-                        (int)ifirlength_index, 2, (float)fIRData.HPFreqValue,
+                        taps, 2, (float)fIRData.HPFreqValue,
                         (float)fIRData.LPFreqValue, winType, (float)fIRData.AttenuationValue - 21.0f);
             }
         }
@@ -1295,12 +1295,12 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
         /// <summary>
         /// 设置窗口类型
         /// </summary>
-        /// <param name="num">Diction字典中</param>
+        /// <param name="windowTypeIndex">Diction字典中</param>
         /// <returns></returns>
-        private int SetWinType(int num)
+        private int SetWinType(int windowTypeIndex)
         {
             int winType;
-            switch (num)
+            switch (windowTypeIndex)
             {
                 case 0:
                     winType = 0;
