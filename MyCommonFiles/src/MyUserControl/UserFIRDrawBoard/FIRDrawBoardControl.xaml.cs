@@ -1,4 +1,5 @@
 using MyCommonFiles.MyMethods;
+using MyCommonFiles.MyModelClass.MyEnumClass;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -485,7 +486,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                     // Only the built-in filter types (0, 1, 2) are redrawn here. For
                     // coefficient-based types OnRender returns early, so the phase curve appears
                     // only after the next ChangeDrawBoard call.
-                    if (pcsCtrl.fIRData.FirType == 0 || pcsCtrl.fIRData.FirType == 1 || pcsCtrl.fIRData.FirType == 2) // 高通/低通/带通
+                    if (pcsCtrl.fIRData.FirType == (int)FirType.WIN_LOW_PASS_TYPE || pcsCtrl.fIRData.FirType == (int)FirType.WIN_HIGH_PASS_TYPE || pcsCtrl.fIRData.FirType == (int)FirType.WIN_BAND_PASS_TYPE) // 高通/低通/带通
                     {
                         pcsCtrl.InvalidateVisual();
                     }
@@ -607,7 +608,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
         /// <param name="minAttenuation">最小调节值</param>
         private void InitFirData(double maxFreq, double minFreq, double maxAttenuation, double minAttenuation)
         {
-            fIRData.FirType = 0;//高通/低通/带通/反高通/反低通/自定义参数
+            fIRData.FirType = (int)FirType.WIN_LOW_PASS_TYPE;//高通/低通/带通/反高通/反低通/自定义参数
             fIRData.MaxFreq = maxFreq;
             fIRData.MinFreq = minFreq;
             fIRData.HPFreqValue = minFreq;
@@ -905,7 +906,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             {
             }
             #region 绘制高通滤波器的EQ曲线
-            else if (fIRData.FirType == 1)
+            else if (fIRData.FirType == (int)FirType.WIN_HIGH_PASS_TYPE)
             {
                 float[] hpFiltGain = new float[picDate.lineWidth];             //高通滤波的数组参数存储
                 float[] hpFiltPhase = new float[picDate.lineWidth];            // 高通滤波的相位曲线数组存储
@@ -944,7 +945,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             #endregion
 
             #region 绘制低通滤波器的EQ曲线
-            else if (fIRData.FirType == 0)
+            else if (fIRData.FirType == (int)FirType.WIN_LOW_PASS_TYPE)
             {
                 float[] lpFiltGain = new float[picDate.lineWidth]; //临时数组，用于存储IRR各频率权重值
                 float[] lpFiltPhase = new float[picDate.lineWidth];
@@ -975,7 +976,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             #endregion
 
             #region 绘制带通滤波器的EQ曲线
-            else if (fIRData.FirType == 2)
+            else if (fIRData.FirType == (int)FirType.WIN_BAND_PASS_TYPE)
             {
                 float[] bdFiltGain = new float[picDate.lineWidth]; //临时数组，用于存储IRR各频率权重值
                 float[] bdFiltPhase = new float[picDate.lineWidth];
@@ -991,16 +992,16 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                     // When the low-pass edge is above max_freq, the call is made as type 0
                     // (low-pass) on LPFreqValue. The condition in the loop below is false in this
                     // case, so the result is not added and the plot stays flat.
-                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, 0, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, 0, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, (int)FirType.WIN_LOW_PASS_TYPE, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, (int)FirType.WIN_LOW_PASS_TYPE, (float)fIRData.LPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
                 else if (fIRData.HPFreqValue < picDate.min_freq)  //当左边界的频率值"超"了，左边界停止滤波、不变化
                 {
                     // When the high-pass edge is below min_freq, the call is made as type 1
                     // (high-pass) on HPFreqValue. As in the branch above, the result is not added
                     // to the plotted arrays.
-                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, 1, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
-                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, 1, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Spec_Draw(bdFiltGain, picDate.wholeFreq, picDate.lineWidth, taps, (int)FirType.WIN_HIGH_PASS_TYPE, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
+                    MyMethod.FIR_Phase_Draw(bdFiltPhase, picDate.wholeFreq, picDate.lineWidth, taps, (int)FirType.WIN_HIGH_PASS_TYPE, (float)fIRData.HPFreqValue, 20000f, winType, (float)fIRData.AttenuationValue - 21.0f);
                 }
 
                 for (int i = 0; i < picDate.lineWidth; i++)//循环picDate.lineWidth行写入
@@ -1259,7 +1260,7 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             }
 
 
-            if (fIRData.FirType == 0)//低通滤波
+            if (fIRData.FirType == (int)FirType.WIN_LOW_PASS_TYPE)//低通滤波
             {
                 int winType = SetWinType(fIRData.WindowTypeSelectedIndex);
 
@@ -1267,25 +1268,25 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
                 // band-pass, with the same minus-21 attenuation offset used for drawing. For a
                 // single cutoff the second frequency argument is 0.
                 MyMethod.FIR_Calc_Coefs(fircoefs, picDate.lineWidth,
-                        taps, 0, (float)fIRData.LPFreqValue,
+                        taps, (int)FirType.WIN_LOW_PASS_TYPE, (float)fIRData.LPFreqValue,
                         0f, winType, (float)fIRData.AttenuationValue - 21.0f);
             }
-            else if (fIRData.FirType == 1)//高通滤波
+            else if (fIRData.FirType == (int)FirType.WIN_HIGH_PASS_TYPE)//高通滤波
             {
                 int winType = SetWinType(fIRData.WindowTypeSelectedIndex);
 
                 MyMethod.FIR_Calc_Coefs(fircoefs, picDate.lineWidth,
-                        taps, 1, (float)fIRData.HPFreqValue,
+                        taps, (int)FirType.WIN_HIGH_PASS_TYPE, (float)fIRData.HPFreqValue,
                         0f, winType, (float)fIRData.AttenuationValue - 21.0f);
             }
-            else if (fIRData.FirType == 2)//带通滤波
+            else if (fIRData.FirType == (int)FirType.WIN_BAND_PASS_TYPE)//带通滤波
             {
                 int winType = SetWinType(fIRData.WindowTypeSelectedIndex);
 
                 // For band-pass the high-pass value is the lower edge and the low-pass value the
                 // upper edge, in the same order as the drawing calls.
                 MyMethod.FIR_Calc_Coefs(fircoefs, picDate.lineWidth,
-                        taps, 2, (float)fIRData.HPFreqValue,
+                        taps, (int)FirType.WIN_BAND_PASS_TYPE, (float)fIRData.HPFreqValue,
                         (float)fIRData.LPFreqValue, winType, (float)fIRData.AttenuationValue - 21.0f);
             }
         }
@@ -1303,43 +1304,43 @@ namespace MyCommonFiles.MyUserControl.UserFIRDrawBoard
             switch (windowTypeIndex)
             {
                 case 0:
-                    winType = 0;
+                    winType = (int)WinType.wtKAISER;
                     break;
                 case 1:
-                    winType = 1;
+                    winType = (int)WinType.wtHANNING;
                     break;
                 case 2:
-                    winType = 2;
+                    winType = (int)WinType.wtHAMMING;
                     break;
                 case 3:
-                    winType = 3;
+                    winType = (int)WinType.wtBLACKMAN;
                     break;
                 case 4:
-                    winType = 4;
+                    winType = (int)WinType.wtFLATTOP;
                     break;
                 case 5:
-                    winType = 5;
+                    winType = (int)WinType.wtBLACKMAN_HARRIS;
                     break;
                 case 6:
-                    winType = 6;
+                    winType = (int)WinType.wtBLACKMAN_NUTTALL;
                     break;
                 case 7:
-                    winType = 7;
+                    winType = (int)WinType.wtNUTTALL;
                     break;
                 case 8:
-                    winType = 8;
+                    winType = (int)WinType.wtKAISER_BESSEL;
                     break;
                 case 9:
-                    winType = 9;
+                    winType = (int)WinType.wtTRAPEZOID;
                     break;
                 case 10:
-                    winType = 10;
+                    winType = (int)WinType.wtGAUSS;
                     break;
                 case 11:
-                    winType = 11;
+                    winType = (int)WinType.wtSINE;
                     break;
                 default:
-                    winType = 0;
+                    winType = (int)WinType.wtKAISER;
                     break;
 
             }
