@@ -45,13 +45,13 @@ namespace AudioSystem.ControlModel.AutoEQ
             {
                 case "btnSourceOpenFile":
                     //在模态对话框上进行确认(如果指定了 true 则返回，否则返回 false)
-                    OpenFileDialog open = new OpenFileDialog();
-                    open.Multiselect = false;
-                    open.InitialDirectory = @"C:\Users\drabefen\Desktop";
-                    open.Title = "请选择要打开的传递函数文件";
-                    open.Filter = "AutoEQ参数|*.txt";
-                    open.ShowDialog();
-                    string sourcePath = open.FileName;
+                    OpenFileDialog openSource = new OpenFileDialog();
+                    openSource.Multiselect = false;
+                    openSource.InitialDirectory = @"C:\Users\drabefen\Desktop";
+                    openSource.Title = "请选择要打开的传递函数文件";
+                    openSource.Filter = "AutoEQ参数|*.txt";
+                    openSource.ShowDialog();
+                    string sourcePath = openSource.FileName;
                     // A cancelled open dialog leaves FileName empty. The handler then returns
                     // without changing any channel data.
                     if (sourcePath == "")
@@ -59,8 +59,8 @@ namespace AudioSystem.ControlModel.AutoEQ
                         return;
                     }
                     string[] sourceLines = System.IO.File.ReadAllLines(sourcePath);
-                    int iTitleNum_source = 0;
-                    int jTitleNum_source = 0;
+                    int measureHeaderCount = 0;
+                    int rewHeaderCount = 0;
                     // Only the first 30 lines are searched for header words. The limit is clamped
                     // so that a file shorter than 30 lines is not indexed past its end.
                     int checklength_source = 30;
@@ -68,28 +68,27 @@ namespace AudioSystem.ControlModel.AutoEQ
                     for (int i = 0; i < checklength_source; i++)
                     {
                         string strLine = sourceLines[i];
-                        if (strLine.Contains("Frequency")) iTitleNum_source++;
-                        if (strLine.Contains("Magnitude")) iTitleNum_source++;
-                        if (strLine.Contains("Phase")) iTitleNum_source++;
-                        if (strLine.Contains("Coherence")) iTitleNum_source++;
-                        if (strLine.Contains("REW")) jTitleNum_source++;
-                        if (strLine.Contains("SPL")) jTitleNum_source++;
+                        if (strLine.Contains("Frequency")) measureHeaderCount++;
+                        if (strLine.Contains("Magnitude")) measureHeaderCount++;
+                        if (strLine.Contains("Phase")) measureHeaderCount++;
+                        if (strLine.Contains("Coherence")) measureHeaderCount++;
+                        if (strLine.Contains("REW")) rewHeaderCount++;
+                        if (strLine.Contains("SPL")) rewHeaderCount++;
                     }
                     // A file must match exactly one header family within the scanned lines: a
                     // measurement-style header (Frequency, Magnitude, Phase or Coherence) or a
                     // REW/SPL header. If it matches neither or both, the method returns here,
                     // before the read buffers are reset, so the channel keeps its previous data.
-                    if ((iTitleNum_source == 0) && (jTitleNum_source == 0)) return;
-                    if ((iTitleNum_source > 0) && (jTitleNum_source > 0)) return;
+                    if ((measureHeaderCount == 0) && (rewHeaderCount == 0)) return;
+                    if ((measureHeaderCount > 0) && (rewHeaderCount > 0)) return;
 
-                    double spectrum_by = 0;
-                    if (jTitleNum_source > 0)
+                    double magnitudeOffset = 0;
+                    if (rewHeaderCount > 0)
                     {
-                        spectrum_by = -94;
+                        magnitudeOffset = -94;
                     }
 
                     int line_source = 0;
-                    int line_target = 0;
                     // Buffer slot 0 is the source buffer, sized to the file's line count. At most
                     // one row is stored per line, so len can never exceed sourceLines.Length. That
                     // is the upper bound tested after the loop.
@@ -101,33 +100,33 @@ namespace AudioSystem.ControlModel.AutoEQ
                         // wins. For "100\t-3.2\t0", the tab split gives 3 fields and the space
                         // split gives 1, so the tab split is used. A line that mixes tabs and
                         // spaces within one row is not split on both.
-                        string[] sArry2 = strOneLine.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                        string[] sArry = strOneLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        string[] sArry3;
-                        if (sArry.Length > sArry2.Length) sArry3 = sArry; else sArry3 = sArry2;
+                        string[] parts = strOneLine.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] partsspace = strOneLine.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] words;
+                        if (partsspace.Length > parts.Length) words = partsspace; else words = parts;
                         // A row is stored only if every field parses as an int or a double with a
                         // dot as the decimal point, whatever the system culture. Header and comment
                         // lines fail this test and are skipped instead of aborting the import.
                         byte checkok = 1;
-                        for (int j = 0; j < sArry3.Length; j++)
+                        for (int j = 0; j < words.Length; j++)
                         {
-                            string sNum = sArry3[j];
-                            bool bool_i = int.TryParse(sNum, NumberStyles.Integer, CultureInfo.InvariantCulture, out int iNum);
-                            bool bool_d = double.TryParse(sNum, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dNum);
-                            if (bool_i || bool_d) continue;
+                            string sNum = words[j];
+                            bool isNum = int.TryParse(sNum, NumberStyles.Integer, CultureInfo.InvariantCulture, out int iNum);
+                            bool isDouble = double.TryParse(sNum, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dNum);
+                            if (isNum || isDouble) continue;
                             else checkok = 0;
                         }
                         // At least three numeric fields are required: frequency, magnitude and
                         // phase. Two-column lines are ignored. Fields after the third are parsed
                         // but never stored.
-                        if (checkok == 1 && sArry3.Length > 2)
+                        if (checkok == 1 && words.Length > 2)
                         {
-                            for (int j = 0; j < sArry3.Length; j++)
+                            for (int j = 0; j < words.Length; j++)
                             {
-                                string sNum = sArry3[j];
-                                if ((sArry3[j].Contains("E")) || (sArry3[j].Contains("e")))
+                                string sNum = words[j];
+                                if ((words[j].Contains("E")) || (words[j].Contains("e")))
                                 {
-                                    decimal checked_dec = decimal.Parse(sArry3[j], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture);
+                                    decimal checked_dec = decimal.Parse(words[j], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture);
                                     sNum = checked_dec.ToString(CultureInfo.InvariantCulture);
                                 }
                                 if (user.channel_Type == Channel_Type.CHANNEL_IN)
@@ -138,10 +137,10 @@ namespace AudioSystem.ControlModel.AutoEQ
                                     line_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.len;
 
                                     if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
-                                    // The magnitude is shifted by spectrum_by, which is -94 only
+                                    // The magnitude is shifted by magnitudeOffset, which is -94 only
                                     // for REW/SPL files and 0 otherwise. Frequency and phase are
                                     // stored unshifted.
-                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture) + spectrum_by;
+                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture) + magnitudeOffset;
                                     if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                                 else
@@ -149,7 +148,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                                     line_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.len;
 
                                     if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.freq[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
-                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture) + spectrum_by;
+                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.Spec[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture) + magnitudeOffset;
                                     if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readSourceSpecData.phase[line_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                             }
@@ -241,21 +240,21 @@ namespace AudioSystem.ControlModel.AutoEQ
                     break;
                 case "btnTargetOpenFile":
                     //在模态对话框上进行确认(如果指定了 true 则返回，否则返回 false)
-                    OpenFileDialog open2 = new OpenFileDialog();
-                    open2.Multiselect = false;
-                    open2.InitialDirectory = @"C:\Users\drabefen\Desktop";
-                    open2.Title = "请选择要打开的传递函数文件";
-                    open2.Filter = "AutoEQ参数|*.txt";
-                    open2.ShowDialog();
-                    string targetPath = open2.FileName;
+                    OpenFileDialog openTarget = new OpenFileDialog();
+                    openTarget.Multiselect = false;
+                    openTarget.InitialDirectory = @"C:\Users\drabefen\Desktop";
+                    openTarget.Title = "请选择要打开的传递函数文件";
+                    openTarget.Filter = "AutoEQ参数|*.txt";
+                    openTarget.ShowDialog();
+                    string targetPath = openTarget.FileName;
 
                     if (targetPath == "")
                     {
                         return;
                     }
                     string[] targetLines = System.IO.File.ReadAllLines(targetPath);
-                    int line_target_source = 0;
-                    int line_target_target = 0;
+                    int line_target = 0;
+                    int line_target_count = 0;
                     // Buffer slot 1 is the target buffer, sized to the target file's line count.
                     // Unlike the source import, no header check is made: any file with three or
                     // more numeric columns per row is accepted.
@@ -263,63 +262,63 @@ namespace AudioSystem.ControlModel.AutoEQ
                     for (int i = 0; i < targetLines.Length; i++)
                     {
                         string strOneLine_target = targetLines[i];
-                        string[] sArry2 = strOneLine_target.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                        string[] sArry = strOneLine_target.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        string[] sArry4;
-                        if (sArry.Length > sArry2.Length) sArry4 = sArry; else sArry4 = sArry2;
+                        string[] parts = strOneLine_target.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] partsspace = strOneLine_target.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] words;
+                        if (partsspace.Length > parts.Length) words = partsspace; else words = parts;
                         byte checkok = 1;
-                        for (int j = 0; j < sArry4.Length; j++)
+                        for (int j = 0; j < words.Length; j++)
                         {
-                            string sNum = sArry4[j];
+                            string sNum = words[j];
                             bool checked_int = int.TryParse(sNum, NumberStyles.Integer, CultureInfo.InvariantCulture, out int iNum);
                             bool checked_double = double.TryParse(sNum, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dNum);
                             if (checked_int || checked_double) continue;
                             checkok = 0;
                         }
-                        if (checkok == 1 && sArry4.Length > 2)
+                        if (checkok == 1 && words.Length > 2)
                         {
-                            for (int j = 0; j < sArry4.Length; j++)
+                            for (int j = 0; j < words.Length; j++)
                             {
-                                string sNum = sArry4[j];
-                                if ((sArry4[j].Contains("E")) || (sArry4[j].Contains("e")))
+                                string sNum = words[j];
+                                if ((words[j].Contains("E")) || (words[j].Contains("e")))
                                 {
-                                    decimal checked_dec = decimal.Parse(sArry4[j], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture);
+                                    decimal checked_dec = decimal.Parse(words[j], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture);
                                     sNum = checked_dec.ToString(CultureInfo.InvariantCulture);
                                 }
                                 if (user.channel_Type == Channel_Type.CHANNEL_IN)
                                 {
-                                    line_target_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
+                                    line_target = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
 
-                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 0) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                     // No level offset is applied to the target magnitude, whatever
                                     // tool produced the file.
-                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
-                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 1) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 2) StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                                 else
                                 {
-                                    line_target_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
+                                    line_target = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
 
-                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
-                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
-                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target_source] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 0) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.freq[line_target] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 1) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.Spec[line_target] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
+                                    if (j == 2) StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.phase[line_target] = Convert.ToDouble(sNum, CultureInfo.InvariantCulture);
                                 }
                             }
                             if (user.channel_Type == Channel_Type.CHANNEL_IN)
                             {
-                                line_target_source = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len++;
+                                line_target = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len++;
                             }
                             else
                             {
-                                line_target_source = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len++;
+                                line_target = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len++;
                             }
                         }
                     }
-                    if (user.channel_Type == Channel_Type.CHANNEL_IN) line_target_target = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
-                    else line_target_target = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
+                    if (user.channel_Type == Channel_Type.CHANNEL_IN) line_target_count = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].readTargetSpecData.len;
+                    else line_target_count = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].readTargetSpecData.len;
                     // Fewer than three valid target rows leaves the existing target curve, path
                     // and design untouched.
-                    if ((line_target_target > 2) && (line_target_target <= targetLines.Length))
+                    if ((line_target_count > 2) && (line_target_count <= targetLines.Length))
                     {
                         if (user.channel_Type == Channel_Type.CHANNEL_IN)
                         {
@@ -369,11 +368,11 @@ namespace AudioSystem.ControlModel.AutoEQ
                     // overlay is shown for as long as the modal save dialog is open.
                     AudioSystem.Windows.MainWindow window = Window.GetWindow(this) as AudioSystem.Windows.MainWindow;
                     SaveFileDialog save = new SaveFileDialog();
-                    string txttip = ((string)TryFindResource("txtExportAeqTarget")) as string;
-                    save.Title = txttip;
+                    string titleExportAeqTarget = (string)TryFindResource("txtExportAeqTarget");
+                    save.Title = titleExportAeqTarget;
                     save.InitialDirectory = @"C:\Users\drabefen\Desktop";
-                    string fileFilter7 = ((string)TryFindResource("txtfileTypeAeqTarget")) as string;
-                    save.Filter = fileFilter7 + "|*.txt";
+                    string filterTypeAeqTarget = (string)TryFindResource("txtfileTypeAeqTarget");
+                    save.Filter = filterTypeAeqTarget + "|*.txt";
                     window.borderScreen.Visibility = Visibility.Visible;
 
                     //在模态对话框上进行确认(如果指定了 true 则返回，否则返回 false)
@@ -381,10 +380,10 @@ namespace AudioSystem.ControlModel.AutoEQ
                     // The overlay is hidden again whether the user saved or cancelled, because
                     // ShowDialog has returned in both cases.
                     window.borderScreen.Visibility = Visibility.Hidden;
-                    string Path = save.FileName;
+                    string selectPath = save.FileName;
 
                     // A cancelled dialog leaves FileName empty, so nothing is written.
-                    if (Path == "")
+                    if (selectPath == "")
                     {
                         return;
                     }
@@ -392,43 +391,43 @@ namespace AudioSystem.ControlModel.AutoEQ
                     {
                         // The row count comes from target_curve_data. wholeFreq is indexed with
                         // the same i, so it must be at least as long.
-                        int wholeFreqLength = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_curve_data.Length;
-                        string[] TargetGraph = new string[wholeFreqLength];
-                        for (int i = 0; i < wholeFreqLength; i++)
+                        int len = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_curve_data.Length;
+                        string[] stringData = new string[len];
+                        for (int i = 0; i < len; i++)
                         {
-                            double T_CurText = eqDrawBoardControl.picDate.wholeFreq[i];
+                            double freq = eqDrawBoardControl.picDate.wholeFreq[i];
 
-                            double T_MagText = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_curve_data[i];
+                            double mag = StructUserData.stAutoEqData.stInAutoEQParam[user.channel_ID].target_curve_data[i];
 
                             // The constant phase column keeps each row at three fields. That lets
                             // an exported target be imported again, since the import only accepts
                             // rows with more than two fields.
-                            double T_PhaseText = 0;
+                            double phase = 0;
                             // The values are cast to decimal so that "G" prints them without
                             // exponent notation. Casting NaN or infinity to decimal throws.
                             // Columns are tab-separated, and phase is always written as 0.
-                            TargetGraph[i] = ((decimal)T_CurText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
-                                             ((decimal)T_MagText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
-                                             ((decimal)T_PhaseText).ToString("G", CultureInfo.InvariantCulture);
+                            stringData[i] = ((decimal)freq).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)mag).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)phase).ToString("G", CultureInfo.InvariantCulture);
                         }
                         //提供把一个字符串数组写入到一个文本文件的方法？
-                        File.WriteAllLines(Path, TargetGraph);
+                        File.WriteAllLines(selectPath, stringData);
                     }
                     else
                     {
-                        int wholeFreqLength = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_curve_data.Length;
-                        string[] TargetGraph = new string[wholeFreqLength];
-                        for (int i = 0; i < wholeFreqLength; i++)
+                        int len = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_curve_data.Length;
+                        string[] stringData = new string[len];
+                        for (int i = 0; i < len; i++)
                         {
-                            double T_CurText = eqDrawBoardControl.picDate.wholeFreq[i];
-                            double T_MagText = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_curve_data[i];
-                            double T_PhaseText = 0;
-                            TargetGraph[i] = ((decimal)T_CurText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
-                                             ((decimal)T_MagText).ToString("G", CultureInfo.InvariantCulture) + "\t" +
-                                             ((decimal)T_PhaseText).ToString("G", CultureInfo.InvariantCulture);
+                            double freq = eqDrawBoardControl.picDate.wholeFreq[i];
+                            double mag = StructUserData.stAutoEqData.stOutAutoEQParam[user.channel_ID].target_curve_data[i];
+                            double phase = 0;
+                            stringData[i] = ((decimal)freq).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)mag).ToString("G", CultureInfo.InvariantCulture) + "\t" +
+                                             ((decimal)phase).ToString("G", CultureInfo.InvariantCulture);
                         }
                         //提供把一个字符串数组写入到一个文本文件的方法？
-                        File.WriteAllLines(Path, TargetGraph);
+                        File.WriteAllLines(selectPath, stringData);
                     }
                     break;
                 default:
