@@ -58,8 +58,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                         if (path == "") return;
                 
                         string[] strs = File.ReadAllLines(path);
-                        int Spec_num_Fre = 0;
-                        int Spec_num_Mag = 0;
+                        int measureHeaderCount = 0;
+                        int rewHeaderCount = 0;
                         // Only the first 30 lines, or fewer if the file is shorter, are searched
                         // for header keywords. Data rows after that point do not affect which
                         // format is detected.
@@ -69,27 +69,27 @@ namespace AudioSystem.ControlModel.AutoFIR
                         {
                             string txt = strs[i];
                             // Frequency, Magnitude, Phase and Coherence all count toward
-                            // Spec_num_Fre, and REW and SPL count toward Spec_num_Mag. One keyword
-                            // from either group is enough to pick that group.
-                            if (txt.Contains("Frequency")) Spec_num_Fre++;
-                            if (txt.Contains("Magnitude")) Spec_num_Fre++;
-                            if (txt.Contains("Phase")) Spec_num_Fre++;
-                            if (txt.Contains("Coherence")) Spec_num_Fre++;
-                            if (txt.Contains("REW")) Spec_num_Mag++;
-                            if (txt.Contains("SPL")) Spec_num_Mag++;
+                            // measureHeaderCount, and REW and SPL count toward rewHeaderCount. One
+                            // keyword from either group is enough to pick that group.
+                            if (txt.Contains("Frequency")) measureHeaderCount++;
+                            if (txt.Contains("Magnitude")) measureHeaderCount++;
+                            if (txt.Contains("Phase")) measureHeaderCount++;
+                            if (txt.Contains("Coherence")) measureHeaderCount++;
+                            if (txt.Contains("REW")) rewHeaderCount++;
+                            if (txt.Contains("SPL")) rewHeaderCount++;
                         }
 
                         // The file is accepted only when keywords from exactly one group appear.
                         // No keywords at all, or keywords from both groups, end the import without
                         // any message.
-                        if (Spec_num_Fre == 0 && Spec_num_Mag == 0) return;
-                        if (Spec_num_Fre > 0 && Spec_num_Mag > 0) return;
+                        if (measureHeaderCount == 0 && rewHeaderCount == 0) return;
+                        if (measureHeaderCount > 0 && rewHeaderCount > 0) return;
 
-                        double power_error = 0.0f;
+                        double magnitudeOffset = 0.0f;
                         // Files detected by the REW/SPL group have -94 added to every magnitude
                         // value read below. Files of the other group are stored unchanged. Phase
                         // values are never offset.
-                        if (Spec_num_Mag > 0) power_error = -94f;
+                        if (rewHeaderCount > 0) magnitudeOffset = -94f;
 
                         int i_index = 0;//参数下标
                      
@@ -122,7 +122,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                             // there are at least 3 fields. Header text, comments and blank lines
                             // are skipped this way. A blank line has 0 fields and fails the count
                             // test. Parsing uses the invariant culture.
-                            byte byte_fula = 1;
+                            byte checkok = 1;
                             for (int j = 0; j < words.Length; j++)
                             {
                                 var p = words[j];
@@ -136,11 +136,11 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                                 if (!isNum && !isDouble)
                                 {
-                                    byte_fula = 0;
+                                    checkok = 0;
                                 }
                             }
 
-                            if (byte_fula == 1 && words.Length > 2)
+                            if (checkok == 1 && words.Length > 2)
                             {
                                 for (int j = 0; j < words.Length; j++)
                                 {
@@ -160,7 +160,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         i_index = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.len;
 
                                         if (j == 0) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.freq[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
-                                        if (j == 1) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture) + power_error;
+                                        if (j == 1) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture) + magnitudeOffset;
                                         if (j == 2) StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].readSourceSpecData.phase[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
                                     }
                                     else
@@ -168,7 +168,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         i_index = StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.len;
 
                                         if (j == 0) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.freq[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
-                                        if (j == 1) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture) + power_error;
+                                        if (j == 1) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.Spec[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture) + magnitudeOffset;
                                         if (j == 2) StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].readSourceSpecData.phase[i_index] = Convert.ToDouble(p, CultureInfo.InvariantCulture);
                                     }
                                 }
@@ -318,7 +318,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                 words = parts;
                             }
 
-                            byte byte_fula = 1;
+                            byte checkok = 1;
                             for (int j = 0; j < words.Length; j++)
                             {
                                 var p = words[j];
@@ -332,11 +332,11 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                                 if (!isNum && !isDouble)
                                 {
-                                    byte_fula = 0;
+                                    checkok = 0;
                                 }
                             }
 
-                            if (byte_fula == 1 && words.Length > 2)
+                            if (checkok == 1 && words.Length > 2)
                             {
                                 for (int j = 0; j < words.Length; j++)
                                 {
@@ -464,25 +464,25 @@ namespace AudioSystem.ControlModel.AutoFIR
                         string[] stringData = new string[len];
                         for (int i = 0; i < len; i++)
                         {
-                            double x = FirAmpDrawBoardControl.picDate.wholeFreq[i];
-                            double y = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].target_curve_data[i];
-                            double z = 0.0;
+                            double freq = FirAmpDrawBoardControl.picDate.wholeFreq[i];
+                            double mag = StructUserData.stAutoFirData.stInAutoFIRParam[userState.channel_ID].target_curve_data[i];
+                            double phase = 0.0;
                             string s = "";
                             decimal dec;
                             // Values are cast to decimal before formatting so that "G" writes
                             // plain digits rather than double exponent notation. For example,
                             // 0.00001 is written as 0.00001, not 1E-05. Casting NaN or an infinity
                             // to decimal throws.
-                            dec = (decimal)x;
+                            dec = (decimal)freq;
                             s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
-                            dec = (decimal)y;
+                            dec = (decimal)mag;
                             s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
                             // The third column is always 0. This gives every row three fields,
                             // which the importer above requires (more than 2 fields), so an
                             // exported file can be loaded back as a target.
-                            dec = (decimal)z;
+                            dec = (decimal)phase;
                             s += dec.ToString("G", CultureInfo.InvariantCulture);
 
                             stringData[i] = s;
@@ -498,18 +498,18 @@ namespace AudioSystem.ControlModel.AutoFIR
                         string[] stringData = new string[len];
                         for (int i = 0; i < len; i++)
                         {
-                            double x = FirAmpDrawBoardControl.picDate.wholeFreq[i];
-                            double y = StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].target_curve_data[i];
-                            double z = 0.0;
+                            double freq = FirAmpDrawBoardControl.picDate.wholeFreq[i];
+                            double mag = StructUserData.stAutoFirData.stOutAutoFIRParam[userState.channel_ID].target_curve_data[i];
+                            double phase = 0.0;
                            string s = "";
                             decimal dec;
-                            dec = (decimal)x;
+                            dec = (decimal)freq;
                             s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
-                            dec = (decimal)y;
+                            dec = (decimal)mag;
                             s += dec.ToString("G", CultureInfo.InvariantCulture);
                             s += "\t";
-                            dec = (decimal)z;
+                            dec = (decimal)phase;
                             s += dec.ToString("G", CultureInfo.InvariantCulture);
 
                             stringData[i] = s;
