@@ -41,9 +41,9 @@ namespace AudioSystem.ControlModel.AutoEQ
         /// Stores the control's value as the selected channel's offset gain, then lets the control
         /// redraw the source curve. A parameter that is not the numeric control is ignored.
         /// </summary>
-        private void OffsetGainValueChangeEvent(object obj)
+        private void OffsetGainValueChangeEvent(object parameter)
         {
-            if (obj is UserNumericUpDownControl userNumericUpDownControl)
+            if (parameter is UserNumericUpDownControl userNumericUpDownControl)
             {
                 User_State user_State = new User_State(DataCollection.GetInstance().systemSate);
                 if (user_State.channel_Type == Channel_Type.CHANNEL_IN)

@@ -105,9 +105,9 @@ namespace AudioSystem.ControlModel.AutoFIR
         /// Ignores any parameter that is not a UserNumericUpDownControl. Control names without a
         /// case change nothing.
         /// </summary>
-        private void NumericUpDownValueChangeEvent(object obj)
+        private void NumericUpDownValueChangeEvent(object parameter)
         {
-            if (obj is UserNumericUpDownControl userNumericUpDownControl)
+            if (parameter is UserNumericUpDownControl userNumericUpDownControl)
             {
                 // Built fresh on each change, so channel type and index reflect the channel
                 // selected at that moment.
