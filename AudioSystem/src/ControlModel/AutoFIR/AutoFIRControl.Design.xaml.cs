@@ -77,7 +77,6 @@ namespace AudioSystem.ControlModel.AutoFIR
                         // nFirTaps again.
                         double[] dFirCoefs = new double[AutoFirViewModel.AutoFirDataModel.nFirTaps];
 
-                        bool IsCompletion = false;
                         // Runs the design off the UI thread while the modal progress dialog is up.
                         // It writes straight into the shared StructUserData arrays, which
                         // update_autoFIR_curve reads once the dialog closes.
@@ -93,7 +92,7 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                                 {
                                     // The 96000 Hz rate passed here is repeated in InitFirWeight
-                                    // and in dPhase1 below. All three must change together, or the
+                                    // and in omega below. All three must change together, or the
                                     // plotted phase and the weights are computed for a different
                                     // rate than the coefficients.
                                     MyMethod.AutoFirDesign(FirAmpDrawBoardControl.picDate.wholeFreq
@@ -135,7 +134,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i] = dFirCoefs[i];
                                     }
 
-                                    double[] dPhase1 = new double[FirAmpDrawBoardControl.picDate.lineWidth];
+                                    double[] omega = new double[FirAmpDrawBoardControl.picDate.lineWidth];
                                     double[] PartHilbertData_Phase = new double[FirAmpDrawBoardControl.picDate.lineWidth];
                                     for (int i = 0; i < FirAmpDrawBoardControl.picDate.lineWidth; ++i)
                                     {
@@ -147,20 +146,20 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // Normalized angular frequency in radians per sample at
                                         // the fixed 96000 Hz rate. For example, 1000 Hz gives
                                         // about 0.0654 and 48000 Hz gives π.
-                                        dPhase1[i] = 2.0 * Math.PI * FirAmpDrawBoardControl.picDate.wholeFreq[i] / 96000;
+                                        omega[i] = 2.0 * Math.PI * FirAmpDrawBoardControl.picDate.wholeFreq[i] / 96000;
                                         PartHilbertData_Phase[i] = FirShow_Phase[i]; /*相位绘图*/
                                     }
-                                    double RawMinPhaseTemp = 0.0;
+                                    double centerPos = 0.0;
                                     if (AutoFirViewModel.AutoFirDataModel.nFirMode == 0)    //线性相位
                                     {
                                         // The delay in samples comes from integer division before
                                         // it is widened to double. 512 taps give 256 and 511 taps
                                         // give 255.
-                                        RawMinPhaseTemp = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
+                                        centerPos = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
                                     }
                                     else if (AutoFirViewModel.AutoFirDataModel.nFirMode == 1)   //最小相位
                                     {
-                                        RawMinPhaseTemp = 0;
+                                        centerPos = 0;
                                     }
                                     else    //滞后线性相位
                                     {
@@ -168,13 +167,13 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // mode 0. Here the modes differ only through the nFirMode
                                         // value passed to AutoFirDesign, because the draw calls
                                         // never receive the mode.
-                                        RawMinPhaseTemp = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
+                                        centerPos = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
                                     }
                                     // get_pure_phase runs only for a nonzero delay, so minimum
                                     // phase plots the raw phase. With fewer than 2 taps, nTaps/2
                                     // is also 0, and the linear modes skip it as well.
-                                    if (RawMinPhaseTemp != 0)
-                                        MyMethod.get_pure_phase(PartHilbertData_Phase, dPhase1, FirAmpDrawBoardControl.picDate.lineWidth, AutoFirViewModel.AutoFirDataModel.nFirTaps, RawMinPhaseTemp);
+                                    if (centerPos != 0)
+                                        MyMethod.get_pure_phase(PartHilbertData_Phase, omega, FirAmpDrawBoardControl.picDate.lineWidth, AutoFirViewModel.AutoFirDataModel.nFirTaps, centerPos);
                                     for (int i = 0; i < FirAmpDrawBoardControl.picDate.lineWidth; i++)
                                     {
                                         // Converts the radian phase to degrees with a 90° offset,
@@ -182,10 +181,10 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // -π rad gives -270°, which wraps to +90°. Only one 360°
                                         // step is applied, so only values within ±540° before
                                         // wrapping end up inside ±180°.
-                                        double dd = 180 * (PartHilbertData_Phase[i] - Math.PI / 2) / Math.PI;
-                                        if (dd < -180) dd += 360;
-                                        if (dd > +180) dd -= 360;
-                                        StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_design_data[i] = dd;
+                                        double degrees = 180 * (PartHilbertData_Phase[i] - Math.PI / 2) / Math.PI;
+                                        if (degrees < -180) degrees += 360;
+                                        if (degrees > +180) degrees -= 360;
+                                        StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_design_data[i] = degrees;
                                     }
                                 }
                             }
@@ -228,39 +227,39 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i] = dFirCoefs[i];
                                     }
 
-                                    double[] dPhase1 = new double[FirAmpDrawBoardControl.picDate.lineWidth];
+                                    double[] omega = new double[FirAmpDrawBoardControl.picDate.lineWidth];
                                     double[] PartHilbertData_Phase = new double[FirAmpDrawBoardControl.picDate.lineWidth];
                                     for (int i = 0; i < FirAmpDrawBoardControl.picDate.lineWidth; ++i)
                                     {
                                         StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_design_data[i] = FirShow[i];
 
-                                        dPhase1[i] = 2.0 * Math.PI * FirAmpDrawBoardControl.picDate.wholeFreq[i] / 96000;
+                                        omega[i] = 2.0 * Math.PI * FirAmpDrawBoardControl.picDate.wholeFreq[i] / 96000;
                                         PartHilbertData_Phase[i] = FirShow_Phase[i]; /*相位绘图*/
                                     }
-                                    double RawMinPhaseTemp = 0.0;
+                                    double centerPos = 0.0;
                                     if (AutoFirViewModel.AutoFirDataModel.nFirMode == 0)    //线性相位
                                     {
-                                        RawMinPhaseTemp = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
+                                        centerPos = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
                                     }
                                     else if (AutoFirViewModel.AutoFirDataModel.nFirMode == 1)   //最小相位
                                     {
-                                        RawMinPhaseTemp = 0;
+                                        centerPos = 0;
                                     }
                                     else    //滞后线性相位
                                     {
-                                        RawMinPhaseTemp = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
+                                        centerPos = AutoFirViewModel.AutoFirDataModel.nFirTaps / 2;
                                     }
-                                    if (RawMinPhaseTemp != 0)
-                                        MyMethod.get_pure_phase(PartHilbertData_Phase, dPhase1, FirAmpDrawBoardControl.picDate.lineWidth, AutoFirViewModel.AutoFirDataModel.nFirTaps, RawMinPhaseTemp);
+                                    if (centerPos != 0)
+                                        MyMethod.get_pure_phase(PartHilbertData_Phase, omega, FirAmpDrawBoardControl.picDate.lineWidth, AutoFirViewModel.AutoFirDataModel.nFirTaps, centerPos);
                                     for (int i = 0; i < FirAmpDrawBoardControl.picDate.lineWidth; i++)
                                     {
                                         // Same conversion as the input branch: degrees minus 90°,
                                         // corrected by a single 360° step. For example, -π rad
                                         // plots as +90°.
-                                        double dd = 180 * (PartHilbertData_Phase[i] - Math.PI / 2) / Math.PI;
-                                        if (dd < -180) dd += 360;
-                                        if (dd > +180) dd -= 360;
-                                        StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_design_data[i] = dd;
+                                        double degrees = 180 * (PartHilbertData_Phase[i] - Math.PI / 2) / Math.PI;
+                                        if (degrees < -180) degrees += 360;
+                                        if (degrees > +180) degrees -= 360;
+                                        StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_design_data[i] = degrees;
                                     }
                                 }
                             }
@@ -311,7 +310,6 @@ namespace AudioSystem.ControlModel.AutoFIR
                         loadingPBarWnd.Left = pWnd.Left + pWnd.ActualWidth / 5 - loadingPBarWnd.Width / 2;
                         loadingPBarWnd.Top = pWnd.Top + 160;
                         double[] fircoefs = null;
-                        bool IsCompletion = false;
                         Thread autoMethodThread = new Thread(delegate ()
                         {
                             #region WirteFircoefs
@@ -348,11 +346,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsA.firCoefs[i];
+                                            fircoefs[i] = structFircoefsA.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsA.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsA.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsA;
@@ -370,11 +368,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsTemp.firCoefs[i];
+                                            fircoefs[i] = structFircoefsTemp.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408BData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
 
@@ -392,11 +390,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsTemp.firCoefs[i];
+                                            fircoefs[i] = structFircoefsTemp.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                         // DA0408C, DA0408X, DA0408M and DA0408N send their frame
@@ -423,11 +421,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsTemp.firCoefs[i];
+                                            fircoefs[i] = structFircoefsTemp.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
@@ -444,11 +442,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsTemp.firCoefs[i];
+                                            fircoefs[i] = structFircoefsTemp.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0404MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
@@ -461,11 +459,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsTemp.firCoefs[i];
+                                            fircoefs[i] = structFircoefsTemp.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
@@ -483,11 +481,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsTemp.firCoefs[i];
+                                            fircoefs[i] = structFircoefsTemp.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
@@ -510,11 +508,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsA.firCoefs[i];
+                                            fircoefs[i] = structFircoefsA.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsA.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsA.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408AData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsA;
                                     }
@@ -529,11 +527,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408Data.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
@@ -547,11 +545,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0206Data.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
@@ -564,11 +562,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
@@ -586,11 +584,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
@@ -605,11 +603,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
                                         StructUserData.stuDA0408BData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
@@ -625,11 +623,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
@@ -654,11 +652,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
@@ -678,11 +676,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0404MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
@@ -698,11 +696,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
@@ -723,11 +721,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            fircoefs[i] = (double)structFircoefsOut.firCoefs[i];
+                                            fircoefs[i] = structFircoefsOut.firCoefs[i];
                                         }
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle((double)(fircoefs[i]));
+                                            structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
                                         StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
