@@ -41,64 +41,64 @@ namespace AudioSystem.ControlModel.AutoFIR
                     if (((auto_fir_mainForm.InputContent.Content as Frame).Content as InputPage).XoverContent.Content == null || DataCollection.VersionChange == 1)
                     {
                         //临时写的固定阶数,结构体不同长度阶数不同的
-                        List<string> types = null;//阶数
+                        List<string> firLengths = null;//阶数
                         // The window names are the same in both branches.
-                        List<string> types2 = new List<string>() { "KAISER", "HANNING", "HAMMING", "BLACKMAN", "FLATTOP", "BLACKMAN_HARRIS", "BLACKMAN_NUTTALL", "NUTTALL", "KAISER_BESSEL", "TRAPEZOID", "GAUSS", "SINE" };
-                        // Each Project_Version maps to the filter lengths it offers. Version 1
-                        // alone adds 1024, and versions 2 to 4 offer only 512.
-                        if (DataCollection.Project_Version == 0)//直接依据版本创建
+                        List<string> windowNames = new List<string>() { "KAISER", "HANNING", "HAMMING", "BLACKMAN", "FLATTOP", "BLACKMAN_HARRIS", "BLACKMAN_NUTTALL", "NUTTALL", "KAISER_BESSEL", "TRAPEZOID", "GAUSS", "SINE" };
+                        // Each Project_Version maps to the filter lengths it offers. DA0408
+                        // alone adds 1024, and DA0206, DA0408F and DA0206F offer only 512.
+                        if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)//直接依据版本创建
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 1)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408)
                         {
-                            types = new List<string>() { "256", "512", "1024" };
+                            firLengths = new List<string>() { "256", "512", "1024" };
                         }
-                        else if (DataCollection.Project_Version == 2)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206)
                         {
-                            types = new List<string>() { "512" };
+                            firLengths = new List<string>() { "512" };
                         }
-                        else if (DataCollection.Project_Version == 3)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408F)
                         {
-                            types = new List<string>() { "512" };
+                            firLengths = new List<string>() { "512" };
                         }
-                        else if (DataCollection.Project_Version == 4)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206F)
                         {
-                            types = new List<string>() { "512" };
+                            firLengths = new List<string>() { "512" };
                         }
-                        else if (DataCollection.Project_Version == 5)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B)
                         {
-                            types = new List<string>() { "256", "512"};
+                            firLengths = new List<string>() { "256", "512"};
                         }
-                        else if (DataCollection.Project_Version == 6)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408C)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 7)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408X)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 8)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 9)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 10)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
                         // The flag is cleared before the version check. An unknown version
                         // therefore still consumes the rebuild request.
                         DataCollection.VersionChange = 0;
-                        // A Project_Version outside 0..10 leaves types null. In that case nothing
-                        // is written to the device and the panel is not touched.
-                        if (types == null)return;
+                        // A Project_Version outside 0..10 leaves firLengths null. In that case
+                        // nothing is written to the device and the panel is not touched.
+                        if (firLengths == null)return;
                         // Uses the same constructor arguments as OutXoverControl in the output
                         // branch. Keep the two in step.
-                        InXoverControl inXoverControl = new InXoverControl(20000, 10.0, 48, 6, types, types2, 120, 21.0);
+                        InXoverControl inXoverControl = new InXoverControl(20000, 10.0, 48, 6, firLengths, windowNames, 120, 21.0);
                         ((auto_fir_mainForm.InputContent.Content as Frame).Content as InputPage).XoverContent.Content = inXoverControl;
                     }
                     // This code assumes XoverContent holds an InXoverControl and that its
@@ -106,15 +106,15 @@ namespace AudioSystem.ControlModel.AutoFIR
                     // null and the access throws. The values are set before ChangeEnableEvent and
                     // ChangeFIRDrawEvent so that those calls see them.
                     userinfo.readAndWrite_Type = MyCommonFiles.MyModelClass.MyEnumClass.ReadAndWrite_Type.WRITE;
-                    userinfo.module_ID = 49;
-                    userinfo.data_ID = 44;
+                    userinfo.module_ID = (byte)MyEnumClass.Module_Type.FIR_PARAM_COEFS;
+                    userinfo.data_ID = (byte)MyEnumClass.FIR_Data_ID.TYPE;
 
                     // The 5 sent here is the same value set as FirType on the FIR panel below.
                     // Change both together.
                     DataCollection.GetInstance().handleFIRData.SendValue(userinfo, 5);
                     // userinfo is reused for both calls, so data_ID has to be set just before each
-                    // SendValue call. The write under 44 goes out before the write under 43.
-                    userinfo.data_ID = 43;
+                    // SendValue call. The TYPE write goes out before the EN write.
+                    userinfo.data_ID = (byte)MyEnumClass.FIR_Data_ID.EN;
                     DataCollection.GetInstance().handleFIRData.SendValue(userinfo, true);
 
                     //修改UI更新值
@@ -156,66 +156,66 @@ namespace AudioSystem.ControlModel.AutoFIR
                     if (((auto_fir_mainForm.OutputContent.Content as Frame).Content as OutputPage).XoverContent.Content == null || DataCollection.VersionChange == 1)
                     {
                         //临时写的固定阶数,结构体不同长度阶数不同的
-                        List<string> types = null;//阶数
-                        List<string> types2 = new List<string>() { "KAISER", "HANNING", "HAMMING", "BLACKMAN", "FLATTOP", "BLACKMAN_HARRIS", "BLACKMAN_NUTTALL", "NUTTALL", "KAISER_BESSEL", "TRAPEZOID", "GAUSS", "SINE" };
-                        if (DataCollection.Project_Version == 0)//直接依据版本创建
+                        List<string> firLengths = null;//阶数
+                        List<string> windowNames = new List<string>() { "KAISER", "HANNING", "HAMMING", "BLACKMAN", "FLATTOP", "BLACKMAN_HARRIS", "BLACKMAN_NUTTALL", "NUTTALL", "KAISER_BESSEL", "TRAPEZOID", "GAUSS", "SINE" };
+                        if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)//直接依据版本创建
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 1)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408)
                         {
-                            types = new List<string>() { "256", "512", "1024" };
+                            firLengths = new List<string>() { "256", "512", "1024" };
                         }
-                        else if (DataCollection.Project_Version == 2)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206)
                         {
-                            types = new List<string>() { "512" };
+                            firLengths = new List<string>() { "512" };
                         }
-                        else if (DataCollection.Project_Version == 3)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408F)
                         {
-                            types = new List<string>() { "512" };
+                            firLengths = new List<string>() { "512" };
                         }
-                        else if (DataCollection.Project_Version == 4)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206F)
                         {
-                            types = new List<string>() { "512" };
+                            firLengths = new List<string>() { "512" };
                         }
-                        else if (DataCollection.Project_Version == 5)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 6)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408C)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 7)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408X)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 8)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 9)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
-                        else if (DataCollection.Project_Version == 10)
+                        else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
                         {
-                            types = new List<string>() { "256", "512" };
+                            firLengths = new List<string>() { "256", "512" };
                         }
                         // The flag is cleared before the version check, as on the input side.
                         DataCollection.VersionChange = 0;
-                        if (types == null) return;
+                        if (firLengths == null) return;
                         // Uses the same arguments as InXoverControl above.
-                        OutXoverControl outXoverControl = new OutXoverControl(20000, 10.0, 48, 6, types, types2, 120, 21.0);
+                        OutXoverControl outXoverControl = new OutXoverControl(20000, 10.0, 48, 6, firLengths, windowNames, 120, 21.0);
                         ((auto_fir_mainForm.OutputContent.Content as Frame).Content as OutputPage).XoverContent.Content = outXoverControl;
                     }
-                    // The same two writes as on the input side: 44 with 5 first, then 43.
+                    // The same two writes as on the input side: TYPE with 5 first, then EN.
                     userinfo.readAndWrite_Type = MyCommonFiles.MyModelClass.MyEnumClass.ReadAndWrite_Type.WRITE;
-                    userinfo.module_ID = 49;
-                    userinfo.data_ID = 44;
+                    userinfo.module_ID = (byte)MyEnumClass.Module_Type.FIR_PARAM_COEFS;
+                    userinfo.data_ID = (byte)MyEnumClass.FIR_Data_ID.TYPE;
 
                     DataCollection.GetInstance().handleFIRData.SendValue(userinfo, 5);
-                    userinfo.data_ID = 43;
+                    userinfo.data_ID = (byte)MyEnumClass.FIR_Data_ID.EN;
                     DataCollection.GetInstance().handleFIRData.SendValue(userinfo, true);
 
                     //修改UI更新值
