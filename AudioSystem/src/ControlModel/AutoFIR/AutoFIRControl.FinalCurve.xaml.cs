@@ -34,11 +34,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // The loop length comes from the final amplitude array. The design, import and
                 // phase arrays are indexed with the same count, so they must be at least this
                 // long.
-                int m = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data.Length;
 
                 // For example, a design point of 2.5 plus an imported point of -1.0 gives a final
                 // point of 1.5.
-                for (int i = 0; i < m; i++)
+                for (int i = 0; i < data_length; i++)
                 {
                     Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data[i] =
                         Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_design_data[i] +
@@ -46,7 +46,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 }
 
                 // Phase follows the same rule: designed phase plus imported phase.
-                for (int i = 0; i < m; i++)
+                for (int i = 0; i < data_length; i++)
                 {
                     Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_phase_autoFIR_data[i] =
                         Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_phase_design_data[i] +
@@ -64,16 +64,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                         FirAmpDrawBoardControl.picDate.lineWidth);
                 }
 
-                int m = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data.Length;
 
-                for (int i = 0; i < m; i++)
+                for (int i = 0; i < data_length; i++)
                 {
                     Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data[i] =
                         Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_design_data[i] +
                         Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_source_data[i];
                 }
 
-                for (int i = 0; i < m; i++)
+                for (int i = 0; i < data_length; i++)
                 {
                     Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_phase_autoFIR_data[i] =
                         Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_phase_design_data[i] +
@@ -105,9 +105,9 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                 // The loop count comes from autoFIR_target_data, so base_source_data,
                 // target_curve_data and import_source_data must be at least this long.
-                int m = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data.Length;
 
-                for (int i = 0; i < m; i++)
+                for (int i = 0; i < data_length; i++)
                 {
                     // The imported curve is rebuilt from base_source_data each time rather than
                     // shifted in place, so gains from earlier calls do not add up. For example,
@@ -134,9 +134,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                         FirAmpDrawBoardControl.picDate.lineWidth);
                 }
 
-                int m = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data.Length;
 
-                for (int i = 0; i < m; i++)
+                for (int i = 0; i < data_length; i++)
                 {
                     Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_source_data[i] =
                         Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].base_source_data[i] + gain;
@@ -353,12 +353,12 @@ namespace AudioSystem.ControlModel.AutoFIR
             }
             else
             {
-                // Output channels first read module 49, data 49 through the FIR data handler. A
-                // result of 0 sets the stored order to 256 and any other value sets it to 512.
-                // That order is then shown as nFirTaps further down.
-                user_State.module_ID = 49;
+                // Output channels first read the FIR order (FIR_PARAM_COEFS, ORDER) through the
+                // FIR data handler. A result of 0 sets the stored order to 256 and any other value
+                // sets it to 512. That order is then shown as nFirTaps further down.
+                user_State.module_ID = (byte)Module_Type.FIR_PARAM_COEFS;
                 user_State.readAndWrite_Type = ReadAndWrite_Type.READ;
-                user_State.data_ID = 49;
+                user_State.data_ID = (byte)FIR_Data_ID.ORDER;
 
                 // The module, read/write type and data IDs set just above route this read.
                 // channel_ID keeps the value taken from the system state.
