@@ -166,7 +166,7 @@ namespace AudioSystem.ControlModel.AutoEQ
                 float bw = DataTransform.QValueValueToScale(eqDrawBoardControl.eqValue[i].QValue) * 0.01f + 0.05f;
                 MyMethod.PEQ_Filter_Draw(temp_spec_data, eqDrawBoardControl.picDate.wholeFreq, lineWidth, 0,
                     (float)eqDrawBoardControl.eqValue[i].Freq, (float)eqDrawBoardControl.eqValue[i].Gain, bw,
-                    (float)eqDrawBoardControl.picDate.Hz);
+                    eqDrawBoardControl.picDate.Hz);
                 for (int x = 0; x < lineWidth; x++) design[x] += temp_spec_data[x];
             }
         }

@@ -244,7 +244,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     float bw = MyCommonFiles.MyMethods.DataTransform.QValueValueToScale(FirAmpDrawBoardControl.eqValue[i].QValue) * 0.01f + 0.05f;
                     // Every band is drawn with filter type 0.
                     int filterType = 0;
-                    MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, (float)FirAmpDrawBoardControl.picDate.Hz);
+                    MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, FirAmpDrawBoardControl.picDate.Hz);
                     //加和
                     for (int x = 0; x < Length; x++) Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data[x] += temp_spec_data[x];
                 }
@@ -263,7 +263,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 {
                     float bw = MyCommonFiles.MyMethods.DataTransform.QValueValueToScale(FirAmpDrawBoardControl.eqValue[i].QValue) * 0.01f + 0.05f;
                     int filterType = 0;
-                    MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, (float)FirAmpDrawBoardControl.picDate.Hz);
+                    MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, FirAmpDrawBoardControl.picDate.Hz);
                     //加和
                     for (int x = 0; x < Length; x++) Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data[x] += temp_spec_data[x];
                 }

@@ -78,14 +78,14 @@ namespace AudioSystem.ControlModel.AutoFIR
                 WithOrWithoutLowPass = false,
                 PicBoardHeight = 232,
                 PicBoardWidth = 750,
-                EqColor = System.Windows.Media.Color.FromRgb((byte)90, (byte)239, (byte)174),
+                EqColor = System.Windows.Media.Color.FromRgb(90, 239, 174),
                 picDate = { max_gain = 20, min_gain = -30 },
                 Draw_Gain_Max = 20,
                 Draw_Gain_Min = -30,
                 WithOrWithoutPhaseCurve = false,
                 EqShadowColor = Color.FromArgb(72, 90, 239, 174),
                 PhaseCurveState = false,
-                PhaseCurveColor = Color.FromRgb((byte)255, (byte)166, (byte)25)
+                PhaseCurveColor = Color.FromRgb(255, 166, 25)
             };
             AutoFirAmpSpecDrawBoard.Child = FirAmpDrawBoardControl;
             // A mouse-down on a band in the amplitude board is routed to the target EQ handler.
@@ -127,14 +127,14 @@ namespace AudioSystem.ControlModel.AutoFIR
                 WithOrWithoutLowPass = false,
                 PicBoardHeight = 232,
                 PicBoardWidth = 750,
-                EqColor = System.Windows.Media.Color.FromRgb((byte)90, (byte)239, (byte)174),
+                EqColor = System.Windows.Media.Color.FromRgb(90, 239, 174),
                 picDate = { max_gain = 20, min_gain = -30 },
                 Draw_Gain_Max = 20,
                 Draw_Gain_Min = -30,
                 WithOrWithoutPhaseCurve = false,
                 EqShadowColor = Color.FromArgb(72, 90, 239, 174),
                 PhaseCurveState=false,
-                PhaseCurveColor= Color.FromRgb((byte)255, (byte)166, (byte)25)
+                PhaseCurveColor= Color.FromRgb(255, 166, 25)
             };
             AutoFirPhaseDrawBoard.Child = FirPhaseDrawBoardControl;
             AutoFirViewModel = new AutoFIRViewModel();
@@ -155,27 +155,27 @@ namespace AudioSystem.ControlModel.AutoFIR
         }
 
         /// <summary>
-        /// Copies obj into the design target of whichever channel is current when called. The
+        /// Copies data into the design target of whichever channel is current when called. The
         /// channel ID is the array index. Nothing is written if the channel type is neither in nor
-        /// out. If obj is longer than design_target_data, the copy throws part-way through.
+        /// out. If data is longer than design_target_data, the copy throws part-way through.
         /// </summary>
-        private void SetDesignTargetDataEnvent(double[] obj)
+        private void SetDesignTargetDataEnvent(double[] data)
         {
             // The state is rebuilt from systemSate on every call, so the channel is read at copy
             // time, not at construction.
             User_State user_State = new User_State(DataCollection.GetInstance().systemSate);
             if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
-                for (int i = 0; i < obj.Length; i++)
+                for (int i = 0; i < data.Length; i++)
                 {
-                    StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data[i] = obj[i];
+                    StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data[i] = data[i];
                 }
             }
             else if (user_State.channel_Type == Channel_Type.CHANNEL_OUT)
             {
-                for (int i = 0; i < obj.Length; i++)
+                for (int i = 0; i < data.Length; i++)
                 {
-                    StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data[i] = obj[i];
+                    StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data[i] = data[i];
                 }
             }
         }
