@@ -149,35 +149,35 @@ namespace AudioSystem.ControlModel.Compressor
         /// <param name="sender"></param>
         private void NumericUpDownValueChangeEvent(Object sender)
         {
-            UserNumericUpDownControl Name = sender as UserNumericUpDownControl;
+            UserNumericUpDownControl numericUpDownControl = sender as UserNumericUpDownControl;
             // The control's Name must be a five-character prefix followed by the parameter name.
             // The remainder picks the case below and is also passed to ChangeKnobAction and
-            // SendValueAction. A sender that is not a UserNumericUpDownControl leaves Name null
+            // SendValueAction. A sender that is not a UserNumericUpDownControl leaves it null
             // and throws here.
-            string NameStr = Name.Name.Substring(5, Name.Name.Length - 5);
+            string NameStr = numericUpDownControl.Name.Substring(5, numericUpDownControl.Name.Length - 5);
             double data;
             switch (NameStr)
             {
                 case "Threshold":
-                    data = Name.CurrentValue;
+                    data = numericUpDownControl.CurrentValue;
                     data = Math.Round(data, 1);
 
                     // Threshold snaps to half steps. The value is rounded to one decimal, and the
                     // last digit of value×10 is read as text. For 12.3 that text is "123", so the
                     // digit is 3. The same applies to negatives: -12.3 gives "-123".
-                    string str = (data * 10).ToString().Substring((data * 10).ToString().Length - 1);
+                    string tenthsDigitText = (data * 10).ToString().Substring((data * 10).ToString().Length - 1);
 
-                    int num = Convert.ToInt32(str);
+                    int tenthsDigit = Convert.ToInt32(tenthsDigitText);
                     // A tenths digit of 1 to 5 becomes .5, so 12.3 becomes 12.5 and -12.3 becomes
                     // -12.5. A digit of 6 to 9 rounds to the whole number, so 12.7 becomes 13. A
                     // digit of 0 leaves the whole value unchanged.
-                    if (num <= 5 && num > 0)
+                    if (tenthsDigit <= 5 && tenthsDigit > 0)
                     {
-                        string str2 = (data * 10).ToString().Substring(0, (data * 10).ToString().Length - 1);
-                        str2 += "5";
-                        data = Convert.ToDouble(str2) / 10;
+                        string halfStepText = (data * 10).ToString().Substring(0, (data * 10).ToString().Length - 1);
+                        halfStepText += "5";
+                        data = Convert.ToDouble(halfStepText) / 10;
                     }
-                    else if (num > 5)
+                    else if (tenthsDigit > 5)
                     {
                         data = Math.Round(data, 0);
                     }
@@ -194,67 +194,67 @@ namespace AudioSystem.ControlModel.Compressor
                 case "Ratio":
                     NumericRatioValueChange.CanExecuteFunc = o => { return false; };
                     // Ratio keeps as many decimals as the spin box shows.
-                    CompressorDataModel.RatioValue = Math.Round(Name.CurrentValue, Name.DecimalPlaces);
+                    CompressorDataModel.RatioValue = Math.Round(numericUpDownControl.CurrentValue, numericUpDownControl.DecimalPlaces);
                     NumericRatioValueChange.CanExecuteFunc = o => { return true; };
                     ChangeLimiterPicAction?.Invoke();
                     break;
                 case "StartTime":
-                    // TempDegits holds the previous start time. It stays 0 on the first change,
+                    // oldValue holds the previous start time. It stays 0 on the first change,
                     // when OldText is still empty and only gets recorded.
-                    double TempDegits = 0;
-                    if(Name.OldText == "")
+                    double oldValue = 0;
+                    if(numericUpDownControl.OldText == "")
                     {
-                        Name.OldText = Name.CurrentValue.ToString();
+                        numericUpDownControl.OldText = numericUpDownControl.CurrentValue.ToString();
                     }
                     else
                     {
-                        TempDegits = double.Parse(Name.OldText);
+                        oldValue = double.Parse(numericUpDownControl.OldText);
                     }
                     // At exactly 1 the step size changes. Stepping up from 1 switches to whole
                     // numbers and goes to 2. Stepping down switches to one decimal and goes to
                     // 0.9.
-                    if(TempDegits == 1)
+                    if(oldValue == 1)
                     {
-                        if (Name.CurrentValue > TempDegits)
+                        if (numericUpDownControl.CurrentValue > oldValue)
                         {
-                            Name.DecimalPlaces = 0;
+                            numericUpDownControl.DecimalPlaces = 0;
                             NumericStartTimeValueChange.CanExecuteFunc = o => { return false; };
-                            Name.CurrentValue = TempDegits + 1;
+                            numericUpDownControl.CurrentValue = oldValue + 1;
                             NumericStartTimeValueChange.CanExecuteFunc = o => { return true; };
                         }
-                        else if (Name.CurrentValue < TempDegits)
+                        else if (numericUpDownControl.CurrentValue < oldValue)
                         {
-                            Name.DecimalPlaces = 1;
+                            numericUpDownControl.DecimalPlaces = 1;
                             NumericStartTimeValueChange.CanExecuteFunc = o => { return false; };
-                            Name.CurrentValue = TempDegits - 0.1;
+                            numericUpDownControl.CurrentValue = oldValue - 0.1;
                             NumericStartTimeValueChange.CanExecuteFunc = o => { return true; };
                         }
                     }
-                    double dataTemp = 0;
+                    double startTimeValue = 0;
                     // Start time below 1 is kept to tenths. From 1 upwards it is kept to whole
                     // numbers, so 0.46 becomes 0.5 and 3.6 becomes 4.
-                    if (Name.CurrentValue < 1)
+                    if (numericUpDownControl.CurrentValue < 1)
                     {
-                        dataTemp = Math.Round(Name.CurrentValue, 1);
+                        startTimeValue = Math.Round(numericUpDownControl.CurrentValue, 1);
                         // A rounded value of 0.3 while the model still holds 1 is treated as a
                         // step down from 1. The spin box is set back to tenths with a 0.1
                         // increment, and the value becomes 0.9.
-                        if(dataTemp == 0.3 && CompressorDataModel.StartTimeValue == 1)
+                        if(startTimeValue == 0.3 && CompressorDataModel.StartTimeValue == 1)
                         {
                             NumericStartTimeValueChange.CanExecuteFunc = o => { return false; };
-                            Name.DecimalPlaces = 1;
-                            Name.Increment = 0.1;
+                            numericUpDownControl.DecimalPlaces = 1;
+                            numericUpDownControl.Increment = 0.1;
                             NumericStartTimeValueChange.CanExecuteFunc = o => { return true; };
-                            dataTemp = 0.9;
+                            startTimeValue = 0.9;
                         }
                     }
-                    else if (Name.CurrentValue >= 1)
+                    else if (numericUpDownControl.CurrentValue >= 1)
                     {
-                        dataTemp = Math.Round(Name.CurrentValue, 0);
+                        startTimeValue = Math.Round(numericUpDownControl.CurrentValue, 0);
                     }
                     
                     NumericStartTimeValueChange.CanExecuteFunc = o => { return false; };
-                    CompressorDataModel.StartTimeValue = dataTemp;
+                    CompressorDataModel.StartTimeValue = startTimeValue;
                     NumericStartTimeValueChange.CanExecuteFunc = o => { return true; };
                     ChangeNumericUpDownAction?.Invoke();
                     break;
@@ -262,7 +262,7 @@ namespace AudioSystem.ControlModel.Compressor
                     NumericReleaseTimeValueChange.CanExecuteFunc = o => { return false; };
                     // Release time from the spin box keeps the spin box's decimal places. The knob
                     // handlers round it to a whole number instead.
-                    CompressorDataModel.ReleaseTimeValue = Math.Round(Name.CurrentValue, Name.DecimalPlaces);
+                    CompressorDataModel.ReleaseTimeValue = Math.Round(numericUpDownControl.CurrentValue, numericUpDownControl.DecimalPlaces);
                     NumericReleaseTimeValueChange.CanExecuteFunc = o => { return true; };
                     break;
                 default:
@@ -280,10 +280,10 @@ namespace AudioSystem.ControlModel.Compressor
         /// <param name="sender"></param>
         private void KnobValueChangeEvent(Object sender)
         {
-            KnobControl Name = sender as KnobControl;
+            KnobControl knobControl = sender as KnobControl;
             // Knob names must be a four-character prefix followed by the parameter name. A sender
             // that is not a KnobControl throws here.
-            string NameStr = Name.Name.Substring(4, Name.Name.Length - 4);
+            string NameStr = knobControl.Name.Substring(4, knobControl.Name.Length - 4);
             double data;
             switch (NameStr)
             {
@@ -291,19 +291,19 @@ namespace AudioSystem.ControlModel.Compressor
                     // The knob angle is mapped linearly from the knob's angle range onto the
                     // model's threshold range. The same half-step snapping as in the spin box
                     // handler is then applied.
-                    data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold);
+                    data = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold);
                     data = Math.Round(data, 1);
 
-                    string str = (data * 10).ToString().Substring((data * 10).ToString().Length - 1);
+                    string tenthsDigitText = (data * 10).ToString().Substring((data * 10).ToString().Length - 1);
 
-                    int num = Convert.ToInt32(str);
-                    if (num <= 5 && num > 0)
+                    int tenthsDigit = Convert.ToInt32(tenthsDigitText);
+                    if (tenthsDigit <= 5 && tenthsDigit > 0)
                     {
-                        string str2 = (data * 10).ToString().Substring(0, (data * 10).ToString().Length - 1);
-                        str2 += "5";
-                        data = Convert.ToDouble(str2) / 10;
+                        string halfStepText = (data * 10).ToString().Substring(0, (data * 10).ToString().Length - 1);
+                        halfStepText += "5";
+                        data = Convert.ToDouble(halfStepText) / 10;
                     }
-                    else if (num > 5)
+                    else if (tenthsDigit > 5)
                     {
                         data = Math.Round(data, 0);
                     }
@@ -311,7 +311,7 @@ namespace AudioSystem.ControlModel.Compressor
                     // The snapped value is turned back into an angle, so the knob jumps to the
                     // allowed step. Its own change command is blocked meanwhile, so this write
                     // does not re-enter this handler.
-                    Name.CurrentAngle = MyMethod.ConversionBetweenAngleAndValue(data, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold, Name.MaxAngle, Name.MinAngle);
+                    knobControl.CurrentAngle = MyMethod.ConversionBetweenAngleAndValue(data, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold, knobControl.MaxAngle, knobControl.MinAngle);
                     KnobThresholdValueChange.CanExecuteFunc = o => { return true; };
 
                     NumericThresholdValueChange.CanExecuteFunc = o => { return false; };
@@ -320,7 +320,7 @@ namespace AudioSystem.ControlModel.Compressor
                     ChangeLimiterPicAction?.Invoke();
                     break;
                 case "Ratio":
-                    data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxRatio, CompressorDataModel.MinRatio);
+                    data = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxRatio, CompressorDataModel.MinRatio);
                     data = Math.Round(data, 1);
                     NumericRatioValueChange.CanExecuteFunc = o => { return false; };
                     CompressorDataModel.RatioValue = data;
@@ -330,7 +330,7 @@ namespace AudioSystem.ControlModel.Compressor
                 case "StartTime":
                     // Start time uses the same split as the spin box: tenths below 1, whole
                     // numbers from 1 up.
-                    data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxStartTime, CompressorDataModel.MinStartTime);
+                    data = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxStartTime, CompressorDataModel.MinStartTime);
                     if (data < 1)
                     {
                         data = Math.Round(data, 1);
@@ -346,9 +346,9 @@ namespace AudioSystem.ControlModel.Compressor
                     break;
                 case "ReleaseTime":
                     // Release time from the knob is always whole numbers.
-                    double Data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxReleaseTime, CompressorDataModel.MinReleaseTime);
+                    double releaseTimeValue = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxReleaseTime, CompressorDataModel.MinReleaseTime);
                     NumericReleaseTimeValueChange.CanExecuteFunc = o => { return false; };
-                    CompressorDataModel.ReleaseTimeValue = Math.Round(Data, 0);
+                    CompressorDataModel.ReleaseTimeValue = Math.Round(releaseTimeValue, 0);
                     NumericReleaseTimeValueChange.CanExecuteFunc = o => { return true; };
                     break;
                 default:
@@ -364,31 +364,31 @@ namespace AudioSystem.ControlModel.Compressor
         /// <param name="sender"></param>
         private void KnobMouseUpEvent(Object sender)
         {
-            KnobControl Name = sender as KnobControl;
-            string NameStr = Name.Name.Substring(4, Name.Name.Length - 4);
+            KnobControl knobControl = sender as KnobControl;
+            string NameStr = knobControl.Name.Substring(4, knobControl.Name.Length - 4);
             double data;
             switch (NameStr)
             {
                 case "Threshold":
-                    data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold);
+                    data = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold);
                     data = Math.Round(data, 1);
 
-                    string str = (data * 10).ToString().Substring((data * 10).ToString().Length - 1);
+                    string tenthsDigitText = (data * 10).ToString().Substring((data * 10).ToString().Length - 1);
 
-                    int num = Convert.ToInt32(str);
-                    if (num <= 5 && num > 0)
+                    int tenthsDigit = Convert.ToInt32(tenthsDigitText);
+                    if (tenthsDigit <= 5 && tenthsDigit > 0)
                     {
-                        string str2 = (data * 10).ToString().Substring(0, (data * 10).ToString().Length - 1);
-                        str2 += "5";
-                        data = Convert.ToDouble(str2) / 10;
+                        string halfStepText = (data * 10).ToString().Substring(0, (data * 10).ToString().Length - 1);
+                        halfStepText += "5";
+                        data = Convert.ToDouble(halfStepText) / 10;
                     }
-                    else if(num > 5)
+                    else if(tenthsDigit > 5)
                     {
                         data = Math.Round(data, 0);
                     }
                     KnobThresholdValueChange.CanExecuteFunc = o => { return false; };
                     // This writes the snapped angle back when the knob is let go.
-                    Name.CurrentAngle = MyMethod.ConversionBetweenAngleAndValue(data, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold, Name.MaxAngle, Name.MinAngle);
+                    knobControl.CurrentAngle = MyMethod.ConversionBetweenAngleAndValue(data, CompressorDataModel.MaxThreshold, CompressorDataModel.MinThreshold, knobControl.MaxAngle, knobControl.MinAngle);
                     KnobThresholdValueChange.CanExecuteFunc = o => { return true; };
 
                     NumericThresholdValueChange.CanExecuteFunc = o => { return false; };
@@ -397,7 +397,7 @@ namespace AudioSystem.ControlModel.Compressor
                     ChangeLimiterPicAction?.Invoke();
                     break;
                 case "Ratio":
-                    data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxRatio, CompressorDataModel.MinRatio);
+                    data = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxRatio, CompressorDataModel.MinRatio);
                     data = Math.Round(data, 1);
                     NumericRatioValueChange.CanExecuteFunc = o => { return false; };
                     CompressorDataModel.RatioValue = data;
@@ -405,7 +405,7 @@ namespace AudioSystem.ControlModel.Compressor
                     ChangeLimiterPicAction?.Invoke();
                     break;
                 case "StartTime":
-                    data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxStartTime, CompressorDataModel.MinStartTime);
+                    data = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxStartTime, CompressorDataModel.MinStartTime);
                     if(data < 1)
                     {
                         data = Math.Round(data, 1);
@@ -420,9 +420,9 @@ namespace AudioSystem.ControlModel.Compressor
                     ChangeNumericUpDownAction?.Invoke();
                     break;
                 case "ReleaseTime":
-                    double Data = MyMethod.ConversionBetweenAngleAndValue(Name.CurrentAngle, Name.MaxAngle, Name.MinAngle, CompressorDataModel.MaxReleaseTime, CompressorDataModel.MinReleaseTime);
+                    double releaseTimeValue = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, CompressorDataModel.MaxReleaseTime, CompressorDataModel.MinReleaseTime);
                     NumericReleaseTimeValueChange.CanExecuteFunc = o => { return false; };
-                    CompressorDataModel.ReleaseTimeValue = Math.Round(Data, 0);
+                    CompressorDataModel.ReleaseTimeValue = Math.Round(releaseTimeValue, 0);
                     NumericReleaseTimeValueChange.CanExecuteFunc = o => { return true; };
                     break;
                 default:

@@ -115,20 +115,20 @@ namespace AudioSystem.ControlModel.Expander
           // 保留一位小数
           thresholdValue = Math.Round(thresholdValue, 1);
           // 逢5进位实现，获取小数点后第二位
-          string secondDecimalDigitOld = (thresholdValue * 10).ToString().Substring((thresholdValue * 10).ToString().Length - 1);
-          int secondDecimalDigit = Convert.ToInt32(secondDecimalDigitOld);
+          string tenthsDigitText = (thresholdValue * 10).ToString().Substring((thresholdValue * 10).ToString().Length - 1);
+          int tenthsDigit = Convert.ToInt32(tenthsDigitText);
           // Digits 1 to 5 snap the tenth to .5 and digits 6 to 9 round to the whole number, so the
           // threshold only ever lands on whole or half steps. Example: -12.3 becomes -12.5 and
           // -12.7 becomes -13. A zero digit leaves the value as it is.
-          if (secondDecimalDigit > 0 && secondDecimalDigit <= 5)
+          if (tenthsDigit > 0 && tenthsDigit <= 5)
           {
             // The value times ten is rebuilt as text with its last digit replaced by 5, then
             // divided by ten again. Example: "-123" becomes "-125", which gives -12.5.
-            string newthresholdValue = (thresholdValue * 10).ToString().Substring(0, (thresholdValue * 10).ToString().Length - 1);
-            newthresholdValue += "5";
-            thresholdValue = Convert.ToDouble(newthresholdValue) / 10;
+            string halfStepText = (thresholdValue * 10).ToString().Substring(0, (thresholdValue * 10).ToString().Length - 1);
+            halfStepText += "5";
+            thresholdValue = Convert.ToDouble(halfStepText) / 10;
           }
-          else if (secondDecimalDigit > 5)
+          else if (tenthsDigit > 5)
           {
             thresholdValue = Math.Round(thresholdValue, 0);
           }
@@ -244,15 +244,15 @@ namespace AudioSystem.ControlModel.Expander
           // 保留一位小数
           targetValue = Math.Round(targetValue, 1);
           // 逢5进位实现，获取小数点后第二位
-          string secondDecimalDigitOld = (targetValue * 10).ToString().Substring((targetValue * 10).ToString().Length - 1);
-          int secondDecimalDigit = Convert.ToInt32(secondDecimalDigitOld);
-          if (secondDecimalDigit > 0 && secondDecimalDigit <= 5)
+          string tenthsDigitText = (targetValue * 10).ToString().Substring((targetValue * 10).ToString().Length - 1);
+          int tenthsDigit = Convert.ToInt32(tenthsDigitText);
+          if (tenthsDigit > 0 && tenthsDigit <= 5)
           {
-            string newthresholdValue = (targetValue * 10).ToString().Substring(0, (targetValue * 10).ToString().Length - 1);
-            newthresholdValue += "5";
-            targetValue = Convert.ToDouble(newthresholdValue) / 10;
+            string halfStepText = (targetValue * 10).ToString().Substring(0, (targetValue * 10).ToString().Length - 1);
+            halfStepText += "5";
+            targetValue = Convert.ToDouble(halfStepText) / 10;
           }
-          else if (secondDecimalDigit > 5)
+          else if (tenthsDigit > 5)
           {
             targetValue = Math.Round(targetValue, 0);
           }
@@ -306,11 +306,10 @@ namespace AudioSystem.ControlModel.Expander
           ChangeNumericUpDownAction?.Invoke();
           break;
         case "ReleaseTime":
-          // Despite its name, this variable holds the release time worked out from the angle, and
-          // the release time is rounded to whole units.
-          double currultAngle = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, ExpanderDataModel.MaxReleaseTime, ExpanderDataModel.MinReleaseTime);
+          // The release time worked out from the angle is rounded to whole units.
+          double releaseTimeValue = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, ExpanderDataModel.MaxReleaseTime, ExpanderDataModel.MinReleaseTime);
           NumericReleaseTimeValueChange.CanExecuteFunc = o => false;
-          ExpanderDataModel.ReleaseTimeValue = Math.Round(currultAngle, 0);
+          ExpanderDataModel.ReleaseTimeValue = Math.Round(releaseTimeValue, 0);
           NumericReleaseTimeValueChange.CanExecuteFunc = o => true;
           break;
         default:
@@ -339,15 +338,15 @@ namespace AudioSystem.ControlModel.Expander
           // 保留一位小数
           targetValue = Math.Round(targetValue, 1);
           // 逢5进位实现，获取小数点后第二位
-          string secondDecimalDigitOld = (targetValue * 10).ToString().Substring((targetValue * 10).ToString().Length - 1);
-          int secondDecimalDigit = Convert.ToInt32(secondDecimalDigitOld);
-          if (secondDecimalDigit > 0 && secondDecimalDigit <= 5)
+          string tenthsDigitText = (targetValue * 10).ToString().Substring((targetValue * 10).ToString().Length - 1);
+          int tenthsDigit = Convert.ToInt32(tenthsDigitText);
+          if (tenthsDigit > 0 && tenthsDigit <= 5)
           {
-            string newthresholdValue = (targetValue * 10).ToString().Substring(0, (targetValue * 10).ToString().Length - 1);
-            newthresholdValue += "5";
-            targetValue = Convert.ToDouble(newthresholdValue) / 10;
+            string halfStepText = (targetValue * 10).ToString().Substring(0, (targetValue * 10).ToString().Length - 1);
+            halfStepText += "5";
+            targetValue = Convert.ToDouble(halfStepText) / 10;
           }
-          else if (secondDecimalDigit > 5)
+          else if (tenthsDigit > 5)
           {
             targetValue = Math.Round(targetValue, 0);
           }
@@ -400,9 +399,9 @@ namespace AudioSystem.ControlModel.Expander
           break;
         case "ReleaseTime":
           // 获取输出值
-          double currultAngle = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, ExpanderDataModel.MaxReleaseTime, ExpanderDataModel.MinReleaseTime);
+          double releaseTimeValue = MyMethod.ConversionBetweenAngleAndValue(knobControl.CurrentAngle, knobControl.MaxAngle, knobControl.MinAngle, ExpanderDataModel.MaxReleaseTime, ExpanderDataModel.MinReleaseTime);
           NumericReleaseTimeValueChange.CanExecuteFunc = o => false;
-          ExpanderDataModel.ReleaseTimeValue = Math.Round(currultAngle, 0);
+          ExpanderDataModel.ReleaseTimeValue = Math.Round(releaseTimeValue, 0);
           NumericReleaseTimeValueChange.CanExecuteFunc = o => true;
           break;
         default:

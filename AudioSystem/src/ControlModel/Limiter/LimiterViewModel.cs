@@ -160,25 +160,25 @@ namespace AudioSystem.ControlModel.Limiter
                     myThresholdValue = Math.Round(myThresholdValue, 1);
 
                     ///取得要的小數後第一位
-                    string myValueTemp =
+                    string tenthsDigitText =
                         (myThresholdValue * 10).ToString().Substring((myThresholdValue * 10).ToString().Length - 1);
 
-                    int myLastDecimalNumber = Convert.ToInt32(myValueTemp);
+                    int tenthsDigit = Convert.ToInt32(tenthsDigitText);
 
                     ///無條件進位
-                    if (myLastDecimalNumber <= 5 && myLastDecimalNumber > 0)
+                    if (tenthsDigit <= 5 && tenthsDigit > 0)
                     {
                         ///先移除舊的數值 再轉換回去
-                        string myTempValue =
+                        string halfStepText =
                             (myThresholdValue * 10).ToString()
                                 .Substring(0, (myThresholdValue * 10).ToString().Length - 1);
 
                         ///進位到十分位
-                        myTempValue += "5";
+                        halfStepText += "5";
 
-                        myThresholdValue = Convert.ToDouble(myTempValue) / 10;
+                        myThresholdValue = Convert.ToDouble(halfStepText) / 10;
                     }
-                    else if (myLastDecimalNumber > 5)
+                    else if (tenthsDigit > 5)
                     {
                         myThresholdValue = Math.Round(myThresholdValue, 0);
                     }
@@ -198,11 +198,11 @@ namespace AudioSystem.ControlModel.Limiter
 
                     break;
                 case "StartTime":
-                    double myStartTimetemp = 0;
+                    double oldValue = 0;
                     ///判斷是否為第一次(舊的值)
                     if (myControl.OldText != "")
                     {
-                        myStartTimetemp = double.Parse(myControl.OldText);
+                        oldValue = double.Parse(myControl.OldText);
                     }
                     else
                     {
@@ -210,22 +210,22 @@ namespace AudioSystem.ControlModel.Limiter
                     }
 
                     ///判斷數值控制項值在改變時 要跳小數點兩位數
-                    if (myStartTimetemp == 1)
+                    if (oldValue == 1)
                     {
                         ///判斷加減狀態
-                        if (myControl.CurrentValue > myStartTimetemp)
+                        if (myControl.CurrentValue > oldValue)
                         {
                             myControl.DecimalPlaces = 0;
                             NumericStartTimeValueChange.CanExecuteFunc = o => false;
-                            myControl.CurrentValue = myStartTimetemp + 1;
+                            myControl.CurrentValue = oldValue + 1;
                             NumericStartTimeValueChange.CanExecuteFunc = o => true;
                         }
-                        else if (myControl.CurrentValue < myStartTimetemp)
+                        else if (myControl.CurrentValue < oldValue)
                         {
                             myControl.DecimalPlaces = 1;
                             NumericStartTimeValueChange.CanExecuteFunc = o => false;
 
-                            myControl.CurrentValue = myStartTimetemp - 0.1;
+                            myControl.CurrentValue = oldValue - 0.1;
                             NumericStartTimeValueChange.CanExecuteFunc = o => true;
                         }
                     }
@@ -313,25 +313,25 @@ namespace AudioSystem.ControlModel.Limiter
                     myThresholdValue = Math.Round(myThresholdValue, 1);
 
                     ///取得要的小數後第一位
-                    string myValueTemp =
+                    string tenthsDigitText =
                         (myThresholdValue * 10).ToString().Substring((myThresholdValue * 10).ToString().Length - 1);
 
-                    int myLastDecimalNumber = Convert.ToInt32(myValueTemp);
+                    int tenthsDigit = Convert.ToInt32(tenthsDigitText);
 
                     ///無條件進位
-                    if (myLastDecimalNumber <= 5 && myLastDecimalNumber > 0)
+                    if (tenthsDigit <= 5 && tenthsDigit > 0)
                     {
                         ///先移除舊的數值 再轉換回去
-                        string myTempValue =
+                        string halfStepText =
                             (myThresholdValue * 10).ToString()
                                 .Substring(0, (myThresholdValue * 10).ToString().Length - 1);
 
                         ///進位到十分位
-                        myTempValue += "5";
+                        halfStepText += "5";
 
-                        myThresholdValue = Convert.ToDouble(myTempValue) / 10;
+                        myThresholdValue = Convert.ToDouble(halfStepText) / 10;
                     }
-                    else if (myLastDecimalNumber > 5)
+                    else if (tenthsDigit > 5)
                     {
                         myThresholdValue = Math.Round(myThresholdValue, 0);
                     }
@@ -420,25 +420,25 @@ namespace AudioSystem.ControlModel.Limiter
                     myThresholdValue = Math.Round(myThresholdValue, 1);
 
                     ///取得要的小數後第一位
-                    string myValueTemp =
+                    string tenthsDigitText =
                         (myThresholdValue * 10).ToString().Substring((myThresholdValue * 10).ToString().Length - 1);
 
-                    int myLastDecimalNumber = Convert.ToInt32(myValueTemp);
+                    int tenthsDigit = Convert.ToInt32(tenthsDigitText);
 
                     ///無條件進位
-                    if (myLastDecimalNumber <= 5 && myLastDecimalNumber > 0)
+                    if (tenthsDigit <= 5 && tenthsDigit > 0)
                     {
                         ///先移除舊的數值 再轉換回去
-                        string myTempValue =
+                        string halfStepText =
                             (myThresholdValue * 10).ToString()
                                 .Substring(0, (myThresholdValue * 10).ToString().Length - 1);
 
                         ///進位到十分位
-                        myTempValue += "5";
+                        halfStepText += "5";
 
-                        myThresholdValue = Convert.ToDouble(myTempValue) / 10;
+                        myThresholdValue = Convert.ToDouble(halfStepText) / 10;
                     }
-                    else if (myLastDecimalNumber > 5)
+                    else if (tenthsDigit > 5)
                     {
                         myThresholdValue = Math.Round(myThresholdValue, 0);
                     }
