@@ -132,21 +132,21 @@ namespace AudioSystem.ControlModel.Delayed
         /// </summary>
         public void ChangeDelayValue(double delayScaleValue)
         {
-            double maxValue = 50;
+            double threshold = 50;
             // Threshold for coarse precision is 50, or 10 when Project_Version is 6. At or above
             // it, milliseconds round to whole numbers (62.4 gives 62); below it, to two decimals
             // (7.2561 gives 7.26).
-            if (DataCollection.Project_Version == 6)
+            if (DataCollection.Project_Version == (int)DataCollection.Project_VersionEnum.Project_E713)
             {
-                maxValue = 10;
+                threshold = 10;
             }
             double delayValueMs = delayedViewModel.DelayedDataModel.ScaleValueToDisplayValue_Ms(delayScaleValue);
             double valueMs = 0;
-            if (delayValueMs >= maxValue)
+            if (delayValueMs >= threshold)
             {
                 valueMs = Math.Round(delayValueMs, 0);
             }
-            else if (delayValueMs < maxValue)
+            else if (delayValueMs < threshold)
             {
                 valueMs = Math.Round(delayValueMs, 2);
             }
@@ -198,19 +198,19 @@ namespace AudioSystem.ControlModel.Delayed
         /// </summary> 
         public void ChangeNumericUpDown()
         {
-            double maxValue = 50;
-            if (DataCollection.Project_Version == 6)
+            double threshold = 50;
+            if (DataCollection.Project_Version == (int)DataCollection.Project_VersionEnum.Project_E713)
             {
-                maxValue = 10;
+                threshold = 10;
             }
             //renew ms
-            if (delayedViewModel.DelayedDataModel.DelayValueMs < maxValue)
+            if (delayedViewModel.DelayedDataModel.DelayValueMs < threshold)
             {
                 this.numDelayedMs.Increment = 0.01;
                 this.numDelayedMs.DecimalPlaces = 2;
 
             }
-            else if (delayedViewModel.DelayedDataModel.DelayValueMs >= maxValue)
+            else if (delayedViewModel.DelayedDataModel.DelayValueMs >= threshold)
             {
                 this.numDelayedMs.Increment = 1;
                 this.numDelayedMs.DecimalPlaces = 0;
@@ -223,7 +223,7 @@ namespace AudioSystem.ControlModel.Delayed
             delayedViewModel.MsValueChange.CanExecuteFunc = o => true;
 
             //renew m
-            if (delayedViewModel.DelayedDataModel.DelayValueM < maxValue)
+            if (delayedViewModel.DelayedDataModel.DelayValueM < threshold)
             {
                 this.numDelayedM.Increment = 0.01;
                 this.numDelayedM.DecimalPlaces = 2;
@@ -236,7 +236,7 @@ namespace AudioSystem.ControlModel.Delayed
             }
 
             //renew ft
-            if (delayedViewModel.DelayedDataModel.DelayValueFt < maxValue)
+            if (delayedViewModel.DelayedDataModel.DelayValueFt < threshold)
             {
                 this.numDelayedFt.Increment = 0.01;
                 this.numDelayedFt.DecimalPlaces = 2;

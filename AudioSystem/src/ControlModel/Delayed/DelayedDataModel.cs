@@ -228,26 +228,26 @@ namespace AudioSystem.ControlModel.Delayed
         {
             double value = 0;
 
-            if (AudioSystem.Data.DataCollection.Project_Version == 6)
+            if (AudioSystem.Data.DataCollection.Project_Version == (int)AudioSystem.Data.DataCollection.Project_VersionEnum.Project_E713)
             {
                 if (scaleValue <= 999)
                 {
-                    value = (double)scaleValue / 100;
+                    value = scaleValue / 100;
                 }
                 else if (scaleValue > 999)
                 {
-                    value = (double)scaleValue - 990;
+                    value = scaleValue - 990;
                 }
             }
             else
             {
                 if (scaleValue <= 4999)
                 {
-                    value = (double)scaleValue / 100;
+                    value = scaleValue / 100;
                 }
                 else if (scaleValue > 4999)
                 {
-                    value = (double)scaleValue - 4950;
+                    value = scaleValue - 4950;
                 }
             }
 
@@ -262,7 +262,7 @@ namespace AudioSystem.ControlModel.Delayed
         {
             double value = 0;
 
-            if (AudioSystem.Data.DataCollection.Project_Version == 6)
+            if (AudioSystem.Data.DataCollection.Project_Version == (int)AudioSystem.Data.DataCollection.Project_VersionEnum.Project_E713)
             {
                 // Uses "< 10", while the reverse mapping uses "<= 999". Both put 9.99 ms at step
                 // 999 and 10 ms at step 1000.
@@ -294,33 +294,25 @@ namespace AudioSystem.ControlModel.Delayed
 
         public double DisplayValueMsToM(double displayValue_Ms)
         {
-            double value = 0;
             // ms to metres: 10 ms at 343.65 m/s gives 3.4365 m.
-            value = displayValue_Ms / 1000 * SoundSpeed;
-            return value;
+            return displayValue_Ms / 1000 * SoundSpeed;
         }
         public double DisplayValueMToMS(double displayValue_M)
         {
-            double value = 0;
             // A SoundSpeed of zero gives infinity here.
-            value = (displayValue_M / SoundSpeed) * 1000;
-            return value;
+            return (displayValue_M / SoundSpeed) * 1000;
         }
 
 
         public double DisplayValueMsToFt(double displayValue_Ms)
         {
-            double value = 0;
             // The factor converts metres to feet. 10 ms gives about 11.27 ft.
-            value = displayValue_Ms / 1000 * SoundSpeed * 3.28083989501;
-            return value;
+            return displayValue_Ms / 1000 * SoundSpeed * 3.28083989501;
         }
         public double DisplayValueFtToMS(double displayValue_Ft)
         {
-            double value = 0;
             // 0.3048 is metres per foot, the inverse of the factor used in DisplayValueMsToFt.
-            value = displayValue_Ft * 0.3048 / SoundSpeed * 1000;
-            return value;
+            return displayValue_Ft * 0.3048 / SoundSpeed * 1000;
         }
 
 

@@ -89,7 +89,7 @@ namespace AudioSystem.ControlModel.Delayed
             // Display threshold in ms where precision changes from two decimals to whole numbers.
             // It must match the step mapping's breakpoints.
             double threshold = 50;
-            if (DataCollection.Project_Version == 6)
+            if (DataCollection.Project_Version == (int)DataCollection.Project_VersionEnum.Project_E713)
                 threshold = 10;
 
             // When no earlier text exists, the old value counts as 0 and the current text is saved
