@@ -77,15 +77,15 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                 fileText.Text = fileName;
                
                 // The whole file is read with a single Read into a 10 MB buffer. The header and
-                // payload sizes below depend on i, the number of bytes actually read.
+                // payload sizes below depend on bytesRead, the number of bytes actually read.
                 byte[]  buf = new byte[10 * 1024 * 1024];
-                int i = 0;
+                int bytesRead = 0;
                 using (FileStream fsSource = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read))
                 {
-                    i = fsSource.Read(buf, 0, buf.Length);
+                    bytesRead = fsSource.Read(buf, 0, buf.Length);
                 }
                 string bufStr = "";
-                if (i > 0)
+                if (bytesRead > 0)
                 {
                     // File layout: byte 0 holds the header length N, bytes 1..N hold an ASCII
                     // header, and the payload follows. Example: if buf[0] is 11 and the header is
@@ -94,22 +94,22 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                     {
                         byte[] typeBuf = new byte[buf[0]];
                         Array.Copy(buf, 1, typeBuf, 0, buf[0]);
-                        string tipType = System.Text.Encoding.ASCII.GetString(typeBuf);
+                        string header = System.Text.Encoding.ASCII.GetString(typeBuf);
 
                         // A header shorter than 10 characters clears both the type and the model.
                         // The model check below then rejects the file unless the encrypted-MCU
                         // branch matches.
-                        if (tipType.Length < 10)
+                        if (header.Length < 10)
                         {
                             strFileType = "";
                             bufStr = "";
                         }
                         else
                         {
-                            strFileType = tipType.Substring(tipType.Length - 3, 3);//最后３位是升级类型（mcu/dsp）
+                            strFileType = header.Substring(header.Length - 3, 3);//最后３位是升级类型（mcu/dsp）
                             // Length minus 4 drops the type and the one character before it. For
                             // an 11-character header this keeps the first 7 characters.
-                            bufStr = tipType.Substring(0, (tipType.Length - 4));//剔除固件类型
+                            bufStr = header.Substring(0, (header.Length - 4));//剔除固件类型
                         }
                     }
                     else
@@ -118,31 +118,31 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         bufStr = "";
                     }
                 }
-                string str = "";
+                string modelName = "";
                 // Maps the project version to the model name that the header must match, ignoring
-                // case. A version outside 0..10 leaves str empty.
-                if (DataCollection.Project_Version == 0)
-                    str = "DA0408A";
-                else if (DataCollection.Project_Version == 1)
-                    str = "DA0408";
-                else if (DataCollection.Project_Version == 2)
-                    str = "DA0206";
-                else if (DataCollection.Project_Version == 3)
-                    str = "DA0408F";
-                else if (DataCollection.Project_Version == 4)
-                    str = "DA0206F";
-                else if (DataCollection.Project_Version == 5)
-                    str = "DA0408B";
-                else if (DataCollection.Project_Version == 6)
-                    str = "DA0408C";
-                else if (DataCollection.Project_Version == 7)
-                    str = "DA0408X";
-                else if (DataCollection.Project_Version == 8)
-                    str = "DA0404M";
-                else if (DataCollection.Project_Version == 9)
-                    str = "DA0408M";
-                else if (DataCollection.Project_Version == 10)
-                    str = "DA0408N";
+                // case. A version outside 0..10 leaves modelName empty.
+                if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)
+                    modelName = "DA0408A";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408)
+                    modelName = "DA0408";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206)
+                    modelName = "DA0206";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408F)
+                    modelName = "DA0408F";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206F)
+                    modelName = "DA0206F";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B)
+                    modelName = "DA0408B";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408C)
+                    modelName = "DA0408C";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408X)
+                    modelName = "DA0408X";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
+                    modelName = "DA0404M";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
+                    modelName = "DA0408M";
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
+                    modelName = "DA0408N";
                 
                 string strFileMCU = "*x5x_i7...";  
                 string strFileIny = bufStr.ToLower();
@@ -155,7 +155,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                     updateInfo.UpdateBuffer = null;
                     updateInfo.BufferLen = 0;
                 }
-                else if ((bufStr.ToUpper() != str) || (i <= 0))
+                else if ((bufStr.ToUpper() != modelName) || (bytesRead <= 0))
                 {
                     updateInfo.UpdateBuffer = null;
                     updateInfo.BufferLen = 0;
@@ -187,7 +187,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                 {
                     // Payload length equals bytes read minus the header and its length byte.
                     // Example: 500012 bytes read with buf[0] = 11 gives 500000.
-                    updateInfo.BufferLen = i - buf[0] - 1;
+                    updateInfo.BufferLen = bytesRead - buf[0] - 1;
                     updateInfo.UpdateBuffer = new byte[updateInfo.BufferLen];
                     Array.Copy(buf, buf[0] + 1, updateInfo.UpdateBuffer, 0, updateInfo.BufferLen);
                 }
@@ -234,7 +234,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
             pWin.DiviceConnectChange();
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).EquipmentInfoContent.Content as ControlModel.EquipmentInfo.EquipmentInfoControl).ChangeTextBlock();
             (((pWin.SystemContent.Content as Frame).Content as Pages.SystemPage).userProgramContent.Content as ControlModel.UserProgram.UserProgramControl).ChangeListBlock();
-            bool flag = false;
+            bool succeeded = false;
             // Connection modes 0 and 1 search over the network by UDP broadcast, mode 2 over the
             // serial ports, and mode 3 uses USB HID.
             switch (ConnectionStatus.ConnectionMode)
@@ -244,12 +244,12 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         CommunicationExamples.udpServer.SetOpenState(true);
                         // The UDP server is opened only for the duration of the broadcast and is
                         // closed again whether or not the broadcast succeeds.
-                        flag = SearchScanning(0);
+                        succeeded = SearchScanning(0);
                         CommunicationExamples.udpServer.SetOpenState(false);
                         // The link closed above is opened again so that the device's answer can
                         // be accepted and read; a failure below closes it.
                         CommunicationExamples.communicationInterface.SetOpenState(true);
-                        if (!flag)
+                        if (!succeeded)
                         {
                             CommunicationExamples.communicationInterface.SetOpenState(false);
                             MainWindow pWin0 = Window.GetWindow(this) as MainWindow;
@@ -299,10 +299,10 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                 case 1:
                     {
                         CommunicationExamples.udpServer.SetOpenState(true);
-                        flag = SearchScanning(1);
+                        succeeded = SearchScanning(1);
                         CommunicationExamples.udpServer.SetOpenState(false);
                         CommunicationExamples.communicationInterface.SetOpenState(true);
-                        if (!flag)
+                        if (!succeeded)
                         {
                             CommunicationExamples.communicationInterface.SetOpenState(false);
                             MainWindow pWin0 = Window.GetWindow(this) as MainWindow;
@@ -348,7 +348,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
 
                 case 2:
                     {
-                        flag = SearchScanning(2);
+                        succeeded = SearchScanning(2);
                         break;
                     }
 
@@ -395,11 +395,11 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                                 return;
                             }
 
-                            flag = SearchScanning(3);
+                            succeeded = SearchScanning(3);
                             // Over USB the 200 ms search reply is awaited inside SearchScanning.
                             // Either a timeout or an empty device list is reported as a connection
                             // failure.
-                            if ((!flag) || (DataCollection.GetInstance().EquipmentInfomationData.Count <= 0))
+                            if ((!succeeded) || (DataCollection.GetInstance().EquipmentInfomationData.Count <= 0))
                             {
                                 CommunicationExamples.communicationInterface.SetOpenState(false);
                                 MainWindow pWin0 = Window.GetWindow(this) as MainWindow;
@@ -515,7 +515,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
         /// <returns></returns>
         public bool SearchScanning(byte connectionMode)
         {
-            bool flag = false;
+            bool succeeded = false;
             switch (connectionMode)
             {
                 case 0:
@@ -547,7 +547,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         CommunicationExamples.udpServer.BroadcastPort = 8087;
                         // Reset first, so that an earlier answer does not end the wait at once.
                         ReadDeviceId.waitEvent.Reset();
-                        flag = CommunicationExamples.udpServer.Broadcast(sendData);
+                        succeeded = CommunicationExamples.udpServer.Broadcast(sendData);
                     }
                     break;
                 case 1:
@@ -576,7 +576,7 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         byte[] sendData = SendQueue.GetDataFrame(ipBuffer, userInfo);
                         CommunicationExamples.udpServer.BroadcastPort = 8087;
                         ReadDeviceId.waitEvent.Reset();
-                        flag = CommunicationExamples.udpServer.Broadcast(sendData);
+                        succeeded = CommunicationExamples.udpServer.Broadcast(sendData);
                     }
                     break;
 
@@ -590,8 +590,8 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         userInfo.channel_ID = DataCollection.pcode[1];
                         userInfo.data_ID = DataCollection.pcode[2];
                         byte[] sendData = SendQueue.GetDataFrame(null, userInfo);
-                        bool bl = CommunicationExamples.uart.Broadcast(sendData);
-                        if (bl)
+                        bool broadcastSent = CommunicationExamples.uart.Broadcast(sendData);
+                        if (broadcastSent)
                         {
                             userInfo.dataFrame_Type = Common.listen;
                             // After the UART broadcast, a second listen frame addressed to device
@@ -599,11 +599,10 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                             userInfo.device_Number = 0x00;
                             SendQueue.SendFrame(null, userInfo);
                             ReadDeviceId.waitEvent.Reset();
-                            bool flag1 = ReadDeviceId.waitEvent.WaitOne(200);
-                            flag = flag1;
+                            succeeded = ReadDeviceId.waitEvent.WaitOne(200);
                         }
                         else
-                            flag = false;
+                            succeeded = false;
 
                     }
                     break;
@@ -619,12 +618,11 @@ namespace AudioSystem.ControlModel.FirmwareUpdate
                         userInfo.data_ID = DataCollection.pcode[2];
                         SendQueue.SendFrame(null, userInfo);
                         ReadDeviceId.waitEvent.Reset();
-                        bool flag1 = ReadDeviceId.waitEvent.WaitOne(200);
-                        flag = flag1;
+                        succeeded = ReadDeviceId.waitEvent.WaitOne(200);
                     }
                     break;
             }
-            return flag;
+            return succeeded;
         }
         private void UpdateStart()
         {
