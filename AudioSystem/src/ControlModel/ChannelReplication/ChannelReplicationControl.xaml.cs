@@ -23,11 +23,11 @@ namespace AudioSystem.ControlModel.ChannelReplication
             ComboBox cb = sender as ComboBox;
             // The popup parts are looked up by template name, and a missing part is skipped. The
             // popup and its shadow are fixed at the 96-pixel width of the box.
-            Microsoft.Windows.Themes.SystemDropShadowChrome cbb = cb.Template.FindName("shadow", cb) as Microsoft.Windows.Themes.SystemDropShadowChrome;
-            if (cbb != null)
+            Microsoft.Windows.Themes.SystemDropShadowChrome shadow = cb.Template.FindName("shadow", cb) as Microsoft.Windows.Themes.SystemDropShadowChrome;
+            if (shadow != null)
             {
-                cbb.MinWidth = 96;
-                cbb.Width = 96;
+                shadow.MinWidth = 96;
+                shadow.Width = 96;
             };
             Border border = cb.Template.FindName("dropDownBorder", cb) as Border;
             if (border == null) return;
@@ -38,10 +38,10 @@ namespace AudioSystem.ControlModel.ChannelReplication
             // The dictionary is loaded again on every Loaded event, and Loaded can fire more than
             // once for the same box.
             resSource.Source = new Uri("pack://application:,,,/MyCommonFiles;component\\MyResources\\MyStyles\\MyComBoxStyle.xaml", UriKind.Absolute);
-            System.Windows.Controls.Primitives.ToggleButton tb = cb.Template.FindName("toggleButton", cb) as System.Windows.Controls.Primitives.ToggleButton;
-            if (tb != null)
+            System.Windows.Controls.Primitives.ToggleButton toggleButton = cb.Template.FindName("toggleButton", cb) as System.Windows.Controls.Primitives.ToggleButton;
+            if (toggleButton != null)
             {
-                tb.Style = (Style)resSource["ComboBoxSystemToggleButton"];
+                toggleButton.Style = (Style)resSource["ComboBoxSystemToggleButton"];
             }
         }
 
