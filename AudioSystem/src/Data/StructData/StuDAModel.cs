@@ -132,11 +132,11 @@ namespace AudioSystem.Data.StructData
         /// </summary>
         public void InitInputEqualizerData(int ch)
         {
-            for (int module = 4; module <= 34; module++)
+            for (int module = (int)Module_Type.EQ1_PARAM_COEFS; module <= (int)Module_Type.EQ31_PARAM_COEFS; module++)
             {
-                for (int data = 50; data <= 55; data++)
+                for (int data = (int)Equalizer_Data_ID.EN; data <= (int)Equalizer_Data_ID.FREQ; data++)
                 {
-                    parameters.Remove(ParamKey(0, ch, module, data));
+                    parameters.Remove(ParamKey((int)Channel_Type.CHANNEL_IN, ch, module, data));
                 }
             }
         }

@@ -69,57 +69,57 @@ namespace AudioSystem.Data.UserData
             {
                 case 0:
                 case 2:
-                case 39:
-                case 43:
-                case 50:
-                case 56:
-                case 67:
-                case 69:
+                case (byte)Output_Delay_Data_ID.EN:
+                case (byte)FIR_Data_ID.EN:
+                case (byte)Equalizer_Data_ID.EN:
+                case (byte)Dynamic_EQ_Data_ID.EN:
+                case (byte)Dynamics_Data_ID.FREQSHIFT_EN:
+                case (byte)Dynamics_Data_ID.EN:
                     return false;
-                case 40:
-                case 44:
-                case 45:
-                case 51:
-                case 52:
-                case 57:
-                case 58:
-                case 59:
-                case 68:
+                case (byte)Output_Delay_Data_ID.TYPE:
+                case (byte)FIR_Data_ID.TYPE:
+                case (byte)FIR_Data_ID.WINDOW:
+                case (byte)Equalizer_Data_ID.TYPE:
+                case (byte)Equalizer_Data_ID.SLOPE:
+                case (byte)Dynamic_EQ_Data_ID.TYPE:
+                case (byte)Dynamic_EQ_Data_ID.SLOPE:
+                case (byte)Dynamic_EQ_Data_ID.STARTUP_MODE:
+                case (byte)Dynamics_Data_ID.FREQSHIFT_LEVEL:
                     return 0;
-                case 41:
+                case (byte)Output_Delay_Data_ID.SLOPE:
                     return 12;
-                case 49:
-                case 74:
+                case (byte)FIR_Data_ID.ORDER:
+                case (byte)Dynamics_Data_ID.DETECTION_TYPE:
                     return 1;
-                case 42:
+                case (byte)Output_Delay_Data_ID.FREQ:
                     return moduleId == (byte)Output_Delay_Control.LPF ? 20000.0 : 20.0;
-                case 46:
+                case (byte)FIR_Data_ID.HP_FREQ:
                     return 20.0;
-                case 47:
+                case (byte)FIR_Data_ID.LP_FREQ:
                     return 20000.0;
-                case 48:
+                case (byte)FIR_Data_ID.ATTENUATION:
                     return 80.0;
-                case 70:
+                case (byte)Dynamics_Data_ID.THRESHOLD:
                     return moduleId == (byte)Module_Type.CMPS_PARAM_COEFS ? -20.0 : moduleId == (byte)Module_Type.EXPANDER_PARAM_COEFS ? -60.0 : 0.0;
-                case 71:
+                case (byte)Dynamics_Data_ID.RATIO:
                     return 2.0;
-                case 72:
+                case (byte)Dynamics_Data_ID.START_TIME:
                     return 10.0;
-                case 73:
+                case (byte)Dynamics_Data_ID.RELEASE_TIME:
                     return 100.0;
-                case 53:
-                case 60:
+                case (byte)Equalizer_Data_ID.QVAL:
+                case (byte)Dynamic_EQ_Data_ID.QVAL:
                     return 2.0;
-                case 55:
+                case (byte)Equalizer_Data_ID.FREQ:
                     // Band n of 31 from 20 Hz to 20 kHz on a log scale.
                     return 20 * Math.Pow(1000, (moduleId - (int)Input_Control.EQ_START) / 30.0);
-                case 62:
+                case (byte)Dynamic_EQ_Data_ID.FREQ:
                     return 1000.0;
-                case 63:
+                case (byte)Dynamic_EQ_Data_ID.START_TIME:
                     return 10.0;
-                case 64:
+                case (byte)Dynamic_EQ_Data_ID.RELEASE_TIME:
                     return 100.0;
-                case 65:
+                case (byte)Dynamic_EQ_Data_ID.COMPRESSION_RATIO:
                     return 1.0;
                 default:
                     return 0.0;
