@@ -67,8 +67,8 @@ namespace AudioSystem.Windows
             string[] settings = File.ReadAllLines("./Model.ini");
             // Defaults when the file is empty or a line does not parse: device model 1 and
             // language 0, which means Chinese.
-            int result1 = 1;
-            int result2 = 0;
+            int modelNumber = 1;
+            int languageNumber = 0;
             if (settings.Length != 0)
             {
                 bool isDevice = int.TryParse(settings[0], out int device);
@@ -113,11 +113,11 @@ namespace AudioSystem.Windows
                 // an unparsable line leaves the default in place instead of throwing.
                 if (isDevice)
                 {
-                    result1 = Convert.ToInt32(settings[0]);
+                    modelNumber = Convert.ToInt32(settings[0]);
                 }
                 if (isLanguage)
                 {
-                    result2 = Convert.ToInt32(settings[1]);
+                    languageNumber = Convert.ToInt32(settings[1]);
                 }
                 // Convert.ToByte throws for a value outside 0 to 255 even when the int parse
                 // succeeded, for example 300.
@@ -128,18 +128,18 @@ namespace AudioSystem.Windows
             }
             // Only the value 1 selects English. Any other number, including an unparsable line,
             // selects Chinese.
-            if (result2 == 1)
+            if (languageNumber == 1)
                 DataCollection.LanguageType = "English";
             else
                 DataCollection.LanguageType = "Chinese";
-            DataCollection.deviceInfo = result1;
+            DataCollection.deviceInfo = modelNumber;
             // Runs only after deviceInfo has been assigned, so whatever it reads sees the model
             // from the settings file.
             rec_Model_Change(3);
             levelOutGrid.Width = 240;
             // Model 8 gets a narrower output meter area and a repositioned bar grid. Every other
             // model keeps the 240 width set just above.
-            if (DataCollection.deviceInfo == 8)
+            if (DataCollection.deviceInfo == (int)DataCollection.ProjectVersion.DA0404M)
             {
                 levelOutGrid.Width = 140;
                 lgridbar.Margin =new Thickness(30,72,36,476);
@@ -243,7 +243,7 @@ namespace AudioSystem.Windows
         private void updateSignalLevel()
         {
             //控制输入输出电平显示个数
-            if (DataCollection.Project_Version == 0 || DataCollection.Project_Version == 1 || DataCollection.Project_Version == 3 || DataCollection.Project_Version == 5 || DataCollection.Project_Version == 6 || DataCollection.Project_Version == 7 || DataCollection.Project_Version == 9 || DataCollection.Project_Version == 10)
+            if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A || DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408 || DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408F || DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B || DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408C || DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408X || DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M || DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
             {
                 levelContentIn1.Visibility = Visibility.Visible;
                 levelContentIn2.Visibility = Visibility.Visible;
@@ -265,7 +265,7 @@ namespace AudioSystem.Windows
                 stackIn.Margin = new Thickness(-8, 0, 0, 0);
                 stackOut.Margin = new Thickness(8, 0, 0, 0);
             }
-            else if(DataCollection.Project_Version == 8)
+            else if(DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
             {
                 levelContentOut5.Visibility = Visibility.Hidden;
                 levelContentOut6.Visibility = Visibility.Hidden;
@@ -336,10 +336,10 @@ namespace AudioSystem.Windows
 
             // Invokes the language action once at startup so the whole UI matches the language
             // read from the settings file. Any value other than English shows Chinese.
-            string LgType = "中文";
-            if (DataCollection.LanguageType == "English") LgType = "English";
+            string languageName = "中文";
+            if (DataCollection.LanguageType == "English") languageName = "English";
             ControlModel.LanguageSwitching.LanguageSwitchingControl language = ((SystemContent.Content as Frame).Content as SystemPage).LanguageSwitchingContent.Content as ControlModel.LanguageSwitching.LanguageSwitchingControl;
-            language.LanguageSwitchingAction?.Invoke(LgType);
+            language.LanguageSwitchingAction?.Invoke(languageName);
 
         }
 
@@ -441,9 +441,7 @@ namespace AudioSystem.Windows
 
             // Looks up a named control field by reflection, ignoring case. An unknown name makes
             // GetField return null, and GetValue on it throws.
-            object _btn = this.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.IgnoreCase).GetValue(this);
-
-            return (RadioButton)_btn;
+            return (RadioButton)this.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.IgnoreCase).GetValue(this);
         }
         /// <summary>
         /// Reads the analogue or digital setting of input pairs AB (channel 0) and CD (channel 2)
@@ -451,9 +449,9 @@ namespace AudioSystem.Windows
         /// </summary>
         public void ABCDRadio_Update()
         {
-            HandleBaseData_AES hba = new HandleBaseData_AES();
+            HandleBaseData_AES aesData = new HandleBaseData_AES();
 
-            byte flagTem = 0;
+            byte ignoredValue = 0;
 
             User_State user = new User_State(DataCollection.GetInstance().systemSate);
 
@@ -463,15 +461,15 @@ namespace AudioSystem.Windows
             user.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
             // The result is cast to bool, so this relies on Data_handle returning a boolean for a
             // read of this module.
-            bool isInvert = (bool)hba.Data_handle(user, flagTem);
+            bool isDigital = (bool)aesData.Data_handle(user, ignoredValue);
 
-            byte toInt =(byte)0;
+            byte digitalFlag = 0;
 
-            if (isInvert)
+            if (isDigital)
             { 
-                toInt = (byte)1; 
+                digitalFlag = 1; 
             }
-            if (toInt == 1) 
+            if (digitalFlag == 1) 
             { 
                 rBtn("anaRadioAB").IsChecked = false;
                 rBtn("aesRadioAB").IsChecked = true;
@@ -486,11 +484,11 @@ namespace AudioSystem.Windows
             user.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.READ;
             user.channel_ID = 0x02;
             user.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
-            isInvert = (bool)hba.Data_handle(user, flagTem);
+            isDigital = (bool)aesData.Data_handle(user, ignoredValue);
 
-            toInt = 0;
-            if (isInvert) { toInt = 1; }
-            if (toInt == 1)
+            digitalFlag = 0;
+            if (isDigital) { digitalFlag = 1; }
+            if (digitalFlag == 1)
             {
                 rBtn("anaRadioCD").IsChecked = false;
                 rBtn("aesRadioCD").IsChecked = true; 
@@ -508,12 +506,12 @@ namespace AudioSystem.Windows
         /// </summary>
         public void ABCDRadio_Click(object sender, RoutedEventArgs e)
         {
-            HandleBaseData_AES hbin = new HandleBaseData_AES();
+            HandleBaseData_AES aesData = new HandleBaseData_AES();
             
-            RadioButton sd = (RadioButton)sender;
-            Console.WriteLine(sd.IsChecked + sd.Name.ToString());
-            byte abValue = 0, cdValue = 0, isInvert = 0;
-            bool isInvert_True=true;
+            RadioButton radioButton = (RadioButton)sender;
+            Console.WriteLine(radioButton.IsChecked + radioButton.Name.ToString());
+            byte abValue = 0, cdValue = 0, digitalValue = 0;
+            bool isDigital=true;
             if (rBtn("anaRadioAB").IsChecked == true) { abValue |= 0x02; }
             if (rBtn("aesRadioAB").IsChecked == true) { abValue |= 0x01; }
             if (rBtn("anaRadioCD").IsChecked == true) { cdValue |= 0x02; }
@@ -522,7 +520,7 @@ namespace AudioSystem.Windows
             Console.WriteLine("CD:" + cdValue);
             // Only the pair whose button was clicked is written, updating local data first and
             // then queueing the frame to the device.
-            switch (sd.Name)
+            switch (radioButton.Name)
             {
                 case "anaRadioAB":
                 case "aesRadioAB":
@@ -534,11 +532,11 @@ namespace AudioSystem.Windows
                     user.channel_ID = 0x00;
                     user.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
                     user.dataFrame_Type = MyEnumClass.DataFrame_Type.ABCD;
-                    isInvert = (byte)(abValue & 0x01);
-                    isInvert_True = true;
-                    if (isInvert == 0) isInvert_True = false;
-                    hbin.Data_handle(user, isInvert_True);
-                    SendQueue.SendFrame(isInvert, user);
+                    digitalValue = (byte)(abValue & 0x01);
+                    isDigital = true;
+                    if (digitalValue == 0) isDigital = false;
+                    aesData.Data_handle(user, isDigital);
+                    SendQueue.SendFrame(digitalValue, user);
                     break;
                 case "anaRadioCD":
                 case "aesRadioCD":
@@ -548,11 +546,11 @@ namespace AudioSystem.Windows
                     user2.channel_ID = 0x02;
                     user2.module_ID = (byte)MyEnumClass.Module_Type.AES_BASIC_COEFS;
                     user2.dataFrame_Type = MyEnumClass.DataFrame_Type.ABCD;
-                    isInvert = (byte)(cdValue & 0x01);
-                    isInvert_True = true;
-                    if (isInvert == 0) isInvert_True = false;
-                    hbin.Data_handle(user2, isInvert_True);
-                    SendQueue.SendFrame(isInvert, user2);
+                    digitalValue = (byte)(cdValue & 0x01);
+                    isDigital = true;
+                    if (digitalValue == 0) isDigital = false;
+                    aesData.Data_handle(user2, isDigital);
+                    SendQueue.SendFrame(digitalValue, user2);
                     break;
                 default:
                     break;
