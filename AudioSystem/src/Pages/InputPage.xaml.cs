@@ -22,7 +22,7 @@ namespace AudioSystem.Pages
             // Only channel type 0 is refreshed here; for any other channel type the method leaves
             // the controls unchanged.
             var user_State = new User_State(DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type != 0)
+            if (user_State.channel_Type != Channel_Type.CHANNEL_IN)
             {
                 return;
             }
@@ -32,49 +32,48 @@ namespace AudioSystem.Pages
             // The "as" cast gives null if the content is some other control type, and the loop
             // below would then throw on the first band.
             ControlModel.DynamicEQ.DynamicEQControl dynamicEQControl = DynamicEQContent.Content as ControlModel.DynamicEQ.DynamicEQControl;
-            user_State.readAndWrite_Type = 0;
-            user_State.module_ID = 35;
-            int myNumber = 0;
-            myNumber = DataCollection.GetProjectInfo("InMaxDynEqNum");
-            for (int i = 0; i < myNumber; i++)
+            user_State.readAndWrite_Type = ReadAndWrite_Type.READ;
+            user_State.module_ID = (byte)Input_Control.DYN_EQ_0;
+            int bandCount = DataCollection.GetProjectInfo("InMaxDynEqNum");
+            for (int i = 0; i < bandCount; i++)
             {
-                user_State.data_ID = 57;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.TYPE;
                 int selectType = (int)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
-                user_State.data_ID = 62;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.FREQ;
                 double frequencyValue = (double)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
 
-                user_State.data_ID = 61;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.GAIN;
                 double gainValue = (double)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
 
-                user_State.data_ID = 60;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.QVAL;
                 double qValue = (double)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
 
-                user_State.data_ID = 58;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.SLOPE;
                 int slopeValue = (int)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
 
-                user_State.data_ID = 56;
-                bool Enable = (bool)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.EN;
+                bool enableSwitch = (bool)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
 
-                user_State.data_ID = 59;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.STARTUP_MODE;
                 int startupMode = (int)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
 
-                user_State.data_ID = 66;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.START_LEVEL;
                 double startLevel = (double)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
-                user_State.data_ID = 63;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.START_TIME;
                 double startTime = (double)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
-                user_State.data_ID = 64;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.RELEASE_TIME;
                 double releaseTime = (double)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
-                user_State.data_ID = 65;
+                user_State.data_ID = (byte)Dynamic_EQ_Data_ID.COMPRESSION_RATIO;
                 double compressionRatio = (double)DataCollection.GetInstance().handleDynamicEQData.Data_handle(user_State, null);
 
                 //设置动态均衡器的数据
@@ -132,7 +131,7 @@ namespace AudioSystem.Pages
 
                 // The enable switch has no command guard here, so whatever setting this property
                 // triggers on its own still runs during the load.
-                dynamicEQControl.dEqAssemblyList[i].dEQAssemblyViewModel.DEQAssemblyDataModel.EnabledSwitch = Enable;
+                dynamicEQControl.dEqAssemblyList[i].dEQAssemblyViewModel.DEQAssemblyDataModel.EnabledSwitch = enableSwitch;
 
                 // The type and enable events run only after all fields of the band are set, so the
                 // band view is refreshed from a complete set of values.
@@ -154,7 +153,7 @@ namespace AudioSystem.Pages
         private void ChangeIIRData()
         {
             var user_State = new User_State(DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type != 0)
+            if (user_State.channel_Type != Channel_Type.CHANNEL_IN)
             {
                 return;
             }
@@ -164,33 +163,33 @@ namespace AudioSystem.Pages
 
             ControlModel.InXover.InXoverControl inXoverControl = XoverContent.Content as ControlModel.InXover.InXoverControl;
 
-            user_State.readAndWrite_Type = 0;
+            user_State.readAndWrite_Type = ReadAndWrite_Type.READ;
             // Module 38 holds the high pass and module 39 the low pass. Both use the same data
             // IDs: 40 type, 41 slope, 42 frequency, 39 enable.
-            user_State.module_ID = 38;
-            user_State.data_ID = 40;
+            user_State.module_ID = (byte)Output_Delay_Control.HPF;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.TYPE;
             int hpSelectType = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
-            user_State.data_ID = 41;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.SLOPE;
             int hpSlopeValue = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
-            user_State.data_ID = 42;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.FREQ;
             double hpFreqValue = (double)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
-            user_State.data_ID = 39;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.EN;
             bool hpEnableSwitch = (bool)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
-            user_State.module_ID = 39;
-            user_State.data_ID = 40;
+            user_State.module_ID = (byte)Output_Delay_Control.LPF;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.TYPE;
             int lpSelectType = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
-            user_State.data_ID = 41;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.SLOPE;
             int lpSlopeValue = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
-            user_State.data_ID = 42;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.FREQ;
             double lpFreqValue = (double)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
-            user_State.data_ID = 39;
+            user_State.data_ID = (byte)Output_Delay_Data_ID.EN;
             bool lpEnableSwitch = (bool)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
             //设置IIR的数据
@@ -236,22 +235,22 @@ namespace AudioSystem.Pages
         public void ChangeVolumeData()
         {
             var user_State = new User_State(DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type != 0)
+            if (user_State.channel_Type != Channel_Type.CHANNEL_IN)
             {
                 return;
             }
 
             if (volumeControl == null) return;
-            user_State.readAndWrite_Type = 0;
-            user_State.module_ID = 1;
+            user_State.readAndWrite_Type = ReadAndWrite_Type.READ;
+            user_State.module_ID = (byte)Module_Type.GAIN_BASIC_COEFS;
             user_State.data_ID = 1;
             // Volume, polarity and mute each sit in their own module: 1, 2 and 0, with the data ID
             // equal to the module ID.
             double volumeSliderValue = (double)DataCollection.GetInstance().handleBaseData.Data_handle(user_State, null);
-            user_State.module_ID = 2;
+            user_State.module_ID = (byte)Module_Type.POLAR_BASIC_COEFS;
             user_State.data_ID = 2;
             bool phaseState = (bool)DataCollection.GetInstance().handleBaseData.Data_handle(user_State, null);
-            user_State.module_ID = 0;
+            user_State.module_ID = (byte)Module_Type.MUTE_BASIC_COEFS;
             user_State.data_ID = 0;
             bool muteState = (bool)DataCollection.GetInstance().handleBaseData.Data_handle(user_State, null);
             // Volume is shown in both a numeric box and a slider, so both commands are switched
@@ -273,43 +272,42 @@ namespace AudioSystem.Pages
         public void ChangeEqDrawBoardData()
         {
             var user_State = new User_State(DataCollection.GetInstance().systemSate);
-            if (user_State.channel_Type != 0)
+            if (user_State.channel_Type != Channel_Type.CHANNEL_IN)
             {
                 return;
             }
 
-            if ((object)eqDrawBoardControl == (object)null)
+            if (eqDrawBoardControl == null)
                 return;
 
-            user_State.readAndWrite_Type = 0;
+            user_State.readAndWrite_Type = ReadAndWrite_Type.READ;
             // EQ band modules start at 4, and band i is read from module 4 + i. The loop count
             // comes from the project info, and eqValue must hold at least that many entries.
-            user_State.module_ID = 4;
-            int eqNum = 0;
-            eqNum = DataCollection.GetProjectInfo("InMaxEqNum");
+            user_State.module_ID = (byte)Input_Control.EQ_START;
+            int eqNum = DataCollection.GetProjectInfo("InMaxEqNum");
             // The sample rate is set before the band values, so the curve is computed with the
             // project's rate.
-            eqDrawBoardControl.SamplingFrequency = (float)DataCollection.GetProjectInfo("SampleRate");
+            eqDrawBoardControl.SamplingFrequency = DataCollection.GetProjectInfo("SampleRate");
 
 
             for (var i = 0; i < eqNum; i++)
             {
-                user_State.data_ID = 50;
+                user_State.data_ID = (byte)Equalizer_Data_ID.EN;
                 bool eQEnableSwitch = (bool)DataCollection.GetInstance().handleEqualizerData.Data_handle(user_State, null);
-                user_State.data_ID = 51;
+                user_State.data_ID = (byte)Equalizer_Data_ID.TYPE;
                 int eQType = (int)DataCollection.GetInstance().handleEqualizerData.Data_handle(user_State, null);
-                user_State.data_ID = 52;
+                user_State.data_ID = (byte)Equalizer_Data_ID.SLOPE;
                 int slopSelect = (int)DataCollection.GetInstance().handleEqualizerData.Data_handle(user_State, null);
-                user_State.data_ID = 53;
+                user_State.data_ID = (byte)Equalizer_Data_ID.QVAL;
                 double qValue = (double)DataCollection.GetInstance().handleEqualizerData.Data_handle(user_State, null);
-                user_State.data_ID = 54;
+                user_State.data_ID = (byte)Equalizer_Data_ID.GAIN;
                 double gainValue = (double)DataCollection.GetInstance().handleEqualizerData.Data_handle(user_State, null);
                 // For EQ type 5 the curve shows only cut, so a positive gain is drawn as 0 and a
                 // zero or negative gain is drawn unchanged. The stored value itself is not changed
                 // here.
                 if (eQType == 5)
                     gainValue = gainValue > 0 ? 0 : gainValue;
-                user_State.data_ID = 55;
+                user_State.data_ID = (byte)Equalizer_Data_ID.FREQ;
                 double frequencyValue = (double)DataCollection.GetInstance().handleEqualizerData.Data_handle(user_State, null);
 
                 //设置均衡器画板的数据
@@ -326,14 +324,14 @@ namespace AudioSystem.Pages
             // them. They are read from modules 38 and 39, the same modules ChangeIIRData reads.
             if (eqDrawBoardControl.WithOrWithoutHighPass)
             {
-                user_State.module_ID = 38;
-                user_State.data_ID = 40;
+                user_State.module_ID = (byte)Output_Delay_Control.HPF;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.TYPE;
                 int hpEQType = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
-                user_State.data_ID = 41;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.SLOPE;
                 int hpEQSlope = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
-                user_State.data_ID = 42;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.FREQ;
                 double hpEQFreq = (double)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
-                user_State.data_ID = 39;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.EN;
                 bool hpEQEnabled = (bool)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
                 eqDrawBoardControl.highPassValue.FilterType = 0;
                 eqDrawBoardControl.highPassValue.Enable = hpEQEnabled;
@@ -346,14 +344,14 @@ namespace AudioSystem.Pages
             }
             if (eqDrawBoardControl.WithOrWithoutLowPass)
             {
-                user_State.module_ID = 39;
-                user_State.data_ID = 40;
+                user_State.module_ID = (byte)Output_Delay_Control.LPF;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.TYPE;
                 int lpEQType = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
-                user_State.data_ID = 41;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.SLOPE;
                 int lpEQSlope = (int)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
-                user_State.data_ID = 42;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.FREQ;
                 double lpEQFreq = (double)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
-                user_State.data_ID = 39;
+                user_State.data_ID = (byte)Output_Delay_Data_ID.EN;
                 bool lpEQEnabled = (bool)DataCollection.GetInstance().handleIIRData.Data_handle(user_State, null);
 
                 eqDrawBoardControl.lowPassValue.FilterType = 0;
@@ -376,7 +374,7 @@ namespace AudioSystem.Pages
             var user_State = new User_State(DataCollection.GetInstance().systemSate);
             // Unlike the other loaders, this one also runs when selectIndex is 9, whatever the
             // channel type.
-            if (!(user_State.channel_Type == 0 || selectIndex == 9))
+            if (!(user_State.channel_Type == Channel_Type.CHANNEL_IN || selectIndex == 9))
             {
                 return;
             }
@@ -388,14 +386,14 @@ namespace AudioSystem.Pages
             //获取频移器控件界面
             ControlModel.FreqShifter.FreqShifterControl freqShifter = FreqShifterContent.Content as ControlModel.FreqShifter.FreqShifterControl;
 
-            user_State.readAndWrite_Type = 0;
+            user_State.readAndWrite_Type = ReadAndWrite_Type.READ;
             // The frequency shifter uses module 48, with data ID 67 for enable and 68 for the
             // level.
-            user_State.module_ID = 48;
-            user_State.data_ID = 67;
+            user_State.module_ID = (byte)Module_Type.FREQSHILFT_PARAM_COEFS;
+            user_State.data_ID = (byte)Dynamics_Data_ID.FREQSHIFT_EN;
             bool enableSwitch = (bool)DataCollection.GetInstance().handleFreqShifterData.Data_handle(user_State, null);
 
-            user_State.data_ID = 68;
+            user_State.data_ID = (byte)Dynamics_Data_ID.FREQSHIFT_LEVEL;
             int freqLev = (int)DataCollection.GetInstance().handleFreqShifterData.Data_handle(user_State, null);
 
             //设置频移器的数据
