@@ -271,33 +271,31 @@ namespace AudioSystem.Pages
             // This works on a copy of the system state, so changing its module and data IDs does
             // not alter the selected channel.
             User_State user_state = new User_State(DataCollection.GetInstance().systemSate);
-            MainWindow mw;
-            mw = Window.GetWindow(this) as MainWindow;
+            MainWindow mainWindow = Window.GetWindow(this) as MainWindow;
 
             //如果没有EQ参数
             if (eqCount == 0)
             {
-                TipWindow tp;
-                tp = new TipWindow("FileError");
-                tp.Owner = mw;
-                tp.WindowStartupLocation = WindowStartupLocation.Manual;
+                TipWindow tipWindow = new TipWindow("FileError");
+                tipWindow.Owner = mainWindow;
+                tipWindow.WindowStartupLocation = WindowStartupLocation.Manual;
                 // The tip is centred horizontally over the main window and placed 160 units below
                 // its top edge.
-                tp.Left = mw.Left + mw.ActualWidth / 2 - tp.Width / 2;
-                tp.Top = mw.Top + 160;
+                tipWindow.Left = mainWindow.Left + mainWindow.ActualWidth / 2 - tipWindow.Width / 2;
+                tipWindow.Top = mainWindow.Top + 160;
                 // The screen overlay is shown while the modal tip is open and hidden again once it
                 // closes.
-                mw.borderScreen.Visibility = Visibility.Visible;
+                mainWindow.borderScreen.Visibility = Visibility.Visible;
 
-                tp.ShowDialog();
-                mw.borderScreen.Visibility = Visibility.Hidden;
+                tipWindow.ShowDialog();
+                mainWindow.borderScreen.Visibility = Visibility.Hidden;
                 return;
             }
 
             if (eqCount != 0)
             {
                 //判断导入的EQ参数是否超过上限
-                int checkNum = eqCount;
+                int bandCount = eqCount;
                 int maxEQ = 0;
 
                 // The band limit depends on channel direction and is read from the project
@@ -309,8 +307,8 @@ namespace AudioSystem.Pages
                 
                 // Bands beyond the model's maximum are dropped. If the file holds 12 bands and the
                 // limit is 10, only the first 10 are written.
-                if (checkNum > maxEQ)
-                    checkNum = maxEQ;
+                if (bandCount > maxEQ)
+                    bandCount = maxEQ;
 
                 //保存EQ参数到本地结构体
                 user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
@@ -319,11 +317,11 @@ namespace AudioSystem.Pages
                 // types the imported bands are counted but not stored.
                 if (user_state.channel_Type == Channel_Type.CHANNEL_IN)
                 {
-                    for (int i = 0; i < checkNum; i++)
+                    for (int i = 0; i < bandCount; i++)
                     {
                         // EQ band modules are numbered from 4, so band 0 writes module 4 and band
                         // 3 writes module 7.
-                        user_state.module_ID = (byte)(4 + (byte)i);
+                        user_state.module_ID = (byte)((int)Input_Control.EQ_START + i);
 
                         // Each band is written as type, slope, frequency, gain and Q, and only
                         // then is it enabled. The band is switched on after its parameters are in
@@ -444,12 +442,10 @@ namespace AudioSystem.Pages
             // incremented at the end of each pass.
             user_state.module_ID = (byte)Input_Control.EQ_START;
 
-            byte checkNum = 0;
-            checkNum = (byte)DataCollection.GetProjectInfo("InMaxEqNum");
-            byte maxCh = 0;
-            maxCh = (byte)DataCollection.GetProjectInfo("InMaxChNum");
+            byte eqNum = (byte)DataCollection.GetProjectInfo("InMaxEqNum");
+            byte maxCh = (byte)DataCollection.GetProjectInfo("InMaxChNum");
 
-            for (byte i = 0; i < checkNum; i++)
+            for (byte i = 0; i < eqNum; i++)
             {
                 // Each band's own switch state is copied to the drawing board and to every linked
                 // channel, so linked channels mirror the panel.
@@ -501,12 +497,11 @@ namespace AudioSystem.Pages
 
             user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
 
-            int maxCh = 0;
-            maxCh = DataCollection.GetProjectInfo("InMaxChNum");
+            int maxCh = DataCollection.GetProjectInfo("InMaxChNum");
 
             // Each project version keeps its data in its own model structure, so the defaults must
             // go to the structure matching the connected hardware.
-            if (DataCollection.Project_Version == 0)
+            if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -518,7 +513,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 1)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -530,7 +525,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 2)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -542,7 +537,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 3)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408F)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -554,7 +549,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 4)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206F)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -566,7 +561,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 5)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -578,7 +573,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 6)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408C)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -590,7 +585,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 7)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408X)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -602,7 +597,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 8)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -614,7 +609,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 9)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -626,7 +621,7 @@ namespace AudioSystem.Pages
                     }
                 }
             }
-            else if (DataCollection.Project_Version == 10)
+            else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
             {
                 for (int i = 0; i < maxCh; i++)
                 {
@@ -654,13 +649,12 @@ namespace AudioSystem.Pages
         }
 
         //动态EQ刷新发送通讯
-        private void DynamicEQSendValue(int checkNumber, string valueType)
+        private void DynamicEQSendValue(int band, string valueType)
         {
-            int maxEQ = 0;
-            maxEQ = DataCollection.GetProjectInfo("InMaxDynEqNum");
+            int maxEQ = DataCollection.GetProjectInfo("InMaxDynEqNum");
 
             // A band index at or above the model's dynamic-EQ count is ignored.
-            if (checkNumber < maxEQ)
+            if (band < maxEQ)
             {
                 User_State user_state = new User_State(DataCollection.GetInstance().systemSate);
 
@@ -669,7 +663,7 @@ namespace AudioSystem.Pages
                 user_state.readAndWrite_Type = ReadAndWrite_Type.WRITE;
 
                 user_state.module_ID = (byte)Input_Control.DYN_EQ_0;
-                user_state.module_ID += (byte)checkNumber;
+                user_state.module_ID += (byte)band;
 
                 // Only known parameter names trigger a send. Any other name returns before
                 // anything is written.
@@ -707,20 +701,19 @@ namespace AudioSystem.Pages
 
                 DynamicEQControl dynamicEQModule = DynamicEQContent.Content as DynamicEQControl;
 
-                type = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.TypeSelectedIndex;
-                slope = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.SlopeSelectedIndex;
-                startupMode = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.StartupModeIndex;
-                freq = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.Freq;
-                gain = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.Gain;
-                qvalue = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.QValue;
-                startLevel = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.StartLevel;
-                startTime = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.StartTime;
-                releaseTime = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.ReleaseTime;
-                compressionRatio = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.CompressionRatio;
-                enabled = dynamicEQModule.dEqAssemblyList[checkNumber].dEQAssemblyViewModel.DEQAssemblyDataModel.EnabledSwitch;
+                type = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.TypeSelectedIndex;
+                slope = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.SlopeSelectedIndex;
+                startupMode = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.StartupModeIndex;
+                freq = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.Freq;
+                gain = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.Gain;
+                qvalue = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.QValue;
+                startLevel = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.StartLevel;
+                startTime = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.StartTime;
+                releaseTime = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.ReleaseTime;
+                compressionRatio = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.CompressionRatio;
+                enabled = dynamicEQModule.dEqAssemblyList[band].dEQAssemblyViewModel.DEQAssemblyDataModel.EnabledSwitch;
 
-                int maxCh = 0;
-                maxCh = DataCollection.GetProjectInfo("InMaxChNum");
+                int maxCh = DataCollection.GetProjectInfo("InMaxChNum");
 
                 for (int ch = 0; ch < maxCh; ch++)
                 {
@@ -774,52 +767,43 @@ namespace AudioSystem.Pages
 
                 // The version selects which model structure holds the band. A version without a
                 // branch here sends nothing.
-                if (DataCollection.Project_Version == 0)
+                if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)
                 {
                     // The band structure is read after the writes above, so the frame carries the
                     // values just stored.
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0408AData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0408AData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 1)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0408Data.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0408Data.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 2)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0206Data.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0206Data.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 5)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0408BData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0408BData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 6)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408C)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0408CData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0408CData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 7)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408X)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0408XData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0408XData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 8)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0404MData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0404MData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 9)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0408MData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0408MData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
-                else if (DataCollection.Project_Version == 10)
+                else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
                 {
-                    StructDynamicEQ freqValueTemp = StructUserData.stuDA0408NData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[checkNumber];
-                    SendQueue.SendFrame(freqValueTemp, user_state);
+                    SendQueue.SendFrame(StructUserData.stuDA0408NData.structUserData.stInChParam[user_state.channel_ID].stDynamicEQ[band], user_state);
                 }
             }
 
