@@ -31,11 +31,11 @@ namespace AudioSystem.Pages
         {
             switch (DataCollection.Project_Version)
             {
-                case 1:
+                case (int)DataCollection.ProjectVersion.DA0408:
                     return new List<string>() { "256", "512", "1024" };
-                case 2:
-                case 3:
-                case 4:
+                case (int)DataCollection.ProjectVersion.DA0206:
+                case (int)DataCollection.ProjectVersion.DA0408F:
+                case (int)DataCollection.ProjectVersion.DA0206F:
                     return new List<string>() { "512" };
                 default:
                     return new List<string>() { "256", "512" };

@@ -94,7 +94,7 @@ namespace AudioSystem.Pages
             string readJson = System.IO.File.ReadAllText(path);
             JObject jsondata = JObject.Parse(readJson);
             double gainVal = 0;
-            double _delayVal = 0;
+            double delayVal = 0;
             bool phaseVal = true;
             int tap = 0;
             //vos文件格式错误
@@ -102,21 +102,21 @@ namespace AudioSystem.Pages
             if (jsondata["fileVer"] == null) return;
             SystemAndUserState.User_State writeSate = new SystemAndUserState.User_State(DataCollection.GetInstance().systemSate);
             // Only channel type 0 is imported; any other type returns before anything is written.
-            if (writeSate.channel_Type != 0) return;
+            if (writeSate.channel_Type != MyEnumClass.Channel_Type.CHANNEL_IN) return;
             // This returns before the first write, so a missing volume control leaves the channel
             // unchanged.
             if (volumeControl == null) return;
             //导入VOS文件的时候延时导入
             if (jsondata["delay"] != null)
             {
-                _delayVal = (double)jsondata["delay"];
+                delayVal = (double)jsondata["delay"];
                 getDelayData = true;
                 // writeSate is shared by every block, so the mode and both IDs must be set again
                 // before each Data_handle call.
                 writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
-                writeSate.module_ID = 3;
+                writeSate.module_ID = (byte)MyEnumClass.Module_Type.DELAY_BASIC_COEFS;
                 writeSate.data_ID = 3;
-                DataCollection.GetInstance().handleBaseData.Data_handle(writeSate, _delayVal);
+                DataCollection.GetInstance().handleBaseData.Data_handle(writeSate, delayVal);
 
                 // The delay control is created on first use. Its range is 200 for E713 projects
                 // and 1200 otherwise.
@@ -142,7 +142,7 @@ namespace AudioSystem.Pages
                 phaseVal = (bool)jsondata["polar"];
                 getRiseData = true;
                 writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
-                writeSate.module_ID = 2;
+                writeSate.module_ID = (byte)MyEnumClass.Module_Type.POLAR_BASIC_COEFS;
                 writeSate.data_ID = 2;
                 DataCollection.GetInstance().handleBaseData.Data_handle(writeSate, phaseVal);
                 // Polarity and gain share the volume view. The string picks which field is sent.
@@ -156,7 +156,7 @@ namespace AudioSystem.Pages
                 gainVal = (double)jsondata["gain"];
                 getReverbData = true;
                 writeSate.readAndWrite_Type = MyEnumClass.ReadAndWrite_Type.WRITE;
-                writeSate.module_ID = 1;
+                writeSate.module_ID = (byte)MyEnumClass.Module_Type.GAIN_BASIC_COEFS;
                 writeSate.data_ID = 1;
                 DataCollection.GetInstance().handleBaseData.Data_handle(writeSate,gainVal);
                 ChangeVolumeData();
