@@ -580,7 +580,7 @@ namespace MyCommonFiles.MyMethods
         /// <param name="p2"></param>
         /// <param name="radius"></param>
         /// <returns></returns>
-        public static bool Distance(Point p1, Point p2, double radius)
+        public static bool IsWithinRadius(Point p1, Point p2, double radius)
         {
             // Returns true only when the distance is strictly less than radius.
             return (Math.Sqrt((p1.X - p2.X) * (p1.X - p2.X) + (p1.Y - p2.Y) * (p1.Y - p2.Y)) < radius);

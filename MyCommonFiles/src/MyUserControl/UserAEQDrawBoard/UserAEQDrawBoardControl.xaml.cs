@@ -2002,7 +2002,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     int x_freq = MyMethod.GetDrawFreqToX(Draw_Freq_Min, freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
                     int y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     //判断点击的范围是否在EQ图标里面
-                    if (MyMethod.Distance(pointMove, new Point(x_freq, y_gain), eqGrid[i].Width * 0.5) == false) { continue; }
+                    if (MyMethod.IsWithinRadius(pointMove, new Point(x_freq, y_gain), eqGrid[i].Width * 0.5) == false) { continue; }
                     mouseDownNum = i;
                     //按下后判断是否显示，如果没显示就显示
                     if (!eqValue[i].Enable)
@@ -2035,7 +2035,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     Point middle_right = MyMethod.GetRightQPoint(new Point(x_freq, y_gain), (float)eqValue[i].QValue);
                     // The handle must be visible and still at this point's Q position. A hidden
                     // handle from another point cannot be grabbed.
-                    if (MyMethod.Distance(pointMove, middle_left, leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible && MyMethod.Distance(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5), middle_left, leftEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
+                    if (MyMethod.IsWithinRadius(pointMove, middle_left, leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible && MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5), middle_left, leftEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
                     {
                         left_MouseDown[i] = true;//左侧Q值点按下
                         mouseDownNum = i;
@@ -2043,7 +2043,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                         this.InvalidateVisual();
                         return;
                     }
-                    else if (MyMethod.Distance(pointMove, middle_right, rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible && MyMethod.Distance(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5), middle_right, rightEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
+                    else if (MyMethod.IsWithinRadius(pointMove, middle_right, rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible && MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5), middle_right, rightEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
                     {
                         right_MouseDown[i] = true;//右侧Q值点按下
                         mouseDownNum = i;
@@ -2065,7 +2065,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     int x_freq = MyMethod.GetDrawFreqToX(Draw_Freq_Min, freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
                     int y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     //判断点击的范围是否在EQ图标里面
-                    if (MyMethod.Distance(pointMove, new Point(x_freq, y_gain), designEQ_Grid[i].Width * 0.5) == false) { continue; }
+                    if (MyMethod.IsWithinRadius(pointMove, new Point(x_freq, y_gain), designEQ_Grid[i].Width * 0.5) == false) { continue; }
                     mouseDownNum = i;
                     //按下后判断是否显示，如果没显示就显示
                     if (!designEQ_Value[i].Enable)
@@ -2093,7 +2093,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                     int y_gain = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, designEQ_Value[i].Gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
                     Point middle_left = MyMethod.GetLeftQPoint(new Point(x_freq, y_gain), (float)designEQ_Value[i].QValue);
                     Point middle_right = MyMethod.GetRightQPoint(new Point(x_freq, y_gain), (float)designEQ_Value[i].QValue);
-                    if (MyMethod.Distance(pointMove, middle_left, leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible && MyMethod.Distance(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5), middle_left, leftEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
+                    if (MyMethod.IsWithinRadius(pointMove, middle_left, leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible && MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5), middle_left, leftEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
                     {
                         designEQ_left_MouseDown[i] = true;//左侧Q值点按下
                         mouseDownNum = i;
@@ -2101,7 +2101,7 @@ namespace MyCommonFiles.MyUserControl.UserAEQDrawBoard
                         this.InvalidateVisual();
                         return;
                     }
-                    else if (MyMethod.Distance(pointMove, middle_right, rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible && MyMethod.Distance(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5), middle_right, rightEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
+                    else if (MyMethod.IsWithinRadius(pointMove, middle_right, rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible && MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5), middle_right, rightEQ.Width * 0.5))//判断点击的范围是否在EQ图标里面
                     {
                         designEQ_right_MouseDown[i] = true;//右侧Q值点按下
                         mouseDownNum = i;

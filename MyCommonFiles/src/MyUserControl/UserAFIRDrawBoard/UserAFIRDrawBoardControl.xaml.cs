@@ -3158,7 +3158,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     int pointX = MyMethod.GetDrawFreqToX(Draw_Freq_Min, freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
                     int pointY = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
 
-                    if (!MyMethod.Distance(pointMove, new Point(pointX, pointY), this.eqGrid[i].Width * 0.5))
+                    if (!MyMethod.IsWithinRadius(pointMove, new Point(pointX, pointY), this.eqGrid[i].Width * 0.5))
                     {
                         continue;
                     }
@@ -3215,8 +3215,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         // A Q handle counts only if it is visible and its drawn centre matches the
                         // computed one. This ties a hit to the point whose handles are currently
                         // shown.
-                        if (MyMethod.Distance(pointMove, point_Left, this.leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible &&
-                            MyMethod.Distance(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5),
+                        if (MyMethod.IsWithinRadius(pointMove, point_Left, this.leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible &&
+                            MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5),
                                                 point_Left, this.leftEQ.Width * 0.5))
                         {
                             left_MouseDown[i] = true;
@@ -3225,8 +3225,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                             this.InvalidateVisual();
                             return;
                         }
-                        else if (MyMethod.Distance(pointMove, point_right, this.rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible &&
-                                 MyMethod.Distance(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5),
+                        else if (MyMethod.IsWithinRadius(pointMove, point_right, this.rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible &&
+                                 MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5),
                                                     point_right, this.rightEQ.Width * 0.5))
                         {
                             right_MouseDown[i] = true;
@@ -3253,7 +3253,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     int pointX = MyMethod.GetDrawFreqToX(Draw_Freq_Min, freq, Draw_Freq_Max, picDate.Distance_LeftToLeft, picDate.lineWidth);
                     int pointY = MyMethod.GetDrawGainToY(Draw_Gain_Max, Draw_Gain_Min, gain, picDate.Distance_TopToTop, picDate.Distance_BottomToTop);
 
-                    if (!MyMethod.Distance(pointMove, new Point(pointX, pointY), this.designEQ_Grid[i].Width * 0.5))
+                    if (!MyMethod.IsWithinRadius(pointMove, new Point(pointX, pointY), this.designEQ_Grid[i].Width * 0.5))
                     {
                         continue;
                     }
@@ -3302,8 +3302,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         Point point_Left = MyMethod.GetLeftQPoint(new Point(pointX, pointY), (float)designEQ_Value[i].QValue);
                         Point point_right = MyMethod.GetRightQPoint(new Point(pointX, pointY), (float)designEQ_Value[i].QValue);
 
-                        if (MyMethod.Distance(pointMove, point_Left, this.leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible &&
-                            MyMethod.Distance(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5),
+                        if (MyMethod.IsWithinRadius(pointMove, point_Left, this.leftEQ.Width * 0.5) && leftEQ.Visibility == Visibility.Visible &&
+                            MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(leftEQ) + picDate.Distance_LeftToLeft + leftEQ.Width * 0.5, Canvas.GetTop(leftEQ) + picDate.Distance_TopToTop + leftEQ.Height * 0.5),
                                                 point_Left, this.leftEQ.Width * 0.5))
                         {
                             designEQ_left_MouseDown[i] = true;
@@ -3312,8 +3312,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                             this.InvalidateVisual();
                             return;
                         }
-                        else if (MyMethod.Distance(pointMove, point_right, this.rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible &&
-                                 MyMethod.Distance(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5),
+                        else if (MyMethod.IsWithinRadius(pointMove, point_right, this.rightEQ.Width * 0.5) && rightEQ.Visibility == Visibility.Visible &&
+                                 MyMethod.IsWithinRadius(new Point(Canvas.GetLeft(rightEQ) + picDate.Distance_LeftToLeft + rightEQ.Width * 0.5, Canvas.GetTop(rightEQ) + picDate.Distance_TopToTop + rightEQ.Height * 0.5),
                                                     point_right, this.rightEQ.Width * 0.5))
                         {
                             designEQ_right_MouseDown[i] = true;
