@@ -26,7 +26,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         /// MainWindow. Otherwise GetWindow or the cast yields null and the first dereference below
         /// throws.
         /// </summary>
-        public void sendAutoEqToMcu(double[] fircoefs)
+        public void sendAutoFirToMcu(double[] fircoefs)
         {
             MainWindow auto_fir_mainForm = Window.GetWindow(this) as MainWindow;
             User_State userinfo = new User_State(DataCollection.GetInstance().systemSate);

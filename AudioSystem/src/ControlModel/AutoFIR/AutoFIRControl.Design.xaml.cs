@@ -336,7 +336,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // for fircoefs, then narrows it back. A
                                         // float-to-double-to-float round trip returns the same
                                         // values, so firCoefs is unchanged, and fircoefs is what
-                                        // later reaches sendAutoEqToMcu.
+                                        // later reaches sendAutoFirToMcu.
                                         StuDA0408A.StructFIRCoefs structFircoefsA;
                                         structFircoefsA = StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
                                         // fircoefs is assigned on the worker thread and read on
@@ -766,7 +766,7 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                         // Runs on the UI thread after the dialog closes, with whatever fircoefs
                         // holds at that moment: 512 doubles, or null if no branch assigned it.
-                        sendAutoEqToMcu(fircoefs);
+                        sendAutoFirToMcu(fircoefs);
                     }
                     break;
                 default:

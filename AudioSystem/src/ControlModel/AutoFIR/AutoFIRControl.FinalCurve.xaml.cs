@@ -346,9 +346,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                     AutoFirViewModel.AutoFirDataModel.OffsetGain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].OffsetGain;
                     AutoFirViewModel.offsetGainValueChange.CanExecuteFunc = (o) => { return true; };
 
-                    AutoFirViewModel.EqNumBandsValueChange.CanExecuteFunc = (o) => { return false; };
+                    AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return false; };
                     AutoFirViewModel.AutoFirDataModel.nFirTaps = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].FirOrder;
-                    AutoFirViewModel.EqNumBandsValueChange.CanExecuteFunc = (o) => { return true; };
+                    AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return true; };
                 }
             }
             else
@@ -409,9 +409,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                     AutoFirViewModel.AutoFirDataModel.OffsetGain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].OffsetGain;
                     AutoFirViewModel.offsetGainValueChange.CanExecuteFunc = (o) => { return true; };
 
-                    AutoFirViewModel.EqNumBandsValueChange.CanExecuteFunc = (o) => { return false; };
+                    AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return false; };
                     AutoFirViewModel.AutoFirDataModel.nFirTaps = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].FirOrder;
-                    AutoFirViewModel.EqNumBandsValueChange.CanExecuteFunc = (o) => { return true; };
+                    AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return true; };
 
                     eqAssemblyList[i].ChangeEnableEvent();
                 }

@@ -436,7 +436,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             AFirMinGain.Command = AutoFirViewModel.MaxMinGainValueChange;
             AFirMaxGain.Command = AutoFirViewModel.MaxMinGainValueChange;
             AFirOffsetGain.Command = AutoFirViewModel.offsetGainValueChange;
-            AFirOrder.Command = AutoFirViewModel.EqNumBandsValueChange;
+            AFirOrder.Command = AutoFirViewModel.FirOrderValueChange;
         }
 
         private static void BindNumericUpDown(UserNumericUpDownControl box, object model, string value, string min, string max)

@@ -92,9 +92,9 @@ namespace AudioSystem.ControlModel.AutoFIR
             MaxMinGainValueChange = new CommandBase();
             MaxMinGainValueChange.ExecuteAction = new Action<object>(NumericUpDownValueChangeEvent);
             MaxMinGainValueChange.CanExecuteFunc = o => true;
-            EqNumBandsValueChange = new CommandBase();
-            EqNumBandsValueChange.ExecuteAction = new Action<object>(NumericUpDownValueChangeEvent);
-            EqNumBandsValueChange.CanExecuteFunc = o => true;
+            FirOrderValueChange = new CommandBase();
+            FirOrderValueChange.ExecuteAction = new Action<object>(NumericUpDownValueChangeEvent);
+            FirOrderValueChange.CanExecuteFunc = o => true;
             offsetGainValueChange = new CommandBase();
             offsetGainValueChange.ExecuteAction = new Action<object>(NumericUpDownValueChangeEvent);
             offsetGainValueChange.CanExecuteFunc = o => true;
@@ -211,7 +211,7 @@ namespace AudioSystem.ControlModel.AutoFIR
         ///
         /// <value> The equalizer number bands value change. </value>
         ///
-        public CommandBase EqNumBandsValueChange { get; set; }
+        public CommandBase FirOrderValueChange { get; set; }
 
         /// <summary>   Gets or sets the export command. </summary>
         ///
