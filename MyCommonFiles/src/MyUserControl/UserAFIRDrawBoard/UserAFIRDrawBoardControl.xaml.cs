@@ -439,8 +439,8 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                         continue;
                     // 转换Q值
                     Q_scale[i] = (DataTransform.QValueValueToScale(eqValue[i].QValue) * 0.01f) + 0.05f;
-                    // With a scale of 1.0, this gives 2^0.5 / (2^1 - 1) ≈ 1.414. Only the all-pass
-                    // cases in `Onpaint` read `alpha_0`.
+                    // With a scale of 1.0, this gives 2^0.5 / (2^1 - 1) ≈ 1.414. Only type 0 is
+                    // handled below, and it does not read `alpha_0`.
                     double alpha_0 = Math.Pow(2.0, Q_scale[i] * 0.5) / (Math.Pow(2.0, Q_scale[i]) - 1.0);
                     // The slope code is offset by 8 before it is passed to the shelf drawers, so
                     // slope byte 0 becomes 8 and 1 becomes 9.
@@ -3925,7 +3925,7 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                 else if (eq.Type == 1 || eq.Type == 2)
                 {
                     #region 对应EQ点情况
-                    int shelfQ = 0;
+                    int qValue = 0;
                     eqFreqTextBlock.Text = "F:" + eq.Freq.ToString("F0");
                     eqFreqTextBlock.Foreground = new SolidColorBrush(colorStrokeList[mouseDownNum % colorStrokeList.Count]);
                     eqFreqTextBlock.FontSize = 12;
@@ -3943,13 +3943,13 @@ namespace MyCommonFiles.MyUserControl.UserAFIRDrawBoard
                     // value. Any other slope code keeps the previous text.
                     if (eq.Slope == 0)
                     {
-                        shelfQ = 6;
-                        eqQValueTextBlock.Text = "Q:" + shelfQ.ToString("F0");
+                        qValue = 6;
+                        eqQValueTextBlock.Text = "Q:" + qValue.ToString("F0");
                     }
                     else if (eq.Slope == 1)
                     {
-                        shelfQ = 12;
-                        eqQValueTextBlock.Text = "Q:" + shelfQ.ToString("F0");
+                        qValue = 12;
+                        eqQValueTextBlock.Text = "Q:" + qValue.ToString("F0");
                     }
                     eqQValueTextBlock.Foreground = new SolidColorBrush(colorStrokeList[mouseDownNum % colorStrokeList.Count]);
                     eqQValueTextBlock.FontSize = 12;
