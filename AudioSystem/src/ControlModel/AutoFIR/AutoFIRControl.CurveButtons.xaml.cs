@@ -85,12 +85,12 @@ namespace AudioSystem.ControlModel.AutoFIR
                     if (curUser.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         update_source_curve();
-                        SourcefileText.Text = StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)curUser.channel_ID].source_path;
+                        SourcefileText.Text = StructData.StructUserData.stAutoFirData.stInAutoFIRParam[curUser.channel_ID].source_path;
                     }
                     else
                     {
                         update_source_curve();
-                        SourcefileText.Text = StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)curUser.channel_ID].source_path;
+                        SourcefileText.Text = StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[curUser.channel_ID].source_path;
                     }
                     break;
                 case "btnTarget":
@@ -123,12 +123,12 @@ namespace AudioSystem.ControlModel.AutoFIR
                     if (curUser.channel_Type == Channel_Type.CHANNEL_IN)
                     {
                         update_target_curve();
-                        targetFileText.Text = StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)curUser.channel_ID].target_path;
+                        targetFileText.Text = StructData.StructUserData.stAutoFirData.stInAutoFIRParam[curUser.channel_ID].target_path;
                     }
                     else
                     {
                         update_target_curve();
-                        targetFileText.Text = StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)curUser.channel_ID].target_path;
+                        targetFileText.Text = StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[curUser.channel_ID].target_path;
                     }
                     break;
                 // DesignCurvePanel stays hidden in every branch; the design view uses

@@ -97,9 +97,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     // rate than the coefficients.
                                     MyMethod.AutoFirDesign(FirAmpDrawBoardControl.picDate.wholeFreq
 
-                                                            , StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_target_data
+                                                            , StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].autoFIR_target_data
 
-                                                            , StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_target_data
+                                                            , StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].autoFIR_phase_target_data
 
                                                             , FirAmpDrawBoardControl.picDate.lineWidth
                                                             , AutoFirViewModel.AutoFirDataModel.nFirTaps
@@ -131,7 +131,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     // device data.
                                     for (int i = 0; i < AutoFirViewModel.AutoFirDataModel.nFirTaps; ++i)
                                     {
-                                        StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i] = dFirCoefs[i];
+                                        StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i] = dFirCoefs[i];
                                     }
 
                                     double[] omega = new double[FirAmpDrawBoardControl.picDate.lineWidth];
@@ -141,7 +141,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // The magnitude is stored per plotted point.
                                         // autoFIR_design_data and autoFIR_phase_design_data must
                                         // each hold at least lineWidth entries.
-                                        StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_design_data[i] = FirShow[i];
+                                        StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].autoFIR_design_data[i] = FirShow[i];
 
                                         // Normalized angular frequency in radians per sample at
                                         // the fixed 96000 Hz rate. For example, 1000 Hz gives
@@ -184,7 +184,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         double degrees = 180 * (PartHilbertData_Phase[i] - Math.PI / 2) / Math.PI;
                                         if (degrees < -180) degrees += 360;
                                         if (degrees > +180) degrees -= 360;
-                                        StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_design_data[i] = degrees;
+                                        StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].autoFIR_phase_design_data[i] = degrees;
                                     }
                                 }
                             }
@@ -197,9 +197,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     // one branch has to be made in the other.
                                     MyMethod.AutoFirDesign(FirAmpDrawBoardControl.picDate.wholeFreq
 
-                                                            , StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_target_data
+                                                            , StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].autoFIR_target_data
 
-                                                            , StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_target_data
+                                                            , StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].autoFIR_phase_target_data
 
                                                             , FirAmpDrawBoardControl.picDate.lineWidth
                                                             , AutoFirViewModel.AutoFirDataModel.nFirTaps
@@ -224,14 +224,14 @@ namespace AudioSystem.ControlModel.AutoFIR
                                                                  AutoFirViewModel.AutoFirDataModel.nFirTaps);
                                     for (int i = 0; i < AutoFirViewModel.AutoFirDataModel.nFirTaps; ++i)
                                     {
-                                        StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i] = dFirCoefs[i];
+                                        StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i] = dFirCoefs[i];
                                     }
 
                                     double[] omega = new double[FirAmpDrawBoardControl.picDate.lineWidth];
                                     double[] PartHilbertData_Phase = new double[FirAmpDrawBoardControl.picDate.lineWidth];
                                     for (int i = 0; i < FirAmpDrawBoardControl.picDate.lineWidth; ++i)
                                     {
-                                        StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_design_data[i] = FirShow[i];
+                                        StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].autoFIR_design_data[i] = FirShow[i];
 
                                         omega[i] = 2.0 * Math.PI * FirAmpDrawBoardControl.picDate.wholeFreq[i] / 96000;
                                         PartHilbertData_Phase[i] = FirShow_Phase[i]; /*相位绘图*/
@@ -259,7 +259,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         double degrees = 180 * (PartHilbertData_Phase[i] - Math.PI / 2) / Math.PI;
                                         if (degrees < -180) degrees += 360;
                                         if (degrees > +180) degrees -= 360;
-                                        StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].autoFIR_phase_design_data[i] = degrees;
+                                        StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].autoFIR_phase_design_data[i] = degrees;
                                     }
                                 }
                             }
@@ -329,8 +329,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // The two indexes must name the same channel.
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
                                         // Reads the slot into a local struct, widens it to double
                                         // for fircoefs, then narrows it back. A
@@ -338,7 +338,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // values, so firCoefs is unchanged, and fircoefs is what
                                         // later reaches sendAutoFirToMcu.
                                         StuDA0408A.StructFIRCoefs structFircoefsA;
-                                        structFircoefsA = StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        structFircoefsA = StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         // fircoefs is assigned on the worker thread and read on
                                         // the UI thread after the dialog closes. It stays null if
                                         // no version branch matches, or if the worker is aborted
@@ -353,18 +353,18 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsA.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsA;
+                                        StructUserData.stuDA0408AData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsA;
 
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B)
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408BData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408BData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
 
-                                        StuDA0408B.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408BData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408B.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408BData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -374,7 +374,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408BData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        StructUserData.stuDA0408BData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
 
 
                                     }
@@ -382,11 +382,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
 
-                                        StuDA0408C.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408C.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -396,7 +396,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        StructUserData.stuDA0408CData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                         // DA0408C, DA0408X, DA0408M and DA0408N send their frame
                                         // in their branch. Every other version only updates the
                                         // model in its branch, and its frame is sent after them.
@@ -413,11 +413,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
 
-                                        StuDA0408X.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408X.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -427,7 +427,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        StructUserData.stuDA0408XData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
@@ -437,8 +437,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0404M)
                                     {
                                         StructUserData.stuDA0404MData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_IN, DataCollection.GetInstance().systemSate.channel_ID,
-                                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
-                                        StuDA0404M.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0404MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                            StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs);
+                                        StuDA0404M.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0404MData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -449,13 +449,13 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0404MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        StructUserData.stuDA0404MData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
                                     {
                                         StructUserData.stuDA0408MData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_IN, DataCollection.GetInstance().systemSate.channel_ID,
-                                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
-                                        StuDA0408M.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                            StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs);
+                                        StuDA0408M.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -466,7 +466,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        StructUserData.stuDA0408MData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
 
 
@@ -476,8 +476,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408N)
                                     {
                                         StructUserData.stuDA0408NData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_IN, DataCollection.GetInstance().systemSate.channel_ID,
-                                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
-                                        StuDA0408N.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                            StructUserData.stAutoFirData.stInAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs);
+                                        StuDA0408N.StructFIRCoefs structFircoefsTemp = StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -487,7 +487,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsTemp.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
+                                        StructUserData.stuDA0408NData.structFIRCoefsData.stInFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsTemp;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsTemp, userStateTemp);
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);//这里读写区需等DSP消息(对应C#DA0408N写INCoefs)
@@ -502,9 +502,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408A)
                                     {
                                         StructUserData.stuDA0408AData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
-                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs);
                                         StuDA0408A.StructFIRCoefs structFircoefsA;
-                                        structFircoefsA = StructUserData.stuDA0408AData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        structFircoefsA = StructUserData.stuDA0408AData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -514,7 +514,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsA.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408AData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsA;
+                                        StructUserData.stuDA0408AData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsA;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408)
                                     {
@@ -522,8 +522,8 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // channel on this version matches no input branch and
                                         // leaves fircoefs null.
                                         StructUserData.stuDA0408Data.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
-                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
-                                        StuDA0408.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408Data.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs);
+                                        StuDA0408.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408Data.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -533,15 +533,15 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408Data.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0408Data.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206)
                                     {
                                         // DA0206 keeps a single stFIRCoefs array rather than
                                         // separate in and out arrays.
                                         StructUserData.stuDA0206Data.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
-                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
-                                        StuDA0206.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0206Data.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs);
+                                        StuDA0206.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0206Data.structFIRCoefsData.stFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -551,14 +551,14 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0206Data.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0206Data.structFIRCoefsData.stFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408F)
                                     {
                                         // DA0408F also uses a single stFIRCoefs array.
                                         StructUserData.stuDA0408FData.SetFIRCoefs(MyEnumClass.Channel_Type.CHANNEL_OUT, DataCollection.GetInstance().systemSate.channel_ID,
-                                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs);
-                                        StuDA0408F.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                            StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs);
+                                        StuDA0408F.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408FData.structFIRCoefsData.stFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -568,7 +568,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0408FData.structFIRCoefsData.stFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0206F)
                                     {
@@ -577,10 +577,10 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         // sent after the branches.
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
-                                        StuDA0206F.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0206F.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -590,16 +590,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0206FData.structFIRCoefsData.stFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408B)
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408BData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408BData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
-                                        StuDA0408B.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408BData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408B.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408BData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -609,17 +609,17 @@ namespace AudioSystem.ControlModel.AutoFIR
                                         {
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
-                                        StructUserData.stuDA0408BData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0408BData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408C)
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
 
-                                        StuDA0408C.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408C.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -630,7 +630,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0408CData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
@@ -644,11 +644,11 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
 
-                                        StuDA0408X.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408X.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -659,7 +659,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0408XData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
@@ -669,10 +669,10 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0404MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0404MData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
-                                        StuDA0404M.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0404MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0404M.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0404MData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -683,16 +683,16 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0404MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0404MData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                     }
                                     else if (DataCollection.Project_Version == (int)DataCollection.ProjectVersion.DA0408M)
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
-                                        StuDA0408M.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408M.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -703,7 +703,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0408MData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
 
@@ -714,10 +714,10 @@ namespace AudioSystem.ControlModel.AutoFIR
                                     {
                                         for (int i = 0; i < 512; ++i)
                                         {
-                                            StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
-                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[(int)userStateTemp.channel_ID].DesignFIRCoefs[i]);
+                                            StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID].firCoefs[i]
+                                                = System.Convert.ToSingle(StructUserData.stAutoFirData.stOutAutoFIRParam[userStateTemp.channel_ID].DesignFIRCoefs[i]);
                                         }
-                                        StuDA0408N.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID];
+                                        StuDA0408N.StructFIRCoefs structFircoefsOut = StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID];
                                         fircoefs = new double[512];
                                         for (int i = 0; i < 512; ++i)
                                         {
@@ -728,7 +728,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                             structFircoefsOut.firCoefs[i] = System.Convert.ToSingle(fircoefs[i]);
                                         }
 
-                                        StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[(int)DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
+                                        StructUserData.stuDA0408NData.structFIRCoefsData.stOutFIRCoefs[DataCollection.GetInstance().systemSate.channel_ID] = structFircoefsOut;
                                         MyMessageQueue.SendQueue.SendFrame(structFircoefsOut, userStateTemp);
 
                                         FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
@@ -741,7 +741,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                                 if (fircoefs != null && version != DataCollection.ProjectVersion.DA0408C && version != DataCollection.ProjectVersion.DA0408X
                                     && version != DataCollection.ProjectVersion.DA0408M && version != DataCollection.ProjectVersion.DA0408N)
                                 {
-                                    MyMessageQueue.SendQueue.SendFrame(StructUserData.GetModelData(DataCollection.Project_Version).FIRSlots(userStateTemp.channel_Type)[(int)DataCollection.GetInstance().systemSate.channel_ID], userStateTemp);
+                                    MyMessageQueue.SendQueue.SendFrame(StructUserData.GetModelData(DataCollection.Project_Version).FIRSlots(userStateTemp.channel_Type)[DataCollection.GetInstance().systemSate.channel_ID], userStateTemp);
                                     FrameAction.Action.WirteFIRCoefs.waitEvent.Reset();
                                     FrameAction.Action.WirteFIRCoefs.waitEvent.WaitOne(100);
                                 }

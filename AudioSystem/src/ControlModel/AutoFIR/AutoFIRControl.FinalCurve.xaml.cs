@@ -25,7 +25,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
                 // Buffers are allocated on first use, sized by the amplitude board's line width.
-                if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data == null)
+                if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].final_autoFIR_data == null)
                 {
                     Data.StructData.StructUserData.stAutoFirData.init_spec_data_space(
                         FirAmpDrawBoardControl.picDate.lineWidth);
@@ -34,54 +34,54 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // The loop length comes from the final amplitude array. The design, import and
                 // phase arrays are indexed with the same count, so they must be at least this
                 // long.
-                int data_length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].final_autoFIR_data.Length;
 
                 // For example, a design point of 2.5 plus an imported point of -1.0 gives a final
                 // point of 1.5.
                 for (int i = 0; i < data_length; i++)
                 {
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_design_data[i] +
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].import_source_data[i];
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].final_autoFIR_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].autoFIR_design_data[i] +
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].import_source_data[i];
                 }
 
                 // Phase follows the same rule: designed phase plus imported phase.
                 for (int i = 0; i < data_length; i++)
                 {
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_phase_autoFIR_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_phase_design_data[i] +
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].import_phase_source_data[i];
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].final_phase_autoFIR_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].autoFIR_phase_design_data[i] +
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].import_phase_source_data[i];
                 }
 
-                FirAmpDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data);
-                FirPhaseDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].final_phase_autoFIR_data);
+                FirAmpDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].final_autoFIR_data);
+                FirPhaseDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].final_phase_autoFIR_data);
             }
             else
             {
-                if (Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data == null)
+                if (Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].final_autoFIR_data == null)
                 {
                     Data.StructData.StructUserData.stAutoFirData.init_spec_data_space(
                         FirAmpDrawBoardControl.picDate.lineWidth);
                 }
 
-                int data_length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].final_autoFIR_data.Length;
 
                 for (int i = 0; i < data_length; i++)
                 {
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_design_data[i] +
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_source_data[i];
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].final_autoFIR_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].autoFIR_design_data[i] +
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].import_source_data[i];
                 }
 
                 for (int i = 0; i < data_length; i++)
                 {
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_phase_autoFIR_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_phase_design_data[i] +
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_phase_source_data[i];
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].final_phase_autoFIR_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].autoFIR_phase_design_data[i] +
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].import_phase_source_data[i];
                 }
 
-                FirAmpDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_autoFIR_data);
-                FirPhaseDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].final_phase_autoFIR_data);
+                FirAmpDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].final_autoFIR_data);
+                FirPhaseDrawBoardControl.ChangeBoardFinalCurve(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].final_phase_autoFIR_data);
             }
             // Paths are redrawn once, after either branch has handed over its final data.
             FirAmpDrawBoardControl.update_path_display();
@@ -97,7 +97,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             User_State user_State = new User_State(Data.DataCollection.GetInstance().systemSate);
             if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
-                if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].import_source_data == null)
+                if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].import_source_data == null)
                 {
                     Data.StructData.StructUserData.stAutoFirData.init_spec_data_space(
                         FirAmpDrawBoardControl.picDate.lineWidth);
@@ -105,49 +105,49 @@ namespace AudioSystem.ControlModel.AutoFIR
 
                 // The loop count comes from autoFIR_target_data, so base_source_data,
                 // target_curve_data and import_source_data must be at least this long.
-                int data_length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].autoFIR_target_data.Length;
 
                 for (int i = 0; i < data_length; i++)
                 {
                     // The imported curve is rebuilt from base_source_data each time rather than
                     // shifted in place, so gains from earlier calls do not add up. For example,
                     // base -3.0 with gain 2.0 gives -1.0, whatever gain was applied before.
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].import_source_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].base_source_data[i] + gain;
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].import_source_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].base_source_data[i] + gain;
                     // This must follow the import update in the same pass because it reads the new
                     // value. For example, target curve 0.0 minus import -1.0 gives a design target
                     // of 1.0.
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].target_curve_data[i] -
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].import_source_data[i];
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].autoFIR_target_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].target_curve_data[i] -
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].import_source_data[i];
                 }
-                FirAmpDrawBoardControl.ChangeBoardSourceCurve(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].import_source_data);
+                FirAmpDrawBoardControl.ChangeBoardSourceCurve(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].import_source_data);
                 FirAmpDrawBoardControl.ChangeBoardAutoEQCurve(
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_design_data,
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data);
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].autoFIR_design_data,
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].autoFIR_target_data);
             }
             else
             {
-                if (Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_source_data == null)
+                if (Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].import_source_data == null)
                 {
                     Data.StructData.StructUserData.stAutoFirData.init_spec_data_space(
                         FirAmpDrawBoardControl.picDate.lineWidth);
                 }
 
-                int data_length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data.Length;
+                int data_length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].autoFIR_target_data.Length;
 
                 for (int i = 0; i < data_length; i++)
                 {
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_source_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].base_source_data[i] + gain;
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data[i] =
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].target_curve_data[i] -
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_source_data[i];
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].import_source_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].base_source_data[i] + gain;
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].autoFIR_target_data[i] =
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].target_curve_data[i] -
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].import_source_data[i];
                 }
-                FirAmpDrawBoardControl.ChangeBoardSourceCurve(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].import_source_data);
+                FirAmpDrawBoardControl.ChangeBoardSourceCurve(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].import_source_data);
                 FirAmpDrawBoardControl.ChangeBoardAutoEQCurve(
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_design_data,
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].autoFIR_target_data);
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].autoFIR_design_data,
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].autoFIR_target_data);
             }
             // Only the amplitude board's path is redrawn because this method changes no phase
             // data.
@@ -172,13 +172,13 @@ namespace AudioSystem.ControlModel.AutoFIR
             // 文件名同步更新
             if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
-                targetFileText.Text = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].target_path;
-                SourcefileText.Text = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].source_path;
+                targetFileText.Text = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].target_path;
+                SourcefileText.Text = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].source_path;
             }
             else
             {
-                targetFileText.Text = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].target_path;
-                SourcefileText.Text = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].source_path;
+                targetFileText.Text = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].target_path;
+                SourcefileText.Text = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].source_path;
             }
         }
 
@@ -209,13 +209,13 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 // The stored enable flag is an int, so the UI switch is stored as 0 or 1 and
                 // converted back to a bool for the board.
-                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].enable =
+                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].enable =
                     Convert.ToInt32(eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.EnabledSwitch);
-                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].freq =
+                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].freq =
                     eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.FreqValue;
-                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].gain =
+                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].gain =
                     eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.GainValue;
-                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].qval =
+                Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].qval =
                     eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.QValue;
                 // Input channels highlight the selected band in a different colour from output
                 // channels.
@@ -225,35 +225,35 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // The board is loaded from the values just stored, so it shows exactly what was
                 // saved for the channel.
                 FirAmpDrawBoardControl.eqValue[eq_Num].Enable =
-                    Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].enable);
+                    Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].enable);
                 FirAmpDrawBoardControl.eqValue[eq_Num].Freq =
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].freq;
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].freq;
                 FirAmpDrawBoardControl.eqValue[eq_Num].Gain =
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].gain;
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].gain;
                 FirAmpDrawBoardControl.eqValue[eq_Num].QValue =
-                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].qval;
+                    Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].qval;
             }
             else
             {
-                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].enable =
+                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].enable =
                     Convert.ToInt32(eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.EnabledSwitch);
-                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].freq =
+                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].freq =
                     eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.FreqValue;
-                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].gain =
+                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].gain =
                     eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.GainValue;
-                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].qval =
+                Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].qval =
                     eqAssemblyList[eq_Num].aeqAssemblyViewModel.AutoEQAssemblyDataModel.QValue;
                 eqAssemblyList[eq_Num].titleBorder.Background = new System.Windows.Media.SolidColorBrush(
                     System.Windows.Media.Color.FromRgb(90, 239, 174));
 
                 FirAmpDrawBoardControl.eqValue[eq_Num].Enable =
-                    Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].enable);
+                    Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].enable);
                 FirAmpDrawBoardControl.eqValue[eq_Num].Freq =
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].freq;
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].freq;
                 FirAmpDrawBoardControl.eqValue[eq_Num].Gain =
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].gain;
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].gain;
                 FirAmpDrawBoardControl.eqValue[eq_Num].QValue =
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[eq_Num].qval;
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[eq_Num].qval;
             }
 
             // 更新曲线
@@ -297,14 +297,14 @@ namespace AudioSystem.ControlModel.AutoFIR
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
                     // 拷贝画图波形
-                    FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].enable);
-                    FirAmpDrawBoardControl.eqValue[i].Freq = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].freq;
-                    FirAmpDrawBoardControl.eqValue[i].Gain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].gain;
-                    FirAmpDrawBoardControl.eqValue[i].QValue = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].qval;
+                    FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].enable);
+                    FirAmpDrawBoardControl.eqValue[i].Freq = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].freq;
+                    FirAmpDrawBoardControl.eqValue[i].Gain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].gain;
+                    FirAmpDrawBoardControl.eqValue[i].QValue = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].qval;
 
                     // 拷贝UI数据，防止重复发送
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.EnabledSwitch = 
-                        Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].enable);
+                        Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].enable);
 
                     // The value-change command is switched off around each assignment so that
                     // loading stored values into the UI does not run the command and send them
@@ -312,17 +312,17 @@ namespace AudioSystem.ControlModel.AutoFIR
                     // false and true pair.
                     eqAssemblyList[i].aeqAssemblyViewModel.FreqValueChange.CanExecuteFunc = (o) => { return false; };
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.FreqValue = 
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].freq;
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].freq;
                     eqAssemblyList[i].aeqAssemblyViewModel.FreqValueChange.CanExecuteFunc = (o) => { return true; };
 
                     eqAssemblyList[i].aeqAssemblyViewModel.GainValueChange.CanExecuteFunc = (o) => { return false; };
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.GainValue = 
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].gain;
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].gain;
                     eqAssemblyList[i].aeqAssemblyViewModel.GainValueChange.CanExecuteFunc = (o) => { return true; };
 
                     eqAssemblyList[i].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = (o) => { return false; };
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.QValue = 
-                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].qval;
+                        Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].eqTargetParam[i].qval;
                     eqAssemblyList[i].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = (o) => { return true; };
 
                     // Runs after the switch and band values are loaded, so it sees the channel's
@@ -333,21 +333,21 @@ namespace AudioSystem.ControlModel.AutoFIR
                     // loop writes the same numbers. These assignments are also guarded so that no
                     // command runs.
                     AutoFirViewModel.MaxMinFreqValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.MaxFreq = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].maxFreq;
-                    AutoFirViewModel.AutoFirDataModel.MinFreq = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].minFreq;
+                    AutoFirViewModel.AutoFirDataModel.MaxFreq = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].maxFreq;
+                    AutoFirViewModel.AutoFirDataModel.MinFreq = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].minFreq;
                     AutoFirViewModel.MaxMinFreqValueChange.CanExecuteFunc = (o) => { return true; };
 
                     AutoFirViewModel.MaxMinGainValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.MaxGain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].maxGain;
-                    AutoFirViewModel.AutoFirDataModel.MinGain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].minGain;
+                    AutoFirViewModel.AutoFirDataModel.MaxGain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].maxGain;
+                    AutoFirViewModel.AutoFirDataModel.MinGain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].minGain;
                     AutoFirViewModel.MaxMinGainValueChange.CanExecuteFunc = (o) => { return true; };
 
                     AutoFirViewModel.offsetGainValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.OffsetGain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].OffsetGain;
+                    AutoFirViewModel.AutoFirDataModel.OffsetGain = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].OffsetGain;
                     AutoFirViewModel.offsetGainValueChange.CanExecuteFunc = (o) => { return true; };
 
                     AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.nFirTaps = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].FirOrder;
+                    AutoFirViewModel.AutoFirDataModel.nFirTaps = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].FirOrder;
                     AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return true; };
                 }
             }
@@ -364,53 +364,53 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // channel_ID keeps the value taken from the system state.
                 int value = (int)Data.DataCollection.GetInstance().handleFIRData.Data_handle(user_State, true);
                 if (value == 0)
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].FirOrder = 256;
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].FirOrder = 256;
                 else
-                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].FirOrder = 512;
+                    Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].FirOrder = 512;
 
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
                     // 拷贝画图波形
-                    FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].enable);
-                    FirAmpDrawBoardControl.eqValue[i].Freq = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].freq;
-                    FirAmpDrawBoardControl.eqValue[i].Gain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].gain;
-                    FirAmpDrawBoardControl.eqValue[i].QValue = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].qval;
+                    FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].enable);
+                    FirAmpDrawBoardControl.eqValue[i].Freq = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].freq;
+                    FirAmpDrawBoardControl.eqValue[i].Gain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].gain;
+                    FirAmpDrawBoardControl.eqValue[i].QValue = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].qval;
 
                     // 拷贝UI数据，防止重复发送
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.EnabledSwitch =
-                        Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].enable);
+                        Convert.ToBoolean(Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].enable);
 
                     eqAssemblyList[i].aeqAssemblyViewModel.FreqValueChange.CanExecuteFunc = (o) => { return false; };
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.FreqValue =
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].freq;
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].freq;
                     eqAssemblyList[i].aeqAssemblyViewModel.FreqValueChange.CanExecuteFunc = (o) => { return true; };
 
                     eqAssemblyList[i].aeqAssemblyViewModel.GainValueChange.CanExecuteFunc = (o) => { return false; };
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.GainValue =
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].gain;
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].gain;
                     eqAssemblyList[i].aeqAssemblyViewModel.GainValueChange.CanExecuteFunc = (o) => { return true; };
 
                     eqAssemblyList[i].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = (o) => { return false; };
                     eqAssemblyList[i].aeqAssemblyViewModel.AutoEQAssemblyDataModel.QValue =
-                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].eqTargetParam[i].qval;
+                        Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].eqTargetParam[i].qval;
                     eqAssemblyList[i].aeqAssemblyViewModel.QValueChange.CanExecuteFunc = (o) => { return true; };
 
                     AutoFirViewModel.MaxMinFreqValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.MaxFreq = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].maxFreq;
-                    AutoFirViewModel.AutoFirDataModel.MinFreq = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].minFreq;
+                    AutoFirViewModel.AutoFirDataModel.MaxFreq = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].maxFreq;
+                    AutoFirViewModel.AutoFirDataModel.MinFreq = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].minFreq;
                     AutoFirViewModel.MaxMinFreqValueChange.CanExecuteFunc = (o) => { return true; };
 
                     AutoFirViewModel.MaxMinGainValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.MaxGain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].maxGain;
-                    AutoFirViewModel.AutoFirDataModel.MinGain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].minGain;
+                    AutoFirViewModel.AutoFirDataModel.MaxGain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].maxGain;
+                    AutoFirViewModel.AutoFirDataModel.MinGain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].minGain;
                     AutoFirViewModel.MaxMinGainValueChange.CanExecuteFunc = (o) => { return true; };
 
                     AutoFirViewModel.offsetGainValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.OffsetGain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].OffsetGain;
+                    AutoFirViewModel.AutoFirDataModel.OffsetGain = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].OffsetGain;
                     AutoFirViewModel.offsetGainValueChange.CanExecuteFunc = (o) => { return true; };
 
                     AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return false; };
-                    AutoFirViewModel.AutoFirDataModel.nFirTaps = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].FirOrder;
+                    AutoFirViewModel.AutoFirDataModel.nFirTaps = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].FirOrder;
                     AutoFirViewModel.FirOrderValueChange.CanExecuteFunc = (o) => { return true; };
 
                     eqAssemblyList[i].ChangeEnableEvent();

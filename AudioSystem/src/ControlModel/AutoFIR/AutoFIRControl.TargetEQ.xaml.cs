@@ -29,7 +29,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID];
                     // Spreads the bands evenly on a log2 scale between 19.7 and 19.7 *
                     // 2^9.98758865, which is about 20000. Neither end point is used: band i sits
                     // at step (i + 1) of EqNum + 1 equal steps. If EqNum were 9, each step would
@@ -67,7 +67,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 // Same reset as the input branch, applied to the output channel's stored settings.
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID];
                     user.eqTargetParam[i].freq = 19.7 * Math.Pow(2, ((i + 1) * (9.98758865 / (FirAmpDrawBoardControl.EqNum + 1))));
                     user.eqTargetParam[i].gain = 0;
                     user.eqTargetParam[i].qval = 2;
@@ -112,7 +112,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 {
                     for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                     {
-                        Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                        Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID];
                         user.eqTargetParam[i].enable = 0;
                         user.eqTargetParam[i].gain = 0;
                     }
@@ -121,7 +121,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 {
                     for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                     {
-                        Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                        Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID];
                         user.eqTargetParam[i].enable = 0;
                         user.eqTargetParam[i].gain = 0;
                     }
@@ -131,7 +131,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID];
                     FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(user.eqTargetParam[i].enable);
                     FirAmpDrawBoardControl.eqValue[i].Freq = user.eqTargetParam[i].freq;
                     FirAmpDrawBoardControl.eqValue[i].Gain = user.eqTargetParam[i].gain;
@@ -142,7 +142,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
-                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                    Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID];
                     FirAmpDrawBoardControl.eqValue[i].Enable = Convert.ToBoolean(user.eqTargetParam[i].enable);
                     FirAmpDrawBoardControl.eqValue[i].Freq = user.eqTargetParam[i].freq;
                     FirAmpDrawBoardControl.eqValue[i].Gain = user.eqTargetParam[i].gain;
@@ -170,7 +170,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                 this.eqAssemblyList[i].titleBorder.Background = new SolidColorBrush(Color.FromRgb(122, 124, 133));
             if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
-                Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID];
+                Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID];
                 // Values flow from the board to the stored setting and then to the editor, the
                 // reverse of the reset path.
                 user.eqTargetParam[eq_Num].enable = Convert.ToInt32(FirAmpDrawBoardControl.eqValue[eq_Num].Enable);
@@ -192,7 +192,7 @@ namespace AudioSystem.ControlModel.AutoFIR
             }
             else
             {
-                Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID];
+                Data.StructData.StructAutoFIRParam user = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID];
                 user.eqTargetParam[eq_Num].enable = Convert.ToInt32(FirAmpDrawBoardControl.eqValue[eq_Num].Enable);
                 user.eqTargetParam[eq_Num].freq = FirAmpDrawBoardControl.eqValue[eq_Num].Freq;
                 user.eqTargetParam[eq_Num].gain = FirAmpDrawBoardControl.eqValue[eq_Num].Gain;
@@ -224,17 +224,17 @@ namespace AudioSystem.ControlModel.AutoFIR
             User_State user_State = new MyCommonFiles.MyModelClass.SystemAndUserState.User_State(Data.DataCollection.GetInstance().systemSate);
             if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
             {
-                if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data == null)
+                if (Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].design_target_data == null)
                 {
                     // Runs only when this channel's target buffer is null. The length read next
                     // comes from the buffer as it stands after this call, and the scratch buffer
                     // for each band is sized to match it.
                     Data.StructData.StructUserData.stAutoFirData.init_spec_data_space(FirAmpDrawBoardControl.picDate.lineWidth);
                 }
-                int Length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data.Length;
+                int Length = Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].design_target_data.Length;
                 // The target is cleared first because each band's response is added onto it, not
                 // assigned.
-                for (int j = 0; j < Length; j++) Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data[j] = 0;
+                for (int j = 0; j < Length; j++) Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].design_target_data[j] = 0;
                 double[] temp_spec_data = new double[Length];
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
@@ -246,18 +246,18 @@ namespace AudioSystem.ControlModel.AutoFIR
                     int filterType = 0;
                     MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, FirAmpDrawBoardControl.picDate.Hz);
                     //加和
-                    for (int x = 0; x < Length; x++) Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data[x] += temp_spec_data[x];
+                    for (int x = 0; x < Length; x++) Data.StructData.StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].design_target_data[x] += temp_spec_data[x];
                 }
             }
             else
             {
                 // Same steps as the input branch, on the output channel's target buffer.
-                if (Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data == null)
+                if (Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].design_target_data == null)
                 {
                     Data.StructData.StructUserData.stAutoFirData.init_spec_data_space(FirAmpDrawBoardControl.picDate.lineWidth);
                 }
-                int Length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data.Length;
-                for (int j = 0; j < Length; j++) Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data[j] = 0;
+                int Length = Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].design_target_data.Length;
+                for (int j = 0; j < Length; j++) Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].design_target_data[j] = 0;
                 double[] temp_spec_data = new double[Length];
                 for (int i = 0; i < FirAmpDrawBoardControl.EqNum; i++)
                 {
@@ -265,7 +265,7 @@ namespace AudioSystem.ControlModel.AutoFIR
                     int filterType = 0;
                     MyCommonFiles.MyMethods.MyMethod.PEQ_Filter_Draw(temp_spec_data, FirAmpDrawBoardControl.picDate.wholeFreq, FirAmpDrawBoardControl.picDate.lineWidth, filterType, (float)FirAmpDrawBoardControl.eqValue[i].Freq, (float)FirAmpDrawBoardControl.eqValue[i].Gain, bw, FirAmpDrawBoardControl.picDate.Hz);
                     //加和
-                    for (int x = 0; x < Length; x++) Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data[x] += temp_spec_data[x];
+                    for (int x = 0; x < Length; x++) Data.StructData.StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].design_target_data[x] += temp_spec_data[x];
                 }
             }
         }

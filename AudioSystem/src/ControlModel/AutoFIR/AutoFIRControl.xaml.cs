@@ -168,14 +168,14 @@ namespace AudioSystem.ControlModel.AutoFIR
             {
                 for (int i = 0; i < data.Length; i++)
                 {
-                    StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].design_target_data[i] = data[i];
+                    StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].design_target_data[i] = data[i];
                 }
             }
             else if (user_State.channel_Type == Channel_Type.CHANNEL_OUT)
             {
                 for (int i = 0; i < data.Length; i++)
                 {
-                    StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].design_target_data[i] = data[i];
+                    StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].design_target_data[i] = data[i];
                 }
             }
         }

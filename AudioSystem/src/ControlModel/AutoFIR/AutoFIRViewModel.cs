@@ -123,9 +123,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                         // channel_ID is used directly as the index, so it must be within that
                         // array's bounds.
                         if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
-                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].minFreq = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].minFreq = userNumericUpDownControl.CurrentValue;
                         else
-                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].minFreq =userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].minFreq =userNumericUpDownControl.CurrentValue;
                         // The shared command reports it cannot execute while the model updates and
                         // raises its notification, and is enabled again right after.
                         MaxMinFreqValueChange.CanExecuteFunc=o => false;
@@ -141,9 +141,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                         if (userNumericUpDownControl.CurrentValue < AutoFirDataModel.MinFreq)
                             userNumericUpDownControl.CurrentValue = AutoFirDataModel.MinFreq;
                         if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
-                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].maxFreq = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].maxFreq = userNumericUpDownControl.CurrentValue;
                         else
-                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].maxFreq = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].maxFreq = userNumericUpDownControl.CurrentValue;
                         MaxMinFreqValueChange.CanExecuteFunc = o => false;
                         AutoFirDataModel.MaxFreq = userNumericUpDownControl.CurrentValue;
                         MaxMinFreqValueChange.CanExecuteFunc = o => true;
@@ -155,9 +155,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                         if (userNumericUpDownControl.CurrentValue > AutoFirDataModel.MaxGain)
                             userNumericUpDownControl.CurrentValue = AutoFirDataModel.MaxGain;
                         if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
-                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].minGain = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].minGain = userNumericUpDownControl.CurrentValue;
                         else
-                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].minGain = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].minGain = userNumericUpDownControl.CurrentValue;
                         MaxMinGainValueChange.CanExecuteFunc = o => false;
                         AutoFirDataModel.MinGain = userNumericUpDownControl.CurrentValue;
                         MaxMinGainValueChange.CanExecuteFunc = o => true;
@@ -167,9 +167,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                         if (userNumericUpDownControl.CurrentValue < AutoFirDataModel.MinGain)
                             userNumericUpDownControl.CurrentValue = AutoFirDataModel.MinGain;
                         if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
-                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].maxGain = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].maxGain = userNumericUpDownControl.CurrentValue;
                         else
-                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].maxGain = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].maxGain = userNumericUpDownControl.CurrentValue;
                         MaxMinGainValueChange.CanExecuteFunc = o => false;
                         AutoFirDataModel.MaxGain = userNumericUpDownControl.CurrentValue;
                         MaxMinGainValueChange.CanExecuteFunc = o => true; 
@@ -179,9 +179,9 @@ namespace AudioSystem.ControlModel.AutoFIR
                     // new value instead of the target hook.
                     case "AFirOffsetGain":
                         if (user_State.channel_Type == Channel_Type.CHANNEL_IN)
-                            StructUserData.stAutoFirData.stInAutoFIRParam[(int)user_State.channel_ID].OffsetGain = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stInAutoFIRParam[user_State.channel_ID].OffsetGain = userNumericUpDownControl.CurrentValue;
                         else
-                            StructUserData.stAutoFirData.stOutAutoFIRParam[(int)user_State.channel_ID].OffsetGain = userNumericUpDownControl.CurrentValue;
+                            StructUserData.stAutoFirData.stOutAutoFIRParam[user_State.channel_ID].OffsetGain = userNumericUpDownControl.CurrentValue;
                         offsetGainValueChange.CanExecuteFunc = o => false;
                         AutoFirDataModel.OffsetGain = userNumericUpDownControl.CurrentValue;
                         offsetGainValueChange.CanExecuteFunc = o => true;

@@ -339,31 +339,31 @@ namespace AudioSystem.Data.StructData
                         // size. An array of exactly size elements, or a shorter one, is replaced
                         // by a new zeroed array of length size. freq, Spec and phase are always
                         // replaced together, so they share one length.
-                        if (stInAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.freq == null ||
-                            !(stInAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.freq.Length > size))  //导入频谱数据，需要Data图形开辟新的readSpecDate数据
+                        if (stInAutoFIRParam[user_State.channel_ID].readSourceSpecData.freq == null ||
+                            !(stInAutoFIRParam[user_State.channel_ID].readSourceSpecData.freq.Length > size))  //导入频谱数据，需要Data图形开辟新的readSpecDate数据
                         {
-                            stInAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入光谱文件点数
-                            stInAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
-                            stInAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
+                            stInAutoFIRParam[user_State.channel_ID].readSourceSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入光谱文件点数
+                            stInAutoFIRParam[user_State.channel_ID].readSourceSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
+                            stInAutoFIRParam[user_State.channel_ID].readSourceSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
                         }
                         // len is reset on every call, even when the arrays are reused. The reader
                         // then fills the buffers from index 0, and stale points beyond len are
                         // ignored by anything that honours len.
-                        stInAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.len = 0;                      //始终重置len  为原始文件读取提供支持
+                        stInAutoFIRParam[user_State.channel_ID].readSourceSpecData.len = 0;                      //始终重置len  为原始文件读取提供支持
 
                     }
                     else
                     {
                         // The output path follows the same rule as the input path: reuse only when
                         // strictly longer than size, then always reset len.
-                        if (stOutAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.freq == null ||
-                            !(stOutAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.freq.Length > size))//导入频谱数据，需要Data图形开辟新的readSpecDate数据
+                        if (stOutAutoFIRParam[user_State.channel_ID].readSourceSpecData.freq == null ||
+                            !(stOutAutoFIRParam[user_State.channel_ID].readSourceSpecData.freq.Length > size))//导入频谱数据，需要Data图形开辟新的readSpecDate数据
                         {
-                            stOutAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入文件点数
-                            stOutAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
-                            stOutAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
+                            stOutAutoFIRParam[user_State.channel_ID].readSourceSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入文件点数
+                            stOutAutoFIRParam[user_State.channel_ID].readSourceSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
+                            stOutAutoFIRParam[user_State.channel_ID].readSourceSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
                         }
-                        stOutAutoFIRParam[(int)user_State.channel_ID].readSourceSpecData.len = 0;                     //始终重置len  为原始文件读取提供支持
+                        stOutAutoFIRParam[user_State.channel_ID].readSourceSpecData.len = 0;                     //始终重置len  为原始文件读取提供支持
 
                     }
                     break;
@@ -374,26 +374,26 @@ namespace AudioSystem.Data.StructData
                         // The target buffers follow the same allocate-or-reuse rule as the source
                         // buffers. They are kept separate so that importing a target file leaves
                         // the loaded source data intact.
-                        if (stInAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.freq == null ||
-                            !(stInAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.freq.Length > size))  //导入频谱数据，需要Data图形开辟新的readSpecDate数据
+                        if (stInAutoFIRParam[user_State.channel_ID].readTargetSpecData.freq == null ||
+                            !(stInAutoFIRParam[user_State.channel_ID].readTargetSpecData.freq.Length > size))  //导入频谱数据，需要Data图形开辟新的readSpecDate数据
                         {
-                            stInAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入光谱文件点数
-                            stInAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
-                            stInAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
+                            stInAutoFIRParam[user_State.channel_ID].readTargetSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入光谱文件点数
+                            stInAutoFIRParam[user_State.channel_ID].readTargetSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
+                            stInAutoFIRParam[user_State.channel_ID].readTargetSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
                         }
-                        stInAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.len = 0;                      //始终重置len  为原始文件读取提供支持
+                        stInAutoFIRParam[user_State.channel_ID].readTargetSpecData.len = 0;                      //始终重置len  为原始文件读取提供支持
 
                     }
                     else
                     {
-                        if (stOutAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.freq == null ||
-                            !(stOutAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.freq.Length > size))//导入频谱数据，需要Data图形开辟新的readSpecDate数据
+                        if (stOutAutoFIRParam[user_State.channel_ID].readTargetSpecData.freq == null ||
+                            !(stOutAutoFIRParam[user_State.channel_ID].readTargetSpecData.freq.Length > size))//导入频谱数据，需要Data图形开辟新的readSpecDate数据
                         {
-                            stOutAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入文件点数
-                            stOutAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
-                            stOutAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
+                            stOutAutoFIRParam[user_State.channel_ID].readTargetSpecData.freq = new double[size];   //将DATA图形的XY点数设置为输入文件点数
+                            stOutAutoFIRParam[user_State.channel_ID].readTargetSpecData.Spec = new double[size];   //将DATA图形的XY点数设置为输入光谱文件单位
+                            stOutAutoFIRParam[user_State.channel_ID].readTargetSpecData.phase = new double[size]; //将DATA图形的XY点数设置为输入相位文件点数
                         }
-                        stOutAutoFIRParam[(int)user_State.channel_ID].readTargetSpecData.len = 0;                     //始终重置len  为原始文件读取提供支持
+                        stOutAutoFIRParam[user_State.channel_ID].readTargetSpecData.len = 0;                     //始终重置len  为原始文件读取提供支持
 
                     }
                     break;
