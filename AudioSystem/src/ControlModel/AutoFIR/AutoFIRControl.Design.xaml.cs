@@ -20,7 +20,7 @@ using AudioSystem.Windows;
 namespace AudioSystem.ControlModel.AutoFIR
 {
     /// <summary>
-    /// AutoFIR.xaml 的交互逻辑
+    /// AutoFIRControl.xaml 的交互逻辑
     /// </summary>
     public partial class AutoFIRControl : UserControl
     {
